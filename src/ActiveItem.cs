@@ -1,0 +1,242 @@
+using System;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+
+public class ActiveItem : ItemBase
+{
+    public ActiveItems.eItemActiveClasses ActiveClass;
+    public ItemActive.eItemActiveGraphicalLevels GraphicalLevel;
+
+    public EntryRecord PrimaryLink;
+    public ItemData SecondaryLink;
+
+    // ----- Konstruktoren -------------------------------------------------------------------------------------------
+    public ActiveItem(ActiveItems.eItemActiveClasses type, float weight, ItemActive.eItemActiveGraphicalLevels itemActiveGraphicalLevels)
+    {
+        this.ItemType = eItemTypes.Active;
+        this.ActiveItemRef = this;
+        this.PassiveItemRef = null;
+        this.PotionItemRef = null;
+
+        this.SlotIndices = new int[3] { -1, -1, -1 };
+        this.Weight = weight;
+        this.PossessionState = Item.eItemPossessionStates.OwnedByPlayer;
+
+        this.ActiveClass = type;
+
+        this.GraphicalLevel = itemActiveGraphicalLevels;
+    }
+
+    public ActiveItem(EncryptedReader mbrReader)
+    {
+        this.ItemType = eItemTypes.Active;
+        this.ActiveItemRef = this;
+        this.PassiveItemRef = null;
+        this.PotionItemRef = null;
+
+        this.Weight = mbrReader.ReadObscuredFloat();
+        this.PossessionState = mbrReader.ReadEnum<Item.eItemPossessionStates>();
+
+        this.SlotIndices = new int[3] { -1, -1, -1 };
+        for (int i = 0; i < this.SlotIndices.Length; i++)
+        {
+            this.SlotIndices[i] = mbrReader.ReadInt();
+        }
+
+        this.ActiveClass = mbrReader.ReadEnum<ActiveItems.eItemActiveClasses>();
+        this.GraphicalLevel = mbrReader.ReadEnum<ItemActive.eItemActiveGraphicalLevels>();
+        m_iWeaponsTypeSave = mbrReader.ReadInt();
+        m_bHolyWeaponSave = mbrReader.ReadBool();
+        m_ElementSave = mbrReader.ReadEnum<eElements>();
+
+        int iPrimaryId = mbrReader.ReadInt();
+        if (iPrimaryId >= 0)
+        {
+            PrimaryLink = ItemDatabase.GetEntryRecord(iPrimaryId);
+        }
+        else
+        {
+            PrimaryLink = null;
+        }
+
+        int iSecondaryId = mbrReader.ReadInt();
+        if (iSecondaryId >= 0)
+        {
+            SecondaryLink = ItemDatabase.GetItemData(iSecondaryId);
+        }
+        else
+        {
+            SecondaryLink = null;
+        }
+    }
+
+    // ----- Functions -----------------------------------------------------------------------------------------------
+    public override void Save(EncryptedWriter mbwWriter)
+    {
+        mbwWriter.Write(this.ItemType);
+            
+        mbwWriter.Write(this.Weight);
+        mbwWriter.Write(this.PossessionState);
+
+        for (int i = 0; i < this.SlotIndices.Length; i++)
+        {
+            mbwWriter.Write(this.SlotIndices[i]);
+        }
+
+        mbwWriter.Write(this.ActiveClass);
+        mbwWriter.Write(this.GraphicalLevel);
+        mbwWriter.Write(m_iWeaponsTypeSave);
+        mbwWriter.Write(m_bHolyWeaponSave);
+        mbwWriter.Write(m_ElementSave);
+        mbwWriter.Write(PrimaryLink != null ? PrimaryLink.Id : NoneId);
+        mbwWriter.Write(SecondaryLink != null ? SecondaryLink.Id : NoneId);
+    }
+
+    public void SetCombatInfo(int iWeaponType, bool bHolyWeapon, eElements element)
+    {
+        m_iWeaponsTypeSave = iWeaponType;
+        m_bHolyWeaponSave = bHolyWeapon;
+        m_ElementSave = element;
+    }
+
+    public ActiveItem2 GetData()
+    {
+        return ActiveItems.GetItem(ActiveClass);
+    }
+
+    public WeaponItem GetWeaponData()
+    {
+        return (WeaponItem) (object) GetData();
+    }
+
+    public SpellItem GetSpellData()
+    {
+        return (SpellItem) (object) GetData();
+    }
+
+    public PrayerItem GetPrayerData()
+    {
+        return (PrayerItem) (object) GetData();
+    }
+
+    public UniqueItem GetUniqueData()
+    {
+        return (UniqueItem) (object) GetData();
+    }
+
+    public SkillItem GetSkillData()
+    {
+        return (SkillItem) (object) GetData();
+    }
+    
+    override public String GetName(Boolean bMarkUpgrade = false)
+    {
+        String sResult;
+        
+        if (GetActiveType() == eItemActiveTypes.Weapon)
+        {
+            try
+            {
+                // Fix for corrupted items, may happen when refactoring occurs!
+                m_iWeaponsTypeSave = GameUtils.ClampInt(m_iWeaponsTypeSave, 0, GetWeaponData().WeaponTypeName.Count - 1);
+
+                if (Extensions.ComponentExtensions.IsEmpty<string>(GetWeaponData().WeaponTypeName))
+                {
+                    return "?";
+                }
+                else
+                {
+                    sResult = GetWeaponData().WeaponTypeName[m_iWeaponsTypeSave];
+                }
+            }
+            catch (Exception)
+            {
+                sResult = "Error";
+            }
+            
+            return sResult;
+        }
+        
+        sResult = ((NamedItem) (object) GetData()).Name;
+        if (bMarkUpgrade == false)
+        {
+            sResult = sResult.Replace(GameUtils.SectionSignChar.ToString(), string.Empty);
+        }
+
+        return sResult;
+    }
+
+    // Special for holding Weapon Type --------------------------------------------------------------
+    private Int32 m_iWeaponsTypeSave;
+    private Boolean m_bHolyWeaponSave;
+    private eElements m_ElementSave;
+
+    public eItemActiveTypes GetActiveType()
+    {
+        return ActiveItems.GetActiveItemType(ActiveClass);
+    }
+
+    public eDamageTypes GetDamageType()
+    {
+        switch (GetActiveType())
+        {
+            case eItemActiveTypes.Weapon:
+            {
+                if (m_bHolyWeaponSave)
+                {
+                    return eDamageTypes.Magical;
+                }
+                else
+                {
+                    return eDamageTypes.Physical;
+                }
+            }
+            case eItemActiveTypes.Spell:
+            case eItemActiveTypes.Prayer:
+            {
+                return eDamageTypes.Magical;
+            }
+            case eItemActiveTypes.Unique:
+            {
+                return GetUniqueData().DamageType;
+            }
+            case eItemActiveTypes.Skill:
+            {
+                return GetSkillData().DamageType;
+            }
+        }
+        
+        return eDamageTypes.Physical;
+    }
+
+    public eElements GetElement()
+    {
+        switch (GetActiveType())
+        {
+            case eItemActiveTypes.Weapon:
+            {
+                return m_ElementSave;
+            }
+            case eItemActiveTypes.Spell:
+            {
+                return GetSpellData().Element;
+            }
+            case eItemActiveTypes.Prayer:
+            case eItemActiveTypes.Skill:
+            {
+                return eElements.Neutral;
+            }
+            case eItemActiveTypes.Unique:
+            {
+                return GetUniqueData().Element;
+            }
+        }
+        
+        return eElements.Neutral;
+    }
+
+    public override bool IsUnique()
+    {
+        return GetActiveType() == eItemActiveTypes.Unique;
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class Container : MonoBehaviour
+{
+	public GameObject[] v_Objects;
+	
+	// Get a specific U_UI component container:
+	public T GetObjectComponent<T>(int inIndex) where T : Component {
+		return (T)v_Objects[inIndex].GetComponent<T>();
+	}
+	
+	public GameObject GetObject(int inIndex) {
+		return (GameObject)v_Objects[inIndex];
+	}
+	
+	public tk2dSprite GetSprite(int inIndex) {
+		return (tk2dSprite)v_Objects[inIndex].GetComponent<tk2dSprite>();
+	}
+	
+	public tk2dTextMesh GetTextMesh(int inIndex) {
+		return (tk2dTextMesh)v_Objects[inIndex].GetComponent<tk2dTextMesh>();
+	}
+	
+	public tk2dButton GetButton(int inIndex) {
+		return (tk2dButton)v_Objects[inIndex].GetComponent<tk2dButton>();
+	}
+}

@@ -1,0 +1,7 @@
+public class ContextStatus : CombatAction
+{
+	public ContextStatus(Skill skill)
+	{
+		SourceEnemy = skill;
+	}
+}

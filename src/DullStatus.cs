@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class DullStatus : StatusEffect
+{
+	private static float SpeedModifier = -0.75f;
+
+	protected override void OnStart()
+	{
+	}
+
+	protected override void OnTick()
+	{
+	}
+
+	protected override void OnEnd()
+	{
+	}
+
+	public override float GetSpeedModifier()
+	{
+		return SpeedModifier;
+	}
+}

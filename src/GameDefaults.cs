@@ -1,0 +1,40 @@
+using UnityEngine;
+public static class GameDefaults
+{
+    public static GameDefaults.eLanguages CurrentLanguage;
+
+    public static int DefaultWidth;
+
+    public static int DefaultHeight;
+
+    public static bool SubtitlesEnabled = true;
+
+    public static bool AutoSaveEnabled = true;
+
+    // Methods
+    public static void ApplyDefaults()
+    {
+        CurrentLanguage = GameDefaults.eLanguages.English;
+        SubtitlesEnabled = true;
+        AutoSaveEnabled = true;
+        DefaultWidth = 980;
+        DefaultHeight = 740;
+        if (Application.platform == RuntimePlatform.LinuxPlayer)
+        {
+            tk2dCamera.pOptionsResolutionFullscreen = false;
+        }
+        else
+        {
+            tk2dCamera.pOptionsResolutionFullscreen = true;
+        }
+        return;
+    }
+
+    // Nested Types
+    public enum eLanguages
+    {
+        English,
+        German,
+        COUNT
+    }
+}

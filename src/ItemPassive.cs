@@ -1,0 +1,270 @@
+using System.Collections.Generic;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+/**
+* This class represents any Passive item in the game.
+* Since it might be needed to draw an item it is a subclass of "Item".
+*/
+
+public class ItemPassive : Item {
+
+    /**************************************
+    *            Protected area           *
+    **************************************/
+
+    protected PassiveItem2 passiveData;
+
+    /**************************************
+    *              Core area              *
+    **************************************/
+
+    public override void UpdateVisuals(ItemBase _data) {
+
+        // Local Vars
+
+        itemPassive = this;
+        passiveData = _data.PassiveItemRef;
+        string passiveName = "Passive_" + passiveData.PassiveClass.ToString();
+        string subtitle = string.Empty;
+
+        // Display Data
+
+        indicatorText = transform.FindChild("IndicatorIcons").GetComponent<tk2dTextMesh>();
+        itemSprite = new tk2dSprite[1];
+        itemSprite[0] = transform.FindChild("Sprite").GetComponent<tk2dSprite>();
+
+        if (IsLocked())
+        {
+            subtitle = passiveName;
+        }
+        // Art Variation
+        else
+        {
+            passiveName += "_";
+
+            if (passiveData.SlotIndices[0] < 0)
+            {
+                int frameCount = itemSprite[0].GetFrameCount(passiveName);
+                passiveData.SlotIndices[0] = RandomSource.RangeIntInclusive(1, frameCount);
+            }
+
+            subtitle = passiveName + passiveData.SlotIndices[0].ToString();
+        }
+
+        itemSprite[0].spriteId = itemSprite[0].GetSpriteIdByName(subtitle);
+
+        // Show what stat(s) the Passive boosts
+
+        indicatorText.text = string.Empty;
+        List<string> listIcons = new List<string>();
+
+        // Element icons
+        for (int i = 1; i < 5; i++)
+        {
+            // Neutral(None) element never gets hit
+            if (GetElementBonus((eElements)i) > 0f && !listIcons.Contains(GlyphTables.GetElementName((eElements)i)))
+            {
+                listIcons.Add(GlyphTables.GetElementName((eElements)i));
+            }
+        }
+
+        for (int i = 0; i < 17; i++)
+        {
+            if ((float)GetStatusEffectBonus((eStatusEffects)i) > 0f && !listIcons.Contains(GlyphTables.GetStatusEffectName((eStatusEffects)i)))
+            {
+                listIcons.Add(GlyphTables.GetStatusEffectName((eStatusEffects)i));
+            }
+        }
+
+        for (int i = 0; i < listIcons.Count; i++)
+        {
+            indicatorText.text += listIcons[i];
+            if (listIcons.Count < i + 4)
+            {
+                indicatorText.text += "\n";
+            }
+        }
+
+        indicatorText.Commit();
+    }
+
+
+    public override ItemBase GetItemData() {
+        return passiveData;
+    }
+
+    public PassiveItem2 GetPassiveData() {
+        return passiveData;
+    }
+
+    public override eItemTypes GetItemType() {
+        return eItemTypes.Passive;
+    }
+
+    public eItemPassiveTypes GetPassiveType() {
+        return passiveData.GetPassiveType();
+    }
+
+    public override string GetName() {
+        return NameFormatter.GetItemDisplayName(string.Empty, passiveData.GetName(false));
+    }
+
+    public override string GetDescription(bool verbose = false) {
+        if (IsLocked()) {
+            return GetName();
+        }
+        else {
+            return NameFormatter.GetItemDisplayName(passiveData.PrimaryPassiveLink.Title, passiveData.GetName(false)) + " " + passiveData.SecondaryPassiveLink.Title;
+        }
+    }
+
+    public override bool IsLocked() {
+        return passiveData.IsUnique();
+    }
+
+    public override bool IsConsumable() {
+        return false;
+    }
+
+    public override string GetTooltip() {
+        return passiveData.GetData().Tooltip;
+    }
+
+    public ObscuredInt GetMinBonus() {
+        return ReturnPotency(passiveData.GetData().MinPotency);
+    }
+
+    public ObscuredInt GetMaxBonus() {
+        return ReturnPotency(passiveData.GetData().MaxPotency);
+    }
+
+    private ObscuredInt ReturnPotency(ObscuredInt returnValue) {
+        ObscuredFloat returnFloat = (float)passiveData.Weight * (int)returnValue;
+        if (!IsLocked()) {
+            returnFloat = (float)returnFloat * passiveData.PrimaryPassiveLink.PotencyMultiplier; // Multiplier
+        }
+        return (ObscuredInt)GameUtils.RoundToInt((float)returnFloat);
+    }
+
+    /**
+    * Bonus for a Hero Attribute
+    */
+
+    public ObscuredInt GetAttributeBonus(eHeroAttributes attribute) {
+        ObscuredInt returnInt = 0;
+
+        if (IsLocked()) {
+            returnInt = passiveData.GetData().GetAttributeBonus(attribute);
+        }
+        else {
+            switch (attribute) {
+                case eHeroAttributes.LIF:
+                    returnInt = passiveData.PrimaryPassiveLink.LifeBonus + passiveData.SecondaryPassiveLink.LifeBonus;
+                    break;
+                case eHeroAttributes.STR:
+                    returnInt = passiveData.PrimaryPassiveLink.StrengthBonus + passiveData.SecondaryPassiveLink.StrengthBonus;
+                    break;
+                case eHeroAttributes.DEX:
+                    returnInt = passiveData.PrimaryPassiveLink.DexterityBonus + passiveData.SecondaryPassiveLink.DexterityBonus;
+                    break;
+                case eHeroAttributes.INT:
+                    returnInt = passiveData.PrimaryPassiveLink.IntelligenceBonus + passiveData.SecondaryPassiveLink.IntelligenceBonus;
+                    break;
+                case eHeroAttributes.FAI:
+                    returnInt = passiveData.PrimaryPassiveLink.FaithBonus + passiveData.SecondaryPassiveLink.FaithBonus;
+                    break;
+            }
+        }
+        return (ObscuredInt)GameUtils.RoundToInt((float)passiveData.Weight * ((int)returnInt * Item.AttributeMultiplier));
+    }
+
+    public float GetElementBonus(eElements element) {
+        // Default Return Value
+        if ((int)element == (int)eElements.Neutral) {
+            return 0f;
+        }
+
+        // Init
+        float returnInt = 0f;
+
+        if (IsLocked()) {
+            returnInt = (float)passiveData.GetData().GetElementBonus(element);
+        }
+        else {
+            if (passiveData.PrimaryPassiveLink != null && passiveData.PrimaryPassiveLink.ElementBonus.Element == element) {
+                returnInt += (float)passiveData.PrimaryPassiveLink.ElementBonus.Value;
+            }
+            if (passiveData.SecondaryPassiveLink != null && passiveData.SecondaryPassiveLink.ElementBonus.Element == element) {
+                returnInt += (float)passiveData.SecondaryPassiveLink.ElementBonus.Value;
+            }
+        }
+
+        return returnInt;
+    }
+
+    public ObscuredFloat GetStatusEffectBonus(eStatusEffects status) {
+        // Default Return Value
+        if ((int)status == (int)eStatusEffects.None) {
+            return 0f;
+        }
+
+        // Init
+        float returnInt = 0f;
+
+        if (IsLocked()) {
+            returnInt = passiveData.GetData().GetStatusEffectBonus(status);
+        }
+        else {
+            if (passiveData.PrimaryPassiveLink != null && passiveData.PrimaryPassiveLink.StatusBonus.Status == status) {
+                returnInt += (float)passiveData.PrimaryPassiveLink.StatusBonus.Value;
+            }
+            if (passiveData.SecondaryPassiveLink != null && passiveData.SecondaryPassiveLink.StatusBonus.Status == status) {
+                returnInt += (float)passiveData.SecondaryPassiveLink.StatusBonus.Value;
+            }
+        }
+
+        return GameUtils.Clamp01Value(returnInt);
+    }
+
+
+
+    public override ObscuredInt CalculateValue() {
+        float rarityBoost = GameBalance.PassThrough((float)passiveData.Weight);
+
+        int returnValue =
+            (((int)GetMinBonus() + (int)GetMaxBonus()) * 30); // Min+Max
+        returnValue += ReduceNegativePointsWeight((int)GetAttributeBonus(eHeroAttributes.LIF) * 35); // Hero Attr's
+        returnValue += ReduceNegativePointsWeight((int)GetAttributeBonus(eHeroAttributes.STR) * 35);
+        returnValue += ReduceNegativePointsWeight((int)GetAttributeBonus(eHeroAttributes.DEX) * 35);
+        returnValue += ReduceNegativePointsWeight((int)GetAttributeBonus(eHeroAttributes.INT) * 35);
+        returnValue += ReduceNegativePointsWeight((int)GetAttributeBonus(eHeroAttributes.FAI) * 35);
+
+        returnValue += GameUtils.RoundToInt(GetElementBonus(eElements.Griffon) * 100f * rarityBoost * 3f);
+        returnValue += GameUtils.RoundToInt(GetElementBonus(eElements.Leviathan) * 100f * rarityBoost * 3f);
+        returnValue += GameUtils.RoundToInt(GetElementBonus(eElements.Phoenix) * 100f * rarityBoost * 3f);
+        returnValue += GameUtils.RoundToInt(GetElementBonus(eElements.Wyrm) * 100f * rarityBoost * 3f);
+        for (int i = 0; i < 17; i++) {
+            returnValue += GameUtils.RoundToInt((float)GetStatusEffectBonus((eStatusEffects)i) * 100f * rarityBoost * 3f);
+        }
+
+        // Special Condition - unique passives are worth more
+        if (IsLocked()) {
+            returnValue = GameUtils.RoundToInt((float)GameBalance.MaxFactor * returnValue);
+        }
+
+        if (passiveData.PossessionState == 0) {
+            returnValue = GameUtils.RoundToInt(0.4f * returnValue);
+        }
+
+        // Cannot become negative
+        return (ObscuredInt)GameUtils.ClampInt(returnValue, 1, 999999);
+    }
+
+    // Internal
+    private int ReduceNegativePointsWeight(int returnValue) {
+        if (returnValue < 0) {
+            returnValue /= 2;
+        }
+        return returnValue;
+    }
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+public class ItemRelayStatus : CombatAction
+{
+	public ItemRelayStatus(ItemActive item)
+	{
+		SourceItem = item;
+	}
+
+	protected override void ApplyStatusEffects(Character target, EffectRecord record, List<StatusEffectEntry> entries)
+	{
+		AddAllStatusEffects(record);
+	}
+}

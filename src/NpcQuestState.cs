@@ -1,0 +1,172 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+using Extensions;
+
+using static DungeonRegistry;
+
+public class NpcQuestState
+{
+	#region Properties
+	public NpcData2.Npc Npc;
+	private NPC.NpcState encounter;
+	private eDungeons questDungeon;
+
+	private List<int> dialogues;
+	#endregion
+
+	public NpcQuestState(NpcData2.Npc _npcName)
+	{
+		Npc = _npcName;
+		questDungeon = eDungeons.COUNT;
+		encounter = NPC.NpcState.None;
+		dialogues = new List<int>();
+	}
+
+	public NpcQuestState(EncryptedReader _reader)
+	{
+		Npc = _reader.ReadEnum<NpcData2.Npc>();
+		encounter = _reader.ReadEnum<NPC.NpcState>();
+		questDungeon = _reader.ReadEnum<eDungeons>();
+		dialogues = new List<int>();
+	}
+
+	public void Serialize(EncryptedWriter _writer)
+	{
+		_writer.Write(Npc);
+		_writer.Write(encounter);
+		_writer.Write(questDungeon);
+	}
+
+	public NpcData GetNpcData() { return NpcData2.GetNpcData(Npc); }
+	public QuestLine GetQuestLine() { return GetNpcData().GetQuestLine(GetDialogIndex()); }
+	public string NextDialogLine()
+	{
+		var npcInfo = GetNpcData();
+
+		if (dialogues.IsEmpty())
+		{
+			for (int i = 0; i < npcInfo.greetings.Count; i++)
+				dialogues.Add(i);
+
+			dialogues.Shuffle2();
+		}
+
+		return npcInfo.greetings[dialogues.PopLast()];
+	}
+
+	public List<string> GetDialogLines()
+	{
+		if (HasQuest()) return GetQuestLine().possibleDialogueOptions;
+
+		var npc = GetNpcData();
+		if (npc.Npc == NpcData2.Npc.TavernBarkeeper)
+		{
+			BattleLog.barkeeperReplyIndex = GameUtils.ClampInt(BattleLog.barkeeperReplyIndex, 0, npc.dialogues.Count - 1);
+			var dialogue = npc.dialogues[BattleLog.barkeeperReplyIndex];
+
+			BattleLog.barkeeperReplyIndex++;
+			if (BattleLog.barkeeperReplyIndex >= npc.dialogues.Count)
+				BattleLog.barkeeperReplyIndex = -1;
+
+			return dialogue;
+		}
+		return npc.dialogues.PickRandom();
+	}
+	public bool HasDescription() { return GetNpcData().description != string.Empty; }
+	public bool ShowsQuestDialog() { return HasQuest() && !HasDescription(); }
+	public int GetDialogIndex() { return BattleLog.GetNpcDialogIndex(Npc); }
+	public int GetRewardTier() { return BattleLog.GetNpcRecord(Npc).GetRewardTier(); }
+	public bool HasNoDescription() { return GetNpcData().description == string.Empty; }
+	public bool HasQuest() { return GetNpcData().HasQuest(); }
+	public NPC.NpcState GetQuestState() { return encounter; }
+	public eDungeons GetQuestDungeon() { return questDungeon; }
+
+	public List<eDungeons> GetAvailableDungeons(eDungeons extraExclude = eDungeons.COUNT)
+	{
+		var e = GetQuestLine();
+		var dungeons = new List<eDungeons>();
+		for (int i = 0; i < e.rollableDungeons.Count; i++)
+		{
+			if (e.rollableDungeons[i] != extraExclude)
+			{
+				bool canAdd = true;
+				for (int j = 0; j < GameState.Inventory2.Quests.Count; j++)
+				{
+					if (GameState.Inventory2.Quests[j].Dungeon == e.rollableDungeons[i])
+					{
+						canAdd = false;
+						break;
+					}
+				}
+
+				if (canAdd)
+					dungeons.Add(e.rollableDungeons[i]);
+			}
+		}
+
+		return dungeons;
+	}
+
+	public void BeginQuest()
+	{
+		encounter = NPC.NpcState.QuestStarted;
+		if (ShowsQuestDialog())
+			BattleLog.GetNpcRecord(Npc).IncrementProgress();
+	}
+	public bool TryStartQuest(eDungeons exclude = eDungeons.COUNT)
+	{
+		if (!CanStartQuest())
+		{
+			questDungeon = eDungeons.COUNT;
+			return false;
+		}
+
+		var dungeons = GetAvailableDungeons(exclude);
+		if (dungeons.IsEmpty())
+			return false;
+		questDungeon = dungeons.PickRandom();
+
+		encounter = NPC.NpcState.InQuest;
+		return true;
+	}
+	public void AssignRandomDungeon()
+	{
+		questDungeon = GetQuestLine().rollableDungeons.First();
+		encounter = NPC.NpcState.InQuest;
+	}
+
+	public void MarkQuestComplete()
+	{
+		encounter = NPC.NpcState.QuestCompleted;
+	}
+	public void SetQuestInProgress()
+	{
+		encounter = NPC.NpcState.QuestInProgress;
+	}
+	public void ResetQuest()
+	{
+		questDungeon = eDungeons.COUNT;
+		encounter = NPC.NpcState.None;
+	}
+
+	public bool CanStartQuest()
+	{
+		if (encounter != NPC.NpcState.None)
+			return false;
+
+		var npcInfo = GetNpcData();
+		if (!npcInfo.HasQuest())
+			return false;
+
+		if (npcInfo.HasFinishedCampaign(SaveData.eCampaigns.COUNT))
+			return false;
+
+		return !GetAvailableDungeons().IsEmpty();
+	}
+
+	public void SetQuestDungeon(eDungeons _dungeon)
+	{
+		questDungeon = _dungeon;
+	}
+}

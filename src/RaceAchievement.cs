@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class RaceAchievement : AchievementCondition
+{
+    GameEnums.eRaces _race;
+    public RaceAchievement(int achievementID, EncryptedReader reader) : base(achievementID, reader)
+    {
+        _race = GetValue<GameEnums.eRaces>();
+    }
+
+    public override bool MatchesHeroCondition()
+    {
+        if (GameState.IsCurrentGame())
+        {
+            foreach(HeroProfile hero in GameState.Inventory2.Heroes)
+            {
+                if (hero.GetStats().race != _race)
+                    return false;
+            }
+            return true;
+        }
+        return false;
+    }
+}

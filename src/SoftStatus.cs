@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class SoftStatus : StatusEffect
+{
+	private static float DefenseModifier = -0.75f;
+
+	protected override void OnStart()
+	{
+	}
+
+	protected override void OnTick()
+	{
+	}
+
+	protected override void OnEnd()
+	{
+	}
+
+	public override float GetDefenseModifier()
+	{
+		return DefenseModifier;
+	}
+}

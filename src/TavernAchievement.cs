@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class TavernAchievement : AchievementCondition
+{
+    public TavernAchievement(int achievementID, EncryptedReader reader) : base(achievementID, reader) { }
+
+    public override bool IsRepeatable()
+    {
+        return true;
+    }
+    public override bool IsMultiStage()
+    {
+        return true;
+    }
+    public override int GetCurrentValue()
+    {
+        return BattleLog.miniGameRecord;
+    }
+    public override int GetTargetValue()
+    {
+        return NpcData2.GetData(NpcData2.Npc.TavernBarkeeper).dialogs.Count;
+    }
+
+}
