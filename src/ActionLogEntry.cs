@@ -28,11 +28,11 @@ public class ActionLogEntry : LogEntry {
             // affected characters go into m_Targets.
             targetType = Action.Context.GetSourceCharacterType();
             switch (targetType) {
-            case Character.Faction.Hero:
+            case Character.Faction.Friendly:
             {
-                CharacterHero empHero = (CharacterHero)Action.Context.AsCharacter();
+                CharacterHero empHero = (CharacterHero)Action.Context.GetLastTarget();
                 targetIndex = empHero.SlotIndex;
-                ItemActive empActive = Action.Context.AsActiveItem();
+                ItemActive empActive = Action.Context.GetSourceItem();
                 // The loops do not break, so the last matching slot wins; with no match the index
                 // stays 0 and renders as the first active item.
                 for (int i = 0; i < 2; i++) {
@@ -47,14 +47,14 @@ public class ActionLogEntry : LogEntry {
                 }
                 break;
             }
-            case Character.Faction.Enemy:
+            case Character.Faction.Hostile:
             {
-                CharacterEnemy empEnemy = (CharacterEnemy)Action.Context.AsCharacter();
+                CharacterEnemy empEnemy = (CharacterEnemy)Action.Context.GetLastTarget();
                 // Enemies are stored by monster id rather than by instance, so AddLogLines shows
                 // the template's name and skill.
                 targetIndex = (int)empEnemy.Id;
                 Monster empTemplate = empEnemy.GetData();
-                Skill empSkill = Action.Context.AsAttackActive();
+                Skill empSkill = Action.Context.GetSourceEnemy();
                 for (int i = 0; i < empTemplate.Skills.Count; i++) {
                     // The cast to object makes this a reference comparison between the template's
                     // skill and the used one.
@@ -65,9 +65,9 @@ public class ActionLogEntry : LogEntry {
                 break;
             }
             }
-            m_WasSpell = Action.Context.GetIsSpell();
-            m_Element = Action.Context.GetElement();
-            m_DamageType = Action.Context.GetDamageType();
+            m_WasSpell = Action.Context.IsSourceReady();
+            m_Element = Action.Context.GetSourceElement();
+            m_DamageType = Action.Context.GetSourceDamageType();
             m_Targets = new List<ActionEffectData>();
             // Each EffectRecord becomes one ActionEffectData, and so later one text line under the
             // summary line.
@@ -77,13 +77,13 @@ public class ActionLogEntry : LogEntry {
                 newEntry.isActive = target.IsResisted;
                 newEntry.sourceType = target.Target.GetFaction();
                 switch (newEntry.sourceType) {
-                case Character.Faction.Hero:
+                case Character.Faction.Friendly:
                 {
                     CharacterHero empHero = (CharacterHero)target.Target;
                     newEntry.sourceId = empHero.SlotIndex;
                     break;
                 }
-                case Character.Faction.Enemy:
+                case Character.Faction.Hostile:
                 {
                     CharacterEnemy empEnemy = (CharacterEnemy)target.Target;
                     newEntry.sourceId = (int)empEnemy.Id;
@@ -97,7 +97,7 @@ public class ActionLogEntry : LogEntry {
                     newEntry.outcomeMode = target.Outcome;
                     // Amount (truncated to int) and element relation are kept only for Normal
                     // outcomes; any other outcome later renders as the failure text.
-                    if (newEntry.outcomeMode == EffectRecord.eDisplayResolution.Normal) {
+                    if (newEntry.outcomeMode == EffectRecord.eOutcomeModes.Success) {
                         newEntry.outcomeValue = (int)target.Amount;
                         newEntry.elementRelation = target.ElementRelation;
                     }
@@ -147,7 +147,7 @@ public class ActionLogEntry : LogEntry {
     public override void AddLogLines(ref List<string> Buffer) {
         string buffer = string.Empty;
         switch (targetType) {
-        case Character.Faction.Hero:
+        case Character.Faction.Friendly:
         {
             CharacterHero empUser = ScreenBase.current.heroes[targetIndex];
             buffer += empUser.GetName();
@@ -155,14 +155,14 @@ public class ActionLogEntry : LogEntry {
             // Decodes m_ActionIndex as set by the constructor: below 2 is an item slot, otherwise
             // a skill slot offset by 2.
             if (m_ActionIndex < 2) {
-                buffer += empUser.ActiveItems[m_ActionIndex].GetDescription();
+                buffer += empUser.ActiveItems[m_ActionIndex].GetName();
             } else {
-                buffer += empUser.ActiveSkills[m_ActionIndex - 2].GetDescription();
+                buffer += empUser.ActiveSkills[m_ActionIndex - 2].GetName();
             }
             buffer += ": ";
             break;
         }
-        case Character.Faction.Enemy:
+        case Character.Faction.Hostile:
         {
             Monster empUser = MonsterDatabase.GetMonster((MonsterDatabase.MonsterId)targetIndex);
             buffer += empUser.GetName();
@@ -196,13 +196,13 @@ public class ActionLogEntry : LogEntry {
             }
             buffer += "> ";
             switch (item.sourceType) {
-            case Character.Faction.Hero:
+            case Character.Faction.Friendly:
             {
                 CharacterHero empTarget = ScreenBase.current.heroes[item.sourceId];
                 buffer += empTarget.GetName();
                 break;
             }
-            case Character.Faction.Enemy:
+            case Character.Faction.Hostile:
             {
                 Monster empTarget = MonsterDatabase.GetMonster((MonsterDatabase.MonsterId)item.sourceId);
                 buffer += empTarget.GetName();
@@ -211,7 +211,7 @@ public class ActionLogEntry : LogEntry {
             }
             buffer += " ";
             if (item.hasOutcome) {
-                if (item.outcomeMode != EffectRecord.eDisplayResolution.Normal) {
+                if (item.outcomeMode != EffectRecord.eOutcomeModes.Success) {
                     buffer += Extensions.ComponentExtensions.ToDisplayText(this, EnumKey.ActionFailed) + " ";
                 } else {
                     // The amount is negated before formatting, so a stored 30 is passed as -30.

@@ -1,17 +1,17 @@
 /*
- * Nine ranks, Rank0 to Rank8, each equal to its number.
+ * Nine target ranges, One to Beam, each equal to its position (0 to 8).
  */
 using UnityEngine;
 
 public enum ActivationInfo
 {
-    Rank0,
-    Rank1,
-    Rank2,
-    Rank3,
-    Rank4,
-    Rank5,
-    Rank6,
-    Rank7,
-    Rank8,
+    One,
+    OneAndTwo,
+    OneToTwo,
+    OneToThree,
+    TwoToThree,
+    All,
+    Self,
+    Single,
+    Beam,
 }

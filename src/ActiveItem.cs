@@ -13,7 +13,7 @@ public class ActiveItem : ItemBase
     // ----- Konstruktoren -------------------------------------------------------------------------------------------
     public ActiveItem(ActiveItems.eItemActiveClasses type, float weight, ItemActive.eItemActiveGraphicalLevels itemActiveGraphicalLevels)
     {
-        this.ItemType = eItemTypes.Active;
+        this.ItemType = eItemTypes.Active2;
         this.ActiveItemRef = this;
         this.PassiveItemRef = null;
         this.PotionItemRef = null;
@@ -29,7 +29,7 @@ public class ActiveItem : ItemBase
 
     public ActiveItem(EncryptedReader mbrReader)
     {
-        this.ItemType = eItemTypes.Active;
+        this.ItemType = eItemTypes.Active2;
         this.ActiveItemRef = this;
         this.PassiveItemRef = null;
         this.PotionItemRef = null;
@@ -138,15 +138,15 @@ public class ActiveItem : ItemBase
             try
             {
                 // Fix for corrupted items, may happen when refactoring occurs!
-                m_iWeaponsTypeSave = GameUtils.ClampInt(m_iWeaponsTypeSave, 0, GetWeaponData().WeaponTypeName.Count - 1);
+                m_iWeaponsTypeSave = GameUtils.ClampInt(m_iWeaponsTypeSave, 0, GetWeaponData().Names.Count - 1);
 
-                if (Extensions.ComponentExtensions.IsEmpty<string>(GetWeaponData().WeaponTypeName))
+                if (Extensions.ComponentExtensions.IsEmpty<string>(GetWeaponData().Names))
                 {
                     return "?";
                 }
                 else
                 {
-                    sResult = GetWeaponData().WeaponTypeName[m_iWeaponsTypeSave];
+                    sResult = GetWeaponData().Names[m_iWeaponsTypeSave];
                 }
             }
             catch (Exception)

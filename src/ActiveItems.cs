@@ -250,7 +250,7 @@ public static class ActiveItems
 					break;
 			}
 			
-			item.Activation = value1;
+			item.Range = value1;
 			item.MaxUses = value2;
 			item.SetCooldown(value3);
 			

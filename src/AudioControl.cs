@@ -126,7 +126,7 @@ public class AudioControl : MonoBehaviour
 	
 	public void PlayDungeonMusic()
 	{
-		string lAudioDungeon = "Dungeon_" + GameState.GetActiveDungeon().Id.ToString();
+		string lAudioDungeon = "Dungeon_" + GameState.GetActiveDungeon().Dungeon.ToString();
 		if (GameState.IsBossMap()) {
 			lAudioDungeon += "_Boss";
 		}

@@ -62,7 +62,7 @@ public class CharacterHero : Character
 		for( int i = 0; i < v_HeroSave.SkillSlots.Length; i++ )
 		{
 			v_HeroSave.SkillSlots[i].Weight = GameBalance.BonusRate;
-			ActiveSkills[i] = ( ItemActiveSkill )Item.NewItemInstance( v_HeroSave.SkillSlots[i] );
+			ActiveSkills[i] = ( ItemActiveSkill )Item.InstantiateItemActive( v_HeroSave.SkillSlots[i] );
 		}
 		for( int i = 0; i < 2; i++ )
 		{
@@ -70,13 +70,13 @@ public class CharacterHero : Character
 			{
 				if( _setInitialEquip )
 				{
-					ActiveItems[i] = Item.NewItemInstance( ItemFactory.CreateUnique(
+					ActiveItems[i] = Item.InstantiateItemActive( ItemFactory.CreateUnique(
 						global::ActiveItems.eItemActiveClasses.Unique_Fist, ( float )GameBalance.BonusRate ) );
 				}
 			}
 			else
 			{
-				ActiveItems[i] = Item.NewItemInstance( v_HeroSave.Equipments2[i] );
+				ActiveItems[i] = Item.InstantiateItemActive( v_HeroSave.Equipments2[i] );
 			}
 		}
 		for( int i = 0; i < 3; i++ )
@@ -87,14 +87,14 @@ public class CharacterHero : Character
 			}
 			else
 			{
-				PassiveItems[i] = Item.NewItemPassiveInstance( v_HeroSave.Accessories[i] );
+				PassiveItems[i] = Item.InstantiateItemPassive( v_HeroSave.Accessories[i] );
 			}
 		}
 		BreakStunItem = null;
 		
 		if( _setInitialEquip )
 		{
-			BreakStunItem = Item.NewItemInstance( ItemFactory.CreateUnique(
+			BreakStunItem = Item.InstantiateItemActive( ItemFactory.CreateUnique(
 				global::ActiveItems.eItemActiveClasses.Unique_BreakStunned, ( float )GameBalance.BonusRate ) );
 		}
 
@@ -117,7 +117,7 @@ public class CharacterHero : Character
 		memory.Write( StatusEffects.Count );
 		for( int i = 0; i < StatusEffects.Count; i++ )
 		{
-			StatusEffects[i].Save( memory );
+			StatusEffects[i].Serialize( memory );
 		}
 	}
 
@@ -243,7 +243,7 @@ public class CharacterHero : Character
 
 	public void GetElementRelation( eElements _type, ref ObscuredFloat _ratio, ref eElementRelations _relation )
 	{
-		if( _type == eElements.ElNone )
+		if( _type == eElements.Neutral )
 		{
 			_ratio = 1f;
 			_relation = eElementRelations.Neutral;
@@ -523,7 +523,7 @@ public class CharacterHero : Character
 
 	public eGender GetGender()
 	{
-		return v_HeroSave.GetStats().v_Gender;
+		return v_HeroSave.GetStats().Gender;
 	}
 
 	public bool IsAlive2()

@@ -38,7 +38,7 @@ public abstract class CombatAction
 		case Character.Faction.Friendly:
 			SourceItem.OnActivated();
 			visuals = SourceItem.GetLevelData();
-			effects = SourceItem.GetStatusEffects();
+			effects = SourceItem.GetEnchantmentFunctionalList();
 			break;
 				
 		case Character.Faction.Hostile:
@@ -175,7 +175,7 @@ public abstract class CombatAction
 					record.Label = record.Label + " ";
 				}
 				
-				record.Label = record.Label + StatusDatabase.GetStatusEffectGlyph(record.RemovedEffects[j]) + "|" + GlyphTables.GetStatusEffectName(record.RemovedEffects[j]);
+				record.Label = record.Label + StatusDatabase.GetEffectName(record.RemovedEffects[j]) + "|" + GlyphTables.GetStatusEffectName(record.RemovedEffects[j]);
 			}
 			
 			record.Label += "|!";
@@ -191,7 +191,7 @@ public abstract class CombatAction
 					record.Label = record.Label + " ";
 				}
 				
-				record.Label = record.Label + StatusDatabase.GetStatusEffectGlyph(record.AddedEffects[j]) + "|" + GlyphTables.GetStatusEffectName(record.AddedEffects[j]);
+				record.Label = record.Label + StatusDatabase.GetEffectName(record.AddedEffects[j]) + "|" + GlyphTables.GetStatusEffectName(record.AddedEffects[j]);
 			}
 				
 			record.Label += "|!";
@@ -262,7 +262,7 @@ public abstract class CombatAction
 				record.Target.ApplyStatusEffect( record.AddedEffects[k] );
 			}
 
-			if (GetSourceItem() == null || GetSourceItem().GetContext().Definition.ItemActiveClass != ActiveItems.eItemActiveClasses.Unique_Fist)
+			if (GetSourceItem() == null || GetSourceItem().GetItemActiveClass() != ActiveItems.eItemActiveClasses.Unique_Fist)
 			{
 				if (record.Target.IsHostile())
 				{
@@ -362,7 +362,7 @@ public abstract class CombatAction
 		switch (GetSourceCharacterType())
 		{
 		case Character.Faction.Friendly:
-			return SourceItem.GetDescription();
+			return SourceItem.GetName();
 				
 		case Character.Faction.Hostile:
 			return SourceEnemy.GetName();

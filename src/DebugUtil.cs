@@ -87,7 +87,7 @@ public static class DebugUtil
 				{
 					string Switch = TestString.Substring(TestString.IndexOf("[") + 1).Replace("]", string.Empty);
 					NpcData2.Npc sw = GameUtils.ParseEnum<NpcData2.Npc>(Switch);
-					ReplacedString = NpcData2.GetData(sw).mFullName;
+					ReplacedString = NpcData2.GetNpcData(sw).mFullName;
 				}
 				// The resolver runs last, so it can override a dungeon or NPC name as well as fill
 				// unknown tokens.

@@ -47,7 +47,7 @@ public class DungeonSequence
 
 	public BossSet GetDialogEntry(DialogSlot _slot)
 	{
-		if (_slot == DialogSlot.Boss)
+		if (_slot == DialogSlot.Slot7)
 			return GetDungeonData().Bosses;
 
 		return GetDungeonData().Waves[Order[(int)_slot]];

@@ -19,7 +19,7 @@ public class EnemyTypeAchievement : AchievementCondition
 
         foreach (CharacterEnemy ce in listEnemies)
         {
-            if (ce.GetData().enemyLabel == _enemyToKill)
+            if (ce.GetData().Id == _enemyToKill)
                 return true;
         }
         return false;

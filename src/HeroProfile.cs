@@ -299,7 +299,7 @@ public class HeroProfile
 
     public string GetHeroName()
     {
-        return heroData.Name;
+        return heroData.Title;
     }
 
     public string GetLocalizedName()
@@ -328,8 +328,8 @@ public class HeroProfile
         if (IsShapeshifter())
             return HeroProfile.GetClassAdverb((int)this._heroIndex);
 
-        _heroIndex = GameUtils.ClampInt((int)_heroIndex, 0, heroData.Names.Count - 1);
-        return heroData.Names[(int)this._heroIndex];
+        _heroIndex = GameUtils.ClampInt((int)_heroIndex, 0, heroData.Skills.Count - 1);
+        return heroData.Skills[(int)this._heroIndex];
     }
 
     public int GetTier()
@@ -357,15 +357,15 @@ public class HeroProfile
         switch (attribute)
         {
             case eHeroAttributes.LIF:
-                return heroData.Life;
+                return heroData.Stat1;
             case eHeroAttributes.FAI:
-                return heroData.Faith;
+                return heroData.Stat5;
             case eHeroAttributes.DEX:
-                return heroData.Dexterity;
+                return heroData.Stat3;
             case eHeroAttributes.STR:
-                return heroData.Strength;
+                return heroData.Stat2;
             case eHeroAttributes.INT:
-                return heroData.Intelligence;
+                return heroData.Stat4;
         }
         return 0;
     }
@@ -404,12 +404,12 @@ public class HeroProfile
         {
             GameEnums.eHeroesClasses random = (GameEnums.eHeroesClasses)RandomSource.RangeInt(0, 29);
 
-            return ComponentExtensions.PickRandom<string>(GameEnums.GetHeroStats(random).Texts[index]);
+            return ComponentExtensions.PickRandom<string>(GameEnums.GetHeroStats(random).SkillSets[index]);
         }
 
         if (ComponentExtensions.IsEmpty<int>(_cacheTextsIdForHero[index]))
         {
-            for (int i = 0; i < heroData.Texts[index].Count; i++)
+            for (int i = 0; i < heroData.SkillSets[index].Count; i++)
             {
                 _cacheTextsIdForHero[index].Add(i);
             }
@@ -417,6 +417,6 @@ public class HeroProfile
             ComponentExtensions.Shuffle2<int>(_cacheTextsIdForHero[index]);
         }
 
-        return heroData.Texts[index][ComponentExtensions.PopLast<int>(_cacheTextsIdForHero[index])];
+        return heroData.SkillSets[index][ComponentExtensions.PopLast<int>(_cacheTextsIdForHero[index])];
     }
 }

@@ -161,9 +161,9 @@ public class Inventory : ScreenBase
         {
             v_Popup_LevelGained.Open();
         }
-        if (GameState.Inventory2.CurrentRoom == DialogSlot.First && GameState.GetCompletedDungeons() < 4)
+        if (GameState.Inventory2.CurrentRoom == DialogSlot.Slot0 && GameState.GetCompletedDungeons() < 4)
         {
-            Extensions.ComponentExtensions.Last(heroes).v_SpeechBubble.Show(GetLocalizedText(EnumKey.Inventory_MessageHeroReorder), 15f, 2f);
+            Extensions.ComponentExtensions.Last(heroes).v_SpeechBubble.ShowText(GetLocalizedText(EnumKey.Inventory_MessageHeroReorder), 15f, 2f);
         }
     }
 
@@ -246,14 +246,14 @@ public class Inventory : ScreenBase
                     Extensions.ComponentExtensions.SetLocalPosition(pSelectedHero.ActiveItems[0], 27.0f, 69.0f);
                     Extensions.ComponentExtensions.Translate(pSelectedHero.ActiveItems[0], -Extensions.ComponentExtensions.GetLocalPosition(v_Container_Equipment));
                     Extensions.ComponentExtensions.Show(pSelectedHero.ActiveItems[0]);
-                    pSelectedHero.ActiveItems[0].SetSelectable(true);
+                    pSelectedHero.ActiveItems[0].SetFlip(true);
                 }
                 if (pSelectedHero.ActiveItems[1] != null)
                 {
                     Extensions.ComponentExtensions.SetLocalPosition(pSelectedHero.ActiveItems[1], c97f, 69.0f);
                     Extensions.ComponentExtensions.Translate(pSelectedHero.ActiveItems[1], -Extensions.ComponentExtensions.GetLocalPosition(v_Container_Equipment));
                     Extensions.ComponentExtensions.Show(pSelectedHero.ActiveItems[1]);
-                    pSelectedHero.ActiveItems[1].SetSelectable(false);
+                    pSelectedHero.ActiveItems[1].SetFlip(false);
                 }
                 if (pSelectedHero.PassiveItems[0] != null)
                 {
@@ -300,7 +300,7 @@ public class Inventory : ScreenBase
     {
         for (int i = 0; i < heroes.Length; i++)
         {
-            if (heroes[i].IsAlive() == true && (int)GameState.Inventory2.Shops[i].Skillpoints > 0)
+            if (heroes[i].IsAlive() == true && (int)GameState.Inventory2.Shops[i].Experience > 0)
             {
                 Extensions.ComponentExtensions.Show(v_LevelUpMarkers[i]);
             }
@@ -354,10 +354,10 @@ public class Inventory : ScreenBase
                 {
                     Extensions.ComponentExtensions.Hide(v_DragAndDropItemSprites[i]);
                 }
-                for (int i = pDraggedItem.IsLocked() == true ? pDraggedItem.SpriteParts.Length - 1 : 0; i < pDraggedItem.SpriteParts.Length; i++)
+                for (int i = pDraggedItem.IsLocked() == true ? pDraggedItem.m_SpriteArray.Length - 1 : 0; i < pDraggedItem.m_SpriteArray.Length; i++)
                 {
                     Extensions.ComponentExtensions.Show(v_DragAndDropItemSprites[i]);
-                    v_DragAndDropItemSprites[i].spriteId = pDraggedItem.SpriteParts[i].spriteId;
+                    v_DragAndDropItemSprites[i].spriteId = pDraggedItem.m_SpriteArray[i].spriteId;
                 }
                 pDragAndDropMode = DragState.Dragging;
             }
@@ -381,7 +381,7 @@ public class Inventory : ScreenBase
             {
                 switch (pDraggedItem.GetItemType())
                 {
-                    case eItemTypes.Active:
+                    case eItemTypes.Active2:
                         if (pDraggedItem != pSelectedHero.ActiveItems[0] &&
                             GameUtils.Overlaps(old_left, old_right, old_top, old_bottom,
                                 27f - Item.GridWidth, 27f + Item.GridWidth, 69f + Item.GridWidth, 69f - Item.GridWidth) == true)
@@ -564,19 +564,19 @@ public class Inventory : ScreenBase
                         }
                         switch (pDraggedItem.GetItemType())
                         {
-                            case eItemTypes.Active:
+                            case eItemTypes.Active2:
                                 int active_index = 0;
                                 if (pDraggedItem == pSelectedHero.ActiveItems[1])
                                 {
                                     active_index = 1;
                                 }
                                 pSelectedHero.ActiveItems[active_index] = null;
-                                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].ActiveItems[active_index] = null;
+                                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[active_index] = null;
                                 break;
                             case eItemTypes.Passive:
                                 int passive_index = (int)pDraggedItem.PassiveItem.GetPassiveType();
                                 pSelectedHero.PassiveItems[passive_index] = null;
-                                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].PassiveItems[passive_index] = null;
+                                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Accessories[passive_index] = null;
                                 break;
                             default:
                                 break;
@@ -620,16 +620,16 @@ public class Inventory : ScreenBase
             if (pDraggedItem == pSelectedHero.ActiveItems[0])
             {
                 pSelectedHero.ActiveItems[0] = pSelectedHero.ActiveItems[1];
-                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].ActiveItems[0] = GameState.Inventory2.Shops[pSelectedHero.SlotIndex].ActiveItems[1];
+                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[0] = GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[1];
             }
             else
             {
                 pSelectedHero.ActiveItems[1] = pSelectedHero.ActiveItems[0];
-                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].ActiveItems[1] = GameState.Inventory2.Shops[pSelectedHero.SlotIndex].ActiveItems[0];
+                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[1] = GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[0];
             }
         }
         pSelectedHero.ActiveItems[aIndex] = pDraggedItem.ActiveItem;
-        GameState.Inventory2.Shops[pSelectedHero.SlotIndex].ActiveItems[aIndex] = pDraggedItem.ActiveItem.GetActiveData();
+        GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[aIndex] = pDraggedItem.ActiveItem.GetItemData();
     }
 
     private void _InventorySwapPassive(int aIndex)
@@ -642,7 +642,7 @@ public class Inventory : ScreenBase
             GameState.Inventory2.Items.Add(pSelectedHero.PassiveItems[aIndex].GetItemData());
         }
         pSelectedHero.PassiveItems[aIndex] = pDraggedItem.PassiveItem;
-        GameState.Inventory2.Shops[pSelectedHero.SlotIndex].PassiveItems[aIndex] = pDraggedItem.PassiveItem.GetPassiveData();
+        GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Accessories[aIndex] = pDraggedItem.PassiveItem.GetPassiveData();
     }
 
     private void _HeroSelected(CharacterHero aHero)
@@ -769,7 +769,7 @@ public class Inventory : ScreenBase
         Extensions.ComponentExtensions.Hide(v_SelectionMarkerItemEquipment);
         if (pDraggedItem != null)
         {
-            if (Input.GetMouseButtonDown(0) && pDraggedItem.IsConsumable() == false)
+            if (Input.GetMouseButtonDown(0) && pDraggedItem.IsSkill() == false)
             {
                 pDraggingFromBackpack = items.Contains(pDraggedItem);
                 pDragAndDropMode = DragState.Pressed;
@@ -811,7 +811,7 @@ public class Inventory : ScreenBase
     }
     private void _UpdateRoomOverview()
     {
-        v_Textmesh_RoomOverviewDungeon.SetText(GameState.GetDungeon().GetDungeonInfo().DungeonName);
+        v_Textmesh_RoomOverviewDungeon.SetText(GameState.GetDungeon().GetDungeonData().Title);
         Extensions.ComponentExtensions.Hide(v_RoomOverviewMarkers);
 
 
@@ -832,7 +832,7 @@ public class Inventory : ScreenBase
                 anim.v_Frames = string.Empty;
                 anim.v_RunDuringPause = true;
                 anim.Initialize(true, string.Empty, false);
-                anim.PlayAnimation();
+                anim.Play();
             }
         }
         else if (GameState.Inventory2.CurrentEncounter.GetState() == NPC.NpcState.Finished)
@@ -890,7 +890,7 @@ public class Inventory : ScreenBase
 
     private bool CanTrashSelectedItem()
     {
-        if (pDraggedItem == null || pDraggedItem.IsConsumable() == true || pDraggedItem.GetItemType() == eItemTypes.Potion)
+        if (pDraggedItem == null || pDraggedItem.IsSkill() == true || pDraggedItem.GetItemType() == eItemTypes.Potion)
         {
             return false;
         }
@@ -938,7 +938,7 @@ public class Inventory : ScreenBase
         }
         switch (pDraggedItem.GetItemType())
         {
-            case eItemTypes.Active:
+            case eItemTypes.Active2:
             case eItemTypes.Potion:
                 v_DisplayItemActive.ShowItem(pDraggedItem, pSelectedHero, display_mode);
                 break;
@@ -997,7 +997,7 @@ public class Inventory : ScreenBase
             ScreenBase.audioControl.PlayMenuSound(AudioControl.eSoundsMenu.Equip);
             foreach (var h in heroes)
             {
-                h.v_SpeechBubble.DeActive();
+                h.v_SpeechBubble.HideDialog();
             }
             
         }
@@ -1034,7 +1034,7 @@ public class Inventory : ScreenBase
         }
         foreach (var h in heroes)
         {
-            h.v_SpeechBubble.DeActive();
+            h.v_SpeechBubble.HideDialog();
         }
         pBeautyContainer.EventSelectHero(new PositionedObject(aHero.gameObject, new Vector2(32f, 32f),
                 new Vector2(0f, -16f)), GetMouseWorldPosition());

@@ -25,9 +25,9 @@ public abstract class ItemActive : Item
 
     protected ItemActive() {}
 
-    public override void Setup(ItemBase aData)
+    public override void UpdateVisuals(ItemBase aData)
     {
-        self = this;
+        ActiveItem = this;
 
         itemData = aData.ActiveItemRef;
         stats = itemData.GetData();
@@ -138,7 +138,7 @@ public abstract class ItemActive : Item
         {
             magicalIndicator =
                 transform.FindChild("IndicatorMagical").GetComponent<tk2dSprite>();
-            m_TextMesh = transform.FindChild("IndicatorIcons").GetComponent<tk2dTextMesh>();
+            indicatorText = transform.FindChild("IndicatorIcons").GetComponent<tk2dTextMesh>();
 
             if (IsWeapon() && GetDamageType() == eDamageTypes.Magical)
             {
@@ -149,11 +149,11 @@ public abstract class ItemActive : Item
                 ComponentExtensions.Hide(magicalIndicator);
             }
 
-            m_TextMesh.text = String.Empty;
+            indicatorText.text = String.Empty;
 
             List<String> _activeEffectsList = new List<string>();
 
-            if (GetElement() != eElements.None)
+            if (GetElement() != eElements.Neutral)
             {
                 _activeEffectsList.Add(GlyphTables.GetElementName(GetElement()));
             }
@@ -170,21 +170,16 @@ public abstract class ItemActive : Item
 
             for (int _extraTextIndex = 0; _extraTextIndex < _activeEffectsList.Count; _extraTextIndex++)
             {
-                m_TextMesh.text += _activeEffectsList[_extraTextIndex];
+                indicatorText.text += _activeEffectsList[_extraTextIndex];
                 if (_activeEffectsList.Count < _extraTextIndex + 4)
-                    m_TextMesh.text += "\n";
+                    indicatorText.text += "\n";
             }
 
-            m_TextMesh.Commit();
+            indicatorText.Commit();
         }
     }
 
-    public override ItemBase GetContext()
-    {
-        return itemData;
-    }
-
-    public ActiveItem GetItemData()
+    public override ActiveItem GetItemData()
     {
         return itemData;
     }
@@ -231,7 +226,7 @@ public abstract class ItemActive : Item
         return (GetActiveType() == eItemActiveTypes.Skill);
     }
 
-    public override bool IsUnique()
+    public override bool IsLocked()
     {
         return (GetActiveType() == eItemActiveTypes.Unique);
     }
@@ -243,12 +238,12 @@ public abstract class ItemActive : Item
 
     public bool IsWeaponOrUnique()
     {
-        return (IsWeapon() || IsUnique());
+        return (IsWeapon() || IsLocked());
     }
 
     public override eItemTypes GetItemType()
     {
-        return eItemTypes.Active;
+        return eItemTypes.Active2;
     }
 
     public ActiveItems.eItemActiveClasses GetItemActiveClass()
@@ -273,31 +268,31 @@ public abstract class ItemActive : Item
 
     public EffectSet GetLevelData()
     {
-        return stats.LevelData;
+        return stats.Effects;
     }
 
     public float GetPrimaryScale()
     {
         return stats.PrimaryScale +
-               (itemData.SecondaryLink != null ? itemData.SecondaryLink.PrimaryScale : 0f);
+               (itemData.SecondaryLink != null ? itemData.SecondaryLink.AttackRate : 0f);
     }
 
     public float GetSecondaryScale()
     {
         return stats.SecondaryScale +
-               (itemData.SecondaryLink != null ? itemData.SecondaryLink.SecondaryScale : 0f);
+               (itemData.SecondaryLink != null ? itemData.SecondaryLink.DefenseRate : 0f);
     }
 
     public float GetTertiaryScale()
     {
         return stats.TertiaryScale +
-               (itemData.SecondaryLink != null ? itemData.SecondaryLink.TertiaryScale : 0f);
+               (itemData.SecondaryLink != null ? itemData.SecondaryLink.CritRate : 0f);
     }
 
     public float GetQuaternaryScale()
     {
         return stats.QuaternaryScale +
-               (itemData.SecondaryLink != null ? itemData.SecondaryLink.QuaternaryScale : 0f);
+               (itemData.SecondaryLink != null ? itemData.SecondaryLink.DodgeRate : 0f);
     }
 
     public ObscuredInt GetBaseDamage()
@@ -306,7 +301,7 @@ public abstract class ItemActive : Item
             (ObscuredInt)GameUtils.RoundToInt((float)itemData.Weight *
                                               (itemData.GetData().BaseDamage +
                                                (itemData.PrimaryLink != null
-                                                   ? itemData.PrimaryLink.BonusDamage
+                                                   ? itemData.PrimaryLink.Level
                                                    : 0f)));
 
         _functionalDataDamage = (ObscuredInt)GameUtils.ClampToZero((int)_functionalDataDamage);
@@ -330,7 +325,7 @@ public abstract class ItemActive : Item
         return _resultDamage;
     }
 
-    public override String GetDescription()
+    public override String GetName()
     {
         if (IsSpellOrPrayer())
         {
@@ -350,21 +345,21 @@ public abstract class ItemActive : Item
         }
     }
 
-    public override String GetDetailedDescription(bool aTowerList = false)
+    public override String GetDescription(bool aTowerList = false)
     {
-        if (IsUnique())
+        if (IsLocked())
         {
-            return GetDescription();
+            return GetName();
         }
         else if (IsSpellOrPrayer())
         {
-            return NameFormatter.Combine(itemData.PrimaryLink.Label, itemData.SecondaryLink.Label) + " " +
+            return NameFormatter.Combine(itemData.PrimaryLink.Name, itemData.SecondaryLink.Name) + " " +
                    itemData.GetName(false);
         }
         else
         {
-            return NameFormatter.Combine(itemData.PrimaryLink.Label, itemData.GetName(false)) + " " +
-                   itemData.SecondaryLink.Label;
+            return NameFormatter.Combine(itemData.PrimaryLink.Name, itemData.GetName(false)) + " " +
+                   itemData.SecondaryLink.Name;
         }
     }
 
@@ -413,9 +408,9 @@ public abstract class ItemActive : Item
         return String.Empty;
     }
 
-    public override String GetIconName()
+    public override String GetTooltip()
     {
-        return stats.IconName;
+        return stats.Caption;
     }
 
     public Character.eAnimationFrames GetHeroAnimation()
@@ -439,7 +434,7 @@ public abstract class ItemActive : Item
         }
     }
 
-    public override void SetFlip(bool aFlipX)
+    public void SetFlip(bool aFlipX)
     {
         if (IsSpellOrPrayer())
         {
@@ -477,7 +472,7 @@ public abstract class ItemActive : Item
         }
     }
 
-    public override ObscuredInt GetTotalDamage()
+    public override ObscuredInt CalculateValue()
     {
         ObscuredFloat _scoreModifier =
             (ObscuredFloat)GameBalance.PassThrough((float)itemData.Weight);
@@ -531,7 +526,7 @@ public abstract class ItemActive : Item
 
         _score = (ObscuredInt)GameUtils.RoundToInt(_rangeMultiplier * (int)_score);
 
-        if (GetElement() != eElements.None)
+        if (GetElement() != eElements.Neutral)
         {
             _score = (ObscuredInt)((int)_score + GameUtils.RoundToInt(100f * (float)_scoreModifier));
         }
@@ -559,12 +554,12 @@ public abstract class ItemActive : Item
                                    GameUtils.RoundToInt((float)bonusData.Amount * 100f * (float)_scoreModifier * 1.25f));
         }
 
-        if (IsUnique())
+        if (IsLocked())
         {
             _score = (ObscuredInt)GameUtils.RoundToInt((float)GameBalance.MaxFactor * (int)_score);
         }
 
-        if (itemData.PossessionState == eItemSources.Artificial)
+        if (itemData.PossessionState == eItemPossessionStates.OwnedByPlayer)
         {
             _score = (ObscuredInt)GameUtils.RoundToInt(0.4f * (int)_score);
         }

@@ -31,7 +31,7 @@ public abstract class ItemBase
 
         switch (eType)
         {
-            case eItemTypes.Active:
+            case eItemTypes.Active2:
                 return new ActiveItem(mbrReader);
             case eItemTypes.Passive:
                 return new PassiveItem2(mbrReader);

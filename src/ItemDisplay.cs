@@ -37,7 +37,7 @@ public class ItemDisplay : MonoBehaviour
         ResetTexts();
         switch (pItem.GetItemType())
         {
-            case eItemTypes.Active:
+            case eItemTypes.Active2:
                 DisplayActive((ItemActive)pItem, pHero, pDisplayMode);
                 break;
             case eItemTypes.Passive:
@@ -218,7 +218,7 @@ public class ItemDisplay : MonoBehaviour
         }
         if (pDisplayMode != eDisplayModes.eInventoryDescription)
         {
-            var afflictionChances = pItem.GetAfflictionChances();
+            var afflictionChances = pItem.GetEnchantmentFunctionalList();
             v_ItemTexts[4].text = string.Empty;
             if (afflictionChances.Count > 0)
             {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Linq;
-using HighlightingSystem;
-using UnityEngine.UI;
 using System;
 using Extensions;
 
@@ -47,10 +45,10 @@ public static class ItemFactory
 
     public static void AppendLoot(ref List<Item> items, LootScreen.LootSource lootSource, int maxItemToAdd = 0)
     {
-        ItemRoller backgroundDictionaries = ItemTable.GetRoller(GameState.GetCurrentHero().Personality);
+        ItemRoller backgroundDictionaries = ItemTable.GetLoot(GameState.GetCurrentDungeon().Dungeon);
 
         int magnitude = 2;
-        if (lootSource != LootScreen.LootSource.Normal)
+        if (lootSource != LootScreen.LootSource.Dungeon)
         {
             magnitude = 20;
         }
@@ -59,25 +57,25 @@ public static class ItemFactory
             eItemActiveTypes itemActiveType = eItemActiveTypes.Weapon;
             eElements itemActiveElement = eElements.Neutral;
             bool isHolying = false;
-            bool success = backgroundDictionaries.GetRandomHolyDependantItemActiveSkillType(ref itemActiveType, ref itemActiveElement, ref isHolying);
+            bool success = backgroundDictionaries.RollActive(ref itemActiveType, ref itemActiveElement, ref isHolying);
             if (success)
             {
                 AddToInventory(RollActive(itemActiveType, ItemPool.None, itemActiveElement, isHolying, 1f, null));
                 items.Add(Item.InstantiateItemActive(ComponentExtensions.Last(GameState.Inventory2.Items).ActiveItemRef));
             }
-            if (lootSource != LootScreen.LootSource.Normal && items.Count >= maxItemToAdd)
+            if (lootSource != LootScreen.LootSource.Dungeon && items.Count >= maxItemToAdd)
             {
                 break;
             }
 
             eItemPassiveTypes itemPassiveType = eItemPassiveTypes.Body;
-            success = backgroundDictionaries.GetRandomItemSkillPassiveType(ref itemPassiveType, ref itemActiveElement);
+            success = backgroundDictionaries.RollPassive(ref itemPassiveType, ref itemActiveElement);
             if (success)
             {    
                 AddToInventory(RollPassive(itemPassiveType, ItemPool.None, itemActiveElement, 1f, null));
                 items.Add(Item.InstantiateItemPassive(ComponentExtensions.Last(GameState.Inventory2.Items).PassiveItemRef));
             }
-            if (lootSource != LootScreen.LootSource.Normal && items.Count >= maxItemToAdd)
+            if (lootSource != LootScreen.LootSource.Dungeon && items.Count >= maxItemToAdd)
             {
                 break;
             }

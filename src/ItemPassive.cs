@@ -22,7 +22,7 @@ public class ItemPassive : Item {
 
         // Local Vars
 
-        itemPassive = this;
+        PassiveItem = this;
         passiveData = _data.PassiveItemRef;
         string passiveName = "Passive_" + passiveData.PassiveClass.ToString();
         string subtitle = string.Empty;
@@ -30,8 +30,8 @@ public class ItemPassive : Item {
         // Display Data
 
         indicatorText = transform.FindChild("IndicatorIcons").GetComponent<tk2dTextMesh>();
-        itemSprite = new tk2dSprite[1];
-        itemSprite[0] = transform.FindChild("Sprite").GetComponent<tk2dSprite>();
+        m_SpriteArray = new tk2dSprite[1];
+        m_SpriteArray[0] = transform.FindChild("Sprite").GetComponent<tk2dSprite>();
 
         if (IsLocked())
         {
@@ -44,14 +44,14 @@ public class ItemPassive : Item {
 
             if (passiveData.SlotIndices[0] < 0)
             {
-                int frameCount = itemSprite[0].GetFrameCount(passiveName);
+                int frameCount = m_SpriteArray[0].GetFrameCount(passiveName);
                 passiveData.SlotIndices[0] = RandomSource.RangeIntInclusive(1, frameCount);
             }
 
             subtitle = passiveName + passiveData.SlotIndices[0].ToString();
         }
 
-        itemSprite[0].spriteId = itemSprite[0].GetSpriteIdByName(subtitle);
+        m_SpriteArray[0].spriteId = m_SpriteArray[0].GetSpriteIdByName(subtitle);
 
         // Show what stat(s) the Passive boosts
 
@@ -114,7 +114,7 @@ public class ItemPassive : Item {
             return GetName();
         }
         else {
-            return NameFormatter.GetItemDisplayName(passiveData.PrimaryPassiveLink.Title, passiveData.GetName(false)) + " " + passiveData.SecondaryPassiveLink.Title;
+            return NameFormatter.GetItemDisplayName(passiveData.PrimaryPassiveLink.Name, passiveData.GetName(false)) + " " + passiveData.SecondaryPassiveLink.Name;
         }
     }
 
@@ -122,26 +122,26 @@ public class ItemPassive : Item {
         return passiveData.IsUnique();
     }
 
-    public override bool IsConsumable() {
+    public override bool IsSkill() {
         return false;
     }
 
     public override string GetTooltip() {
-        return passiveData.GetData().Tooltip;
+        return passiveData.GetData().Caption;
     }
 
     public ObscuredInt GetMinBonus() {
-        return ReturnPotency(passiveData.GetData().MinPotency);
+        return ReturnPotency(passiveData.GetData().Tier);
     }
 
     public ObscuredInt GetMaxBonus() {
-        return ReturnPotency(passiveData.GetData().MaxPotency);
+        return ReturnPotency(passiveData.GetData().Value);
     }
 
     private ObscuredInt ReturnPotency(ObscuredInt returnValue) {
         ObscuredFloat returnFloat = (float)passiveData.Weight * (int)returnValue;
         if (!IsLocked()) {
-            returnFloat = (float)returnFloat * passiveData.PrimaryPassiveLink.PotencyMultiplier; // Multiplier
+            returnFloat = (float)returnFloat * passiveData.PrimaryPassiveLink.Weight; // Multiplier
         }
         return (ObscuredInt)GameUtils.RoundToInt((float)returnFloat);
     }
@@ -159,19 +159,19 @@ public class ItemPassive : Item {
         else {
             switch (attribute) {
                 case eHeroAttributes.LIF:
-                    returnInt = passiveData.PrimaryPassiveLink.LifeBonus + passiveData.SecondaryPassiveLink.LifeBonus;
+                    returnInt = passiveData.PrimaryPassiveLink.Health + passiveData.SecondaryPassiveLink.Health;
                     break;
                 case eHeroAttributes.STR:
-                    returnInt = passiveData.PrimaryPassiveLink.StrengthBonus + passiveData.SecondaryPassiveLink.StrengthBonus;
+                    returnInt = passiveData.PrimaryPassiveLink.Attack + passiveData.SecondaryPassiveLink.Attack;
                     break;
                 case eHeroAttributes.DEX:
-                    returnInt = passiveData.PrimaryPassiveLink.DexterityBonus + passiveData.SecondaryPassiveLink.DexterityBonus;
+                    returnInt = passiveData.PrimaryPassiveLink.Defense + passiveData.SecondaryPassiveLink.Defense;
                     break;
                 case eHeroAttributes.INT:
-                    returnInt = passiveData.PrimaryPassiveLink.IntelligenceBonus + passiveData.SecondaryPassiveLink.IntelligenceBonus;
+                    returnInt = passiveData.PrimaryPassiveLink.Speed + passiveData.SecondaryPassiveLink.Speed;
                     break;
                 case eHeroAttributes.FAI:
-                    returnInt = passiveData.PrimaryPassiveLink.FaithBonus + passiveData.SecondaryPassiveLink.FaithBonus;
+                    returnInt = passiveData.PrimaryPassiveLink.Rank + passiveData.SecondaryPassiveLink.Rank;
                     break;
             }
         }
@@ -191,11 +191,11 @@ public class ItemPassive : Item {
             returnInt = (float)passiveData.GetData().GetElementBonus(element);
         }
         else {
-            if (passiveData.PrimaryPassiveLink != null && passiveData.PrimaryPassiveLink.ElementBonus.Element == element) {
-                returnInt += (float)passiveData.PrimaryPassiveLink.ElementBonus.Value;
+            if (passiveData.PrimaryPassiveLink != null && passiveData.PrimaryPassiveLink.Element.Element == element) {
+                returnInt += (float)passiveData.PrimaryPassiveLink.Element.Strength;
             }
-            if (passiveData.SecondaryPassiveLink != null && passiveData.SecondaryPassiveLink.ElementBonus.Element == element) {
-                returnInt += (float)passiveData.SecondaryPassiveLink.ElementBonus.Value;
+            if (passiveData.SecondaryPassiveLink != null && passiveData.SecondaryPassiveLink.Element.Element == element) {
+                returnInt += (float)passiveData.SecondaryPassiveLink.Element.Strength;
             }
         }
 
@@ -212,14 +212,14 @@ public class ItemPassive : Item {
         float returnInt = 0f;
 
         if (IsLocked()) {
-            returnInt = passiveData.GetData().GetStatusEffectBonus(status);
+            returnInt = passiveData.GetData().GetStatusEffectValue(status);
         }
         else {
-            if (passiveData.PrimaryPassiveLink != null && passiveData.PrimaryPassiveLink.StatusBonus.Status == status) {
-                returnInt += (float)passiveData.PrimaryPassiveLink.StatusBonus.Value;
+            if (passiveData.PrimaryPassiveLink != null && passiveData.PrimaryPassiveLink.Effect.Effect == status) {
+                returnInt += (float)passiveData.PrimaryPassiveLink.Effect.Amount;
             }
-            if (passiveData.SecondaryPassiveLink != null && passiveData.SecondaryPassiveLink.StatusBonus.Status == status) {
-                returnInt += (float)passiveData.SecondaryPassiveLink.StatusBonus.Value;
+            if (passiveData.SecondaryPassiveLink != null && passiveData.SecondaryPassiveLink.Effect.Effect == status) {
+                returnInt += (float)passiveData.SecondaryPassiveLink.Effect.Amount;
             }
         }
 

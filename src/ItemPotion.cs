@@ -25,7 +25,7 @@ public class ItemPotion : Item {
     **************************************/
 
     public override void UpdateVisuals(ItemBase _data) {
-        itemPotion = this;
+        PotionItem = this;
         potionData = (PotionItem)_data;
 
         // Image
@@ -41,9 +41,9 @@ public class ItemPotion : Item {
         }
 
         indicatorText = transform.FindChild("IndicatorCount").GetComponent<tk2dTextMesh>();
-        itemSprite = new tk2dSprite[1];
-        itemSprite[0] = transform.FindChild("Sprite").GetComponent<tk2dSprite>();
-        itemSprite[0].SetSprite(subtitle);
+        m_SpriteArray = new tk2dSprite[1];
+        m_SpriteArray[0] = transform.FindChild("Sprite").GetComponent<tk2dSprite>();
+        m_SpriteArray[0].SetSprite(subtitle);
 
         // Count
         RefreshPotionCount();
@@ -69,7 +69,7 @@ public class ItemPotion : Item {
         return potionData.IsUnique();
     }
 
-    public override bool IsConsumable() {
+    public override bool IsSkill() {
         return false;
     }
 

@@ -120,8 +120,8 @@ public class Library : ScreenBase {
         NPC npcNew = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
         ComponentExtensions.SetParent(npcNew, v_ContainerNPCs.transform);
         ComponentExtensions.SetLocalPosition(npcNew, _kfX_POSITION_NPC, 0f, -4f);
-        npcNew.EventSetAnimationIdle(GameState.GetNpcAnimation(NpcData2.LibraryLibrarianIdle), false, 0, 0);
-        npcNew.SetDirection(eDirections.Left);
+        npcNew.Setup(GameState.GetNpcData(NpcData2.LibraryLibrarianIdle), false, 0, 0);
+        npcNew.SetFacing(eDirections.Left);
        
 	   _lNPCs.Add(npcNew);
     }
@@ -273,7 +273,7 @@ public class Library : ScreenBase {
         if(_eState == LibraryState.Entering || _eState == LibraryState.Waiting)
         {
             if(!_cSpeechBubbleCurrent.IsVisible())
-                _cSpeechBubbleCurrent.ShowDialog(ComponentExtensions.First<NPC>(_lNPCs), _kfSPEECH_BUBBLE_DURATION);
+                _cSpeechBubbleCurrent.Show(ComponentExtensions.First<NPC>(_lNPCs), _kfSPEECH_BUBBLE_DURATION);
         }
         else if (_eState != LibraryState.Leaving)
             _cSpeechBubbleCurrent.HideDialog();

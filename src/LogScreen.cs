@@ -129,7 +129,7 @@ public class LogScreen : MonoBehaviour {
             if (m_Log[i].entryType == eEntryTypes.eEntryNewBattle) {
                 // In the Overland dungeon, new-battle entries produce no lines at all, including
                 // no trailing blank.
-                if (GameState.GetCurrentDungeon().Id == DungeonRegistry.eDungeons.Overland) {
+                if (GameState.GetCurrentDungeon().Dungeon == DungeonRegistry.eDungeons.Overland) {
                     continue;
                 }
                 NewBattleLogEntry theData = (NewBattleLogEntry)(m_Log[i]);

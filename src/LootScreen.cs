@@ -36,7 +36,8 @@ public class LootScreen : MonoBehaviour {
 	public enum LootSource {
 		Dungeon,
 		Treasure,
-		Event
+		Event,
+		TreasureDestroyed
 	}
 	private static readonly Vector2 POSITION_TARGET_TOP = new Vector2(160.0f, 120.0f);
 	private static readonly Vector2 POSITION_TARGET_MIDDLE = new Vector2(160.0f, 83.0f);
@@ -105,7 +106,7 @@ public class LootScreen : MonoBehaviour {
 		// prepare stuff
 		ComponentExtensions.SetLocalPosition(this, POSITION_TARGET_ABOVE_SCREEN);
 		ComponentExtensions.Show(this);
-		m_TimerState.Start(0.5f, 0f);
+		m_TimerState.StartNew(0.5f, 0f);
 		v_TextmeshEXP.SetText("+ 0");
 		v_TextmeshGold.SetText("+ 0");
 		v_TextmeshItemName.SetText(string.Empty);
@@ -125,12 +126,12 @@ public class LootScreen : MonoBehaviour {
 				v_DarkeningBackground.color = new Color(0f, 0f, 0f, GameUtils.LerpEaseIn(0f, LootScreen.FADE_IN_BACKGROUND_END_ALPHA, m_TimerState.Current_Progress_Get()));
 				ComponentExtensions.SetLocalPosition(transform, GameUtils.LerpEaseIn(POSITION_TARGET_ABOVE_SCREEN, POSITION_TARGET_MIDDLE, m_TimerState.Current_Progress_Get()));
 
-				if(m_TimerState.HasElapsed()) {
+				if(m_TimerState.IsFinished()) {
 					m_State = LootState.IncreaseHeroesEXP;
 					for(int i = 0; i < m_Heroes.Count; i++) {
 						m_MemberX[i] = ComponentExtensions.GetLocalPosition(m_Heroes[i]).x;
 					}
-					m_TimerState.Start(LootScreen.HEROES_MOVE_DURATION, 0f);
+					m_TimerState.StartNew(LootScreen.HEROES_MOVE_DURATION, 0f);
 					m_MembersMoveAndSizeTimer.Start();
 					ComponentExtensions.SetLocalPosition(transform, POSITION_TARGET_MIDDLE);
 				}
@@ -138,7 +139,7 @@ public class LootScreen : MonoBehaviour {
 
 			case LootState.IncreaseHeroesEXP:
 				for(int i = 0; i < m_Heroes.Count; i++) {
-					if(m_MembersMoveAndSizeTimer.IsToggled()) {
+					if(m_MembersMoveAndSizeTimer.CalculateToggled()) {
 						m_Heroes[i].SetIdleFrame(true);
 					} else {
 						m_Heroes[i].SetFrame(Character.eAnimationFrames.Walking, false);
@@ -160,7 +161,7 @@ public class LootScreen : MonoBehaviour {
 				v_TextmeshEXP.SetText("+ " + GameUtils.FormatThousands(GameUtils.RoundToInt(GameUtils.LerpEaseIn(0f, (int)m_ExpReward, m_TimerState.Current_Progress_Get()))));
 				v_TextmeshGold.SetText("+ " + GameUtils.FormatThousands(GameUtils.RoundToInt(GameUtils.LerpEaseIn(0f, (int)m_GoldReward, m_TimerState.Current_Progress_Get()))));
 
-				if(m_TimerState.HasElapsed()) {
+				if(m_TimerState.IsFinished()) {
 					m_State = LootState.ShowTreasure;
 
 					m_MembersMoveAndSizeTimer.SetDuration(0.5f);
@@ -182,7 +183,7 @@ public class LootScreen : MonoBehaviour {
 					}
 				}
 
-				if(m_TimerState.HasElapsed()) {
+				if(m_TimerState.IsFinished()) {
 					// dismiss item drop
 					m_Items.RemoveAt(0);
 					ShowItemDropEffect();
@@ -225,7 +226,7 @@ public class LootScreen : MonoBehaviour {
 				}
 
 				// proceed with next step
-				if(m_TimerState.HasElapsed()) {
+				if(m_TimerState.IsFinished()) {
 					m_State = LootState.WaitForContinue;
 
 					m_TimerState.SetDuration(0.5f);
@@ -239,12 +240,12 @@ public class LootScreen : MonoBehaviour {
 			case LootState.WaitForContinue:
 				TogglePartyDirection();
 
-				if(m_TimerState.HasElapsed()) {
+				if(m_TimerState.IsFinished()) {
 					if(m_AutoClose) {
 						m_State = LootState.PrepareExit;
 						m_SkipDarkeningBackground = true;
 					} else {
-						m_TimerState.Start(0.5f, 0.0f);
+						m_TimerState.StartNew(0.5f, 0.0f);
 						m_State = LootState.FadeOutBackground;
 					}
 				}
@@ -257,7 +258,7 @@ public class LootScreen : MonoBehaviour {
 			case LootState.FadeOutBackground:
 				v_DarkeningBackground.color = new Color(0f, 0f, 0f, GameUtils.LerpEaseOut(LootScreen.FADE_IN_BACKGROUND_END_ALPHA, 0f, m_TimerState.Current_Progress_Get()));
 
-				if(m_TimerState.HasElapsed()) {
+				if(m_TimerState.IsFinished()) {
 					m_TimerState.Start();
 					m_State = LootState.SlideAway;
 				}
@@ -266,7 +267,7 @@ public class LootScreen : MonoBehaviour {
 			case LootState.SlideAway:
 				ComponentExtensions.SetLocalPosition(transform, GameUtils.LerpEaseOut(POSITION_TARGET_MIDDLE, POSITION_TARGET_ABOVE_SCREEN, m_TimerState.Current_Progress_Get()));
 
-				if(m_TimerState.HasElapsed()) {
+				if(m_TimerState.IsFinished()) {
 					m_Visible = false;
 					m_SkipDarkeningBackground = true;
 					m_State = LootState.IncreaseHeroesEXP;
@@ -286,7 +287,7 @@ public class LootScreen : MonoBehaviour {
 
 	private void TogglePartyDirection() {
 		foreach(CharacterHero hero in m_Heroes) {
-			if(m_MembersMoveAndSizeTimer.IsToggled()) {
+			if(m_MembersMoveAndSizeTimer.CalculateToggled()) {
 				hero.SetIdleFrame(true);
 			} else {
 				hero.SetFrame(Character.eAnimationFrames.Pray, false);
@@ -331,7 +332,7 @@ public class LootScreen : MonoBehaviour {
 				foreach(Item item in m_Items) {
 					ComponentExtensions.Hide(item);
 				}
-				m_TimerState.Start(0.5f, 0.0f);
+				m_TimerState.StartNew(0.5f, 0.0f);
 				m_State = LootState.FadeOutBackground;
 			}
 		}

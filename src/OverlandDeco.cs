@@ -66,7 +66,7 @@ public class OverlandDeco : MonoBehaviour
 
 	private void PickAnimation()
 	{
-		v_Animation.Play( true, AnimationNames.PickRandom(), true );
+		v_Animation.Initialize( true, AnimationNames.PickRandom(), true );
         v_Animation.FlipX( RandomSource.RollChance( 0.5f ) );
 		
         if ( v_Animation.GetGroup().Contains( "Tree" ) )

@@ -13,7 +13,7 @@ public class OverlandEvent : OverlandDeco
         m_Id = -1;
         scrollSpeed = speed;
         depthOffset = 0;
-        v_Animation.Play(true, m_Dungeon.v_ArtFilePath, true );
+        v_Animation.Initialize(true, m_Dungeon.v_ArtFilePath, true );
         v_Animation.FlipX(scrollSpeed > 0);
         this.SetLocalPosition( positionX, 0f );
         ApplyDepth();

@@ -35,7 +35,7 @@ public class Popup : MonoBehaviour {
 			this.Show();
 			State = ePopupStates.Visible;
 			tk2dButton.pAllButtonsBlocked = false;
-			m_Timer.StartTimer();
+			m_Timer.Start();
 			tk2dButton.pActiveParent = this.transform;
 		} else {
 			this.SetLocalPosition(OFF_SCREEN_POSITION);
@@ -51,8 +51,8 @@ public class Popup : MonoBehaviour {
 			this.Hide();
 			break;
 		case ePopupStates.Appearing:
-			v_DarkeningBackground.color = new Color(0,0,0,GameUtils.LerpEaseIn(0,DARKEN_STRENGTH,m_Timer.GetTimeLeftNormalized()));
-			transform.SetLocalPosition(GameUtils.LerpEaseIn(OFF_SCREEN_POSITION, ON_SCREEN_POSITION, m_Timer.GetTimeLeftNormalized()));
+			v_DarkeningBackground.color = new Color(0,0,0,GameUtils.LerpEaseIn(0,DARKEN_STRENGTH,m_Timer.Current_Progress_Get()));
+			transform.SetLocalPosition(GameUtils.LerpEaseIn(OFF_SCREEN_POSITION, ON_SCREEN_POSITION, m_Timer.Current_Progress_Get()));
 			if(m_Timer.IsFinished()) {
 				this.SetLocalPosition(ON_SCREEN_POSITION);
 				State = ePopupStates.Visible;
@@ -61,8 +61,8 @@ public class Popup : MonoBehaviour {
 			}
 			break;
 		case ePopupStates.Disappearing:
-			v_DarkeningBackground.color = new Color(0,0,0,GameUtils.LerpEaseOut(DARKEN_STRENGTH,0,m_Timer.GetTimeLeftNormalized()));
-			transform.SetLocalPosition(GameUtils.LerpEaseOut(ON_SCREEN_POSITION, OFF_SCREEN_POSITION, m_Timer.GetTimeLeftNormalized()));
+			v_DarkeningBackground.color = new Color(0,0,0,GameUtils.LerpEaseOut(DARKEN_STRENGTH,0,m_Timer.Current_Progress_Get()));
+			transform.SetLocalPosition(GameUtils.LerpEaseOut(ON_SCREEN_POSITION, OFF_SCREEN_POSITION, m_Timer.Current_Progress_Get()));
 			if(m_Timer.IsFinished()) {
 				this.SetLocalPosition(OFF_SCREEN_POSITION);
 				State = ePopupStates.Hidden;
@@ -86,7 +86,7 @@ public class Popup : MonoBehaviour {
 		this.SetLocalPosition(OFF_SCREEN_POSITION);
 		this.Show();
 		State = ePopupStates.Appearing;
-		m_Timer.SetTime(d_Instantly ? 0.0001f : TRANSITION_TIME, 0f);
+		m_Timer.StartNew(d_Instantly ? 0.0001f : TRANSITION_TIME, 0f);
 		v_DarkeningBackground.color = GameUtils.TransparentColor;
 		tk2dButton.pActiveParent = this.transform;
 		tk2dButton.pAllButtonsBlocked = true;
@@ -97,7 +97,7 @@ public class Popup : MonoBehaviour {
 			return;
 		GameUtils.pPause = false;
 		State = ePopupStates.Disappearing;
-		m_Timer.SetTime(d_Instantly ? 0.0001f : TRANSITION_TIME, 0f);
+		m_Timer.StartNew(d_Instantly ? 0.0001f : TRANSITION_TIME, 0f);
 		tk2dButton.pActiveParent = null;
 		tk2dButton.pAllButtonsBlocked = true;
 	}

@@ -30,11 +30,11 @@ public class PopupAchievement : Popup {
 		v_Container_Achievement.Hide();
 		v_Container_Hero.Show();
 		v_TextMesh_Title.SetText(this.ToDisplayText(EnumKey.Achievement_Popup_NewHero));
-		v_Container_Hero.GetObjectComponent<Animation2D>(0).PlayAnimation(true, CharacterHero.GetAnimationName(m_HeroUnlocked, Character.eAnimationFrames.Idle1), true);
+		v_Container_Hero.GetObjectComponent<Animation2D>(0).Initialize(true, CharacterHero.GetAnimationName(m_HeroUnlocked, Character.eAnimationFrames.Idle1), true);
 		v_Container_Hero.GetObjectComponent<Animation2D>(0).Pause ();
 		Shadow.AddShadow(ScreenBase.current.v_PrefabManager.v_Prefab_Shadow, v_Container_Hero.GetSprite(0));
-		v_Container_Hero.GetTextMesh(1).SetText(GameEnums.GetHeroStaticData(m_HeroUnlocked).characterName);
-		v_Container_Hero.GetTextMesh(2).SetText(TextTable.GetRaceName(GameEnums.GetHeroStaticData(m_HeroUnlocked).c_class));
+		v_Container_Hero.GetTextMesh(1).SetText(GameEnums.GetHeroStats(m_HeroUnlocked).Title);
+		v_Container_Hero.GetTextMesh(2).SetText(TextTable.GetRaceName(GameEnums.GetHeroStats(m_HeroUnlocked).Race));
 		StartGlitterAnim ();
 	}
 

@@ -62,14 +62,14 @@ public class PopupHelp : Popup
 				continue;
 			}
 
-			StatusEffectData statusEffectData_ = StatusDatabase.GetStatusEffectParams(eStatusEffect_);
-			int ticks_ = statusEffectData_.ticksInitial;
+			StatusEffectData statusEffectData_ = StatusDatabase.GetEffect(eStatusEffect_);
+			int ticks_ = statusEffectData_.Duration;
 			if(ticks_ > 0)
 				v_TextMesh_StatusEffects_Ticks.text += GlyphTables.GetPrimaryMarker() + "|" + ticks_;
 			v_TextMesh_StatusEffects_Ticks.text += "\n";
 			v_TextMesh_StatusEffects_StatusIcons.text += GlyphTables.GetStatusEffectName(eStatusEffect_) + "\n";
-			v_TextMesh_StatusEffects_StatusNames.text += statusEffectData_.name + "\n";
-			v_TextMesh_StatusEffects_Texts.text += ":|" + statusEffectData_.description + "\n";
+			v_TextMesh_StatusEffects_StatusNames.text += statusEffectData_.mName + "\n";
+			v_TextMesh_StatusEffects_Texts.text += ":|" + statusEffectData_.mInfo + "\n";
 		}
 		v_TextMesh_StatusEffects_Ticks.Commit();
 		v_TextMesh_StatusEffects_StatusIcons.Commit();

@@ -24,14 +24,14 @@ public class PopupQuestLog : Popup
     protected override void OnShown()
     {
         m_Timers = new Timer( Timer.eTimerModes.Toggle, 0.5f, true );
-        m_Timers.Reset();
+        m_Timers.Start();
     }
 
     protected override void OnUpdated()
     {
         if( GameState.Inventory2.Leader != null )
         {
-            v_MarkerCurrent.SetVisible( m_Timers.UpdateAndGet() );
+            v_MarkerCurrent.SetVisible( m_Timers.CalculateToggled() );
         }
         else
         {
@@ -63,8 +63,8 @@ public class PopupQuestLog : Popup
     {
         tk2dTextMesh display = v_Container_QuestLog.GetTextMesh( 0 );
         display.text = this.ToDisplayText( EnumKey.GUI_GL_T_Campaign ) + " " + (1 + (int)GameState.Inventory2.CurrentCampaign).ToString() + " (";
-        v_Container_QuestLog.GetTextMesh( 0 ).text += this.ToDisplayText( (EnumKey)((int)EnumKey.GUI_GL_T_Act1 + (int)GameState.Inventory2.CurrentCampaign) );
-        v_Container_QuestLog.GetTextMesh( 0 ).text += ")  " + GameUtils.QuoteChar + GameState.GetCurrentMapLocation().GetSettings().pcsLabel + GameUtils.QuoteChar;
+        v_Container_QuestLog.GetTextMesh( 0 ).text += this.ToDisplayText( (EnumKey)((int)EnumKey.Campaign_Difficulty_1 + (int)GameState.Inventory2.CurrentCampaign) );
+        v_Container_QuestLog.GetTextMesh( 0 ).text += ")  " + GameUtils.QuoteChar + GameState.GetCurrentMapLocation().GetRecordData().pcsLabel + GameUtils.QuoteChar;
 
         v_Container_QuestLog.GetTextMesh( 0 ).Commit();
         

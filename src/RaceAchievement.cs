@@ -14,7 +14,7 @@ public class RaceAchievement : AchievementCondition
         {
             foreach(HeroProfile hero in GameState.Inventory2.Heroes)
             {
-                if (hero.GetStats().race != _race)
+                if (hero.GetStats().Race != _race)
                     return false;
             }
             return true;

@@ -326,7 +326,7 @@ public class RoomTreasure : ScreenBase
                 {
                     for (int iii = 0; iii < heroes.Length; ++iii)
                     {
-                        ComponentExtensions.SetLocalX(heroes[iii], v_HeroXBeforeIntro[iii] + mTimer_Intro.GetPassedProcentageOfDuration() * (v_HeroX[iii] - v_HeroXBeforeIntro[iii]));
+                        ComponentExtensions.SetLocalX(heroes[iii], v_HeroXBeforeIntro[iii] + mTimer_Intro.Current_Progress_Get() * (v_HeroX[iii] - v_HeroXBeforeIntro[iii]));
                         if (mTimer_Blink.CalculateToggled() == true)
                         {
                             heroes[iii].SetIdleFrame(true);
@@ -372,7 +372,7 @@ public class RoomTreasure : ScreenBase
                         {
                             if (mChoice == TreasureChoice.DestroyChoice)
                             {
-                                mActiveHeroes[iii].AnimationBehavior.SetFacing(iii > 0 ? eDirections.Left : eDirections.Right);
+                                mActiveHeroes[iii].AnimationBehavior.SetDirection(iii > 0 ? eDirections.Left : eDirections.Right);
                             }
                         }
 
@@ -477,7 +477,7 @@ public class RoomTreasure : ScreenBase
                         for (int iii = 0; iii < mActiveHeroes.Count; ++iii)
                         {
                             mActiveHeroes[iii].AnimationBehavior.Stop();
-                            mActiveHeroes[iii].AnimationBehavior.SetFacing(eDirections.Right);
+                            mActiveHeroes[iii].AnimationBehavior.SetDirection(eDirections.Right);
                         }
                         mActiveHeroes.Clear();
                         ShowDecision();
@@ -489,7 +489,7 @@ public class RoomTreasure : ScreenBase
             #region Succeeding
             case TreasureRoomState.Succeeding:
                 {
-                    v_Obstacle.SetAlpha(1f - mTimer_Intro.GetPassedProcentageOfDuration());
+                    v_Obstacle.SetAlpha(1f - mTimer_Intro.Current_Progress_Get());
                     if (mTimer_Intro.IsFinished() && mSpawner_Nova.IsFinished() && mSpawner_Explosion.IsFinished())
                     {
                         mState = TreasureRoomState.Looting;
@@ -543,7 +543,7 @@ public class RoomTreasure : ScreenBase
                 {
                     for (int iii = 0; iii < heroes.Length; ++iii)
                     {
-                        ComponentExtensions.SetLocalX(heroes[iii], v_HeroX[iii] + mTimer_Intro.GetPassedProcentageOfDuration() * (v_HeroXAfterLeaving[iii] - v_HeroX[iii]));
+                        ComponentExtensions.SetLocalX(heroes[iii], v_HeroX[iii] + mTimer_Intro.Current_Progress_Get() * (v_HeroXAfterLeaving[iii] - v_HeroX[iii]));
                         if (mTimer_Blink.CalculateToggled() == true)
                         {
                             heroes[iii].SetIdleFrame(true);
@@ -726,7 +726,7 @@ public class RoomTreasure : ScreenBase
         mChoice = TreasureChoice.SingleHero;
         mActiveHeroes.Clear();
         mActiveHeroes.Add(heroes[heroIndex]);
-        mTimer_Blink.Restart();
+        mTimer_Blink.Start();
         v_Textmesh_Message.SetText(ComponentExtensions.First(mActiveHeroes).GetName() + " " + GetLocalizedText(EnumKey.TreasureRoom_Try));
         if (p_resuming == false)
         {
@@ -743,7 +743,7 @@ public class RoomTreasure : ScreenBase
             SaveManager.SaveCheckpoints();
         }
         ComponentExtensions.First(mActiveHeroes).MoveBehavior.MoveTo(ATTACK_POSITIONS_X[1], mHeroInAction);
-        ComponentExtensions.First(mActiveHeroes).AnimationBehavior.DoAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
+        ComponentExtensions.First(mActiveHeroes).AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
 
         RefreshGUI();
     }
@@ -755,7 +755,7 @@ public class RoomTreasure : ScreenBase
         mOutCome = eTreasureRoomOutcomes.Destroyed;
         SaveManager.SaveCheckpoints();
         mActiveHeroes.Clear();
-        mTimer_Blink.Restart();
+        mTimer_Blink.Start();
         v_Textmesh_Message.SetText(GetLocalizedText(EnumKey.TreasureRoom_Destroy_Intro));
 
         for (int iii = 0; iii < heroes.Length; ++iii)
@@ -764,7 +764,7 @@ public class RoomTreasure : ScreenBase
             if (characterHero.IsAlive())
             {
                 characterHero.MoveBehavior.MoveTo(ATTACK_POSITIONS_X[iii], mHeroInAction);
-                characterHero.AnimationBehavior.DoAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
+                characterHero.AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
                 mActiveHeroes.Add(characterHero);
             }
         }
@@ -813,7 +813,7 @@ public class RoomTreasure : ScreenBase
 
         for (int iii = 0; iii < mActiveHeroes.Count; ++iii)
         {
-            mActiveHeroes[iii].AnimationBehavior.DoAnimation(attackAnimation, mAttackRepeats, -1f);
+            mActiveHeroes[iii].AnimationBehavior.PlayAnimation(attackAnimation, mAttackRepeats, -1f);
         }
 
         mState = TreasureRoomState.ResolvingAttack;
@@ -922,7 +922,7 @@ public class RoomTreasure : ScreenBase
         for (int iii = 0; iii < mActiveHeroes.Count; ++iii)
         {
             mActiveHeroes[iii].MoveBehavior.MoveTo(v_HeroX[mActiveHeroes[iii].SlotIndex], mHeroInAction);
-            mActiveHeroes[iii].AnimationBehavior.DoAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
+            mActiveHeroes[iii].AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
         }
 
         mState = TreasureRoomState.HeroesRetreating;

@@ -424,21 +424,21 @@ public class SaveData : System.Object
             Character character = null;
             if (each.Context != null)
             {
-                character = each.Context.GetInstigator();
+                character = each.Context.GetLastTarget();
                 hasInstigator = true;
             }
             // Handling instigator state data
             if (character != null && character.IsFriendly())
             {
-                instigatorData = ((CharacterHero)each.Context.GetInstigator()).GetData();
-                if (each.Context.GetItem().IsConsumable())
+                instigatorData = ((CharacterHero)each.Context.GetLastTarget()).GetData();
+                if (each.Context.GetSourceItem().IsSkill())
                 {
-                    this.UsedItems.Add((int)each.Context.GetItem().GetItemActiveClass());
+                    this.UsedItems.Add((int)each.Context.GetSourceItem().GetItemActiveClass());
                     instigatorData.LuckBonus++;
                 }
                 else
                 {
-                    this.HeldItems.Add((int)each.Context.GetItem().GetItemActiveClass());
+                    this.HeldItems.Add((int)each.Context.GetSourceItem().GetItemActiveClass());
                 }
             }
             // Handling targets state data

@@ -358,9 +358,9 @@ public abstract class ScreenBase : MonoBehaviour
             {
                 switch (GameState.Inventory2.Items[i].ItemType)
                 {
-                    case eItemTypes.Active:
+                    case eItemTypes.Active2:
                         {
-                            items.Add(Item.CreateActiveItem(GameState.Inventory2.Items[i].ActiveItemRef));
+                            items.Add(Item.InstantiateItemActive(GameState.Inventory2.Items[i].ActiveItemRef));
                             items[i].GetComponentInChildren<tk2dButton>().ButtonDownEvent += OnItemButtonDown;
                             break;
                         }
@@ -434,7 +434,7 @@ public abstract class ScreenBase : MonoBehaviour
                     if (heroes[i].ActiveItems[ii] == removeDataReference)
                     {
                         heroes[i].ActiveItems[ii] = null;
-                        GameState.Inventory2.Shops[i].ActiveItems[ii] = null;
+                        GameState.Inventory2.Shops[i].Equipments2[ii] = null;
                     }
                 }
 
@@ -443,7 +443,7 @@ public abstract class ScreenBase : MonoBehaviour
                     if (heroes[i].PassiveItems[iii] == removeDataReference)
                     {
                         heroes[i].PassiveItems[iii] = null;
-                        GameState.Inventory2.Shops[i].PassiveItems[iii] = null;
+                        GameState.Inventory2.Shops[i].Accessories[iii] = null;
                     }
                 }
             }

@@ -117,16 +117,16 @@ public class Scrollbar : MonoBehaviour
         else
         {
             // Move to destination
-            if( m_Timer.GetAndUpdate() )
+            if( m_Timer.IsActive() )
             {
-                m_ScrollValue = m_ScrollValueComplete + GameUtils.RoundToInt( m_Timer.GetAmountComplete() * ( m_ScrollValueDestination - m_ScrollValueComplete ) );
+                m_ScrollValue = m_ScrollValueComplete + GameUtils.RoundToInt( m_Timer.Current_Progress_Get() * ( m_ScrollValueDestination - m_ScrollValueComplete ) );
 
                 tShow = true;
                 SetScrollValuePosition();
             }
 
             // Done? Stop
-            if( m_Timer.IsComplete() )
+            if( m_Timer.IsFinished() )
             {
                 m_Timer.Stop();
                 m_ScrollValue = m_ScrollValueDestination;
@@ -197,7 +197,7 @@ public class Scrollbar : MonoBehaviour
         }
         else
         {
-            m_Timer.SetProgression( Mathf.Abs( _ScrollValueDestination - m_ScrollValueDestination ) / v_ScrollSpeed, 0 );
+            m_Timer.StartNew( Mathf.Abs( _ScrollValueDestination - m_ScrollValueDestination ) / v_ScrollSpeed, 0 );
             m_ScrollValue = m_ScrollValueComplete;
         }
         m_ScrollValueDestination = _ScrollValueDestination;

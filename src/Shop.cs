@@ -121,7 +121,7 @@ public class Shop : MonoBehaviour
 			// 80 inside v_Container_Characters.
 			ComponentExtensions.SetLocalPosition(aChar, p_HeroPositions_Y[i], 0f, 0f);
 			//
-			aChar.AnimationBehavior.AnimationTurn(eDirections.Right);
+			aChar.AnimationBehavior.SetDirection(eDirections.Right);
 			aChar.SetSelectorVisible(true);
 			// Clicking a hero routes to EventSelectHero, which makes that hero the one whose
 			// equipment is shown.
@@ -129,8 +129,8 @@ public class Shop : MonoBehaviour
 		}
 		//
 		// Invoke shop owner's language based entry function
-		v_ShopOwner.AnimationStart(true, OwnerAnimationName, false);
-		v_ShopOwner.AnimationPlay();
+		v_ShopOwner.Initialize(true, OwnerAnimationName, false);
+		v_ShopOwner.Play();
 		//
 		// Setup shop title
 		v_ShopTitle.SetText(ShopTitle);
@@ -186,7 +186,7 @@ public class Shop : MonoBehaviour
 			ComponentExtensions.SetLocalPosition(aChar, p_HeroPositions_Offset[i]);
 			//
 			aChar.AnimationBehavior.Stop();
-			aChar.AnimationBehavior.AnimationTurn(p_HeroPositions_Direction);
+			aChar.AnimationBehavior.SetDirection(p_HeroPositions_Direction);
 			aChar.SetSelectorVisible(false);
 		}
 
@@ -243,12 +243,12 @@ public class Shop : MonoBehaviour
 			if(aChar.ActiveItems[0] != null)
 			{
 				ComponentExtensions.SetLocalPosition(aChar.ActiveItems[0], cActive0_X, cActive0_Y);
-				aChar.ActiveItems[0].SetOriginalScale(true);
+				aChar.ActiveItems[0].SetFlip(true);
 			}
 			if(aChar.ActiveItems[1] != null)
 			{
 				ComponentExtensions.SetLocalPosition(aChar.ActiveItems[1], cActive1_X, cActive1_Y);
-				aChar.ActiveItems[1].SetOriginalScale(false);
+				aChar.ActiveItems[1].SetFlip(false);
 			}
 			// Passive
 			if(aChar.PassiveItems[0] != null)
@@ -266,7 +266,7 @@ public class Shop : MonoBehaviour
 	{
 		// Go through all items and create a representation
 		p_ShopStock = new List<Item>();
-		// Creates one Item per data entry. Active2 items are made by Item.CreateActive; Passive
+		// Creates one Item per data entry. Active2 items are made by Item.InstantiateItemActive; Passive
 		// items are spawned from the prefab and filled in by UpdateVisuals. Other types add
 		// nothing, and p_ShopStock[i] uses the data index, so the two lists stay aligned only
 		// while every entry is Active2 or Passive.
@@ -275,7 +275,7 @@ public class Shop : MonoBehaviour
 			switch (ShopItemsData[i].ItemType)
 			{
 				case eItemTypes.Active2:
-				p_ShopStock.Add(Item.CreateActive(ShopItemsData[i].ActiveItemRef));
+				p_ShopStock.Add(Item.InstantiateItemActive(ShopItemsData[i].ActiveItemRef));
 				// Setup button
 				p_ShopStock[i].GetComponentInChildren<tk2dButton>().ButtonDownEvent += ButtonHandlerDelegate;
 				// Arrange item visually in a container
@@ -469,7 +469,7 @@ public class Shop : MonoBehaviour
 		v_Container_ShopStock.ScrollToEnd();
 		// Feedback is a menu sound plus a speech line that hides after 2 seconds.
 		ScreenBase.audioControl.PlayMenuSound(AudioControl.eSoundsMenu.Sell);		// Inverse
-		v_Speechbubble.SetSpeech(ComponentExtensions.ToDisplayText(this, EnumKey.Shop_SpeechSell), 2f, 0f);
+		v_Speechbubble.ShowText(ComponentExtensions.ToDisplayText(this, EnumKey.Shop_SpeechSell), 2f, 0f);
 	}
 	/// <summary>
 	/// Runs for items in shop stock. If gold is below the value, nothing happens; for example, 100
@@ -514,7 +514,7 @@ public class Shop : MonoBehaviour
 		v_Container_Backpack.ScrollToEnd();
 		// Plays with the purchase speech, mirroring the pairing in BuyItem.
 		ScreenBase.audioControl.PlayMenuSound(AudioControl.eSoundsMenu.Buy);	// Inverse
-		v_Speechbubble.SetSpeech(ComponentExtensions.ToDisplayText(this, EnumKey.Shop_SpeechBuy), 2f, 0f);
+		v_Speechbubble.ShowText(ComponentExtensions.ToDisplayText(this, EnumKey.Shop_SpeechBuy), 2f, 0f);
 	}
 
 	/// <summary>
@@ -538,11 +538,11 @@ public class Shop : MonoBehaviour
 		foreach(CharacterHero aChar in p_ScreenBase.heroes)
 		{
 			aChar.AnimationBehavior.Stop();
-			aChar.AnimationBehavior.AnimationTurn(eDirections.Right);
+			aChar.AnimationBehavior.SetDirection(eDirections.Right);
 		}
 		//
 		p_ShopHero = hero;
-		p_ShopHero.AnimationBehavior.AnimationStart(BehaviorAnimation.eAnimations.LoopWalking, 0, 0.2f);
+		p_ShopHero.AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 0, 0.2f);
 		
 		// Move selection marker
 		ComponentExtensions.SetLocalX(v_SelectionMarkerHero, ComponentExtensions.GetLocalPosition(hero).x);

@@ -83,14 +83,14 @@ public class Splashscreen : MonoBehaviour
 		switch (currentMode)
 		{
 			case SplashState.FadeIn:
-				v_Fading.SetAlpha(1-myTimer.GetCurrentTime());
-				if (myTimer.Finished())
+				v_Fading.SetAlpha(1-myTimer.Current_Progress_Get());
+				if (myTimer.IsFinished())
 				{
 					currentMode = SplashState.Display;
 					v_Fading.SetAlpha(0);
 					if(SkipIntro)
 					{
-						myTimer.Restart(0.1f, 0f);
+						myTimer.StartNew(0.1f, 0f);
 					}
 					else
 					{
@@ -99,7 +99,7 @@ public class Splashscreen : MonoBehaviour
 						{
 							tmp = TITLE_SCREEN_SHOW_TIME_MOBILE;
 						}
-						myTimer.Restart(tmp, 0f);
+						myTimer.StartNew(tmp, 0f);
 					}
 
 					SkipIntro = false;
@@ -108,7 +108,7 @@ public class Splashscreen : MonoBehaviour
 
 			case SplashState.Display:
 			{
-				if (myTimer.Finished())
+				if (myTimer.IsFinished())
 				{
 					if (hasLanguagePrefSaved)
 					{
@@ -154,7 +154,7 @@ public class Splashscreen : MonoBehaviour
 			}
 
 			case SplashState.LoadTitle:
-				if (myTimer.Finished())
+				if (myTimer.IsFinished())
 				{
 					GameUtils.LoadScene(eScenes.eSceneTitleMenu);
 				}
@@ -167,7 +167,7 @@ public class Splashscreen : MonoBehaviour
 	{
 		v_Frame.Hide();
 		currentMode = SplashState.LoadTitle;
-		myTimer.Restart(0.1f, 0f);
+		myTimer.StartNew(0.1f, 0f);
 	}
 
 	public void EventCheckboxEnglish()
@@ -200,7 +200,7 @@ public class Splashscreen : MonoBehaviour
 			{
 				v_Frame.Show();
 				currentMode = SplashState.ResolutionSelect;
-				myTimer.Restart(0.1f, 0f);
+				myTimer.StartNew(0.1f, 0f);
 				
 				myOptionsResolutionCurrent.Show();
 				myOptionsResolutionCurrent.SetLocalPosition(160f, 120f);

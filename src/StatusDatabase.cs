@@ -21,7 +21,7 @@ public static class StatusDatabase
 		for (int i = 1; i < 17; i++) // start at 1
 		{
 			StatusEffectData SE = new StatusEffectData((eStatusEffects)i);
-			SE.mIsEnabled = aDBReader.ReadInt();
+			SE.Duration = aDBReader.ReadInt();
 			SE.mName = SaveManager.ReadLocalizedString(aDBReader);
 			SE.mInfo = SaveManager.ReadLocalizedString(aDBReader);
 			gDatabase[i] = SE;

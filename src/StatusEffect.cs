@@ -76,7 +76,7 @@ public abstract class StatusEffect
 
 	public virtual void Initialize(Character target, eStatusEffects status, EncryptedReader reader)
 	{
-		Data = StatusDatabase.GetStatusData(status);
+		Data = StatusDatabase.GetEffect(status);
 		Target = target;
 		if (reader == null)
 		{

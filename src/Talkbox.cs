@@ -103,8 +103,8 @@ public class Talkbox : MonoBehaviour
 					v_NPC_Level_Icon.v_Frames += "," + nextLevel.ToString();
 				}
 
-				v_NPC_Level_Icon.StartAnimation(true, string.Empty, false);
-				v_NPC_Level_Icon.PlayForward();
+				v_NPC_Level_Icon.Initialize(true, string.Empty, false);
+				v_NPC_Level_Icon.Play();
 
 			}break;
 		case TalkSource.NpcQuestTalk:
@@ -196,18 +196,18 @@ public class Talkbox : MonoBehaviour
 			if (m_LineType != TalkSource.Dialogue || m_ButtonOption != TalkState.Idle)
 			{
 				v_MarkerAnimation.SetVisible(!cancellable);
-				v_MarkerAnimation.PlayAt("TextMarkerEnd_1");
+				v_MarkerAnimation.Initialize(true, "TextMarkerEnd_1", true);
 			}
 			else
 			{
 				v_MarkerAnimation.Show();
-				v_MarkerAnimation.PlayAt("TextMarkerNext_1");
+				v_MarkerAnimation.Initialize(true, "TextMarkerNext_1", true);
 			}
 		}
 		else
 		{
 			v_MarkerAnimation.Show();
-			v_MarkerAnimation.PlayAt("TextMarkerNext_1");
+			v_MarkerAnimation.Initialize(true, "TextMarkerNext_1", true);
 		}
 
         v_TalkingName.SetLocalX(cMAX_SCALE_NORMAL);
@@ -230,7 +230,7 @@ public class Talkbox : MonoBehaviour
 				v_TalkingQuestName.SetLocalX(cMAX_SCALE_NAMETAG);
 				v_TalkingDungeonName.SetLocalX(cMAX_SCALE_NAMETAG);
 			}
-			v_TalkingName.text = talkingNPC.GetNameLocl();
+			v_TalkingName.text = talkingNPC.GetName();
 
 			if (ShowNextStageLevelText())
 			{

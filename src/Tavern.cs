@@ -311,7 +311,7 @@ public class Tavern : ScreenBase
                     m_KeeperSpeechBubble = Extensions.ComponentExtensions.First<NPC>(m_BarKeepers).v_SpeechBubble;
                     if (!m_KeeperSpeechBubble.IsVisible())
                     {
-                        m_KeeperSpeechBubble.BecomeVisible(Extensions.ComponentExtensions.First<NPC>(m_BarKeepers), 0f);
+                        m_KeeperSpeechBubble.Show(Extensions.ComponentExtensions.First<NPC>(m_BarKeepers), 0f);
                     }
                 }
                 break;
@@ -364,7 +364,7 @@ public class Tavern : ScreenBase
         {
             if (i < m_HeroesToHire.Count)
             {
-                v_HeroDisplays[i].ShowHero(m_HeroesToHire[i]);
+                v_HeroDisplays[i].SetHero(m_HeroesToHire[i]);
             }
             else
             {
@@ -458,7 +458,7 @@ public class Tavern : ScreenBase
 
         // Heroes are gone, show NPC
 
-        if (m_BehaviorHeroesToGoToDungeon.Count == 0 && heroesInStandingState == 0 && v_DoorBottom.IsOpen() && !v_DoorBottom.IsMoving() && !m_TimerNPCGoesAway.IsRunning() && !m_TimerNPCGoesAway.IsFinished())
+        if (m_BehaviorHeroesToGoToDungeon.Count == 0 && heroesInStandingState == 0 && v_DoorBottom.IsOpen() && !v_DoorBottom.IsMoving() && !m_TimerNPCGoesAway.IsActive() && !m_TimerNPCGoesAway.IsFinished())
         {
             Extensions.ComponentExtensions.Show(m_BouncingObject);
             m_TimerNPCGoesAway.Start();
@@ -468,7 +468,7 @@ public class Tavern : ScreenBase
         {
             m_BouncingObject.WalkTo(TIMER_NPC_WANTS_TO_TALK, 3f);
             m_State = TavernState.Talking;
-            m_TimerNPCGoesAway.Restart(3f, 0f);
+            m_TimerNPCGoesAway.StartNew(3f, 0f);
         }
     }
 
@@ -484,7 +484,7 @@ public class Tavern : ScreenBase
 
     private void InitiateHirableHeroes()
     {
-        BehaviorTavernHero.ResetAll();
+        BehaviorTavernHero.ClearSpots();
 
         // How many heroes are there to hire?
 
@@ -737,7 +737,7 @@ public class Tavern : ScreenBase
     {
         if (m_KeeperSpeechBubble != null)
         {
-            m_KeeperSpeechBubble.Interrupt();
+            m_KeeperSpeechBubble.HideDialog();
         }
 
         Extensions.ComponentExtensions.Hide(v_Container_InterfaceDecision);
@@ -828,7 +828,7 @@ public class Tavern : ScreenBase
                 CharacterHero hero = heroes[i];
                 if (hero.IsAlive())
                 {
-                    v_Effects[i].Play(Extensions.ComponentExtensions.GetLocalPosition(hero).x, Extensions.ComponentExtensions.GetLocalPosition(hero).y + 20f, m_DrinkEffect, 0f);
+                    v_Effects[i].ShowAt(Extensions.ComponentExtensions.GetLocalPosition(hero).x, Extensions.ComponentExtensions.GetLocalPosition(hero).y + 20f, m_DrinkEffect, 0f);
                 }
             }
 
@@ -987,7 +987,7 @@ public class Tavern : ScreenBase
             Extensions.ComponentExtensions.SetLocalPosition(hero.ActiveSkills[i], v_HeroSkillsPopupPositions[i]);
             Extensions.ComponentExtensions.Show(hero.ActiveSkills[i]);
 
-            v_TextmeshHeroSkillNames[i].text = hero.ActiveSkills[i].GetDisplayName(true);
+            v_TextmeshHeroSkillNames[i].text = hero.ActiveSkills[i].GetDescription(true);
             v_TextmeshHeroSkillNames[i].Commit();
         }
 

@@ -213,10 +213,10 @@ public class Temple : ScreenBase {
 			lChar.AddMoveBehavior();
 			// Target x is 95 plus the offset: 127, 95 and 63 for heroes 0 to 2, keeping the
 			// spacing they started with.
-			lChar.MoveBehavior.SetMoveTarget(DISTANCE_NPC_SPEECHBUBBLE + STOP_ORDER_OFFSET[i], HeroWalkDistance);
+			lChar.MoveBehavior.WalkToX(DISTANCE_NPC_SPEECHBUBBLE + STOP_ORDER_OFFSET[i], HeroWalkDistance);
 
 			lChar.AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
-			lChar.AnimationBehavior.ForceDirection(eDirections.Right);
+			lChar.AnimationBehavior.SetDirection(eDirections.Right);
 		}
 	}
 
@@ -234,9 +234,9 @@ public class Temple : ScreenBase {
 		NPC npc = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
 		npc.SetParent(v_ContainerNPCs);
 		npc.SetLocalPosition(GAMEOD_NPC_X_POS, 0, -4);
-		npc.SetNpcData(GameState.GetNpcData(NpcData2.TempleGoddess), false, 0f, 0f);
+		npc.Setup(GameState.GetNpcData(NpcData2.TempleGoddess), false, 0f, 0f);
 		// Faces left, toward the heroes who enter from the left.
-		npc.ForceDirection(eDirections.Left);
+		npc.SetFacing(eDirections.Left);
 
 		fNPCs.Add(npc);
 	}
@@ -249,7 +249,7 @@ public class Temple : ScreenBase {
 
 	private void ChangeCharactersWalkDirectionInTempel(eDirections direction) {
 		for (int i = 0; i < heroes.Length; i++) {
-			heroes[i].AnimationBehavior.ForceDirection(direction);
+			heroes[i].AnimationBehavior.SetDirection(direction);
 		}
 	}
 
@@ -407,8 +407,8 @@ public class Temple : ScreenBase {
 			CharacterHero lChar = heroes[i];
 
 			lChar.AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
-			lChar.AnimationBehavior.ForceDirection(eDirections.Left);
-			lChar.MoveBehavior.SetMoveTarget(WALKING_STOP_OUT_OF_TEMPLE + STOP_ORDER_OFFSET[i], HeroWalkDistance);
+			lChar.AnimationBehavior.SetDirection(eDirections.Left);
+			lChar.MoveBehavior.WalkToX(WALKING_STOP_OUT_OF_TEMPLE + STOP_ORDER_OFFSET[i], HeroWalkDistance);
 		}
 
 		fState = TempleState.Leaving;
@@ -422,7 +422,7 @@ public class Temple : ScreenBase {
 	/// </summary>
 	private void SetGUITalking() {
 		if (fSpeechBubble != null) {
-			fSpeechBubble.Close();
+			fSpeechBubble.HideDialog();
 		}
 
 		fState = TempleState.Talking;
@@ -444,7 +444,7 @@ public class Temple : ScreenBase {
 		// shop, cancelling a revive, or the end of the revive effect.
 		for (int i = 0; i < heroes.Length; i++) {
 			heroes[i].AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopStanding, 1, -1f);
-			heroes[i].AnimationBehavior.ForceDirection(eDirections.Right);
+			heroes[i].AnimationBehavior.SetDirection(eDirections.Right);
 		}
 
 		fState = TempleState.Decision;
@@ -509,7 +509,7 @@ public class Temple : ScreenBase {
 			}
 		}
 		else if (fState != TempleState.Leaving) {
-			fSpeechBubble.Close();
+			fSpeechBubble.HideDialog();
 		}
 	}
 
@@ -600,7 +600,7 @@ public class Temple : ScreenBase {
 		fReviveState = ReviveStage.RayIn;
 
 		// The ray fades in over 1.5 seconds, starting from alpha 0.
-		fReviveTimer.SetTime(REVIVE_TIME_RAY, 0);
+		fReviveTimer.StartNew(REVIVE_TIME_RAY, 0);
 
 		//Container Effect - intialize
 		v_Container_ReviveEffect.Show();
@@ -677,13 +677,13 @@ public class Temple : ScreenBase {
 			case ReviveStage.RayIn:
 				// The ray alpha follows the timer factor; RayOut uses 1 minus the factor to mirror
 				// this fade.
-				ComponentExtensions.SetAlpha(v_ReviveEffect_Ray, fReviveTimer.GetMulFac());
+				ComponentExtensions.SetAlpha(v_ReviveEffect_Ray, fReviveTimer.Current_Progress_Get());
 
 				if (fReviveTimer.IsFinished()) {
-					fReviveTimer.SetTime(REVIVE_TIME_PEAK, 0);
+					fReviveTimer.StartNew(REVIVE_TIME_PEAK, 0);
 					// The sway period is 6 / (8 - 0.5) = 0.8 seconds, so the reaper swings about
 					// seven and a half times during the 6-second descent.
-					fReviveTimerPeak.SetTime(REVIVE_TIME_PEAK / (REVIVE_EFFECT_PEAK_SCALE - 0.5f), 0);
+					fReviveTimerPeak.StartNew(REVIVE_TIME_PEAK / (REVIVE_EFFECT_PEAK_SCALE - 0.5f), 0);
 					// The burst runs from y 170 to y 16 over the same 6 seconds, matching the
 					// reaper's path.
 					fReviveReaperEffect.InitBurst(new Vector2(0, 170), new Vector2(0, 16), fReviveEffectSet, REVIVE_TIME_PEAK);
@@ -697,10 +697,10 @@ public class Temple : ScreenBase {
 				v_ReviveEffect_Reaper.FlipX(!fReviveTimerPeak.GetLerpForward());
 
 				// The reaper eases from y 170 down to y 16 over the 6-second peak.
-				v_ReviveEffect_Reaper.SetLocalY(GameUtils.LerpEaseInOut(170, 16, fReviveTimer.GetMulFac()));
+				v_ReviveEffect_Reaper.SetLocalY(GameUtils.LerpEaseInOut(170, 16, fReviveTimer.Current_Progress_Get()));
 
 				if (fReviveTimer.IsFinished()) {
-					fReviveTimer.SetTime(REVIVE_TIME_PEAK_END, 0);
+					fReviveTimer.StartNew(REVIVE_TIME_PEAK_END, 0);
 					fReviveTimerPeak.SetFinished();
 					fReviveState = ReviveStage.ReaperOut;
 
@@ -711,15 +711,15 @@ public class Temple : ScreenBase {
 				break;
 			case ReviveStage.ReaperOut:
 				// The reaper fades out over 1 second while the ray stays fully visible.
-				v_ReviveEffect_Reaper.SetAlpha(1 - fReviveTimer.GetMulFac());
+				v_ReviveEffect_Reaper.SetAlpha(1 - fReviveTimer.Current_Progress_Get());
 
 				if (fReviveTimer.IsFinished()) {
-					fReviveTimer.SetTime(REVIVE_TIME_RAY, 0);
+					fReviveTimer.StartNew(REVIVE_TIME_RAY, 0);
 					fReviveState = ReviveStage.RayOut;
 				}
 				break;
 			case ReviveStage.RayOut:
-				ComponentExtensions.SetAlpha(v_ReviveEffect_Ray, 1 - fReviveTimer.GetMulFac());
+				ComponentExtensions.SetAlpha(v_ReviveEffect_Ray, 1 - fReviveTimer.Current_Progress_Get());
 
 				if (fReviveTimer.IsFinished()) {
 					// The effect lasts 1.5 + 6 + 1 + 1.5 = 10 seconds in total before returning to

@@ -53,7 +53,7 @@ public class TitleMenu : ScreenBase
         m_AbandonCountdown = new Timer(Timer.eTimerModes.Once, SHOW_START_BUTTON_DELAY, true);
         m_Blinker = new Timer(Timer.eTimerModes.Toggle, GAME_TIP_SWITCH_INTERVAL / 4, false);
         m_LogoFallTimer = new Timer(Timer.eTimerModes.Once, GAME_TIP_SWITCH_INTERVAL, false);
-        m_LogoFallTimer.Enable();
+        m_LogoFallTimer.Start();
         m_ButtonContinueSprite = v_Button_Continue.GetComponent<tk2dSprite>();
 
         v_Buttons[0].SetLocalPosition(v_Buttons[1].GetLocalPosition());              
@@ -72,7 +72,7 @@ public class TitleMenu : ScreenBase
     protected override void RunScreen()
     {        
         // Logo fall down
-        if (m_LogoFallTimer.IsActive()) v_Logo.SetLocalY(GameUtils.Lerp(LogoTopYPosition, LogoBottomYPosition, m_LogoFallTimer.GetProgress()));        
+        if (m_LogoFallTimer.IsActive()) v_Logo.SetLocalY(GameUtils.Lerp(LogoTopYPosition, LogoBottomYPosition, m_LogoFallTimer.Current_Progress_Get()));        
         if (m_LogoFallTimer.IsFinished())
         {
             v_Logo.SetLocalY(LogoBottomYPosition);
@@ -84,7 +84,7 @@ public class TitleMenu : ScreenBase
         // Button - Continue has a game saved
         if (m_Blinker.IsActive())
         {
-            if (m_Blinker.IsToggled())            
+            if (m_Blinker.CalculateToggled())            
                 m_ButtonContinueSprite.color = Color.white;            
             else            
                 m_ButtonContinueSprite.color = Color.green;            
@@ -96,7 +96,7 @@ public class TitleMenu : ScreenBase
             if (m_AbandonCountdown.IsActive())
             {
                 v_Button_Popup_NewGameStart.enabled = false;
-                v_Button_Popup_NewGameStart.SetText(GameUtils.RoundToInt((1f - m_AbandonCountdown.GetProgress()) * SHOW_START_BUTTON_DELAY).ToString());                
+                v_Button_Popup_NewGameStart.SetText(GameUtils.RoundToInt((1f - m_AbandonCountdown.Current_Progress_Get()) * SHOW_START_BUTTON_DELAY).ToString());                
             }
             else if (!v_Button_Popup_NewGameStart.enabled)
             {
@@ -133,12 +133,12 @@ public class TitleMenu : ScreenBase
         if (SaveManager.HasSaveFiles())
         {
             v_Button_Continue.SetEnabled(true, true);
-            m_Blinker.Enable();
+            m_Blinker.Start();
         }
         else
         {
             v_Button_Continue.SetEnabled(false, true);
-            m_Blinker.Disable();
+            m_Blinker.Stop();
         }
     }
 
@@ -151,7 +151,7 @@ public class TitleMenu : ScreenBase
         {           
             v_Campaigns[i].v_Objects[1].GetComponent<tk2dTextMesh>().SetText(NpcData2.Get(NpcData2.KeyPrefix + (i + 1).ToString()).GetLevel(1).Name);
             tk2dButton _Button = v_Campaigns[i].v_Objects[2].GetComponent<tk2dButton>();
-            _Button.SetText(GetLocalizedText(EnumKey.GUI_GL_T_Campaign) + " "+ (i + 1).ToString() + "\n("+GetLocalizedText(EnumKey.CampaignName_01 + i)+") ");
+            _Button.SetText(GetLocalizedText(EnumKey.GUI_GL_T_Campaign) + " "+ (i + 1).ToString() + "\n("+GetLocalizedText(EnumKey.Campaign_Difficulty_1 + i)+") ");
 
             if (BattleLog.IsCampaignUnlocked((SaveData.eCampaigns)i))
             {
@@ -208,7 +208,7 @@ public class TitleMenu : ScreenBase
         {
             // Start a new game counting down, 
             // to ensure the save game will not be aborted by mistake
-            m_AbandonCountdown.Enable();
+            m_AbandonCountdown.Start();
             v_Popup_AbandonGame.Open();
             v_Button_Popup_NewGameStart.SetEnabled(false, true);
         }

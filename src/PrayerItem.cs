@@ -1,0 +1,7 @@
+public class PrayerItem : NamedItem
+{
+	public PrayerItem(ActiveItems.eItemActiveClasses a_class)
+		: base(a_class)
+	{
+	}
+}

@@ -1,0 +1,98 @@
+// Stand-in for 2D Toolkit's tk2dBaseSprite, with the game's additions to it (FlipX as a method, IsFlippedX,
+// GetFrameCount, SetRandomFrame, iEfShadow). Nothing is drawn: a sprite keeps its collection, the id (and so the
+// name) of the sprite it shows, its colour and its mesh scale, whose x sign is the horizontal flip.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class tk2dBaseSprite : MonoBehaviour
+{
+	/// <summary>Shadow modes of text meshes; they are values of the text mesh's shadow mode.</summary>
+	public static class iEfShadow
+	{
+		// The shadow drawn under the text.
+		public const tk2dSpriteDefinition.ForceMode Under = tk2dSpriteDefinition.ForceMode.With;
+	}
+
+	private tk2dSpriteCollectionData m_Collection;
+	private int m_SpriteId;
+	private Color m_Color = Color.white;
+	private Vector3 m_Scale = Vector3.one;
+
+	/// <summary>The collection the sprite ids refer to; null means the shared table of blank art.</summary>
+	internal tk2dSpriteCollectionData Collection
+	{
+		get { return m_Collection; }
+		set { m_Collection = value; }
+	}
+
+	internal tk2dSpriteNames Names
+	{
+		get { return m_Collection != null ? m_Collection.Names : tk2dSpriteNames.Shared; }
+	}
+
+	/// <summary>The name of the sprite shown (null when the id has no name).</summary>
+	internal string CurrentSpriteName
+	{
+		get { return Names.GetName(m_SpriteId); }
+	}
+
+	/// <summary>The mesh scale; a negative x mirrors the sprite.</summary>
+	internal Vector3 Scale
+	{
+		get { return m_Scale; }
+		set { m_Scale = value; }
+	}
+
+	public Color color
+	{
+		get { return m_Color; }
+		set { m_Color = value; }
+	}
+
+	public int spriteId
+	{
+		get { return m_SpriteId; }
+		set { m_SpriteId = value; }
+	}
+
+	public void SetSprite(string name)
+	{
+		spriteId = GetSpriteIdByName(name);
+	}
+
+	public void SetSprite(int newSpriteId)
+	{
+		spriteId = newSpriteId;
+	}
+
+	public int GetSpriteIdByName(string name)
+	{
+		return Names.GetId(name);
+	}
+
+	public void FlipX(bool flip)
+	{
+		m_Scale.x = flip ? -Mathf.Abs(m_Scale.x) : Mathf.Abs(m_Scale.x);
+	}
+
+	public bool IsFlippedX()
+	{
+		return m_Scale.x < 0f;
+	}
+
+	/// <summary>How many sprites of the collection have names starting with the prefix (the frames of one animation).</summary>
+	public int GetFrameCount(string prefix)
+	{
+		return Names.NamesWithPrefix(prefix).Count;
+	}
+
+	/// <summary>Shows one of the sprites whose names start with the prefix, chosen at random; none known, no change.</summary>
+	public void SetRandomFrame(string prefix)
+	{
+		List<string> frames = Names.NamesWithPrefix(prefix);
+		if (frames.Count > 0)
+		{
+			SetSprite(frames[Random.Range(0, frames.Count)]);
+		}
+	}
+}

@@ -1,0 +1,84 @@
+// Stand-in for 2D Toolkit's tk2dTextMesh, with the game's additions (SetText, SetColor, _shadowMode). Nothing is
+// drawn: the text is what the screen shows. Commit builds the "mesh", i.e. measures the committed text with a
+// fixed-width font (CharWidth per character, LineHeight per line).
+using UnityEngine;
+
+public class tk2dTextMesh : MonoBehaviour
+{
+	internal const float CharWidth = 4f;
+	internal const float LineHeight = 8f;
+
+	// Whether a shadow is drawn under the text (tk2dBaseSprite.iEfShadow.Under is ForceMode.With).
+	public tk2dSpriteDefinition.ForceMode _shadowMode = tk2dSpriteDefinition.ForceMode.Without;
+
+	private string m_Text = string.Empty;
+	private Color m_Color = Color.white;
+	private bool m_NeedsCommit;
+	private Vector2 m_MeshDimensions;
+
+	public string text
+	{
+		get { return m_Text; }
+		set
+		{
+			m_Text = value;
+			m_NeedsCommit = true;
+		}
+	}
+
+	public Color color
+	{
+		get { return m_Color; }
+		set
+		{
+			m_Color = value;
+			m_NeedsCommit = true;
+		}
+	}
+
+	/// <summary>Size of the mesh built by the last Commit.</summary>
+	internal Vector2 MeshDimensions
+	{
+		get { return m_MeshDimensions; }
+	}
+
+	/// <summary>True while text or colour changed since the last Commit.</summary>
+	internal bool NeedsCommit
+	{
+		get { return m_NeedsCommit; }
+	}
+
+	public void SetText(string newText)
+	{
+		text = newText;
+		Commit();
+	}
+
+	public void SetColor(Color newColor)
+	{
+		color = newColor;
+		Commit();
+	}
+
+	public void Commit()
+	{
+		m_MeshDimensions = GetMeshDimensionsForString(m_Text);
+		m_NeedsCommit = false;
+	}
+
+	/// <summary>Width of the longest line and height of all lines, in the fixed-width font.</summary>
+	public Vector2 GetMeshDimensionsForString(string str)
+	{
+		if (string.IsNullOrEmpty(str))
+		{
+			return Vector2.zero;
+		}
+		string[] lines = str.Split('\n');
+		int longest = 0;
+		for (int i = 0; i < lines.Length; i++)
+		{
+			longest = Mathf.Max(longest, lines[i].Length);
+		}
+		return new Vector2(longest * CharWidth, lines.Length * LineHeight);
+	}
+}
