@@ -30,9 +30,9 @@ public class Animation2D : MonoBehaviour
     public void Initialize(bool loop, string spriteName, bool playNow)
     {
         mSprite = GetComponent<tk2dSprite>();
-        if (spriteName == string.Empty)
+        if (spriteName == string.Empty && mSprite.CurrentSprite != null)
         {
-            spriteName = mSprite.CurrentSprite.name;
+            spriteName = mSprite.CurrentSprite.name ?? string.Empty;
         }
 
         mGroup = spriteName;
@@ -44,7 +44,7 @@ public class Animation2D : MonoBehaviour
         }
 
         mFrameNames = new List<string>();
-        if (v_Frames != string.Empty)
+        if (!string.IsNullOrEmpty(v_Frames))
         {
             foreach (string frame in v_Frames.Split(','))
             {
@@ -59,7 +59,7 @@ public class Animation2D : MonoBehaviour
                 mFrameNames.Add(mGroup + "_" + i.ToString());
             }
 
-            if (mFrameNames.Count == 0)
+            if (mFrameNames.Count == 0 && spriteName != string.Empty)
             {
                 mFrameNames.Add(spriteName);
             }
@@ -88,7 +88,7 @@ public class Animation2D : MonoBehaviour
     public void Stop()
     {
         mPlaying = false;
-        if (mFrameNames.Count > 0)
+        if (mSprite != null)
         {
             ShowFrame(0);
         }
@@ -144,10 +144,14 @@ public class Animation2D : MonoBehaviour
         }
     }
 
+    // an animation without frames keeps the sprite as it is
     private void ShowFrame(int frame)
     {
         mCurrentFrame = frame;
         mFrameTime = 0f;
-        mSprite.SetSprite(mFrameNames[frame]);
+        if (frame < mFrameNames.Count)
+        {
+            mSprite.SetSprite(mFrameNames[frame]);
+        }
     }
 }

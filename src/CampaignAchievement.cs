@@ -12,7 +12,7 @@ public class CampaignAchievement : AchievementCondition
 
     public override bool MatchesHeroCondition()
     {
-        if (GameState.IsCurrentGame()
+        if (GameState.IsValid()
             && GameState.Inventory2.GetTotalVictories() == _campaignsDone
             && (int)GameState.Inventory2.CurrentCampaign >= (int)_campaignDone)
             return true;

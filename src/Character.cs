@@ -61,7 +61,7 @@ public abstract class Character : MonoBehaviour {
 
 		HitAnimation = GetComponent<DamageAnimation>();
 		AnimationSync = GetComponent<Animation2DSync>();
-		Shadow.CreateShadow(PrefabManager.pPrefabManagerGlobalInstance.v_Prefab_Shadow, Sprite);
+		Shadow.AddShadow(PrefabManager.pPrefabManagerGlobalInstance.v_Prefab_Shadow, Sprite);
 
 		mStatusEffectBadChances = new List<bool>();
 		mStatusEffectGoodChances = new List<bool>();

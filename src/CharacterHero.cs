@@ -18,7 +18,7 @@ public class CharacterHero : Character
 
 	private Vector3 v_SpeechBubbleDefaultPosition;
 
-	public BattleGUI.ePageHeroes BattleUi;
+	public BattleGUI.Tabulator BattleUi;
 	public bool IsDefeated;
 
 	public BehaviorAnimation AnimationBehavior;

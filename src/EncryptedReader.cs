@@ -29,7 +29,7 @@ public class EncryptedReader : SaveEncryption, System.IDisposable
             using (CryptoStream cs = new CryptoStream(_data, ic, CryptoStreamMode.Read))
             {                
                 byte[] data = new byte[_data.Length];                
-                cs.Read(data, 0, data.Length);
+                cs.ReadAtLeast(data, data.Length, false);
                 MemoryStream ms = new MemoryStream(data);
                 reader = new BinaryReader(ms);
             }

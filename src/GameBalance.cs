@@ -87,7 +87,7 @@ public static class GameBalance
 
     public static void Recalculate()
     {
-        int level = GameState.GetLevel();
+        int level = GameState.GetCompletedDungeons();
         mLevelFactor = level * 8f;
         if (GameState.IsSaveLoaded() && (int)GameState.Inventory2.Region < 8)
         {

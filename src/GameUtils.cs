@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
+using Extensions;
 
 public static class GameUtils
 {
@@ -57,13 +58,6 @@ public static class GameUtils
 	public static readonly char MicroSignChar = 'µ';
 
     public static bool pPause = false;
-
-    public enum eScenes
-    {
-        z_error = 0,
-
-        a_0_start = 10,
-    }
     #endregion
 
 

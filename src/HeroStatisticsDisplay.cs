@@ -8,7 +8,7 @@ using UnityEngine;
 
 public class HeroStatisticsDisplay : MonoBehaviour
 {
-    public void ShowStatistics(HeroBattleStatistics stats)
+    public void ShowStatistics(DeadHeroData stats)
     {
         tk2dTextMesh text = GetComponentInChildren<tk2dTextMesh>();
 

@@ -161,7 +161,7 @@ public class Inventory : ScreenBase
         {
             v_Popup_LevelGained.Open();
         }
-        if (GameState.Inventory2.CurrentRoom == DialogSlot.Slot0 && GameState.GetCompletedDungeons() < 4)
+        if (GameState.Inventory2.Region == DialogSlot.Slot0 && GameState.GetCompletedDungeons() < 4)
         {
             Extensions.ComponentExtensions.Last(heroes).v_SpeechBubble.ShowText(GetLocalizedText(EnumKey.Inventory_MessageHeroReorder), 15f, 2f);
         }
@@ -300,7 +300,7 @@ public class Inventory : ScreenBase
     {
         for (int i = 0; i < heroes.Length; i++)
         {
-            if (heroes[i].IsAlive() == true && (int)GameState.Inventory2.Shops[i].Experience > 0)
+            if (heroes[i].IsAlive() == true && (int)GameState.Inventory2.Heroes[i].Experience > 0)
             {
                 Extensions.ComponentExtensions.Show(v_LevelUpMarkers[i]);
             }
@@ -571,12 +571,12 @@ public class Inventory : ScreenBase
                                     active_index = 1;
                                 }
                                 pSelectedHero.ActiveItems[active_index] = null;
-                                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[active_index] = null;
+                                GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[active_index] = null;
                                 break;
                             case eItemTypes.Passive:
                                 int passive_index = (int)pDraggedItem.PassiveItem.GetPassiveType();
                                 pSelectedHero.PassiveItems[passive_index] = null;
-                                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Accessories[passive_index] = null;
+                                GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Accessories[passive_index] = null;
                                 break;
                             default:
                                 break;
@@ -620,16 +620,16 @@ public class Inventory : ScreenBase
             if (pDraggedItem == pSelectedHero.ActiveItems[0])
             {
                 pSelectedHero.ActiveItems[0] = pSelectedHero.ActiveItems[1];
-                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[0] = GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[1];
+                GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[0] = GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[1];
             }
             else
             {
                 pSelectedHero.ActiveItems[1] = pSelectedHero.ActiveItems[0];
-                GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[1] = GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[0];
+                GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[1] = GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[0];
             }
         }
         pSelectedHero.ActiveItems[aIndex] = pDraggedItem.ActiveItem;
-        GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Equipments2[aIndex] = pDraggedItem.ActiveItem.GetItemData();
+        GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[aIndex] = pDraggedItem.ActiveItem.GetItemData();
     }
 
     private void _InventorySwapPassive(int aIndex)
@@ -642,7 +642,7 @@ public class Inventory : ScreenBase
             GameState.Inventory2.Items.Add(pSelectedHero.PassiveItems[aIndex].GetItemData());
         }
         pSelectedHero.PassiveItems[aIndex] = pDraggedItem.PassiveItem;
-        GameState.Inventory2.Shops[pSelectedHero.SlotIndex].Accessories[aIndex] = pDraggedItem.PassiveItem.GetPassiveData();
+        GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Accessories[aIndex] = pDraggedItem.PassiveItem.GetPassiveData();
     }
 
     private void _HeroSelected(CharacterHero aHero)
@@ -817,17 +817,17 @@ public class Inventory : ScreenBase
 
         if (GameState.GetGameMode() == GameModes.Dungeon)
         {
-            for (int i = 0; i < (int)GameState.Inventory2.CurrentRoom; i++)
+            for (int i = 0; i < (int)GameState.Inventory2.Region; i++)
             {
                 Extensions.ComponentExtensions.Show(v_RoomOverviewMarkers[i]);
                 v_RoomOverviewMarkers[i].spriteId = v_RoomOverviewMarkers[i].GetSpriteIdByName("Rooms_RoomClear");
             }
-            tk2dSprite next_room_marker = v_RoomOverviewMarkers[(int)GameState.Inventory2.CurrentRoom];
+            tk2dSprite next_room_marker = v_RoomOverviewMarkers[(int)GameState.Inventory2.Region];
             next_room_marker.SetSprite("Rooms_RoomPresent_1");
             Extensions.ComponentExtensions.Show(next_room_marker);
             if (next_room_marker.GetComponent<Animation2D>() == null)
             {
-                v_RoomOverviewMarkers[(int)GameState.Inventory2.CurrentRoom].gameObject.AddComponent("Animation2D");
+                v_RoomOverviewMarkers[(int)GameState.Inventory2.Region].gameObject.AddComponent("Animation2D");
                 Animation2D anim = next_room_marker.GetComponent<Animation2D>();
                 anim.v_Frames = string.Empty;
                 anim.v_RunDuringPause = true;
@@ -835,7 +835,7 @@ public class Inventory : ScreenBase
                 anim.Play();
             }
         }
-        else if (GameState.Inventory2.CurrentEncounter.GetState() == NPC.NpcState.Finished)
+        else if (GameState.Inventory2.Leader.GetQuestState() == NPC.NpcState.Finished)
         {
             for (int i = 0; i < v_RoomOverviewMarkers.Length; i++)
             {
@@ -984,8 +984,8 @@ public class Inventory : ScreenBase
         var secondIndex = character.SlotIndex;
         if (firstIndex != secondIndex)
         {
-            GameState.Inventory2.Shops[secondIndex] = GameState.Inventory2.Shops[firstIndex];
-            GameState.Inventory2.Shops[firstIndex] = character.GetData();
+            GameState.Inventory2.Heroes[secondIndex] = GameState.Inventory2.Heroes[firstIndex];
+            GameState.Inventory2.Heroes[firstIndex] = character.GetData();
 
             heroes[secondIndex] = pSelectedHero;
             heroes[firstIndex] = character;

@@ -258,7 +258,7 @@ public abstract class ItemActive : Item
 
     public bool HasMultipleTargets()
     {
-        return GameState.IsMultiTarget(stats.Range);
+        return GameState.IsElementalCategory(stats.Range);
     }
 
     public eDamageTypes GetDamageType()

@@ -18,7 +18,7 @@ public static class ItemFactory
 
     private static ItemActive.eItemActiveGraphicalLevels GetCurrentItemsGraphicalLevel()
     {
-        int levelPlayer = GameState.GetCurrentLevelPlayer();
+        int levelPlayer = GameState.GetCompletedDungeons();
         if (levelPlayer >= 5)
         {
             return ItemActive.eItemActiveGraphicalLevels.Strong;
@@ -35,11 +35,11 @@ public static class ItemFactory
         GameState.Inventory2.Items.Add(itemToAdd);
         if (itemToAdd.IsUnique())
         {
-            GameState.Inventory2.ActiveCount++;
+            GameState.Inventory2.Steps++;
         }
         else
         {
-            GameState.Inventory2.PassiveCount++;
+            GameState.Inventory2.Rounds++;
         }
     }
 
@@ -319,39 +319,39 @@ public static class ItemFactory
     public static void InitializeShop()
     {
         GameBalance.Recalculate();
-        GameState.Inventory2.ShopStock = new List<ItemBase>();
-        GameState.Inventory2.ShopStock.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.Inventory2.ShopStock));
-        GameState.Inventory2.ShopStock.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.Inventory2.ShopStock));
-        GameState.Inventory2.ShopStock.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.Inventory2.ShopStock));
-        GameState.Inventory2.ShopStock.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Phoenix, false, WeaponBonusMultiplier, GameState.Inventory2.ShopStock));
-        GameState.Inventory2.ShopStock.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Griffon, false, WeaponBonusMultiplier, GameState.Inventory2.ShopStock));
-        GameState.Inventory2.ShopStock.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Wyrm, false, WeaponBonusMultiplier, GameState.Inventory2.ShopStock));
-        GameState.Inventory2.ShopStock.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Leviathan, false, WeaponBonusMultiplier, GameState.Inventory2.ShopStock));
+        GameState.Inventory2.Trinkets = new List<ItemBase>();
+        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
+        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
+        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
+        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Phoenix, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
+        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Griffon, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
+        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Wyrm, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
+        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Leviathan, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
 
         float magnitude = 0.3f;
         int[] distributionElement = new int[] { 52, 12, 12, 12, 12 };
-        GameState.Inventory2.ShopExtras = new List<ItemBase>();
+        GameState.Inventory2.Relics = new List<ItemBase>();
         List<ActiveItems.eItemActiveClasses> weaponActiveItemActiveClasses = ActiveItems.GetClassesOfType(eItemActiveTypes.Weapon);
         foreach (ActiveItems.eItemActiveClasses _itemActiveClass in weaponActiveItemActiveClasses)
         {
             bool isHolyWeapon = RandomSource.RollChance(magnitude);
             eElements randomElement = (eElements)RandomSource.WeightedChoice(distributionElement);
-            GameState.Inventory2.ShopExtras.Add(CreateActive(_itemActiveClass, ItemPool.Shop, randomElement, isHolyWeapon, WeaponBonusMultiplier));
+            GameState.Inventory2.Relics.Add(CreateActive(_itemActiveClass, ItemPool.Shop, randomElement, isHolyWeapon, WeaponBonusMultiplier));
         }
-        ComponentExtensions.Shuffle2<ItemBase>(GameState.Inventory2.ShopExtras);
+        ComponentExtensions.Shuffle2<ItemBase>(GameState.Inventory2.Relics);
 
-        GameState.Inventory2.ShopExtras.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Robe, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.Inventory2.ShopExtras.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Breastplate, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.Inventory2.ShopExtras.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Leather, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.Inventory2.ShopExtras.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Hat, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.Inventory2.ShopExtras.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Helmet, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.Inventory2.ShopExtras.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Cap, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Robe, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Breastplate, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Leather, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Hat, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Helmet, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Cap, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
 
-        foreach (ItemBase itm in GameState.Inventory2.ShopStock)
+        foreach (ItemBase itm in GameState.Inventory2.Trinkets)
         {
             itm.PossessionState = Item.eItemPossessionStates.OwnedByShop;
         }
-        foreach (ItemBase itm in GameState.Inventory2.ShopExtras)
+        foreach (ItemBase itm in GameState.Inventory2.Relics)
         {
             itm.PossessionState = Item.eItemPossessionStates.OwnedByShop;
         }
@@ -360,7 +360,7 @@ public static class ItemFactory
             itm.PossessionState = Item.eItemPossessionStates.OwnedByPlayer;
         }
 
-        foreach (HeroProfile classData in GameState.Inventory2.Shops)
+        foreach (HeroProfile classData in GameState.Inventory2.Heroes)
         {
             foreach (ItemBase itm in classData.Equipments2)
             {

@@ -106,7 +106,7 @@ public class ItemPassive : Item {
     }
 
     public override string GetName() {
-        return NameFormatter.GetItemDisplayName(string.Empty, passiveData.GetName(false));
+        return NameFormatter.Combine(string.Empty, passiveData.GetName(false));
     }
 
     public override string GetDescription(bool verbose = false) {
@@ -114,7 +114,7 @@ public class ItemPassive : Item {
             return GetName();
         }
         else {
-            return NameFormatter.GetItemDisplayName(passiveData.PrimaryPassiveLink.Name, passiveData.GetName(false)) + " " + passiveData.SecondaryPassiveLink.Name;
+            return NameFormatter.Combine(passiveData.PrimaryPassiveLink.Name, passiveData.GetName(false)) + " " + passiveData.SecondaryPassiveLink.Name;
         }
     }
 

@@ -6,10 +6,10 @@ using System.Collections.Generic;
 
 public class NpcData2
 {
-	// Keys the scenes pass to GameState: NPC names and the librarian's idle animation.
+	// Keys the scenes pass to GameState.GetNpcData: the names of their NPCs.
 	public static readonly string Barkeeper = Npc.TavernBarkeeper.ToString();
 	public static readonly string TempleGoddess = Npc.TempleGoddess.ToString();
-	public static readonly string LibraryLibrarianIdle = Npc.LibraryLibrarian.ToString() + "_Idle";
+	public static readonly string LibraryLibrarianIdle = Npc.LibraryLibrarian.ToString();
 	public static readonly string KeyPrefix = "Campaign";
 
 	private static List<NpcData> s_npcs = null;

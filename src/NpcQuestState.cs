@@ -76,7 +76,7 @@ public class NpcQuestState
 	public bool HasDescription() { return GetNpcData().description != string.Empty; }
 	public bool ShowsQuestDialog() { return HasQuest() && !HasDescription(); }
 	public int GetDialogIndex() { return BattleLog.GetNpcDialogIndex(Npc); }
-	public int GetRewardTier() { return BattleLog.GetNpcRecord(Npc).GetRewardTier(); }
+	public int GetRewardTier() { return BattleLog.GetNpcRecord(Npc).GetSpawnIndex(); }
 	public bool HasNoDescription() { return GetNpcData().description == string.Empty; }
 	public bool HasQuest() { return GetNpcData().HasQuest(); }
 	public NPC.NpcState GetQuestState() { return encounter; }
@@ -112,7 +112,7 @@ public class NpcQuestState
 	{
 		encounter = NPC.NpcState.QuestStarted;
 		if (ShowsQuestDialog())
-			BattleLog.GetNpcRecord(Npc).IncrementProgress();
+			BattleLog.GetNpcRecord(Npc).Advance();
 	}
 	public bool TryStartQuest(eDungeons exclude = eDungeons.COUNT)
 	{

@@ -68,7 +68,7 @@ public class PixelEffect : MonoBehaviour
 		}
 
 		float progress = Mathf.Clamp01((mTime - mDelay) / mDuration);
-		ComponentExtensions.SetLocalPosition(this, Vector2.Lerp(mFrom, mTo, progress));
+		ComponentExtensions.SetLocalPosition(this, GameUtils.Lerp(mFrom, mTo, progress));
 
 		if (progress >= 1f)
 		{

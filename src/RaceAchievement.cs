@@ -10,7 +10,7 @@ public class RaceAchievement : AchievementCondition
 
     public override bool MatchesHeroCondition()
     {
-        if (GameState.IsCurrentGame())
+        if (GameState.IsValid())
         {
             foreach(HeroProfile hero in GameState.Inventory2.Heroes)
             {

@@ -268,7 +268,7 @@ public class RoomTreasure : ScreenBase
         v_DeathAnimation.Initialize();
 
         InitializeProjectileAttacks();
-        audioControl.StopMusic();
+        audioControl.MuteMusic();
         RefreshGUI();
 
         if (engaged)
@@ -507,7 +507,7 @@ public class RoomTreasure : ScreenBase
             #region Looting
             case TreasureRoomState.Looting:
                 {
-                    if (!v_Popup_Achievement.IsShowing())
+                    if (!v_Popup_Achievement.IsOpen())
                     {
                         mState = TreasureRoomState.ShowingLoot;
                         RefreshGUI();

@@ -336,9 +336,9 @@ public class SaveData : System.Object
         foreach (ItemBase item in this.Items)
         {
             if (item.ItemType == eItemTypes.Potion
-                && item.PotionItemRef.Size == potionSize)
+                && item.PotionItemRef.Data == potionSize)
             {
-                return item.PotionItemRef.Quantity;
+                return item.PotionItemRef.Count;
             }
         }
         return 0;
@@ -400,12 +400,13 @@ public class SaveData : System.Object
         foreach (ItemBase item in this.Items)
         {
             if (item.ItemType == eItemTypes.Potion
-                && item.PotionItemRef.Size == potionSize)
+                && item.PotionItemRef.Data == potionSize)
             {
-                item.PotionItemRef.Quantity += count;
-                break;
+                item.PotionItemRef.Count += count;
+                return;
             }
         }
+        Items.Add(new PotionItem(potionSize) { Count = count });
     }
 
     public void RecordBattleResult( List<EffectBatch> batches, int turns)

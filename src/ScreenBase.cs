@@ -98,13 +98,13 @@ public abstract class ScreenBase : MonoBehaviour
             SaveManager.SaveSettings();
         }
 
-        DebugUtil.Reset();
+        DebugUtil.LoadAll();
 
         GUIUpdateTranslation();
 
         OverlandDeco.AnimationNames = null;
 
-        if (Application.isEditor && !BattleLog.IsLoaded())
+        if (Application.isEditor && !DebugUtil.IsLoaded())
         {
             SaveManager.SaveScores();
         }
@@ -163,7 +163,7 @@ public abstract class ScreenBase : MonoBehaviour
 
             SaveManager.LoadGameState();
 
-            if (GameState.IsGameStarted())
+            if (GameState.IsValid())
             {
                 encounter = SaveManager.LoadCheckpoint();
 
@@ -184,7 +184,7 @@ public abstract class ScreenBase : MonoBehaviour
         SaveManager.CloseReader();
         encounter = null;
 
-        if (IsGameplayScene(CurrentScene) && GameState.IsGameStarted())
+        if (IsGameplayScene(CurrentScene) && GameState.IsValid())
         {
             SaveManager.SaveStats();
         }
@@ -434,7 +434,7 @@ public abstract class ScreenBase : MonoBehaviour
                     if (heroes[i].ActiveItems[ii] == removeDataReference)
                     {
                         heroes[i].ActiveItems[ii] = null;
-                        GameState.Inventory2.Shops[i].Equipments2[ii] = null;
+                        GameState.Inventory2.Heroes[i].Equipments2[ii] = null;
                     }
                 }
 
@@ -443,7 +443,7 @@ public abstract class ScreenBase : MonoBehaviour
                     if (heroes[i].PassiveItems[iii] == removeDataReference)
                     {
                         heroes[i].PassiveItems[iii] = null;
-                        GameState.Inventory2.Shops[i].Accessories[iii] = null;
+                        GameState.Inventory2.Heroes[i].Accessories[iii] = null;
                     }
                 }
             }

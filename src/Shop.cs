@@ -324,8 +324,8 @@ public class Shop : MonoBehaviour
 		// Builds two lines, such as the label followed by "5/8", from the item count in Inventory2
 		// and the maximum backpack size.
 		v_BackpackCount.text = ComponentExtensions.ToDisplayText(this, EnumKey.Shop_Backpack);
-		v_BackpackCount.text += ":\n" + GameState.Inventory2.Items.Count + "/" + GameState.GetMaxBackpackItems();
-		if(GameState.IfBackpackIsFull())
+		v_BackpackCount.text += ":\n" + GameState.Inventory2.Items.Count + "/" + GameState.GetBackpackCapacity();
+		if(GameState.HasBackpackSpace())
 		{v_BackpackCount.color = p_StandardTextColor;}
 		else
 		{v_BackpackCount.color = p_StockFullTextColor;}
@@ -454,7 +454,7 @@ public class Shop : MonoBehaviour
 		int itemCost = (int)p_CurrentlySelectedItem.CalculateValue();
 		
 		// Buy
-		GameState.Inventory2.Gold_Add(itemCost, true);
+		GameState.Inventory2.AddGold(itemCost, true);
 		// Receive the Item
 		p_ShopItemsData.Add(p_CurrentlySelectedItem.GetItemData());
 		p_ShopStock.Add(p_CurrentlySelectedItem);
@@ -488,7 +488,7 @@ public class Shop : MonoBehaviour
 		{return;}
 
 		// Sell
-		GameState.Inventory2.Gold_Remove(itemCost);
+		GameState.Inventory2.SpendGold(itemCost);
 		GameState.Inventory2.Items.Add(p_CurrentlySelectedItem.GetItemData());
 		p_ScreenBase.items.Add(p_CurrentlySelectedItem);
 		
@@ -497,7 +497,7 @@ public class Shop : MonoBehaviour
 		{
 			// The counter rises only when the item's state is still OwnedByShop, so an item the
 			// player sold earlier does not count again when it is taken back.
-			GameState.Inventory2.pQuestCount_ShopItemsBought++;
+			GameState.Inventory2.Turns++;
 			p_CurrentlySelectedItem.GetItemData().PossessionState = Item.eItemPossessionStates.JustBoughtFromShop;
 		}
 

@@ -122,7 +122,7 @@ public class Tavern : ScreenBase
 
         GameBalance.Recalculate();
 
-        v_IsCrossOver = !GameState.HasParty();
+        v_IsCrossOver = !GameState.IsValid();
 
         if (v_IsCrossOver)
         {
@@ -205,7 +205,7 @@ public class Tavern : ScreenBase
         m_BouncingObject = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
 
         Extensions.ComponentExtensions.SetLocalPosition(m_BouncingObject, BehaviorTavernHero.DOOR_X, 99f, BehaviorTavernHero.DEPTH);
-        m_BouncingObject.Setup(GameState.GetTavernNpcData(), false, 0f, 0f);
+        m_BouncingObject.Setup(GameState.GetNpcData(NpcData2.Npc.TavernQuestGiver.ToString()), false, 0f, 0f);
         m_BouncingObject.SetFacing(eDirections.Left);
         Extensions.ComponentExtensions.Hide(m_BouncingObject);
         Extensions.ComponentExtensions.Hide(v_BackgroundDialog);
@@ -756,10 +756,10 @@ public class Tavern : ScreenBase
     {
         if (m_State == TavernState.Decision)
         {
-            if (BattleLog.talkIndex < 0)
+            if (BattleLog.barkeeperReplyIndex < 0)
             {
                 BattleLog.RestartTalks();
-                BattleLog.talkIndex = 0;
+                BattleLog.barkeeperReplyIndex = 0;
             }
 
             SaveManager.SaveProgress();
@@ -821,7 +821,7 @@ public class Tavern : ScreenBase
             GameState.Inventory2.SpendGold(price);
             GameState.Inventory2.Scores[index]++;
             SaveManager.SaveRecords();
-            BattleLog.CheckAchievements();
+            BattleLog.UpdateAchievements();
 
             for (int i = 0; i < heroes.Length; i++)
             {

@@ -380,7 +380,7 @@ public class Temple : ScreenBase {
 		int lPrice = GameBalance.GetPotionAmount(p_potion);
 
 		if (GameState.Inventory2.GetGold() >= lPrice) {
-			GameState.Inventory2.RemoveGold(lPrice);
+			GameState.Inventory2.SpendGold(lPrice);
 			GameState.Inventory2.AddPotions(p_potion, 1);
 
 			SaveManager.SaveRecords();
@@ -567,15 +567,15 @@ public class Temple : ScreenBase {
 			int lReviveCost = GameBalance.GetHeroPower(lChar);
 
 			if (GameState.Inventory2.GetGold() >= lReviveCost) {
-				GameState.Inventory2.RemoveGold(lReviveCost);
-				GameState.Inventory2.revivesCount++;
+				GameState.Inventory2.SpendGold(lReviveCost);
+				GameState.Inventory2.Recruits++;
 				// Health is restored and stats are saved before the effect plays, so the revive
 				// counts even if the screen is left mid-animation.
 				lChar.ResetHealth();
 
 				//save
 				SaveManager.SaveStats();
-				BattleLog.LogHeroRevived();
+				BattleLog.UpdateAchievements();
 
 				//set revive stuff
 				fState = TempleState.ReviveEffect;

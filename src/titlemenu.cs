@@ -118,7 +118,7 @@ public class TitleMenu : ScreenBase
         {
             GameDefaults.CurrentLanguage = v_Popup_Pause.GetCurrentLanguage();
             SaveManager.SaveSettings();
-            DebugUtil.ClearConsoleCommandHistory();
+            DebugUtil.ResetLoaded();
             // restart the game to get back to splash screen
             Splashscreen.SkipIntro = true;
             FadeToScene(eScenes.eSceneSplashscreen, false, Fading.eFadingColors.Black, 0f);
@@ -178,7 +178,7 @@ public class TitleMenu : ScreenBase
         if (!BattleLog.IsCampaignUnlocked(_Campaign))
             return;
 
-        GameState.SetPlayerCampaign(_Campaign);
+        GameState.CreateSaveData(_Campaign);
         FadeToScene(eScenes.eSceneTavern, false, Fading.eFadingColors.Black, 0f);   
     }
 
@@ -240,7 +240,7 @@ public class TitleMenu : ScreenBase
     public void EventButtonOptions()
     {
         m_BackFromPopup = true;
-        v_Popup_Pause.ShowByButton();
+        v_Popup_Pause.OpenFromTitle();
     }
 
 

@@ -124,7 +124,7 @@ public class PlayerSession
 	{
 		List<GameObject> targets = EngineHost.AllObjects
 			.Where(o => o.activeInHierarchy && (objectName == null || Matches(o, objectName))
-				&& o.GetComponents<MonoBehaviour>().Any(b => HasMethod(b.GetType(), message)))
+				&& o.mComponents.Any(c => c is MonoBehaviour && HasMethod(c.GetType(), message)))
 			.ToList();
 		if (targets.Count == 1)
 			Guard(() => targets[0].SendMessage(message));

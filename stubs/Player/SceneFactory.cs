@@ -66,8 +66,8 @@ public static class SceneFactory
 		{ "PopupPause.v_CheckboxResolution1", "Container+tk2dButton" }, { "PopupPause.v_CheckboxResolution2", "Container+tk2dButton" },
 		// prefabs: the components their users take from the spawned copy
 		{ "PrefabManager.v_Prefab_AudioControl", "AudioControl" },
-		{ "PrefabManager.v_Prefab_Hero", "CharacterHero+tk2dSprite+MeshRenderer+DamageAnimation+Animation2DSync+BehaviorAnimation+BehaviorMove+BehaviorTavernHero Selector:tk2dButton" },
-		{ "PrefabManager.v_Prefab_Enemy", "CharacterEnemy+tk2dSprite+MeshRenderer+DamageAnimation+Animation2DSync+BehaviorAnimation+BehaviorMove" },
+		{ "PrefabManager.v_Prefab_Hero", "CharacterHero+tk2dSprite+Renderer+DamageAnimation+Animation2DSync+BehaviorAnimation+BehaviorMove+BehaviorTavernHero Selector:tk2dButton" },
+		{ "PrefabManager.v_Prefab_Enemy", "CharacterEnemy+tk2dSprite+Renderer+DamageAnimation+Animation2DSync+BehaviorAnimation+BehaviorMove" },
 		{ "PrefabManager.v_Prefab_NPC", "NPC+tk2dSprite+Animation2D" },
 		{ "PrefabManager.v_Prefab_ItemActive", "- Sprite1:tk2dSprite Sprite2:tk2dSprite Sprite3:tk2dSprite IndicatorMagical:tk2dSprite IndicatorIcons:tk2dTextMesh Button:tk2dButton" },
 		{ "PrefabManager.v_Prefab_ItemActiveSkill", "ItemActiveSkill Sprite1:tk2dSprite Sprite2:tk2dSprite Sprite3:tk2dSprite Selector:tk2dButton" },
@@ -75,10 +75,19 @@ public static class SceneFactory
 		{ "PrefabManager.v_Prefab_ItemPotion", "ItemPotion Sprite:tk2dSprite IndicatorCount:tk2dTextMesh Button:tk2dButton" },
 		{ "PrefabManager.v_Prefab_Fading", "Fading+tk2dSprite" },
 		{ "PrefabManager.v_Prefab_Effect", "PixelEffect+tk2dSprite" },
-		{ "PrefabManager.v_Prefab_Shadow", "Shadow+tk2dSprite" },
+		{ "PrefabManager.v_Prefab_Shadow", "tk2dSprite" },
 		{ "PrefabManager.v_Prefab_Achievement", "PopupAchievement" },
 		{ "PrefabManager.v_Prefab_TextMesh", "tk2dTextMesh" },
 		{ "SceneInitializer.v_Prefab_BackgroundBlackness", "tk2dSprite" },
+	};
+
+	// What a component takes from its own object (GetComponent on itself, FindChild), by its class or a base class;
+	// written as in Contents.
+	static readonly Dictionary<string, string> Companions = new Dictionary<string, string>
+	{
+		{ "tk2dButton", "tk2dSprite TextMesh:tk2dTextMesh" },
+		{ "Popup", "Container" },
+		{ "TextAnimation", "tk2dTextMesh" },
 	};
 
 	// The entries of a Container's v_Objects, keyed by the field holding the container (or the popup it sits on):
@@ -121,7 +130,7 @@ public static class SceneFactory
 	{
 		string controllerName;
 		Type controller;
-		if (!Controllers.TryGetValue(sceneName, out controllerName) || (controller = FindType(controllerName)) == null)
+		if (!Controllers.TryGetValue(sceneName, out controllerName) || (controller = FindType(controllerName)) == null || controller.IsAbstract)
 			return false;
 
 		// The engine wakes the scene's components (Awake) once it is built, with their fields filled.
@@ -130,6 +139,9 @@ public static class SceneFactory
 		camera.AddComponent<tk2dCamera>();
 		Fill(camera.AddComponent<SceneInitializer>(), 0);
 		Fill(camera.AddComponent(controller), 0);
+		// An Android build's first scene also holds the ad services' controller (it keeps itself across scenes).
+		if (sceneName == "SceneSplashscreen" && Application.platform == RuntimePlatform.Android)
+			new GameObject("AndroidGooglePlayServicesController").AddComponent(FindType("AndroidGooglePlayServicesController"));
 		return true;
 	}
 
@@ -142,7 +154,7 @@ public static class SceneFactory
 			{
 				string key = type.Name + "." + field.Name;
 				bool serialized = field.IsPublic || field.GetCustomAttributes(false).Any(a => a.GetType().Name == "SerializeField");
-				if (!serialized || field.IsInitOnly || field.IsNotSerialized || Skipped.Contains(key) || field.GetValue(component) != null)
+				if (!serialized || field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || Skipped.Contains(key) || field.GetValue(component) != null)
 					continue;
 				object value = Make(field.FieldType, key, field.Name, component.transform, depth);
 				if (value != null)
@@ -180,7 +192,7 @@ public static class SceneFactory
 		if (typeof(Component).IsAssignableFrom(type))
 		{
 			GameObject gameObject = NewObject(key, name, parent, depth, type);
-			return gameObject == null ? null : gameObject.GetComponent(type);
+			return gameObject == null ? null : ComponentOf(gameObject, type);
 		}
 		if (typeof(UnityEngine.Object).IsAssignableFrom(type))
 			return NewAsset(type, name);
@@ -192,19 +204,14 @@ public static class SceneFactory
 	static GameObject NewObject(string key, string name, Transform parent, int depth, Type declared)
 	{
 		string contents;
-		Contents.TryGetValue(key, out contents);
-		string[] parts = (contents ?? "-").Split(' ');
-		List<Type> types = TypesOf(parts[0]);
-		if (declared != null && !types.Any(t => declared.IsAssignableFrom(t)))
-		{
-			if (declared.IsAbstract || depth >= MaxDepth)
-				return null;
-			types.Insert(0, declared);
-		}
+		if (!Contents.TryGetValue(key, out contents))
+			contents = "-";
+		if (declared != null && TypesOf(contents.Split(' ')[0]).Any(t => declared.IsAssignableFrom(t)))
+			declared = null;
+		if (declared != null && (declared.IsAbstract || depth >= MaxDepth))
+			return null;
 		GameObject gameObject = name.StartsWith("v_Prefab_") ? EngineHost.CreatePrefab(name) : NewChild(name, parent);
-		foreach (string child in parts.Skip(1))
-			AddComponents(NewChild(child.Split(':')[0], gameObject.transform), TypesOf(child.Split(':')[1]), key + "/" + child, depth + 1);
-		AddComponents(gameObject, types, key, depth + 1);
+		Furnish(gameObject, contents, declared, key, depth + 1);
 		return gameObject;
 	}
 
@@ -215,23 +222,32 @@ public static class SceneFactory
 		return gameObject;
 	}
 
-	// Adds the components with what they take from their own object (a button its sprite and label, a popup its
-	// slot container), then fills their fields.
-	static void AddComponents(GameObject gameObject, List<Type> types, string key, int depth)
+	// Puts the components and children of a spec ("A+B Child:C+D") on the object, each component with what it takes
+	// from its own object (Companions), fills a container's entries (Slots), then the components' fields.
+	static void Furnish(GameObject gameObject, string spec, Type declared, string key, int depth)
 	{
+		string[] parts = spec.Split(' ');
+		List<Type> types = TypesOf(parts[0]);
+		if (declared != null)
+			types.Insert(0, declared);
+		foreach (string child in parts.Skip(1))
+		{
+			string childName = child.Split(':')[0];
+			Transform existing = gameObject.transform.FindChild(childName);
+			Furnish(existing != null ? existing.gameObject : NewChild(childName, gameObject.transform), child.Split(':')[1], null, key + "/" + childName, depth + 1);
+		}
 		foreach (Type type in types)
 		{
-			if (typeof(tk2dButton).IsAssignableFrom(type))
-			{
-				Need(gameObject, typeof(tk2dSprite));
-				if (gameObject.transform.FindChild("TextMesh") == null)
-					NewChild("TextMesh", gameObject.transform).AddComponent<tk2dTextMesh>();
-			}
-			if (typeof(Popup).IsAssignableFrom(type))
-				Need(gameObject, typeof(Container));
+			string companions;
+			for (Type t = type; t != null; t = t.BaseType)
+				if (Companions.TryGetValue(t.Name, out companions))
+					Furnish(gameObject, companions, null, key, depth);
 			Need(gameObject, type);
 		}
-		Container container = gameObject.GetComponent<Container>();
+		Renderer renderer = (Renderer)ComponentOf(gameObject, typeof(Renderer));
+		if (renderer != null && renderer.material == null)
+			renderer.material = (Material)NewAsset(typeof(Material), gameObject.name);
+		Container container = (Container)ComponentOf(gameObject, typeof(Container));
 		if (container != null && container.v_Objects == null)
 		{
 			string slots;
@@ -241,18 +257,23 @@ public static class SceneFactory
 			for (int i = 0; i < entries.Length; i++)
 			{
 				container.v_Objects[i] = NewChild("v_Objects[" + i + "]", gameObject.transform);
-				AddComponents(container.v_Objects[i], TypesOf(entries[i]), key + "/" + i, depth + 1);
+				Furnish(container.v_Objects[i], entries[i], null, key + "/" + i, depth + 1);
 			}
 		}
 		if (depth <= MaxDepth)
-			foreach (Component component in gameObject.GetComponents<Component>())
+			foreach (Component component in gameObject.mComponents.ToArray())
 				Fill(component, depth);
 	}
 
 	static void Need(GameObject gameObject, Type type)
 	{
-		if (gameObject.GetComponent(type) == null)
+		if (ComponentOf(gameObject, type) == null)
 			gameObject.AddComponent(type);
+	}
+
+	public static Component ComponentOf(GameObject gameObject, Type type)
+	{
+		return gameObject.mComponents.FirstOrDefault(type.IsInstanceOfType);
 	}
 
 	static List<Type> TypesOf(string names)

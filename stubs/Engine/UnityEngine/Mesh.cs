@@ -22,6 +22,16 @@ namespace UnityEngine {
 			}
 		}
 
+		// Drops the vertex data and the triangles of every submesh.
+		public void Clear() {
+			vertices = new Vector3[0];
+			uv = null;
+			colors = null;
+			for (int i = 0; i < mTriangles.Count; i++) {
+				mTriangles[i] = new int[0];
+			}
+		}
+
 		// As in Unity, triangles that name a missing vertex or submesh are refused with an error.
 		public void SetTriangles(int[] triangles, int submesh) {
 			if (submesh >= subMeshCount || System.Array.Exists(triangles, i => i < 0 || i >= vertices.Length)) {

@@ -20,9 +20,11 @@ public class tk2dButton : MonoBehaviour
 	public string buttonUpSprite = string.Empty;
 	public string buttonPressedSprite = string.Empty;
 
-	public float targetScale = 1.1f;
-	public float scaleTime = 0.05f;
-	public float pressedWaitTime = 0.3f;
+	// While held down the button is scaled by targetScale (reached over scaleTime seconds); after a press the
+	// pressed sprite shows for pressedWaitTime seconds. The scenes set them; unset, a press changes neither.
+	public float targetScale = 1f;
+	public float scaleTime;
+	public float pressedWaitTime;
 
 	public bool triggerOnMouseDownInsteadOfUp;
 
@@ -156,7 +158,7 @@ public class tk2dButton : MonoBehaviour
 
 	private void ButtonPressed()
 	{
-		if (!string.IsNullOrEmpty(buttonPressedSprite))
+		if (!string.IsNullOrEmpty(buttonPressedSprite) && pressedWaitTime > 0f)
 		{
 			ShowSprite(buttonPressedSprite);
 			m_PressedSpriteTimer = pressedWaitTime;
@@ -167,7 +169,7 @@ public class tk2dButton : MonoBehaviour
 		}
 		if (targetObject != null && !string.IsNullOrEmpty(messageName))
 		{
-			targetObject.SendMessage(messageName, this);
+			targetObject.SendMessage(messageName);
 		}
 	}
 

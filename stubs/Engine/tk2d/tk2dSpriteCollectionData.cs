@@ -1,7 +1,6 @@
-// Stand-in for 2D Toolkit's tk2dSpriteCollectionData: a sprite collection. The art is blank, so the collection maps
-// sprite names to ids, handing out the next id the first time a name is asked for; the same name always gives the
-// same id, and each id gives back its name.
-using System.Collections.Generic;
+// Stand-in for 2D Toolkit's tk2dSpriteCollectionData: a sprite collection, i.e. a list of sprite definitions whose
+// index is the sprite id. The art is blank, so asking for a name the collection does not hold yet adds a blank
+// definition of that name: the same name always gives the same id, and each id gives back its name.
 using UnityEngine;
 
 public class tk2dSpriteCollectionData : MonoBehaviour
@@ -9,51 +8,22 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 	public tk2dSpriteDefinition[] spriteDefinitions = new tk2dSpriteDefinition[0];
 	public Material[] materials = new Material[0];
 
-	internal readonly tk2dSpriteNames Names = new tk2dSpriteNames();
-
 	public int GetSpriteIdByName(string name)
 	{
-		return Names.GetId(name);
+		return GetOrAddSpriteId(ref spriteDefinitions, name);
 	}
-}
 
-/// <summary>
-/// The name table of a sprite collection. Sprites that were given no collection share one table.
-/// </summary>
-internal sealed class tk2dSpriteNames
-{
-	internal static readonly tk2dSpriteNames Shared = new tk2dSpriteNames();
-
-	private readonly List<string> m_Names = new List<string>();
-	private readonly Dictionary<string, int> m_Ids = new Dictionary<string, int>();
-
-	internal int GetId(string name)
+	internal static int GetOrAddSpriteId(ref tk2dSpriteDefinition[] definitions, string name)
 	{
-		int id;
-		if (!m_Ids.TryGetValue(name, out id))
+		for (int i = 0; i < definitions.Length; i++)
 		{
-			id = m_Names.Count;
-			m_Names.Add(name);
-			m_Ids.Add(name, id);
-		}
-		return id;
-	}
-
-	internal string GetName(int id)
-	{
-		return (id >= 0 && id < m_Names.Count) ? m_Names[id] : null;
-	}
-
-	internal List<string> NamesWithPrefix(string prefix)
-	{
-		List<string> result = new List<string>();
-		for (int i = 0; i < m_Names.Count; i++)
-		{
-			if (m_Names[i].StartsWith(prefix, System.StringComparison.Ordinal))
+			if (definitions[i] != null && definitions[i].name == name)
 			{
-				result.Add(m_Names[i]);
+				return i;
 			}
 		}
-		return result;
+		System.Array.Resize(ref definitions, definitions.Length + 1);
+		definitions[definitions.Length - 1] = new tk2dSpriteDefinition { name = name };
+		return definitions.Length - 1;
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for 2D Toolkit's tk2dSpriteDefinition: the geometry of one sprite of a collection (read by the tile-map
-// mesh builder), plus the game's ForceMode enum, which the game uses as the shadow mode of text meshes.
+// Stand-in for 2D Toolkit's tk2dSpriteDefinition: one sprite of a collection, its name and its geometry (read by the
+// tile-map mesh builder; blank art has none), plus the game's ForceMode enum, which the game uses as the shadow mode of text meshes.
 using UnityEngine;
 
 public class tk2dSpriteDefinition
@@ -10,6 +10,7 @@ public class tk2dSpriteDefinition
 		Without
 	}
 
+	public string name;
 	public Vector3[] positions = new Vector3[0];
 	public Vector2[] uvs = new Vector2[0];
 	public int[] indices = new int[0];

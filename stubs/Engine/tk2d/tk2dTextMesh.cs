@@ -1,6 +1,6 @@
 // Stand-in for 2D Toolkit's tk2dTextMesh, with the game's additions (SetText, SetColor, _shadowMode). Nothing is
-// drawn: the text is what the screen shows. Commit builds the "mesh", i.e. measures the committed text with a
-// fixed-width font (CharWidth per character, LineHeight per line).
+// drawn: the text is what the screen shows. Commit builds the "mesh", i.e. measures the text with a fixed-width font
+// (CharWidth per character, LineHeight per line) and gives that size to the object's renderer (its bounds).
 using UnityEngine;
 
 public class tk2dTextMesh : MonoBehaviour
@@ -60,10 +60,25 @@ public class tk2dTextMesh : MonoBehaviour
 		Commit();
 	}
 
+	// Like the mesh renderer a text mesh requires, the renderer is added with the text mesh.
+	private void Awake()
+	{
+		if (GetComponent<Renderer>() == null)
+		{
+			gameObject.AddComponent<Renderer>();
+		}
+		Commit();
+	}
+
 	public void Commit()
 	{
 		m_MeshDimensions = GetMeshDimensionsForString(m_Text);
 		m_NeedsCommit = false;
+		Renderer meshRenderer = GetComponent<Renderer>();
+		if (meshRenderer != null)
+		{
+			meshRenderer.meshSize = new Vector3(m_MeshDimensions.x, m_MeshDimensions.y, 0f);
+		}
 	}
 
 	/// <summary>Width of the longest line and height of all lines, in the fixed-width font.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for 2D Toolkit's tk2dTileMap: a tile map component, a plain holder of the members the tile-map mesh
-// builder (src/tk2dRuntime/TileMap/RenderMeshBuilder.cs) uses. It hands out the chunk meshes and remembers which
-// ones the builder touched.
+// builder (src/tk2dRuntime/TileMap/RenderMeshBuilder.cs) uses. It makes the chunk meshes and remembers which ones
+// the builder touched.
 using System.Collections.Generic;
 using tk2dRuntime.TileMap;
 using UnityEngine;
@@ -12,7 +12,6 @@ public class tk2dTileMap : MonoBehaviour
 	public int partitionSizeY = 32;
 	public bool serializeRenderData;
 
-	private readonly List<Mesh> m_Meshes = new List<Mesh>();
 	private readonly HashSet<Mesh> m_TouchedMeshes = new HashSet<Mesh>();
 
 	public tk2dSpriteCollectionData SpriteCollectionInst { get; set; }
@@ -27,9 +26,7 @@ public class tk2dTileMap : MonoBehaviour
 
 	public Mesh GetOrCreateMesh()
 	{
-		Mesh mesh = new Mesh();
-		m_Meshes.Add(mesh);
-		return mesh;
+		return new Mesh();
 	}
 
 	public void TouchMesh(Mesh mesh)

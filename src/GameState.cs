@@ -1,0 +1,398 @@
+/////////////////////////////////////////////////////////////////////////////////
+///
+/// GameState holds the running game: the save data of the current run (Inventory2),
+/// the party, the dungeon and its rooms, and the rules the scenes share about them
+/// (backpack size, element relations, target ranges).
+///
+/////////////////////////////////////////////////////////////////////////////////
+
+using UnityEngine;
+using System.Collections.Generic;
+using System.IO;
+using Extensions;
+
+public static class GameState
+{
+    public static readonly int saveVersion = 100;                 // shown as "Version 1.00"
+    public static readonly string versionText = "Version " + saveVersion.ToString().Substring(0, 1) + "." + saveVersion.ToString().Substring(1);
+
+    // the save data of the current run, null when no run is loaded
+    public static SaveData Inventory2 = null;
+
+    private static readonly int BackpackCapacity = 8;             // the backpack shows 2 rows of 4 items
+    private static readonly int HeroesPerParty = 3;
+    private static readonly string BackupFolderName = "Backup";
+
+    // damage factors of the element relations: the attacking element against the enemy's element
+    private static readonly float StrongMultiplier = 1.5f;
+    private static readonly float WeakMultiplier = 0.5f;
+    private static readonly float AbsorbMultiplier = 0f;
+
+    #region Save data
+
+    public static void Reset()
+    {
+        Inventory2 = null;
+    }
+
+    public static bool IsSaveLoaded()
+    {
+        return Inventory2 != null;
+    }
+
+    // a run with a campaign and a full party, the only kind that is saved
+    public static bool IsValid()
+    {
+        return Inventory2 != null && Inventory2.CurrentCampaign != SaveData.eCampaigns.COUNT && Inventory2.Heroes.Count == HeroesPerParty;
+    }
+
+    // starts a new run in the given campaign; the party is hired in the tavern
+    public static void CreateSaveData(SaveData.eCampaigns campaign)
+    {
+        Inventory2 = new SaveData();
+        Inventory2.CurrentCampaign = campaign;
+        BattleLog.rerollCount = BattleLog.MaxRerolls;
+    }
+
+    // the saved run is given up for a new one: its files are copied to the backup folder, it is
+    // recorded in the graveyard as abandoned and deleted; false when there is no readable run
+    public static bool BackupSaveGameIfAbandoned()
+    {
+        if (!SaveManager.LoadGameState())
+        {
+            return false;
+        }
+
+        string backupDirectory = Path.Combine(SaveManager.GetDataDirectory(), BackupFolderName) + Path.DirectorySeparatorChar;
+        try
+        {
+            Directory.CreateDirectory(backupDirectory);
+        }
+        catch (System.Exception)
+        {
+        }
+        SaveManager.CopyAllSaves(backupDirectory);
+
+        RecordRun(SaveData.Difficulty.Hard);
+        SaveManager.DeleteStatsRecordsAndCheckpoints();
+        Reset();
+        return true;
+    }
+
+    // the run is over (Easy: the party fell, Normal: the campaign is won, Hard: abandoned):
+    // it is recorded, its save files are deleted and the graveyard shows the records
+    public static void EndRun(SaveData.Difficulty outcome)
+    {
+        RecordRun(outcome);
+        SaveManager.DeleteStatsRecordsAndCheckpoints();
+        Reset();
+
+        if (ScreenBase.current != null)
+        {
+            ScreenBase.current.FadeToScene(eScenes.eSceneGraveyard, false, Fading.eFadingColors.Black, 0f);
+        }
+    }
+
+    private static void RecordRun(SaveData.Difficulty outcome)
+    {
+        SaveManager.AddRecord(new BattleStatistics(outcome, Inventory2));
+        BattleLog.RecordRun(outcome, Inventory2);
+    }
+
+    public static GameModes GetGameMode()
+    {
+        if (Inventory2 == null || Inventory2.GetPendingEncounter() == null)
+        {
+            return GameModes.Town;
+        }
+        if (Inventory2.Region == DialogSlot.COUNT)
+        {
+            return GameModes.DungeonFinished;
+        }
+        return GameModes.Dungeon;
+    }
+
+    // the dungeons whose quests are done; the quest of the current leader is still running
+    public static int GetCompletedDungeons()
+    {
+        if (Inventory2 == null)
+        {
+            return 0;
+        }
+        return Inventory2.Quests.Count - (Inventory2.Leader != null ? 1 : 0);
+    }
+
+    #endregion
+
+    #region Party
+
+    public static HeroLoadout CreateLoadout(GameEnums.eHeroesClasses heroClass)
+    {
+        HeroLoadout loadout = new HeroLoadout(heroClass);
+
+        // the name the hero is known by
+        int nameCount = (heroClass == GameEnums.eHeroesClasses.Shapeshifter)
+            ? ClassDataTable.HeroOrigins[4].Count
+            : GameEnums.GetHeroStats(heroClass).Skills.Count;
+        loadout.level = RandomSource.RangeInt(0, nameCount);
+
+        // per skill slot: the attribute the hero's training raises and the level the skill is learnt at
+        for (int i = 0; i < 2; i++)
+        {
+            loadout.skillIds.Add(RandomSource.RangeInt(0, (int)eHeroAttributes.COUNT));
+            loadout.skillGroups.Add(new List<int> { RandomSource.RangeIntInclusive(1, 3) });
+        }
+        return loadout;
+    }
+
+    public static HeroProfile CreateProfile(HeroLoadout loadout)
+    {
+        HeroProfile profile = new HeroProfile(loadout.heroClass, loadout.level);
+
+        profile.Health = 1;
+        profile.Mana = loadout.experience;
+        profile.Experience = 0;
+        profile.Defense = profile.GetAttribute(eHeroAttributes.LIF);
+        profile.Speed = profile.GetAttribute(eHeroAttributes.STR);
+        profile.Agility = profile.GetAttribute(eHeroAttributes.DEX);
+        profile.Luck = profile.GetAttribute(eHeroAttributes.INT);
+        profile.Wisdom = profile.GetAttribute(eHeroAttributes.FAI);
+        profile.Level = -1;                                        // full health once the stats are known
+
+        profile.Equipments = new Equipment[loadout.skillIds.Count];
+        for (int i = 0; i < loadout.skillIds.Count; i++)
+        {
+            profile.Equipments[i] = new Equipment((eHeroAttributes)loadout.skillIds[i], profile.SkillSlots[i].ActiveClass, loadout.skillGroups[i][0]);
+        }
+        profile.Notes = new string[0];
+        return profile;
+    }
+
+    public static CharacterHero SpawnHero(HeroProfile profile, int slotIndex, bool battleReady)
+    {
+        CharacterHero hero = PrefabManager.Spawn(PrefabManager.pPrefabManagerGlobalInstance.v_Prefab_Hero).GetComponent<CharacterHero>();
+        hero.Initialize(profile, slotIndex, battleReady);
+        return hero;
+    }
+
+    // the party of the current run, in battle with fists for empty hands and the break-stun item
+    public static void LoadHeroesForScene(ref CharacterHero[] heroes, bool battle)
+    {
+        heroes = new CharacterHero[Inventory2.Heroes.Count];
+        for (int i = 0; i < heroes.Length; i++)
+        {
+            heroes[i] = SpawnHero(Inventory2.Heroes[i], i, battle);
+        }
+    }
+
+    public static void SetParty(List<CharacterHero> party)
+    {
+        Inventory2.Heroes = new List<HeroProfile>();
+        for (int i = 0; i < party.Count; i++)
+        {
+            Inventory2.Heroes.Add(party[i].GetData());
+        }
+        BattleLog.UpdateAchievements();
+    }
+
+    public static bool TryReroll()
+    {
+        if (BattleLog.rerollCount <= 0)
+        {
+            return false;
+        }
+        BattleLog.rerollCount--;
+        BattleLog.ClearRoster();
+        SaveManager.SaveProgress();
+        return true;
+    }
+
+    #endregion
+
+    #region Dungeon and rooms
+
+    // the dungeon the party is in; outside of one it is the overland
+    public static DungeonInfo GetCurrentDungeon()
+    {
+        if (GetDungeon() == null)
+        {
+            return DungeonRegistry.GetDungeon(DungeonRegistry.eDungeons.Overland);
+        }
+        return GetDungeon().GetDungeonData();
+    }
+
+    public static DungeonSequence GetDungeon()
+    {
+        return (Inventory2 == null) ? null : Inventory2.GetPendingEncounter();
+    }
+
+    // the quest the party follows: the latest one taken, before any the quest giver's next one
+    public static NpcQuestRecord GetCurrentMapLocation()
+    {
+        if (!ComponentExtensions.IsEmpty<NpcQuestRecord>(Inventory2.Quests))
+        {
+            return ComponentExtensions.Last<NpcQuestRecord>(Inventory2.Quests);
+        }
+        NpcData2.Npc questGiver = NpcData2.Npc.TavernQuestGiver;
+        return new NpcQuestRecord(NpcData2.GetNpcData(questGiver), BattleLog.GetNpcDialogIndex(questGiver), DungeonRegistry.eDungeons.Overland);
+    }
+
+    public static bool IsBossMap()
+    {
+        return GetGameMode() == GameModes.Dungeon && Inventory2.Region == DialogSlot.Slot7;
+    }
+
+    public static bool CanGoNextRoom(ref string info)
+    {
+        if (Inventory2.Items.Count > GetBackpackCapacity())
+        {
+            info = TextTable.GetText(EnumKey.Message_EnterImpossible_Backpack);
+            return false;
+        }
+        if (GetGameMode() == GameModes.Town && Inventory2.Leader == null)
+        {
+            info = TextTable.GetText(EnumKey.Town_PopupLeave_NoQuest);
+            return false;
+        }
+        return true;
+    }
+
+    // a treasure of the run waits in the next room unless it is the boss room
+    public static void EnterNextRoom(Inventory screen)
+    {
+        if (Inventory2.Region != DialogSlot.Slot7 && !ComponentExtensions.IsEmpty<TreasureData.eTreasureTypes>(Inventory2.Treasures))
+        {
+            screen.FadeToScene(eScenes.eSceneRoomTreasure, false, Fading.eFadingColors.Black, 0f);
+        }
+        else
+        {
+            screen.FadeToScene(eScenes.eSceneBattle, false, Fading.eFadingColors.Black, 0f);
+        }
+    }
+
+    // the room is cleared; after the boss room the dungeon's quest is done
+    public static void AdvanceRoom()
+    {
+        Inventory2.Region = Inventory2.Region + 1;
+        if (Inventory2.Region > DialogSlot.Slot7)
+        {
+            Inventory2.Region = DialogSlot.COUNT;
+            if (Inventory2.Leader != null)
+            {
+                Inventory2.Leader.MarkQuestComplete();
+                Inventory2.Leader = null;
+            }
+        }
+        SaveManager.SaveRecords();
+
+        if (ScreenBase.current != null)
+        {
+            ScreenBase.current.FadeToScene(eScenes.eSceneInventory, false, Fading.eFadingColors.Black, 0f);
+        }
+    }
+
+    // back from a finished dungeon in town: the dungeon is left and the vendors restock
+    public static void ClearVendors()
+    {
+        if (GetGameMode() == GameModes.DungeonFinished && ScreenBase.CurrentScene != eScenes.eSceneInventory)
+        {
+            Inventory2.SetPendingEncounter(null);
+            Inventory2.Trinkets = null;
+            Inventory2.Relics = null;
+        }
+    }
+
+    #endregion
+
+    #region Backpack
+
+    public static int GetBackpackCapacity()
+    {
+        return BackpackCapacity;
+    }
+
+    public static bool HasBackpackSpace()
+    {
+        return Inventory2.Items.Count < GetBackpackCapacity();
+    }
+
+    #endregion
+
+    #region NPCs
+
+    public static NpcData GetNpcData(string npcKey)
+    {
+        return NpcData2.GetNpcData(GameUtils.ParseEnum<NpcData2.Npc>(npcKey));
+    }
+
+    // the first frame of an NPC animation, named like the shop owner's
+    public static string GetNpcAnimation(string animationKey)
+    {
+        return "NPC_" + animationKey + "_1";
+    }
+
+    // the quest state of an NPC in this run, created on first use
+    public static NpcQuestState GetNpcQuestState(NpcData2.Npc npc)
+    {
+        foreach (NpcQuestState state in Inventory2.Rewards)
+        {
+            if (state.Npc == npc)
+            {
+                return state;
+            }
+        }
+        NpcQuestState newState = new NpcQuestState(npc);
+        Inventory2.Rewards.Add(newState);
+        return newState;
+    }
+
+    #endregion
+
+    #region Combat rules
+
+    // Phoenix beats Griffon beats Wyrm beats Leviathan beats Phoenix; the same element is absorbed,
+    // opposite elements and the neutral element do nothing special
+    public static eElementRelations GetElementRelation(eElements attack, eElements defense)
+    {
+        if (attack == eElements.Neutral || defense == eElements.Neutral)
+        {
+            return eElementRelations.Neutral;
+        }
+        if (attack == defense)
+        {
+            return eElementRelations.Absorb;
+        }
+
+        int elementCount = 4;
+        int step = ((int)defense - (int)attack + elementCount) % elementCount;
+        if (step == 1)
+        {
+            return eElementRelations.Strong;
+        }
+        if (step == elementCount - 1)
+        {
+            return eElementRelations.Weak;
+        }
+        return eElementRelations.Neutral;
+    }
+
+    public static float GetElementMultiplier(eElementRelations relation)
+    {
+        switch (relation)
+        {
+            case eElementRelations.Strong: return StrongMultiplier;
+            case eElementRelations.Weak: return WeakMultiplier;
+            case eElementRelations.Absorb: return AbsorbMultiplier;
+        }
+        return 1f;
+    }
+
+    // ranges that reach the other side (and so carry the element): all but the user, one of its
+    // own side or its whole side
+    public static bool IsElementalCategory(ActivationInfo range)
+    {
+        return range != ActivationInfo.Self && range != ActivationInfo.Single && range != ActivationInfo.Beam;
+    }
+
+    #endregion
+}

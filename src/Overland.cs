@@ -1,0 +1,14 @@
+/////////////////////////////////////////////////////////////////////////////////
+///
+/// Overland is the scene of the journey to a dungeon. For now it holds the
+/// terrain types that the save keeps.
+///
+/////////////////////////////////////////////////////////////////////////////////
+
+public abstract class Overland : ScreenBase
+{
+    public enum eTerrainTypes
+    {
+        Default
+    }
+}
