@@ -47,12 +47,15 @@ namespace UnityEngine {
 		}
 
 		// Copies the object tree of a GameObject (or of a component's GameObject) with all its components and their
-		// field values; references to objects inside the copied tree point into the copy, others stay shared.
+		// field values; references to objects inside the copied tree point into the copy, others stay shared. The copy
+		// has no parent and keeps the original's world position and scale.
 		public static Object Instantiate(Object original) {
 			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CloneTree(source, map);
 			copy.name = source.name + "(Clone)";
+			copy.transform.mLocalPosition = source.transform.position;
+			copy.transform.mLocalScale = source.transform.lossyScale;
 			foreach (KeyValuePair<Object, Object> pair in map) {
 				if (pair.Key is Component && !(pair.Key is Transform)) {
 					for (Type t = pair.Key.GetType(); t != typeof(Component); t = t.BaseType) {
