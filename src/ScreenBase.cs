@@ -142,7 +142,7 @@ public abstract class ScreenBase : MonoBehaviour
 
         if (audioControl == null)
         {
-            audioControl = (AudioControl)GameObject.Instantiate(v_PrefabManager.v_Prefab_AudioControl);
+            audioControl = AudioControl.Instantiate(v_PrefabManager.v_Prefab_AudioControl);
         }
 
         fader = PrefabManager.Spawn(v_PrefabManager.v_Prefab_Fading).GetComponent<Fading>();

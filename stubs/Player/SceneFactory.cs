@@ -88,6 +88,9 @@ public static class SceneFactory
 		{ "tk2dButton", "tk2dSprite TextMesh:tk2dTextMesh" },
 		{ "Popup", "Container" },
 		{ "TextAnimation", "tk2dTextMesh" },
+		// views of the town scenes (HeroDisplay, Door, Flash, NPC, Animation2D, SpeechBubble, GaugeSegmented)
+		{ "HeroDisplay", "tk2dTextMesh" }, { "Door", "tk2dSprite" }, { "Flash", "tk2dSprite" }, { "NPC", "tk2dSprite" },
+		{ "Animation2D", "tk2dSprite" }, { "SpeechBubble", "- Text:tk2dTextMesh" }, { "GaugeSegmented", "- Segment:tk2dSprite" },
 	};
 
 	// The entries of a Container's v_Objects, keyed by the field holding the container (or the popup it sits on):
