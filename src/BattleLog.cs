@@ -239,6 +239,14 @@ public static class BattleLog
         UpdateAchievements();
     }
 
+    // an overland event's answer counts for the event achievements
+    public static void RecordEvent(EventData.eEvents gameEvent, int optionSelected)
+    {
+        CheckConditions((a, o) => a.CheckEvent(a, o), new List<int> { (int)gameEvent, optionSelected });
+        CheckConditions((a, o) => a.CheckAnyEvent(a, o), null);
+        UpdateAchievements();
+    }
+
     public static void RecordSuccessChance(int percent)
     {
         if (percent < lowestPickChance)
@@ -383,6 +391,11 @@ public static class BattleLog
     public static bool AreAchievementsLoaded()
     {
         return achievements != null && achievements.Count > 0;
+    }
+
+    public static List<AchievementCondition> GetAchievements()
+    {
+        return achievements;
     }
 
     public static AchievementCondition GetAchievement(int id)

@@ -8,6 +8,11 @@ public class EventData
 {
 	private static List<DialogueData> s_events = null;
 
+	public static DialogueData GetEvent(eEvents aEvent)
+	{
+		return s_events[(int)aEvent];
+	}
+
 	public static void LoadEvents(EncryptedReader aReader)
 	{
 		// Per event in enum order: art name (string), speaker name (localized), gender (enum int),

@@ -257,8 +257,20 @@ public static class GameState
         return true;
     }
 
+    // the NPC gives its quest: a dungeon is rolled for it and the party follows it (the Overland leads there)
+    public static void TakeQuest(NpcData2.Npc npc)
+    {
+        NpcQuestState quest = GetNpcQuestState(npc);
+        if (quest.TryStartQuest())
+        {
+            Inventory2.Quests.Add(new NpcQuestRecord(quest.GetNpcData(), quest.GetDialogIndex(), quest.GetQuestDungeon()));
+            Inventory2.Leader = quest;
+            quest.BeginQuest();
+        }
+    }
+
     // a treasure of the run waits in the next room unless it is the boss room
-    public static void EnterNextRoom(Inventory screen)
+    public static void EnterNextRoom(ScreenBase screen)
     {
         if (Inventory2.Region != DialogSlot.Slot7 && !ComponentExtensions.IsEmpty<TreasureData.eTreasureTypes>(Inventory2.Treasures))
         {

@@ -31,13 +31,19 @@ public class HeroDisplay : MonoBehaviour
             text += "\n" + mInfo;
         }
 
-        GetComponentInChildren<tk2dTextMesh>().SetText(text);
+        GetText().SetText(text);
+    }
+
+    // the text mesh, also while the display is hidden (the tavern fills its hidden displays)
+    private tk2dTextMesh GetText()
+    {
+        return (tk2dTextMesh)GetComponentsInChildren(typeof(tk2dTextMesh), true)[0];
     }
 
     public void Clear()
     {
         mHero = null;
         mInfo = string.Empty;
-        GetComponentInChildren<tk2dTextMesh>().SetText(string.Empty);
+        GetText().SetText(string.Empty);
     }
 }

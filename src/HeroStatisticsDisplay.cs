@@ -10,7 +10,7 @@ public class HeroStatisticsDisplay : MonoBehaviour
 {
     public void ShowStatistics(DeadHeroData stats)
     {
-        tk2dTextMesh text = GetComponentInChildren<tk2dTextMesh>();
+        tk2dTextMesh text = (tk2dTextMesh)GetComponentsInChildren(typeof(tk2dTextMesh), true)[0]; // also while its popup is still hidden
 
         text.text = stats.Name;
         text.text += "\n" + Graveyard.GetText(EnumKey.Graveyard_Hero_Level, stats.Level);

@@ -47,9 +47,11 @@ public abstract class Item : MonoBehaviour
 
     public abstract ObscuredInt CalculateValue();
 
+    // Off: the item's button reacts at once when pressed (selecting it, or starting a drag in the inventory)
+    // instead of on a full click. The items shown in an ItemArrayBox are selected this way, so they stay enabled.
     public void Click_SetEnabled(bool aEnabled)
     {
-        GetComponentInChildren<tk2dButton>().enabled = aEnabled;
+        GetComponentInChildren<tk2dButton>().triggerOnMouseDownInsteadOfUp = !aEnabled;
     }
 
     public void PositionAsLootScreenItem_Set()

@@ -24,8 +24,8 @@ public class ItemDisplay : MonoBehaviour
     private readonly Color cHealItem = cHealGreen;
     private static readonly Color cHealGreen = new Color(0.2f, 1f, 0.2f, 1f);
     public static readonly Color defaultNameColor = new Color32(255, 226, 124, 255);
-    public static readonly Color skillNameColor = new Color(0, 180f, 255, 255);
-    public static readonly Color uniqueNameColor = new Color(255f, 0, 255, 255);
+    public static readonly Color skillNameColor = new Color32(0, 180, 255, 255);
+    public static readonly Color uniqueNameColor = new Color32(255, 0, 255, 255);
     private readonly string _attributes = "|+";
     private readonly string _effectAttr = "A";
     private readonly string _immAttr = "E";

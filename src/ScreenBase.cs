@@ -102,7 +102,7 @@ public abstract class ScreenBase : MonoBehaviour
 
         GUIUpdateTranslation();
 
-        OverlandDeco.AnimationNames = null;
+        OverlandDeco.TreeAnimations.Clear();
 
         if (Application.isEditor && !DebugUtil.IsLoaded())
         {

@@ -47,6 +47,8 @@ public class Splashscreen : MonoBehaviour
 		if(!hasInitializedStatics)
 		{
 			SceneInitializer.ApplyResolution();
+			if (Application.platform == RuntimePlatform.Android)
+				new GameObject("AndroidGooglePlayServicesController").AddComponent<AndroidGooglePlayServicesController>();
 			hasInitializedStatics = true;
 		}
 	}

@@ -767,6 +767,7 @@ public class Tavern : ScreenBase
         }
         else
         {
+            GameState.TakeQuest(NpcData2.Npc.TavernQuestGiver);
             SweepAwayRemainingMusicBandAndBarkeepers();
         }
     }

@@ -22,6 +22,7 @@ public class PlayerSession
 		EngineHost.ResetAll();
 		if (platform != null)
 			EngineHost.Platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), platform);
+		EngineHost.IsEditor = sceneName != "SceneSplashscreen";
 		if (!SceneFactory.Controllers.ContainsKey(sceneName))
 			throw new ArgumentException("unknown scene " + sceneName);
 		EngineHost.SceneBuilder = SceneFactory.Build;
@@ -122,12 +123,17 @@ public class PlayerSession
 	// Sends a message the way a scene button wired to it would: to the active object whose script has that method.
 	void Press(string message, string objectName)
 	{
+		int pick = Pick(ref objectName);
 		List<GameObject> targets = EngineHost.AllObjects
 			.Where(o => o.activeInHierarchy && (objectName == null || Matches(o, objectName))
 				&& o.mComponents.Any(c => c is MonoBehaviour && HasMethod(c.GetType(), message)))
 			.ToList();
+		if (pick > 0 && pick <= targets.Count)
+			targets = targets.GetRange(pick - 1, 1);
+		// called directly, not through SendMessage (which only logs what a receiver throws), so that errors show
 		if (targets.Count == 1)
-			Guard(() => targets[0].SendMessage(message));
+			foreach (Component receiver in targets[0].mComponents.Where(c => c is MonoBehaviour && HasMethod(c.GetType(), message)).ToArray())
+				Guard(() => { MethodInfo m = FindMethod(receiver.GetType(), message); m.Invoke(receiver, m.GetParameters().Length == 0 ? null : new object[] { null }); });
 		else
 			Output.WriteLine((targets.Count == 0 ? "no object has " : "several objects have ") + message
 				+ string.Concat(targets.Select(o => " " + PathOf(o))));
@@ -136,9 +142,12 @@ public class PlayerSession
 	// Presses a tk2dButton by its object's name: its events fire and it sends its message.
 	void Click(string objectName)
 	{
+		int pick = Pick(ref objectName);
 		List<tk2dButton> buttons = EngineHost.AllObjects
 			.Where(o => o.activeInHierarchy && Matches(o, objectName))
 			.Select(o => o.GetComponent<tk2dButton>()).Where(b => b != null).ToList();
+		if (pick > 0 && pick <= buttons.Count)
+			buttons = buttons.GetRange(pick - 1, 1);
 		bool pressed = true;
 		if (buttons.Count == 1)
 			Guard(() => pressed = buttons[0].Press());
@@ -188,11 +197,27 @@ public class PlayerSession
 
 	static bool HasMethod(Type type, string name)
 	{
+		return FindMethod(type, name) != null;
+	}
+
+	static MethodInfo FindMethod(Type type, string name)
+	{
 		for (; type != null && type != typeof(MonoBehaviour); type = type.BaseType)
-			if (type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-				.Any(m => m.Name == name && m.GetParameters().Length <= 1))
-				return true;
-		return false;
+			foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (m.Name == name && m.GetParameters().Length <= 1)
+					return m;
+		return null;
+	}
+
+	// "name#n" picks the n-th of several objects with that name, in the order show lists them; gives n (0: none).
+	static int Pick(ref string name)
+	{
+		int mark = name == null ? -1 : name.LastIndexOf('#');
+		int n;
+		if (mark < 0 || !int.TryParse(name.Substring(mark + 1), out n))
+			return 0;
+		name = name.Substring(0, mark);
+		return n;
 	}
 
 	// An object's name, or its path below the top object (a/b/c), or the end of that path.

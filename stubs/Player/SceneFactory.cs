@@ -45,15 +45,18 @@ public static class SceneFactory
 		{ "Temple.v_ButtonsRevive", 2 }, { "Temple.v_HeroDisplays", 2 }, { "Temple.v_ReviveCosts", 2 },
 		{ "Inventory.v_LevelUpMarkers", 5 }, { "Inventory.v_LevelUpOverlays", 5 },
 		{ "Inventory.v_LevelUpPointsPerAttribute", 5 }, { "Inventory.v_DragAndDropItemSprites", 3 },
-		{ "Inventory.v_HeroTexts", 7 }, { "Inventory.v_HeroAttributes", 5 }, { "Inventory.v_HeroSkills", 6 },
+		{ "Inventory.v_HeroTexts", 10 }, { "Inventory.v_HeroAttributes", 5 }, { "Inventory.v_HeroSkills", 6 },
 		{ "Inventory.v_RoomOverviewMarkers", 8 }, { "Inventory.v_TextmeshHeroSkillNames", 2 },
 		{ "RoomTreasure.v_HeroXBeforeIntro", 3 }, { "RoomTreasure.v_HeroX", 3 }, { "RoomTreasure.v_HeroXAfterLeaving", 3 },
 		{ "RoomTreasure.v_HeroDisplays", 3 }, { "RoomTreasure.v_HeroAttributes", 3 }, { "RoomTreasure.v_HeroButtons", 3 },
+		{ "BattleLogic.v_HeroDisplays", 3 }, { "BattleLogic.v_HeroPositions", 3 }, { "BattleLogic.v_EnemyPositions", 3 },
+		{ "BattleLogic.v_ItemSlots", 12 },
 		{ "LootScreen.v_Textmeshs_Potions", 2 }, { "LootScreen.v_TextImages", 2 },
 		{ "ItemDisplay.v_ItemTexts", 8 },
 		{ "PopupPause.v_Tabs", 2 },
 		{ "TabView.v_Tabs", 3 }, { "TabView.v_Buttons", 3 },
 		{ "Talkbox.v_ButtonsToHideAtStart", 4 }, { "Talkbox.v_ButtonsOptions", 4 },
+		{ "Graveyard.v_HeroStatisticsDisplays", 3 },
 	};
 
 	// What a placeholder object holds beyond its declared type: its components joined by '+' ("-" for none),
@@ -67,7 +70,7 @@ public static class SceneFactory
 		// prefabs: the components their users take from the spawned copy
 		{ "PrefabManager.v_Prefab_AudioControl", "AudioControl" },
 		{ "PrefabManager.v_Prefab_Hero", "CharacterHero+tk2dSprite+Renderer+DamageAnimation+Animation2DSync+BehaviorAnimation+BehaviorMove+BehaviorTavernHero Selector:tk2dButton" },
-		{ "PrefabManager.v_Prefab_Enemy", "CharacterEnemy+tk2dSprite+Renderer+DamageAnimation+Animation2DSync+BehaviorAnimation+BehaviorMove" },
+		{ "PrefabManager.v_Prefab_Enemy", "CharacterEnemy+tk2dSprite+Renderer+DamageAnimation+Animation2DSync+BehaviorAnimation+BehaviorMove Selector:tk2dButton" }, // Selector: BattleLogic (target choice)
 		{ "PrefabManager.v_Prefab_NPC", "NPC+tk2dSprite+Animation2D" },
 		{ "PrefabManager.v_Prefab_ItemActive", "- Sprite1:tk2dSprite Sprite2:tk2dSprite Sprite3:tk2dSprite IndicatorMagical:tk2dSprite IndicatorIcons:tk2dTextMesh Button:tk2dButton" },
 		{ "PrefabManager.v_Prefab_ItemActiveSkill", "ItemActiveSkill Sprite1:tk2dSprite Sprite2:tk2dSprite Sprite3:tk2dSprite Selector:tk2dButton" },
@@ -91,6 +94,9 @@ public static class SceneFactory
 		// views of the town scenes (HeroDisplay, Door, Flash, NPC, Animation2D, SpeechBubble, GaugeSegmented)
 		{ "HeroDisplay", "tk2dTextMesh" }, { "Door", "tk2dSprite" }, { "Flash", "tk2dSprite" }, { "NPC", "tk2dSprite" },
 		{ "Animation2D", "tk2dSprite" }, { "SpeechBubble", "- Text:tk2dTextMesh" }, { "GaugeSegmented", "- Segment:tk2dSprite" },
+		{ "HeroStatisticsDisplay", "tk2dTextMesh" },
+		{ "DamageAnimation", "tk2dTextMesh" }, { "Flicker", "tk2dTextMesh" }, { "Fading", "tk2dSprite" },
+		{ "BehaviorAnimation", "tk2dSprite" }, { "BehaviorTavernHero", "tk2dSprite" },
 	};
 
 	// The entries of a Container's v_Objects, keyed by the field holding the container (or the popup it sits on):
@@ -118,6 +124,12 @@ public static class SceneFactory
 		{ "PopupQuestLog.v_Container_Heroes", "HeroStatisticsDisplay,HeroStatisticsDisplay,HeroStatisticsDisplay" },
 	};
 
+	// Objects that sit inside a popup of the scene (hidden while it is closed): field -> the field holding the popup.
+	static readonly Dictionary<string, string> Parents = new Dictionary<string, string>
+	{
+		{ "TitleMenu.v_Button_Popup_NewGameStart", "v_Popup_AbandonGame" }, { "TitleMenu.v_Campaigns", "v_Popup_CampaignSelect" },
+	};
+
 	// Fields the scene leaves empty: the code fills them itself, or copes with null (a scene without a tiled sky).
 	static readonly HashSet<string> Skipped = new HashSet<string>
 	{
@@ -142,9 +154,6 @@ public static class SceneFactory
 		camera.AddComponent<tk2dCamera>();
 		Fill(camera.AddComponent<SceneInitializer>(), 0);
 		Fill(camera.AddComponent(controller), 0);
-		// An Android build's first scene also holds the ad services' controller (it keeps itself across scenes).
-		if (sceneName == "SceneSplashscreen" && Application.platform == RuntimePlatform.Android)
-			new GameObject("AndroidGooglePlayServicesController").AddComponent(FindType("AndroidGooglePlayServicesController"));
 		return true;
 	}
 
@@ -159,7 +168,9 @@ public static class SceneFactory
 				bool serialized = field.IsPublic || field.GetCustomAttributes(false).Any(a => a.GetType().Name == "SerializeField");
 				if (!serialized || field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || Skipped.Contains(key) || field.GetValue(component) != null)
 					continue;
-				object value = Make(field.FieldType, key, field.Name, component.transform, depth);
+				string owner;
+				Transform parent = Parents.TryGetValue(key, out owner) ? ((Component)type.GetField(owner).GetValue(component)).transform : component.transform;
+				object value = Make(field.FieldType, key, field.Name, parent, depth);
 				if (value != null)
 					field.SetValue(component, value);
 			}
@@ -176,8 +187,9 @@ public static class SceneFactory
 			if (!ArraySizes.TryGetValue(key, out size))
 				size = DefaultArraySize;
 			Array array = Array.CreateInstance(type.GetElementType(), size);
+			// Talkbox.EventButtonOption reads an option's index from its button's name, after the last '_'
 			for (int i = 0; i < size && !type.GetElementType().IsValueType; i++)
-				array.SetValue(Make(type.GetElementType(), key, name + "[" + i + "]", parent, depth), i);
+				array.SetValue(Make(type.GetElementType(), key, name + (key == "Talkbox.v_ButtonsOptions" ? "_" + i : "[" + i + "]"), parent, depth), i);
 			return array;
 		}
 		if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))

@@ -1,5 +1,5 @@
 // Stand-in for the Chartboost ad SDK's Android binding (ChartboostAndroid). No ads are ever shown: init only
-// records the arguments it was given, which the player and tests can read.
+// records the arguments it was given, which the player and tests can read, and logs the call.
 public static class ChartboostAndroid
 {
 	public static string AppId { get; private set; }
@@ -14,5 +14,6 @@ public static class ChartboostAndroid
 		AppSignature = appSignature;
 		Flag = flag;
 		InitCount++;
+		UnityEngine.Debug.Log("ChartboostAndroid.init " + appId);
 	}
 }

@@ -14,7 +14,7 @@ namespace UnityEngine {
 		public static void LoadLevel(string name) { sLevelToLoad = name; }
 		public static void Quit() { EngineHost.QuitRequested = true; }
 
-		public static bool isEditor { get { return false; } }
+		public static bool isEditor { get { return EngineHost.IsEditor; } }
 		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static RuntimePlatform platform { get { return EngineHost.Platform; } }
 		public static string loadedLevelName { get; internal set; }

@@ -14,6 +14,9 @@ namespace UnityEngine {
 		public static float FrameStep = 1f / 30f;
 		public static bool QuitRequested;
 		public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
+		// What Application.isEditor reports: true when the player starts at a scene other than the first, as the
+		// editor plays the scene that is open.
+		public static bool IsEditor;
 
 		// The live scene objects (not prefabs).
 		public static IEnumerable<GameObject> AllObjects { get { return sObjects.FindAll(go => !go.transform.Root.gameObject.mIsAsset); } }
@@ -142,6 +145,7 @@ namespace UnityEngine {
 			sLoading = false;
 			QuitRequested = false;
 			Platform = RuntimePlatform.LinuxPlayer;
+			IsEditor = false;
 			Time.time = 0f;
 			Input.Reset();
 			Application.Reset();

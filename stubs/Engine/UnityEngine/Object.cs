@@ -15,14 +15,13 @@ namespace UnityEngine {
 		// Unity's fake null: a destroyed object tests false and compares equal to null.
 		public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.mDestroyed; }
 		public static bool operator ==(Object a, Object b) {
-			if (ReferenceEquals(a, null) || ReferenceEquals(b, null) || a.mDestroyed || b.mDestroyed) {
-				return !a && !b || ReferenceEquals(a, b);
+			if (ReferenceEquals(a, null) || ReferenceEquals(b, null)) {
+				return ReferenceEquals(a, null) ? !b : !a;
 			}
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object other) { return (other == null || other is Object) && this == (Object)other; }
-		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static void Destroy(Object obj) { EngineHost.sToDestroy.Add(obj); }

@@ -1,0 +1,103 @@
+// The overland journey (J16), the graveyard (J7, J23), the achievements scene and conditions (J7, J22, J9) and the
+// Android ad start (J32), through the player; the achievement conditions also through the game's own classes.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+public class ProgressTests
+{
+	const string ToTitle = "wait 5;press EventCheckboxEnglish;press EventButtonLanguageOk;wait 3;";
+
+	// A run of three heroes that took the tavern's quest, saved in the inventory as the game saves it.
+	static void SaveRunWithQuest()
+	{
+		DebugUtil.LoadAll();
+		SaveManager.Initialize();
+		GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
+		for (int i = 0; i < 3; i++)
+			GameState.Inventory2.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(GameEnums.eHeroesClasses.Barbarian)));
+		GameState.TakeQuest(NpcData2.Npc.TavernQuestGiver);
+		ScreenBase.CurrentScene = eScenes.eSceneInventory;
+		SaveManager.SaveStats();
+		ScreenBase.CurrentScene = eScenes.COUNT;
+		GameState.Reset();
+	}
+
+	static string Screen(PlayerSession session, string commands)
+	{
+		foreach (string command in commands.Split(';'))
+			session.Execute(command);
+		return string.Join("\n", session.ScreenLines());
+	}
+
+	[Fact]
+	public void Overland_EventAnswerGivesLootThenPartyEntersTheDungeon()
+	{
+		SaveRunWithQuest();
+		var output = new StringWriter();
+		var session = new PlayerSession("SceneTitleMenu") { Output = output };
+		string screen = Screen(session, "wait 2;press EventButtonContinue;wait 2;press EventButtonGo;wait 2;show");
+		Assert.Contains("scene SceneOverland", screen);
+		int goldBefore = GameState.Inventory2.GetGold();
+
+		// the event comes along the way and its speaker talks; after the lines the answers are offered
+		screen = Screen(session, "wait 5;press EventTalkAdvance;press EventTalkAdvance");
+		System.IO.File.WriteAllText("/tmp/j11-ov.txt", screen + "\n---\n" + output);
+		int loot = screen.Contains("Farmer") ? 2 : screen.Contains("Beekeeper") ? 1 : 0;
+		screen = Screen(session, "press EventTalkAdvance;press EventTalkAdvance;show");
+		Assert.Contains("button v_Talkbox/v_ButtonsOptions_" + loot + " enabled", screen);
+
+		// the answer's lines, then its loot: gold rises
+		screen = Screen(session, "click v_ButtonsOptions_" + loot + ";press EventTalkAdvance;press EventTalkAdvance;wait 1");
+		Assert.True(GameState.Inventory2.GetGold() > goldBefore, screen);
+		Assert.True(BattleLog.GetAchievement(2).IsActive());     // any overland event
+
+		// the loot screen goes, the party walks on and enters the first room of its quest's dungeon
+		screen = Screen(session, "press EventSkipLoot;wait 15;show");
+		Assert.Contains("scene SceneRoomTreasure", screen);
+		Assert.Equal(GameModes.Dungeon, GameState.GetGameMode());
+		Assert.DoesNotContain("error", output.ToString());
+	}
+
+	[Fact]
+	public void Graveyard_FromTitleShowsTheRecordsAndGoesBack()
+	{
+		string screen = new PlayerRun().Play(ToTitle + "press EventButtonGraveyard;wait 2;show;press EventButtonBack;wait 2;show");
+		Assert.Contains("scene SceneGraveyard\ntext v_TextMesh_Title: No heroes rest here yet.", screen);
+		Assert.Contains("scene SceneTitleMenu", screen.Substring(screen.IndexOf("scene SceneGraveyard")));
+
+		// a run that ends is recorded and shown
+		SaveRunWithQuest();
+		SaveManager.DeleteTownFile();
+		SaveManager.LoadGameState();
+		GameState.Inventory2.AddGold(1234, false);
+		GameState.EndRun(SaveData.Difficulty.Normal);
+		screen = Screen(new PlayerSession("SceneGraveyard"), "wait 2;show");
+		Assert.Contains("text v_TextMesh_Title: One party rests here.", screen);
+		Assert.Contains("text v_TextMesh_Tombstone: Victorious", screen);
+		Assert.Contains("Gold looted: 1,234", screen);
+		Assert.Contains("v_HeroStatisticsDisplays[2]", screen);
+	}
+
+	[Fact]
+	public void Progress_FromTitleShowsTheAchievementsAndGoesBack()
+	{
+		string screen = new PlayerRun().Play(ToTitle + "press EventButtonAchievements;wait 2;show;press EventButtonBack;wait 2;show");
+		Assert.Contains("scene SceneProgress", screen);
+		Assert.Contains("text v_TextMesh_Achievements: First Steps: Start a new game.", screen);
+		Assert.Contains("Fly Whisperer: Deal with three fly swarms wisely. (0/3) - Unlocks Herbalist", screen);
+		Assert.Contains("scene SceneTitleMenu", screen.Substring(screen.IndexOf("scene SceneProgress")));
+	}
+
+	[Fact]
+	public void Android_StartsTheAdServicesOnlyThere()
+	{
+		var android = new PlayerRun();
+		android.Play("wait 2", "--platform", "Android");
+		Assert.Contains("ChartboostAndroid.init", File.ReadAllText(android.DataFile("PixelHeroesLOG100.txt")));
+		var desktop = new PlayerRun();
+		desktop.Play("wait 2");
+		Assert.DoesNotContain("ChartboostAndroid.init", File.ReadAllText(desktop.DataFile("PixelHeroesLOG100.txt")));
+	}
+}
