@@ -60,7 +60,7 @@ public class ItemArrayBox : MonoBehaviour {
 		}
 	}
 	// Position functions -----------------------------------------------------
-	private Vector2 GetPositionForRowColumn(int d_dispRow, int d_column) {
+	private Vector3 GetPositionForRowColumn(int d_dispRow, int d_column) {
 		return new Vector3(	DISTANCE_BORDER + d_column*DISTANCE_X,
 							DISTANCE_BORDER - d_dispRow*DISTANCE_Y,
 							DISTANCE_Z);

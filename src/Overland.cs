@@ -53,8 +53,10 @@ public class Overland : ScreenBase
 
         for (int i = 0; i < v_Decos.Length; i++)
         {
+            v_Decos[i].SetParent(v_Way);
             v_Decos[i].Setup(i, Direction);
         }
+        v_Event.SetParent(v_Way);
 
         mEventDone = (EventBattle != null);
         EventBattle = null;

@@ -128,10 +128,12 @@ public class RoomTreasure : ScreenBase
 
     public override void OnScreenMessage(EncryptedWriter p_writer)
     {
-        if (!heroes[0] || mState == TreasureRoomState.Inactive)
+        if (!heroes[0])
         {
             return;
         }
+        // a resumed room, still waiting to go on, keeps the state it resumes
+        TreasureRoomState state = (mState == TreasureRoomState.Inactive) ? mLoadedState : mState;
 
         for (int iii = 0; iii < heroes.Length; ++iii)
         {
@@ -143,9 +145,9 @@ public class RoomTreasure : ScreenBase
         p_writer.Write(mDifficulty);
         p_writer.Write(mOutCome);
         p_writer.Write(mFailedAttempts);
-        p_writer.Write(mState);
+        p_writer.Write(state);
 
-        if (mState == TreasureRoomState.AwaitingChoice)
+        if (state == TreasureRoomState.AwaitingChoice)
         {
             p_writer.Write(mChoice);
             if (mChoice == TreasureChoice.SingleHero)
@@ -1153,7 +1155,6 @@ public class RoomTreasure : ScreenBase
         mTimer_Intro.StartNew(mTimePerIntroAction_Stage2, 0f);
         RefreshGUI();
         mOutCome = eTreasureRoomOutcomes.Ignored;
-        LootTreasureRoom();
     }
 
     #endregion GUI

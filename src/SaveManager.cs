@@ -84,7 +84,8 @@ public static class SaveManager
         catch (Exception)
         {
         }
-        disposable = null;
+        if (disposable == reader) reader = null;
+        if (disposable == writer) writer = null;
     }
     private static void WriteFile(string fileName, int fileVersion, SaveManager.WriteCallback writeContent)
     {

@@ -100,7 +100,8 @@ public class PlayerSession
 	// The screen: the scene's name, the text of every visible text mesh, every visible button and whether it is enabled.
 	public List<string> ScreenLines()
 	{
-		List<string> lines = new List<string> { "scene " + Application.loadedLevelName };
+		List<string> lines = new List<string> { "scene " + Application.loadedLevelName,
+			"screen " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? " fullscreen" : " windowed") };
 		foreach (GameObject gameObject in EngineHost.AllObjects.Where(o => o.activeInHierarchy))
 		{
 			tk2dButton button = gameObject.GetComponent<tk2dButton>();
@@ -116,6 +117,10 @@ public class PlayerSession
 			}
 			if (text != null && !isLabel && !string.IsNullOrEmpty(text.text))
 				lines.Add("text " + PathOf(gameObject) + ": " + OneLine(text.text));
+			AudioSource audio = gameObject.GetComponent<AudioSource>();
+			if (audio != null && (audio.isPlaying || audio.oneShotCount > 0))
+				lines.Add("audio " + PathOf(gameObject) + ": " + (audio.isPlaying ? "playing " + audio.clip.name : "stopped")
+					+ (audio.oneShotCount > 0 ? ", " + audio.oneShotCount + " sounds, last " + audio.lastOneShot.name : string.Empty));
 		}
 		return lines;
 	}

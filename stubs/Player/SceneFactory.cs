@@ -67,6 +67,7 @@ public static class SceneFactory
 		{ "ItemArrayBox.v_ArrowUp", "tk2dButton" }, { "ItemArrayBox.v_ArrowDown", "tk2dButton" },
 		{ "Scrollbar.v_Handle", "tk2dSprite+tk2dButton" },
 		{ "PopupPause.v_CheckboxResolution1", "Container+tk2dButton" }, { "PopupPause.v_CheckboxResolution2", "Container+tk2dButton" },
+		{ "Inventory.v_ButtonTrash", "tk2dSprite" }, // the bin's size: Inventory._DragAndDropItemPositions
 		// prefabs: the components their users take from the spawned copy
 		{ "PrefabManager.v_Prefab_AudioControl", "AudioControl" },
 		{ "PrefabManager.v_Prefab_Hero", "CharacterHero+tk2dSprite+Renderer+DamageAnimation+Animation2DSync+BehaviorAnimation+BehaviorMove+BehaviorTavernHero Selector:tk2dButton" },
@@ -128,6 +129,13 @@ public static class SceneFactory
 	static readonly Dictionary<string, string> Parents = new Dictionary<string, string>
 	{
 		{ "TitleMenu.v_Button_Popup_NewGameStart", "v_Popup_AbandonGame" }, { "TitleMenu.v_Campaigns", "v_Popup_CampaignSelect" },
+	};
+
+	// Where the scene puts an object (its local position) when code finds it by position: the bin of the inventory's
+	// drag and drop (Inventory._DragAndDropItemPositions) lies outside the backpack's area (ItemArrayBox.GetItemIndexAt).
+	static readonly Dictionary<string, Vector3> Positions = new Dictionary<string, Vector3>
+	{
+		{ "Inventory.v_ButtonTrash", new Vector3(290f, 16f, 0f) },
 	};
 
 	// Fields the scene leaves empty: the code fills them itself, or copes with null (a scene without a tiled sky).
@@ -227,6 +235,9 @@ public static class SceneFactory
 			return null;
 		GameObject gameObject = name.StartsWith("v_Prefab_") ? EngineHost.CreatePrefab(name) : NewChild(name, parent);
 		Furnish(gameObject, contents, declared, key, depth + 1);
+		Vector3 position;
+		if (Positions.TryGetValue(key, out position))
+			gameObject.transform.localPosition = position;
 		return gameObject;
 	}
 

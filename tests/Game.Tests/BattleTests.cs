@@ -9,27 +9,214 @@ public class BattleTests
 {
 	// A run of three heroes in the first room of a dungeon, saved as the game saves it in the inventory (room
 	// overview), into the data folder of a player run: the party enters the battle room from there after Continue.
-	static void SaveDungeonRun(string dataPath, params GameEnums.eHeroesClasses[] classes)
+	static void SaveDungeonRun(string dataPath, bool nearlyDead, params GameEnums.eHeroesClasses[] classes)
 	{
 		DebugUtil.LoadAll();
 		SaveManager.Initialize();
 		GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
 		foreach (GameEnums.eHeroesClasses heroClass in classes)
 			GameState.Inventory2.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
+		foreach (HeroProfile hero in GameState.Inventory2.Heroes)
+			hero.Level = nearlyDead ? 1 : -1;
 		GameState.Inventory2.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.AncientTemple));
 		GameState.Inventory2.Region = DialogSlot.Slot0;
+		if (dataPath == null)
+			return;
 		ScreenBase.CurrentScene = eScenes.eSceneInventory;
 		SaveManager.SaveStats();
+		Directory.CreateDirectory(dataPath);
 		foreach (string file in new[] { "pixelheroesST.dat", "pixelheroesSR.dat", "pixelheroesSC.dat" })
 			File.Copy(Path.Combine(SaveManager.GetDataDirectory(), file), Path.Combine(dataPath, file), true);
 		ScreenBase.CurrentScene = eScenes.COUNT;
 		GameState.Reset();
 	}
 
-	[Fact]
-	public void Scratch()
+	const string EnterBattle = "wait 6;press EventCheckboxEnglish;press EventButtonLanguageOk;wait 2;press EventButtonContinue;wait 3;"
+		+ "press EventButtonRoomOverviewEnterRoom;wait 3;";
+
+	// Each hero in turn uses its first item on the first enemy; an achievement popup is closed.
+	static string Fight(int rounds)
 	{
-		Directory.CreateDirectory("/tmp/data-j10");
-		SaveDungeonRun("/tmp/data-j10", GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
+		string commands = "";
+		for (int i = 0; i < rounds; i++)
+			foreach (int slot in new[] { 0, 4, 8 })
+				commands += "click v_ItemSlots[" + slot + "]/v_Prefab_ItemActive(Clone)/Button;press EventClose v_Popup_Achievement;wait 0.5;";
+		return commands;
+	}
+
+	[Fact]
+	public void PartyEntersBattleRoomFightsAndWinsOrFalls()
+	{
+		var win = new PlayerRun();
+		SaveDungeonRun(win.DataPath, false, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
+		string screen = win.Play(EnterBattle + Fight(1) + "show;" + Fight(14) + "wait 10;show");
+		File.WriteAllText("/tmp/j10-out.txt", screen);
+		Assert.DoesNotContain("error ", screen);
+		Assert.Contains("scene SceneBattle", screen);
+		Assert.Matches("v_LogScreen/v_Textbox: Turn 2 -+\\\\n.* used .*\\\\n    \\|> .* -\\d+ HP", screen);
+		Assert.Matches("Turn 1 -+\\\\n.* used Fist: .*\\\\n    \\|> .* -\\d+ HP", screen);
+		Assert.StartsWith("scene SceneInventory", screen.Substring(screen.LastIndexOf("scene ")));
+
+		var fall = new PlayerRun();
+		SaveDungeonRun(fall.DataPath, true, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
+		screen = fall.Play(EnterBattle + Fight(3) + "wait 5;show");
+		Assert.DoesNotContain("error ", screen);
+		Assert.Contains("scene SceneGraveyard", screen);
+		Assert.True(File.Exists(fall.DataFile("pixelheroesTO.dat")));
+		Assert.False(File.Exists(fall.DataFile("pixelheroesSR.dat")));
+	}
+
+	// In-process: a scene's prefabs (PrefabManager), enemies spawned from the enemy prefab as the battle does.
+	static CharacterEnemy Enemy(MonsterDatabase.MonsterId id)
+	{
+		CharacterEnemy enemy = PrefabManager.Spawn(PrefabManager.pPrefabManagerGlobalInstance.v_Prefab_Enemy).GetComponent<CharacterEnemy>();
+		enemy.SetUpEnemy(id);
+		return enemy;
+	}
+
+	static MonsterDatabase.MonsterId FindMonster(System.Func<Monster, bool> test)
+	{
+		for (var id = (MonsterDatabase.MonsterId)1; id < MonsterDatabase.MonsterId.COUNT; id++)
+			if (test(MonsterDatabase.GetMonster(id)))
+				return id;
+		throw new System.Exception("no such monster");
+	}
+
+	static Skill Attack(ActivationInfo range, eElements element, params StatusEffectEntry[] parts)
+	{
+		var skill = new Skill("Test") { Category = range, DamageType = eDamageTypes.Magical, Element = element, Power = 20 };
+		skill.Parts.AddRange(parts);
+		return skill;
+	}
+
+	static void StartScene()
+	{
+		new PlayerSession("SceneTitleMenu");
+		DebugUtil.LoadAll();
+	}
+
+	[Fact]
+	public void DamageFollowsElementRelationDodgeAndCurse()
+	{
+		StartScene();
+		var id = FindMonster(m => m.Element != eElements.Neutral && m.Health >= 50);
+		eElements defense = MonsterDatabase.GetMonster(id).Element;
+		eElements strong = (eElements)(((int)defense + 2) % 4 + 1);   // the element one step before the defender's
+		Assert.Equal(eElementRelations.Strong, GameState.GetElementRelation(strong, defense));
+
+		CharacterEnemy attacker = Enemy(id), target = Enemy(id);
+		EffectRecord neutral = Attack(ActivationInfo.One, eElements.Neutral).GetView().Execute(attacker, new List<Character> { target }).Results[0];
+		int health = (int)target.GetHealth();
+		EffectRecord hit = Attack(ActivationInfo.One, strong).GetView().Execute(attacker, new List<Character> { target }).Results[0];
+		Assert.Equal(eElementRelations.Strong, hit.ElementRelation);
+		Assert.Equal(GameUtils.RoundToInt(1.5f * (int)neutral.Amount), (int)hit.Amount);
+		Assert.Equal(health - (int)hit.Amount, (int)target.GetHealth());
+		EffectRecord absorbed = Attack(ActivationInfo.One, defense).GetView().Execute(attacker, new List<Character> { target }).Results[0];
+		Assert.Equal(eElementRelations.Absorb, absorbed.ElementRelation);
+		Assert.Equal(1, (int)absorbed.Amount);
+
+		// concealed: half the attacks miss (the target); cursed: half fail (the source)
+		target.RestoreFullHealth();
+		target.ApplyStatusEffect(eStatusEffects.Concealed);
+		attacker.ApplyStatusEffect(eStatusEffects.Cursed);
+		var outcomes = new List<EffectRecord.eOutcomeModes>();
+		for (int i = 0; i < 20; i++)
+		{
+			target.RestoreFullHealth();
+			outcomes.Add(Attack(ActivationInfo.One, eElements.Neutral).GetView().Execute(attacker, new List<Character> { target }).Results[0].Outcome);
+		}
+		Assert.Equal(10, outcomes.FindAll(o => o == EffectRecord.eOutcomeModes.FailBySource).Count);
+		Assert.Equal(5, outcomes.FindAll(o => o == EffectRecord.eOutcomeModes.FailByTarget).Count);
+	}
+
+	[Fact]
+	public void StatusInflictedResistedTicksAndExpires()
+	{
+		StartScene();
+		var immuneId = FindMonster(m => m.StatusEffects.Count > 0);
+		eStatusEffects effect = MonsterDatabase.GetMonster(immuneId).StatusEffects[0];
+		var openId = FindMonster(m => !m.StatusEffects.Contains(effect) && !m.StatusEffects.Contains(eStatusEffects.Burning) && m.Health >= 50);
+		CharacterEnemy attacker = Enemy(openId), open = Enemy(openId), immune = Enemy(immuneId);
+		Skill skill = Attack(ActivationInfo.All, eElements.Neutral, new StatusEffectEntry(effect, 100));
+		EffectBatch batch = skill.GetView().Execute(attacker, new List<Character> { open, immune });
+		Assert.Equal(new[] { effect }, batch.Results[0].AddedEffects);
+		Assert.True(open.HasStatusEffect(effect));
+		Assert.Equal(new[] { effect }, batch.Results[1].RemovedEffects);
+		Assert.False(immune.HasStatusEffect(effect));
+
+		// burning hurts when it starts, each turn and when it ends, then it is gone
+		open = Enemy(openId);
+		open.ApplyStatusEffect(eStatusEffects.Burning);
+		int perTick = GameUtils.RoundToInt((float)GameBalance.RawRate * 4), ticks = 0;
+		while (open.HasStatusEffect(eStatusEffects.Burning))
+		{
+			Assert.Equal(perTick, (int)open.StatusEffects[0].Tick().Amount);
+			ticks++;
+		}
+		Assert.Equal(StatusDatabase.GetEffect(eStatusEffects.Burning).Duration + 1, ticks);
+		Assert.Equal(open.GetMaxHealth() - ticks * perTick, (int)open.GetHealth());
+
+		// modifiers: soft lowers the physical defense, blessed raises the damage
+		int attack = open.GetBaseAttack();
+		open.ApplyStatusEffect(eStatusEffects.Soft);
+		open.ApplyStatusEffect(eStatusEffects.Blessed);
+		Assert.Equal(attack + GameUtils.RoundToInt(-0.75f * attack), (int)open.GetEffectiveAttack());
+		Assert.Equal(0.25f, (float)open.GetTotalAttackModifier());
+	}
+
+	[Fact]
+	public void EnemiesActInTurnOnTargetsOfTheSkillsRange()
+	{
+		StartScene();
+		SaveDungeonRun(null, false, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
+		var heroes = new List<CharacterHero>();
+		for (int i = 0; i < 3; i++)
+			heroes.Add(GameState.SpawnHero(GameState.Inventory2.Heroes[i], i, true));
+		var id = FindMonster(m => m.Skills.Count > 0);
+		var enemies = new List<CharacterEnemy> { Enemy(id), Enemy(id), Enemy(id) };
+		var tracker = new EnemyTargetTracker();
+		List<Skill> skills = MonsterDatabase.GetMonster(id).Skills;
+		var ranges = new List<ActivationInfo>();
+		foreach (Skill skill in skills)
+			ranges.Add(skill.Category);
+		try
+		{
+			CharacterEnemy foe = null;
+			CombatAction action = null;
+			List<Character> targets = null;
+			var expected = new Dictionary<ActivationInfo, List<Character>>
+			{
+				{ ActivationInfo.OneAndTwo, new List<Character> { heroes[0], heroes[1] } },
+				{ ActivationInfo.All, new List<Character>(heroes) },
+				{ ActivationInfo.Beam, new List<Character>(enemies) },
+			};
+			int turn = 0;
+			foreach (var range in expected)
+			{
+				skills.ForEach(s => s.Category = range.Key);
+				tracker.ChooseTargets(heroes, enemies, ref foe, ref action, ref targets);
+				Assert.Same(enemies[turn++ % 3], foe);
+				Assert.Equal(range.Value, targets);
+			}
+			skills.ForEach(s => s.Category = ActivationInfo.Self);
+			tracker.ChooseTargets(heroes, enemies, ref foe, ref action, ref targets);
+			Assert.Same(enemies[0], foe);
+			Assert.Equal(new List<Character> { foe }, targets);
+			skills.ForEach(s => s.Category = ActivationInfo.OneToTwo);
+			tracker.ChooseTargets(heroes, enemies, ref foe, ref action, ref targets);
+			Assert.Contains(targets[0], new[] { heroes[0], heroes[1] });
+
+			// a confused enemy takes the enemies' turn and does nothing
+			enemies[2].ApplyStatusEffect(eStatusEffects.Confused);
+			tracker.ChooseTargets(heroes, enemies, ref foe, ref action, ref targets);
+			Assert.Same(enemies[2], foe);
+			Assert.Null(action);
+		}
+		finally
+		{
+			for (int i = 0; i < skills.Count; i++)
+				skills[i].Category = ranges[i];
+			GameState.Reset();
+		}
 	}
 }

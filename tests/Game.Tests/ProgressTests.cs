@@ -43,7 +43,6 @@ public class ProgressTests
 
 		// the event comes along the way and its speaker talks; after the lines the answers are offered
 		screen = Screen(session, "wait 5;press EventTalkAdvance;press EventTalkAdvance");
-		System.IO.File.WriteAllText("/tmp/j11-ov.txt", screen + "\n---\n" + output);
 		int loot = screen.Contains("Farmer") ? 2 : screen.Contains("Beekeeper") ? 1 : 0;
 		screen = Screen(session, "press EventTalkAdvance;press EventTalkAdvance;show");
 		Assert.Contains("button v_Talkbox/v_ButtonsOptions_" + loot + " enabled", screen);
@@ -88,6 +87,40 @@ public class ProgressTests
 		Assert.Contains("text v_TextMesh_Achievements: First Steps: Start a new game.", screen);
 		Assert.Contains("Fly Whisperer: Deal with three fly swarms wisely. (0/3) - Unlocks Herbalist", screen);
 		Assert.Contains("scene SceneTitleMenu", screen.Substring(screen.IndexOf("scene SceneProgress")));
+	}
+
+	// Each condition kind the overland, the run's end and the game state check unlocks on its event, and what it gates.
+	[Fact]
+	public void AchievementConditions_UnlockOnTheirEvents()
+	{
+		SaveRunWithQuest();
+		SaveManager.LoadGameState();
+		BattleLog.Clear();
+		BattleLog.Refresh();
+		Assert.False(BattleLog.IsClassUnlocked(GameEnums.eHeroesClasses.Adventurer));
+
+		BattleLog.UpdateAchievements();
+		Assert.True(BattleLog.GetAchievement(1).IsActive());                     // AlwaysMetCondition: a valid game
+		Assert.False(BattleLog.GetAchievement(12).IsActive());                   // RaceAchievement: not all dwarves
+		Assert.False(BattleLog.GetAchievement(53).IsActive());                   // TavernAchievement: stories not heard
+
+		BattleLog.RecordEvent(EventData.eEvents.FlySwarmLure, 1);
+		Assert.True(BattleLog.GetAchievement(2).IsActive());                     // AnyEventAchievement
+		Assert.True(BattleLog.IsClassUnlocked(GameEnums.eHeroesClasses.Adventurer));
+		Assert.True(BattleLog.GetAchievement(14).IsActive());                    // SwarmEventAchievement: that answer
+		Assert.False(BattleLog.GetAchievement(13).IsActive());                   // three good answers needed
+		BattleLog.RecordEvent(EventData.eEvents.FlySwarmFire, 2);
+		BattleLog.RecordEvent(EventData.eEvents.FlySwarmRun, 0);
+		Assert.True(BattleLog.GetAchievement(13).IsActive());
+
+		BattleLog.miniGameRecord = NpcData2.GetNpcData(NpcData2.Npc.TavernBarkeeper).dialogues.Count;
+		BattleLog.UpdateAchievements();
+		Assert.True(BattleLog.GetAchievement(53).IsActive());                    // renaming in the tavern
+
+		GameState.Inventory2.Retreats = 2;
+		BattleLog.RecordRun(SaveData.Difficulty.Easy, GameState.Inventory2);
+		Assert.True(BattleLog.GetAchievement(10).IsActive());                    // LevelAchievement at the run's end
+		GameState.Reset();
 	}
 
 	[Fact]

@@ -1,0 +1,217 @@
+// The town (J10-J14) through the player: hiring in the tavern, the tavern when returning, the town's buildings,
+// the temple and the library's shop; and the backpack rule the shop and the inventory rest on.
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class TownTests
+{
+	const string ToTavern = "wait 5;press EventCheckboxEnglish;press EventButtonLanguageOk;wait 1;press EventButtonNewGame;wait 1;"
+		+ "press EventCampaign1;wait 3;press EventPopupWelcomeButtonOK;wait 2;";
+
+	// Inspects the n-th candidate and hires it (the popup takes its time to close).
+	static string Hire(int n)
+	{
+		return "click v_Prefab_Hero(Clone)/Selector#" + n + ";wait 1;press EventPopupHire;wait 1;";
+	}
+
+	// Three heroes hired, the adventure started: they walk out, the quest giver speaks, the party goes to the town.
+	static readonly string NewGame = ToTavern + Hire(1) + Hire(2) + Hire(3)
+		+ "press EventButtonStart;wait 20;press EventTalkAdvance;wait 1;press EventTalkAdvance;wait 4;";
+
+	const string Continue = "wait 5;press EventButtonContinue;wait 3;";
+
+	static void NoErrors(string output)
+	{
+		Assert.DoesNotContain("Exception", output);
+		Assert.DoesNotContain("error ", output);
+	}
+
+	// The screen after the last "scene" line of the output.
+	static string Last(string output)
+	{
+		return output.Substring(output.LastIndexOf("scene "));
+	}
+
+	static int Number(string screen, string name)
+	{
+		return int.Parse(Regex.Match(screen, Regex.Escape(name) + @": (\d+)").Groups[1].Value);
+	}
+
+	[Fact]
+	public void J10_Hiring_InspectHireDismissRerollThenStartToTown()
+	{
+		string screen = new PlayerRun().Play(ToTavern + "show;click v_Prefab_Hero(Clone)/Selector#1;wait 1;press EventSelectSkill2;show;"
+			+ "press EventPopupChangeHeroName;wait 1;show;press EventPopupWelcomeButtonOK;wait 1;"
+			+ Hire(1) + Hire(2) + Hire(3) + "show;press EventButtonUnhire1;wait 1;show;press EventButtonReroll;wait 3;show");
+		NoErrors(screen);
+		string[] screens = screen.Split("scene SceneTavern");
+		// six candidates at the first difficulty; the inspected one with its class and two skills
+		Assert.Equal(6, Regex.Matches(screens[1], "Selector enabled").Count);
+		Assert.Matches(@"text v_Popup_Textmeshs\[3\]: \w[\w ]* \(\d\+\) \\n\w[\w ]* \(\d\+\)", screens[2]);
+		Assert.Contains("text v_TextmeshHeroSkillNames[1]: ", screens[2]);
+		Assert.Contains("text v_DisplaySkill/v_ItemTexts[0]: " + Regex.Match(screens[2], @"v_TextmeshHeroSkillNames\[1\]: (.*)").Groups[1].Value, screens[2]);
+		// renaming waits for its achievement
+		Assert.Contains("text v_Popup_Welcome/v_Objects[0]: Unlock the achievement to rename heroes", screens[3]);
+		// three hired: start; one dismissed: no start, re-roll offered; re-rolled: one re-roll less
+		Assert.Contains("button v_Button_Start enabled", screens[4]);
+		Assert.DoesNotContain("v_Button_Start", screens[5]);
+		Assert.Contains("Rerolls left: 3x", screens[5]);
+		Assert.Contains("Rerolls left: 2x", screens[6]);
+
+		var r = new PlayerRun();
+		screen = r.Play(ToTavern + Hire(1) + Hire(2) + Hire(3) + "press EventButtonStart;wait 20;show;press EventTalkAdvance;wait 1;press EventTalkAdvance;wait 4;show");
+		NoErrors(screen);
+		Assert.Contains("text v_Talkbox/v_TalkingName: Mayor Gilbert", screen);
+		Assert.StartsWith("scene SceneTown", Last(screen));
+		Assert.True(File.Exists(r.DataFile("pixelheroesSR.dat")));
+
+		// party and gold saved: Continue opens the town with three heroes, the tavern shows the starting gold
+		screen = r.Play(Continue + "show;press EventButtonTavern;wait 8;show");
+		NoErrors(screen);
+		Assert.Equal(3, Regex.Matches(screen.Split("scene ")[1], "Selector").Count);
+		Assert.Contains("text v_Textmesh_Gold: 800", Last(screen));
+	}
+
+	[Fact]
+	public void J11_TavernReturning_DrinkTalkBandLeave()
+	{
+		var r = new PlayerRun();
+		r.Play(NewGame);
+		string screen = r.Play(Continue + "press EventButtonTavern;wait 8;show;press EventButtonDecisionDrink2;wait 3;show;"
+			+ "press EventButtonDecisionTalk;wait 1;show;press EventTalkAdvance;wait 1;press EventBand;wait 1;show;press EventButtonDecisionLeave;wait 10;show");
+		NoErrors(screen);
+		string[] screens = screen.Split("scene SceneTavern");
+		Assert.Contains("text v_Textmesh_Gold: 800", screens[1]);
+		Assert.Contains("Drinks:\\n0", screens[1]);
+		Assert.Contains("Ale\\n   ||5", screens[1]);
+		Assert.Contains("text v_Textmesh_Gold: 795", screens[2]);
+		Assert.Contains("Drinks:\\n1", screens[2]);
+		Assert.Contains("text v_Talkbox/v_TalkingName: Bart the Barkeeper", screens[3]);
+		Assert.Contains("text v_SpeechBubbleBand/Text:", screens[4]);
+		Assert.StartsWith("scene SceneTown", Last(screen));
+	}
+
+	[Fact]
+	public void J12_Town_LeadsToEachBuilding()
+	{
+		var r = new PlayerRun();
+		r.Play(NewGame);
+		string screen = r.Play(Continue + "show;press EventButtonTemple;wait 6;show;press EventButtonDecisionLeave;wait 6;"
+			+ "press EventButtonLibrary;wait 6;show;press EventButtonDecisionLeave;wait 6;press EventButtonInventory;wait 3;show;"
+			+ "press EventButtonTown;wait 3;press EventButtonTavern;wait 3;show");
+		NoErrors(screen);
+		Assert.Equal(new[] { "SceneTown", "SceneTemple", "SceneLibrary", "SceneInventory", "SceneTavern" },
+			Regex.Matches(screen, @"^scene (\w+)", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToArray());
+	}
+
+	// A hero of the saved party falls (as in a battle): its health in the save is set to 0.
+	static void KillHero(PlayerRun r, int hero)
+	{
+		DebugUtil.LoadAll();
+		SaveManager.Initialize();
+		string[] files = { "pixelheroesST.dat", "pixelheroesSR.dat", "pixelheroesSC.dat" };
+		foreach (string file in files)
+			File.Copy(r.DataFile(file), Path.Combine(SaveManager.GetDataDirectory(), file), true);
+		Assert.True(SaveManager.LoadGameState());
+		GameState.Inventory2.Heroes[hero].Level = 0;
+		ScreenBase.CurrentScene = eScenes.eSceneTown;
+		SaveManager.SaveStats();
+		// the checkpoint stays the player's (it holds the running scene's message)
+		foreach (string file in new[] { "pixelheroesST.dat", "pixelheroesSR.dat" })
+			File.Copy(Path.Combine(SaveManager.GetDataDirectory(), file), r.DataFile(file), true);
+		ScreenBase.CurrentScene = eScenes.COUNT;
+		GameState.Reset();
+	}
+
+	[Fact]
+	public void J13_Temple_ReviveBuyPotionsTalkLeave_TooLittleGoldRefused()
+	{
+		var r = new PlayerRun();
+		r.Play(NewGame);
+		KillHero(r, 1);
+		string screen = r.Play(Continue + "press EventButtonTemple;wait 6;press EventButtonDecisionRevive;wait 1;show;"
+			+ "press EventButtonRevive1;wait 11;show");
+		NoErrors(screen);
+		File.WriteAllText("/tmp/j8/j13.txt", screen);
+		string revive = screen.Split("scene SceneTemple")[1];
+		int cost = Number(revive, "v_ReviveCosts[0]");
+		Assert.Equal(800, Number(revive, "v_Textmesh_Gold"));
+		Assert.Matches(@"text v_HeroDisplays\[0\]: [^\\]+\\n[^\\]+\\n0/\d+", revive);
+		// revived: no hero left to revive, and so after a reload too
+		Assert.Contains("button v_ButtonGoToRevive disabled", Last(screen));
+
+		screen = r.Play(Continue + "wait 3;show;press EventButtonDecisionBuy;wait 1;show;press EventButtonBuyPotionSmall;press EventButtonBuyPotionBig;wait 1;show;"
+			+ "press EventButtonBuyPotionBig;wait 1;show;press EventButtonPotionShopBack;press EventButtonDecisionTalk;wait 1;show;"
+			+ "press EventTalkAdvance;wait 1;press EventButtonDecisionLeave;wait 6;show");
+		NoErrors(screen);
+		string[] screens = screen.Split("scene SceneTemple");
+		Assert.Contains("button v_ButtonGoToRevive disabled", screens[1]);
+		Assert.Equal(800 - cost, Number(screens[2], "v_PotionShop_Gold"));
+		Assert.Contains("v_PotionShop_CountSmall: 0 x", screens[2]);
+		int small = Number(screens[2], "v_PotionShop_CostSmall"), big = Number(screens[2], "v_PotionShop_CostBig");
+		Assert.Equal(800 - cost - small - big, Number(screens[3], "v_PotionShop_Gold"));
+		Assert.Contains("v_PotionShop_CountSmall: 1 x", screens[3]);
+		Assert.Contains("v_PotionShop_CountBig: 1 x", screens[3]);
+		// too little gold for another big potion: the button is off and a press buys nothing
+		Assert.True(800 - cost - small - big < big);
+		Assert.Contains("button v_PotionShop_ButtonBig disabled", screens[4]);
+		Assert.Equal(800 - cost - small - big, Number(screens[4], "v_PotionShop_Gold"));
+		Assert.Contains("v_PotionShop_CountBig: 1 x", screens[4]);
+		Assert.Contains("text v_Talkbox/v_TalkingName: The Goddess", screens[5]);
+		Assert.StartsWith("scene SceneTown", Last(screen));
+	}
+
+	[Fact]
+	public void J14_LibraryShop_BuySellTabsInventoryLeave_TooLittleGoldRefused()
+	{
+		var r = new PlayerRun();
+		r.Play(NewGame);
+		const string Stock = "click v_Container_ShopStock/v_Prefab_ItemActive(Clone)/Button#1;wait 1;";
+		string screen = r.Play(Continue + "press EventButtonLibrary;wait 6;press EventButtonDecisionTalk;wait 1;show;press EventTalkAdvance;wait 1;"
+			+ "press EventButtonDecisionBuy;wait 1;" + Stock + "show;press EventButtonBuySell;wait 1;show;"
+			+ Stock + "show;press EventButtonBuySell;wait 1;show;"
+			+ "click v_Container_Backpack/v_Prefab_ItemActive(Clone)/Button;wait 1;press EventButtonBuySell;wait 1;show;"
+			+ "press EventButtonTabEquipment;press EventButtonTabBackpack;press EventButtonInventory;wait 3;show;press EventButtonTown;wait 3;show;"
+			+ "press EventButtonShopBack;press EventButtonDecisionLeave;wait 6;show");
+		NoErrors(screen);
+		string[] screens = screen.Split("scene ");
+		Assert.Contains("v_Talkbox/v_TalkingName: Lydia the Librarian", screens[1]);
+		Assert.Contains("In stock: 7", screens[2]);
+		Assert.Contains("Backpack:\\n0/8", screens[2]);
+		int price = Number(screens[2], "v_Textmesh_GoldItem");
+		// bought: gold falls, the item is in the backpack, the stock falls
+		Assert.Equal(800 - price, Number(screens[3], "v_Textmesh_GoldCurrent"));
+		Assert.Contains("Backpack:\\n1/8", screens[3]);
+		Assert.Contains("In stock: 6", screens[3]);
+		Assert.Contains("v_Container_Backpack/v_Prefab_ItemActive(Clone)/Button enabled", screens[3]);
+		// too little gold for the next one: its button is off and a press buys nothing
+		Assert.True(Number(screens[4], "v_Textmesh_GoldItem") > 800 - price);
+		Assert.Contains("button v_Shop/v_ButtonBuySell disabled: Buy", screens[4]);
+		Assert.Equal(800 - price, Number(screens[5], "v_Textmesh_GoldCurrent"));
+		Assert.Contains("In stock: 6", screens[5]);
+		// sold back: gold rises by its value
+		Assert.Equal(800, Number(screens[6], "v_Textmesh_GoldCurrent"));
+		Assert.Contains("Backpack:\\n0/8", screens[6]);
+		Assert.StartsWith("SceneInventory", screens[7]);
+		Assert.StartsWith("SceneLibrary", screens[8]);
+		Assert.Contains("In stock: 7", screens[8]);
+		Assert.StartsWith("SceneTown", screens[9]);
+	}
+
+	[Fact]
+	public void FullBackpack_ShownFullAndTheNextRoomRefused()
+	{
+		DebugUtil.LoadAll();
+		GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
+		string info = string.Empty;
+		while (GameState.Inventory2.Items.Count < GameState.GetBackpackCapacity())
+			GameState.Inventory2.Items.Add(ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Weapon_Sword));
+		Assert.False(GameState.HasBackpackSpace());
+		GameState.Inventory2.Items.Add(ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Weapon_Sword));
+		Assert.False(GameState.CanGoNextRoom(ref info));
+		Assert.Equal(TextTable.GetText(EnumKey.Message_EnterImpossible_Backpack), info);
+		GameState.Reset();
+	}
+}
