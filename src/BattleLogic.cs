@@ -19,6 +19,7 @@ public class BattleLogic : ScreenBase
         PartyTurn,
         ChoosingTarget,
         Looting,
+        Falling,
         Finished
     }
 
@@ -35,6 +36,7 @@ public class BattleLogic : ScreenBase
     private CharacterHero mActingHero = null;
     private ItemActive mChosenItem = null;
     private List<Character> mCandidates = null;
+    private Timer mTimer_Fall = new Timer(Timer.eTimerModes.Once, 1f, false);
 
     protected override void SetupScreen()
     {
@@ -81,6 +83,11 @@ public class BattleLogic : ScreenBase
         {
             mState = BattleState.Finished;
             GameState.AdvanceRoom();
+        }
+        if (mState == BattleState.Falling && mTimer_Fall.IsFinished())
+        {
+            mState = BattleState.Finished;
+            GameState.EndRun(SaveData.Difficulty.Easy);
         }
     }
 
@@ -363,7 +370,8 @@ public class BattleLogic : ScreenBase
         }
         else
         {
-            GameState.EndRun(SaveData.Difficulty.Easy);
+            mState = BattleState.Falling;
+            mTimer_Fall.Start();
         }
         return true;
     }

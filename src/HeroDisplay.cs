@@ -11,10 +11,12 @@ public class HeroDisplay : MonoBehaviour
     private CharacterHero mHero;
     private string mInfo = string.Empty;
 
+    // shows the display with that hero (the tavern's and the temple's displays are hidden until a hero is set)
     public void SetHero(CharacterHero hero, string info = "")
     {
         mHero = hero;
         mInfo = info;
+        gameObject.SetActive(true);
         Refresh();
     }
 

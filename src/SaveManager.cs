@@ -84,8 +84,14 @@ public static class SaveManager
         catch (Exception)
         {
         }
-        if (disposable == reader) reader = null;
-        if (disposable == writer) writer = null;
+        if (disposable == SaveManager.reader)
+        {
+            SaveManager.reader = null;
+        }
+        if (disposable == SaveManager.writer)
+        {
+            SaveManager.writer = null;
+        }
     }
     private static void WriteFile(string fileName, int fileVersion, SaveManager.WriteCallback writeContent)
     {

@@ -100,8 +100,7 @@ public class PlayerSession
 	// The screen: the scene's name, the text of every visible text mesh, every visible button and whether it is enabled.
 	public List<string> ScreenLines()
 	{
-		List<string> lines = new List<string> { "scene " + Application.loadedLevelName,
-			"screen " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? " fullscreen" : " windowed") };
+		List<string> lines = new List<string> { "scene " + Application.loadedLevelName };
 		foreach (GameObject gameObject in EngineHost.AllObjects.Where(o => o.activeInHierarchy))
 		{
 			tk2dButton button = gameObject.GetComponent<tk2dButton>();
@@ -122,6 +121,7 @@ public class PlayerSession
 				lines.Add("audio " + PathOf(gameObject) + ": " + (audio.isPlaying ? "playing " + audio.clip.name : "stopped")
 					+ (audio.oneShotCount > 0 ? ", " + audio.oneShotCount + " sounds, last " + audio.lastOneShot.name : string.Empty));
 		}
+		lines.Add("screen " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? " fullscreen" : " windowed"));
 		return lines;
 	}
 

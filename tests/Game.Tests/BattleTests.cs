@@ -49,12 +49,15 @@ public class BattleTests
 	{
 		var win = new PlayerRun();
 		SaveDungeonRun(win.DataPath, false, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
-		string screen = win.Play(EnterBattle + Fight(1) + "show;" + Fight(14) + "wait 10;show");
-		File.WriteAllText("/tmp/j10-out.txt", screen);
+		string screen = win.Play(EnterBattle + Fight(1) + "show;press EventButtonSaveAndExit;wait 3;press EventButtonContinue;wait 3;show;"
+			+ Fight(14) + "wait 10;show");
 		Assert.DoesNotContain("error ", screen);
 		Assert.Contains("scene SceneBattle", screen);
-		Assert.Matches("v_LogScreen/v_Textbox: Turn 2 -+\\\\n.* used .*\\\\n    \\|> .* -\\d+ HP", screen);
-		Assert.Matches("Turn 1 -+\\\\n.* used Fist: .*\\\\n    \\|> .* -\\d+ HP", screen);
+		// the log: a hero's fist on an enemy, an enemy's skill on a hero; a hero was hit
+		Assert.Matches("v_LogScreen/v_Textbox: Turn \\d+ -+\\\\n.* used Fist: [^\\\\]*\\\\n    \\|> .* -\\d+ HP", screen);
+		Assert.Matches("v_HeroDisplays\\[\\d\\]: [^\\\\]*\\\\n[^\\\\]*\\\\n([0-9]|[1-9][0-9]|10[0-7])/108", screen);
+		// after Continue the battle goes on where it was saved: the earlier turns are kept as placeholders
+		Assert.Matches("text v_LogScreen/v_Textbox: Turn \\d+ -+\\\\nEarlier turns", screen);
 		Assert.StartsWith("scene SceneInventory", screen.Substring(screen.LastIndexOf("scene ")));
 
 		var fall = new PlayerRun();

@@ -56,7 +56,9 @@ public class TownTests
 		Assert.Contains("text v_Popup_Welcome/v_Objects[0]: Unlock the achievement to rename heroes", screens[3]);
 		// three hired: start; one dismissed: no start, re-roll offered; re-rolled: one re-roll less
 		Assert.Contains("button v_Button_Start enabled", screens[4]);
+		Assert.Equal(3, Regex.Matches(screens[4], @"text v_HeroDisplays\[\d\]: \w").Count);
 		Assert.DoesNotContain("v_Button_Start", screens[5]);
+		Assert.Equal(2, Regex.Matches(screens[5], @"text v_HeroDisplays\[\d\]: \w").Count);
 		Assert.Contains("Rerolls left: 3x", screens[5]);
 		Assert.Contains("Rerolls left: 2x", screens[6]);
 
@@ -115,12 +117,17 @@ public class TownTests
 		foreach (string file in files)
 			File.Copy(r.DataFile(file), Path.Combine(SaveManager.GetDataDirectory(), file), true);
 		Assert.True(SaveManager.LoadGameState());
+		SaveManager.LoadCheckpoint();
+		SaveManager.CloseReader();
 		GameState.Inventory2.Heroes[hero].Level = 0;
+		// saved in the town, whose controller adds its message to the checkpoint
 		ScreenBase.CurrentScene = eScenes.eSceneTown;
+		new UnityEngine.GameObject("Town").AddComponent<Town>();
 		SaveManager.SaveStats();
-		// the checkpoint stays the player's (it holds the running scene's message)
-		foreach (string file in new[] { "pixelheroesST.dat", "pixelheroesSR.dat" })
+		foreach (string file in files)
 			File.Copy(Path.Combine(SaveManager.GetDataDirectory(), file), r.DataFile(file), true);
+		UnityEngine.EngineHost.ResetAll();
+		ScreenBase.current = null;
 		ScreenBase.CurrentScene = eScenes.COUNT;
 		GameState.Reset();
 	}
@@ -134,31 +141,40 @@ public class TownTests
 		string screen = r.Play(Continue + "press EventButtonTemple;wait 6;press EventButtonDecisionRevive;wait 1;show;"
 			+ "press EventButtonRevive1;wait 11;show");
 		NoErrors(screen);
-		File.WriteAllText("/tmp/j8/j13.txt", screen);
 		string revive = screen.Split("scene SceneTemple")[1];
 		int cost = Number(revive, "v_ReviveCosts[0]");
 		Assert.Equal(800, Number(revive, "v_Textmesh_Gold"));
 		Assert.Matches(@"text v_HeroDisplays\[0\]: [^\\]+\\n[^\\]+\\n0/\d+", revive);
-		// revived: no hero left to revive, and so after a reload too
+		// revived: no hero left to revive, also after a reload; the gold paid
 		Assert.Contains("button v_ButtonGoToRevive disabled", Last(screen));
+		screen = r.Play(Continue + "wait 3;press EventButtonDecisionBuy;wait 1;show");
+		Assert.Contains("button v_ButtonGoToRevive disabled", screen);
+		Assert.Equal(800 - cost, Number(screen, "v_PotionShop_Gold"));
 
-		screen = r.Play(Continue + "wait 3;show;press EventButtonDecisionBuy;wait 1;show;press EventButtonBuyPotionSmall;press EventButtonBuyPotionBig;wait 1;show;"
-			+ "press EventButtonBuyPotionBig;wait 1;show;press EventButtonPotionShopBack;press EventButtonDecisionTalk;wait 1;show;"
-			+ "press EventTalkAdvance;wait 1;press EventButtonDecisionLeave;wait 6;show");
+		// potions of both sizes (the party has none yet); then too little gold for a big one and for the revive
+		r = new PlayerRun();
+		r.Play(NewGame);
+		KillHero(r, 1);
+		screen = r.Play(Continue + "press EventButtonTemple;wait 6;press EventButtonDecisionBuy;wait 1;show;"
+			+ "press EventButtonBuyPotionSmall;press EventButtonBuyPotionBig;wait 1;show;press EventButtonBuyPotionBig;wait 1;show;"
+			+ "press EventButtonPotionShopBack;press EventButtonDecisionRevive;wait 1;press EventButtonRevive1;wait 1;show;"
+			+ "press EventButtonReviveCancel;press EventButtonDecisionTalk;wait 1;show;press EventTalkAdvance;wait 1;press EventButtonDecisionLeave;wait 6;show");
 		NoErrors(screen);
 		string[] screens = screen.Split("scene SceneTemple");
-		Assert.Contains("button v_ButtonGoToRevive disabled", screens[1]);
-		Assert.Equal(800 - cost, Number(screens[2], "v_PotionShop_Gold"));
-		Assert.Contains("v_PotionShop_CountSmall: 0 x", screens[2]);
-		int small = Number(screens[2], "v_PotionShop_CostSmall"), big = Number(screens[2], "v_PotionShop_CostBig");
-		Assert.Equal(800 - cost - small - big, Number(screens[3], "v_PotionShop_Gold"));
-		Assert.Contains("v_PotionShop_CountSmall: 1 x", screens[3]);
+		Assert.Contains("v_PotionShop_CountSmall: 0 x", screens[1]);
+		Assert.Contains("v_PotionShop_CountBig: 0 x", screens[1]);
+		int small = Number(screens[1], "v_PotionShop_CostSmall"), big = Number(screens[1], "v_PotionShop_CostBig");
+		int gold = 800 - small - big;
+		Assert.Equal(gold, Number(screens[2], "v_PotionShop_Gold"));
+		Assert.Contains("v_PotionShop_CountSmall: 1 x", screens[2]);
+		Assert.Contains("v_PotionShop_CountBig: 1 x", screens[2]);
+		Assert.True(gold < big && gold < cost);
+		Assert.Contains("button v_PotionShop_ButtonBig disabled", screens[3]);
+		Assert.Equal(gold, Number(screens[3], "v_PotionShop_Gold"));
 		Assert.Contains("v_PotionShop_CountBig: 1 x", screens[3]);
-		// too little gold for another big potion: the button is off and a press buys nothing
-		Assert.True(800 - cost - small - big < big);
-		Assert.Contains("button v_PotionShop_ButtonBig disabled", screens[4]);
-		Assert.Equal(800 - cost - small - big, Number(screens[4], "v_PotionShop_Gold"));
-		Assert.Contains("v_PotionShop_CountBig: 1 x", screens[4]);
+		Assert.Contains("button v_ButtonsRevive[0] disabled", screens[4]);
+		Assert.Matches(@"text v_HeroDisplays\[0\]: [^\\]+\\n[^\\]+\\n0/\d+", screens[4]);
+		Assert.Equal(gold, Number(screens[4], "v_Textmesh_Gold"));
 		Assert.Contains("text v_Talkbox/v_TalkingName: The Goddess", screens[5]);
 		Assert.StartsWith("scene SceneTown", Last(screen));
 	}
