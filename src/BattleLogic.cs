@@ -38,6 +38,9 @@ public class BattleLogic : ScreenBase
     private List<Character> mCandidates = null;
     private Timer mTimer_Fall = new Timer(Timer.eTimerModes.Once, 1f, false);
 
+    // the monsters of this fight: an overland event's group, else the dungeon room's wave
+    private BossSet Wave { get { return Overland.EventBattle ?? GameState.GetDungeon().GetDialogEntry(GameState.Inventory2.Region); } }
+
     protected override void SetupScreen()
     {
         InitializeHeroes();
@@ -64,7 +67,7 @@ public class BattleLogic : ScreenBase
         }
         else
         {
-            foreach (MonsterDatabase.MonsterId id in GameState.GetDungeon().GetDialogEntry(GameState.Inventory2.Region).Monsters)
+            foreach (MonsterDatabase.MonsterId id in Wave.Monsters)
             {
                 if (id != MonsterDatabase.MonsterId.None)
                 {
@@ -82,6 +85,12 @@ public class BattleLogic : ScreenBase
         if (mState == BattleState.Looting && v_Lootscreen.IsClosing())
         {
             mState = BattleState.Finished;
+            if (Overland.EventBattle != null)
+            {
+                // the party goes on with its journey
+                FadeToScene(eScenes.eSceneOverland, false, Fading.eFadingColors.Black, 0f);
+                return;
+            }
             GameState.AdvanceRoom();
         }
         if (mState == BattleState.Falling && mTimer_Fall.IsFinished())
@@ -365,7 +374,7 @@ public class BattleLogic : ScreenBase
         if (mEnemies.Count == 0)
         {
             mState = BattleState.Looting;
-            v_Lootscreen.RollLoot(LootScreen.LootSource.Dungeon, GameState.GetDungeon().GetDialogEntry(GameState.Inventory2.Region), 0);
+            v_Lootscreen.RollLoot(LootScreen.LootSource.Dungeon, Wave, 0);
             v_Lootscreen.Show(true);
         }
         else
