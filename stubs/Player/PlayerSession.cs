@@ -131,13 +131,13 @@ public class PlayerSession
 		int pick = Pick(ref objectName);
 		List<GameObject> targets = EngineHost.AllObjects
 			.Where(o => o.activeInHierarchy && (objectName == null || Matches(o, objectName))
-				&& o.mComponents.Any(c => c is MonoBehaviour && HasMethod(c.GetType(), message)))
+				&& o.mComponents.Any(c => Receives(c, message)))
 			.ToList();
 		if (pick > 0 && pick <= targets.Count)
 			targets = targets.GetRange(pick - 1, 1);
 		// called directly, not through SendMessage (which only logs what a receiver throws), so that errors show
 		if (targets.Count == 1)
-			foreach (Component receiver in targets[0].mComponents.Where(c => c is MonoBehaviour && HasMethod(c.GetType(), message)).ToArray())
+			foreach (Component receiver in targets[0].mComponents.Where(c => Receives(c, message)).ToArray())
 				Guard(() => { MethodInfo m = FindMethod(receiver.GetType(), message); m.Invoke(receiver, m.GetParameters().Length == 0 ? null : new object[] { null }); });
 		else
 			Output.WriteLine((targets.Count == 0 ? "no object has " : "several objects have ") + message
@@ -200,9 +200,10 @@ public class PlayerSession
 		}
 	}
 
-	static bool HasMethod(Type type, string name)
+	// A script that has the method and has started: a scene's buttons reach its scripts only after their first frame.
+	static bool Receives(Component component, string message)
 	{
-		return FindMethod(type, name) != null;
+		return component is MonoBehaviour && ((MonoBehaviour)component).mStarted && FindMethod(component.GetType(), message) != null;
 	}
 
 	static MethodInfo FindMethod(Type type, string name)

@@ -95,6 +95,25 @@ public class TownTests
 		Assert.StartsWith("scene SceneTown", Last(screen));
 	}
 
+	// Renaming is allowed once the "Regular" achievement is unlocked: all the barkeeper's stories heard (checked with
+	// the next drink).
+	[Fact]
+	public void J10_Rename_AllowedAfterAllBarkeeperStories()
+	{
+		var r = new PlayerRun();
+		r.Play(NewGame);
+		const string Story = "press EventButtonDecisionTalk;wait 1;press EventTalkAdvance;wait 1;press EventTalkAdvance;wait 1;";
+		string screen = r.Play(Continue + "press EventButtonTavern;wait 8;" + Story + Story + Story + "press EventButtonDecisionDrink1;wait 3;press EventButtonDecisionLeave;wait 10;"
+			+ "press EventButtonSaveAndExit;wait 3;press EventButtonNewGame;wait 8;press EventPopupNewGameWarningButtonYesAbandon;wait 2;"
+			+ "press EventCampaign1;wait 3;press EventPopupWelcomeButtonOK;wait 2;click v_Prefab_Hero(Clone)/Selector#1;wait 1;"
+			+ "press EventPopupChangeHeroName;wait 1;show;key Backspace;key X;key Y;wait 1;press EventButtonOK;wait 1;"
+			+ "click v_Prefab_Hero(Clone)/Selector#1;wait 1;show");
+		NoErrors(screen);
+		string name = Regex.Match(screen, @"text v_Popup_HeroRename/v_Objects\[3\]: (\w+)").Groups[1].Value;
+		Assert.NotEqual("", name);
+		Assert.Contains("text v_Popup_Textmeshs[0]: " + name.Substring(0, name.Length - 1) + "xy", Last(screen));
+	}
+
 	[Fact]
 	public void J12_Town_LeadsToEachBuilding()
 	{

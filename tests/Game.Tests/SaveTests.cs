@@ -1,0 +1,171 @@
+// Issue 3 / J20: the save files and the settings file written through SaveManager and read back as Continue and the
+// start read them; a damaged or missing file handled as SaveManager says.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Xunit;
+
+// A fresh data folder for one test: GAME_DATA_PATH points there and SaveManager's cached folder is taken again from
+// it; both are put back afterwards.
+sealed class TempData : IDisposable
+{
+	public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-t1-" + Guid.NewGuid().ToString("N"));
+	readonly string mOld = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+
+	public TempData()
+	{
+		Directory.CreateDirectory(Folder);
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", Folder);
+		Reinitialize();
+		DebugUtil.LoadAll();
+	}
+
+	static void Reinitialize()
+	{
+		typeof(SaveManager).GetField("dataDirectory", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
+		SaveManager.Initialize();
+	}
+
+	public string File(string name) { return Path.Combine(Folder, name); }
+
+	public void Dispose()
+	{
+		GameState.Reset();
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", mOld);
+		Reinitialize();
+		try { Directory.Delete(Folder, true); } catch (IOException) { }
+	}
+}
+
+public class SaveTests
+{
+	static readonly string[] SaveFiles = { "pixelheroesST.dat", "pixelheroesSR.dat", "pixelheroesSC.dat" };
+
+	// A run in its third room with a named party, gold, potions, items, the shop's stock, saved in the inventory.
+	static void SaveRun()
+	{
+		GameState.CreateSaveData(SaveData.eCampaigns.Campaign2);
+		foreach (var heroClass in new[] { GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Bard, GameEnums.eHeroesClasses.Rogue })
+			GameState.Inventory2.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
+		GameState.Inventory2.Heroes[1].SetCustomName("Lute");
+		GameState.Inventory2.Heroes[0].Equipments2[0] = ItemFactory.CreateFullActive(ActiveItems.eItemActiveClasses.Weapon_Axe);
+		GameState.Inventory2.AddGold(250);
+		GameState.Inventory2.AddPotions(ItemPotion.PotionSize.Big, 2);
+		ItemFactory.AddToInventory(ItemFactory.CreateFullPassive(PassiveItems.eItemPassiveClasses.Body_Robe));
+		ItemFactory.InitializeShop();
+		GameState.Inventory2.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.GoblinOutpost));
+		GameState.Inventory2.Region = DialogSlot.Slot2;
+		GameState.Inventory2.TurnLog = new System.Collections.Generic.List<int> { 4, 7 };      // in the checkpoint
+		ScreenBase.CurrentScene = eScenes.eSceneInventory;
+		try { SaveManager.SaveStats(); }
+		finally { ScreenBase.CurrentScene = eScenes.COUNT; }
+	}
+
+	static string Summary(SaveData save)
+	{
+		return string.Join("|", save.CurrentCampaign, save.GetGold(), save.GetPotionCount(ItemPotion.PotionSize.Big),
+			save.GetPendingEncounter().Dungeon, save.Region, save.Trinkets.Count, save.Relics.Count, save.Steps + save.Rounds,
+			string.Join(",", save.Heroes.Select(h => h.HeroClass + " " + h.GetDisplayName() + " " + (h.Equipments2[0] == null ? "-" : h.Equipments2[0].GetName()))),
+			string.Join(",", save.Items.Select(i => i.ItemType + " " + i.GetName())),
+			string.Join(",", save.Relics.Select(i => i.GetName() + " " + i.PossessionState)));
+	}
+
+	[Fact]
+	public void Game_WrittenAndReadBackAsContinueDoes()
+	{
+		using (var data = new TempData())
+		{
+			SaveRun();
+			string saved = Summary(GameState.Inventory2);
+			GameState.Reset();
+
+			Assert.True(SaveManager.HasSaveFiles());                     // Continue is offered
+			Assert.True(SaveManager.LoadGameState());
+			Assert.Equal(eScenes.eSceneInventory, SaveManager.GetCurrentScene());
+			Assert.Equal(saved, Summary(GameState.Inventory2));
+			Assert.NotNull(SaveManager.LoadCheckpoint());                // the scene reads its checkpoint next
+			SaveManager.CloseReader();
+			Assert.Equal(new[] { 4, 7 }, GameState.Inventory2.TurnLog);
+		}
+	}
+
+	static void Halve(string file)
+	{
+		byte[] bytes = File.ReadAllBytes(file);
+		File.WriteAllBytes(file, bytes.Take(bytes.Length / 2).ToArray());
+	}
+
+	[Fact]
+	public void DamagedOrMissingSave_IsNotLoaded()
+	{
+		using (var data = new TempData())
+		{
+			SaveRun();
+			GameState.Reset();
+
+			// a damaged checkpoint: the game loads, the scene gets no checkpoint to resume from
+			Halve(data.File(SaveFiles[2]));
+			Assert.True(SaveManager.LoadGameState());
+			Assert.Null(SaveManager.LoadCheckpoint());
+
+			// a damaged records file: the load fails and leaves no game (Continue then offers to delete it)
+			Halve(data.File(SaveFiles[1]));
+			Assert.True(SaveManager.HasSaveFiles());
+			Assert.False(SaveManager.LoadGameState());
+			Assert.False(GameState.IsSaveLoaded());
+
+			// a missing file: no Continue, no game
+			File.Delete(data.File(SaveFiles[2]));
+			Assert.False(SaveManager.HasSaveFiles());
+			File.Delete(data.File(SaveFiles[0]));
+			Assert.False(SaveManager.LoadGameState());
+			Assert.False(GameState.IsSaveLoaded());
+		}
+	}
+
+	[Fact]
+	public void Settings_WrittenAndReadBack_DamagedOrMissingGiveTheDefaults()
+	{
+		var language = GameDefaults.CurrentLanguage;
+		bool music = GameDefaults.SubtitlesEnabled, sound = GameDefaults.AutoSaveEnabled, full = tk2dCamera.pOptionsResolutionFullscreen;
+		int width = GameDefaults.DefaultWidth, height = GameDefaults.DefaultHeight;
+		using (var data = new TempData())
+		{
+			try
+			{
+				GameDefaults.CurrentLanguage = GameDefaults.eLanguages.German;
+				GameDefaults.SubtitlesEnabled = false;
+				GameDefaults.AutoSaveEnabled = true;
+				tk2dCamera.pOptionsResolutionFullscreen = true;
+				GameDefaults.DefaultWidth = 1280;
+				GameDefaults.DefaultHeight = 720;
+				SaveManager.SaveSettings();
+				GameDefaults.ApplyDefaults();
+				GameDefaults.AutoSaveEnabled = false;
+
+				Assert.True(SaveManager.LoadSettings());
+				Assert.Equal("German False True True 1280 720", string.Join(" ", GameDefaults.CurrentLanguage, GameDefaults.SubtitlesEnabled,
+					GameDefaults.AutoSaveEnabled, tk2dCamera.pOptionsResolutionFullscreen, GameDefaults.DefaultWidth, GameDefaults.DefaultHeight));
+
+				// damaged: a width that is no number; missing: no file. Both fall back to the defaults.
+				File.WriteAllText(data.File("settings.txt"), File.ReadAllText(data.File("settings.txt")).Replace("WindowWidth=1280", "WindowWidth=wide"));
+				Assert.False(SaveManager.LoadSettings());
+				Assert.Equal("English True 980", string.Join(" ", GameDefaults.CurrentLanguage, GameDefaults.SubtitlesEnabled, GameDefaults.DefaultWidth));
+				File.Delete(data.File("settings.txt"));
+				GameDefaults.DefaultWidth = 1280;
+				Assert.False(SaveManager.LoadSettings());
+				Assert.Equal(980, GameDefaults.DefaultWidth);
+			}
+			finally
+			{
+				GameDefaults.CurrentLanguage = language;
+				GameDefaults.SubtitlesEnabled = music;
+				GameDefaults.AutoSaveEnabled = sound;
+				tk2dCamera.pOptionsResolutionFullscreen = full;
+				GameDefaults.DefaultWidth = width;
+				GameDefaults.DefaultHeight = height;
+			}
+		}
+	}
+}
