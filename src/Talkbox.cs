@@ -256,7 +256,9 @@ public class Talkbox : MonoBehaviour
 		}
 		break;
 		}
-        v_TalkingText.SetLine(m_CurrentLines[m_CurrentLineIndex]);
+        string line = m_CurrentLines[m_CurrentLineIndex];
+        DebugUtil.ResolveTokens(ref line, this, null);
+        v_TalkingText.SetLine(line);
     }
 
 	void OnNext()

@@ -11,6 +11,9 @@ public class InventoryTests
 	const string Continue = "wait 6;press EventCheckboxEnglish;press EventButtonLanguageOk;wait 2;press EventButtonContinue;wait 3;"
 		+ "press EventClose v_Popup_Achievement;wait 1;";
 
+	// the achievement popups (a hero with 150 hit points, the hero class it unlocks) close one after the other
+	const string Close = "press EventClose v_Popup_Achievement;wait 1;press EventClose v_Popup_Achievement;wait 1;";
+
 	// A run of three heroes saved in the inventory: hero 0 hurt with two skill points and no strength, hero 1 strong;
 	// in the backpack a body, head and trinket item, a weapon and two small potions. In a dungeon with a treasure
 	// room next, else in town with the tavern's quest taken.
@@ -76,7 +79,7 @@ public class InventoryTests
 		SaveRun(r.DataPath, false);
 		// backpack slot n of row 0 at (35n, 0); body (62, 69), head (62, 104), trinket (27, 104), hands (27, 69) and
 		// (97, 69); the heroes at (22, 200), (22, 165), (22, 130); the bin at (290, 16)
-		string output = r.Play(Continue + "show;" + Drag(66, 600, 66, 450) + "press EventClose v_Popup_Achievement;wait 1;mouse 66 600;down;up;wait 0.1;show;mouse 66 495;down;up;"
+		string output = r.Play(Continue + "show;" + Drag(66, 600, 66, 450) + Close + "mouse 66 600;down;up;wait 0.1;show;mouse 66 495;down;up;"
 			+ Drag(0, 0, 186, 207) + Drag(0, 0, 186, 312) + Drag(0, 0, 81, 312) + Drag(0, 0, 81, 207)
 			+ Drag(81, 207, 291, 207) + "show;" + Drag(291, 207, 0, 0) + Drag(105, 0, 0, 0) + "show;"
 			+ Drag(105, 0, 870, 48) + Drag(0, 0, 66, 495) + "show;"
