@@ -53,7 +53,7 @@ public class TownTests
 		Assert.Contains("text v_TextmeshHeroSkillNames[1]: ", screens[2]);
 		Assert.Contains("text v_DisplaySkill/v_ItemTexts[0]: " + Regex.Match(screens[2], @"v_TextmeshHeroSkillNames\[1\]: (.*)").Groups[1].Value, screens[2]);
 		// renaming waits for its achievement
-		Assert.Contains("text v_Popup_Welcome/v_Objects[0]: Unlock the achievement to rename heroes", screens[3]);
+		Assert.Contains("text v_Popup_Welcome/v_Objects[0]: Unlock the achievement to rename heroes:\\n\\n\"Regular\"", screens[3]);
 		// three hired: start; one dismissed: no start, re-roll offered; re-rolled: one re-roll less
 		Assert.Contains("button v_Button_Start enabled", screens[4]);
 		Assert.Equal(3, Regex.Matches(screens[4], @"text v_HeroDisplays\[\d\]: \w").Count);
@@ -106,12 +106,12 @@ public class TownTests
 		string screen = r.Play(Continue + "press EventButtonTavern;wait 8;" + Story + Story + Story + "press EventButtonDecisionDrink1;wait 3;press EventButtonDecisionLeave;wait 10;"
 			+ "press EventButtonSaveAndExit;wait 3;press EventButtonNewGame;wait 8;press EventPopupNewGameWarningButtonYesAbandon;wait 2;"
 			+ "press EventCampaign1;wait 3;press EventPopupWelcomeButtonOK;wait 2;click v_Prefab_Hero(Clone)/Selector#1;wait 1;"
-			+ "press EventPopupChangeHeroName;wait 1;show;key Backspace;key X;key Y;wait 1;press EventButtonOK;wait 1;"
+			+ "press EventPopupChangeHeroName;wait 1;show;key Backspace;key Backspace;key X;key Y;wait 1;press EventButtonOK;wait 1;"
 			+ "click v_Prefab_Hero(Clone)/Selector#1;wait 1;show");
 		NoErrors(screen);
-		string name = Regex.Match(screen, @"text v_Popup_HeroRename/v_Objects\[3\]: (\w+)").Groups[1].Value;
-		Assert.NotEqual("", name);
-		Assert.Contains("text v_Popup_Textmeshs[0]: " + name.Substring(0, name.Length - 1) + "xy", Last(screen));
+		string name = Regex.Match(screen, @"text v_Popup_HeroRename/v_Objects\[3\]: (.+)").Groups[1].Value;
+		Assert.True(name.Length > 2);
+		Assert.Contains("text v_Popup_Textmeshs[0]: " + name.Substring(0, name.Length - 2) + "xy\n", Last(screen));
 	}
 
 	[Fact]
@@ -144,7 +144,10 @@ public class TownTests
 		new UnityEngine.GameObject("Town").AddComponent<Town>();
 		SaveManager.SaveStats();
 		foreach (string file in files)
+		{
 			File.Copy(Path.Combine(SaveManager.GetDataDirectory(), file), r.DataFile(file), true);
+			File.Delete(Path.Combine(SaveManager.GetDataDirectory(), file));
+		}
 		UnityEngine.EngineHost.ResetAll();
 		ScreenBase.current = null;
 		ScreenBase.CurrentScene = eScenes.COUNT;
