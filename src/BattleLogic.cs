@@ -38,8 +38,8 @@ public class BattleLogic : ScreenBase
     private List<Character> mCandidates = null;
     private Timer mTimer_Fall = new Timer(Timer.eTimerModes.Once, 1f, false);
 
-    // the monsters of this fight: an overland event's group, else the dungeon room's wave
-    private BossSet Wave { get { return Overland.EventBattle ?? GameState.GetDungeon().GetDialogEntry(GameState.Inventory2.Region); } }
+    // the monsters of this fight: outside a dungeon an overland event's group, else the dungeon room's wave
+    private BossSet Wave { get { return GameState.GetDungeon() == null ? Overland.EventBattle : GameState.GetDungeon().GetDialogEntry(GameState.Inventory2.Region); } }
 
     protected override void SetupScreen()
     {
@@ -85,7 +85,7 @@ public class BattleLogic : ScreenBase
         if (mState == BattleState.Looting && v_Lootscreen.IsClosing())
         {
             mState = BattleState.Finished;
-            if (Overland.EventBattle != null)
+            if (GameState.GetDungeon() == null)
             {
                 // the party goes on with its journey
                 FadeToScene(eScenes.eSceneOverland, false, Fading.eFadingColors.Black, 0f);

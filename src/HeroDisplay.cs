@@ -36,7 +36,7 @@ public class HeroDisplay : MonoBehaviour
         GetText().SetText(text);
     }
 
-    // the text mesh, also while the display is hidden (the tavern fills its hidden displays)
+    // the text mesh, also while the display is hidden (the tavern clears the displays it does not use)
     private tk2dTextMesh GetText()
     {
         return (tk2dTextMesh)GetComponentsInChildren(typeof(tk2dTextMesh), true)[0];

@@ -74,7 +74,7 @@ public static class SceneFactory
 		{ "PrefabManager.v_Prefab_Enemy", "CharacterEnemy+tk2dSprite+Renderer+DamageAnimation+Animation2DSync+BehaviorAnimation+BehaviorMove Selector:tk2dButton" }, // Selector: BattleLogic (target choice)
 		{ "PrefabManager.v_Prefab_NPC", "NPC+tk2dSprite+Animation2D" },
 		{ "PrefabManager.v_Prefab_ItemActive", "- Sprite1:tk2dSprite Sprite2:tk2dSprite Sprite3:tk2dSprite IndicatorMagical:tk2dSprite IndicatorIcons:tk2dTextMesh Button:tk2dButton" },
-		{ "PrefabManager.v_Prefab_ItemActiveSkill", "ItemActiveSkill Sprite1:tk2dSprite Sprite2:tk2dSprite Sprite3:tk2dSprite Selector:tk2dButton" },
+		{ "PrefabManager.v_Prefab_ItemActiveSkill", "- Sprite1:tk2dSprite Sprite2:tk2dSprite Sprite3:tk2dSprite Selector:tk2dButton" }, // Item.InstantiateItemActive adds its ItemActiveSkill
 		{ "PrefabManager.v_Prefab_ItemPassive", "ItemPassive Sprite:tk2dSprite IndicatorIcons:tk2dTextMesh Button:tk2dButton" },
 		{ "PrefabManager.v_Prefab_ItemPotion", "ItemPotion Sprite:tk2dSprite IndicatorCount:tk2dTextMesh Button:tk2dButton" },
 		{ "PrefabManager.v_Prefab_Fading", "Fading+tk2dSprite" },

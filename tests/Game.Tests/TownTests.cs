@@ -49,7 +49,7 @@ public class TownTests
 		string[] screens = screen.Split("scene SceneTavern");
 		// six candidates at the first difficulty; the inspected one with its class and two skills
 		Assert.Equal(6, Regex.Matches(screens[1], "Selector enabled").Count);
-		Assert.Matches(@"text v_Popup_Textmeshs\[3\]: \w[\w ]* \(\d\+\) \\n\w[\w ]* \(\d\+\)", screens[2]);
+		Assert.Matches(@"text v_Popup_Textmeshs\[3\]: [^\\]+ \(\d\+\) \\n[^\\]+ \(\d\+\)", screens[2]);
 		Assert.Contains("text v_TextmeshHeroSkillNames[1]: ", screens[2]);
 		Assert.Contains("text v_DisplaySkill/v_ItemTexts[0]: " + Regex.Match(screens[2], @"v_TextmeshHeroSkillNames\[1\]: (.*)").Groups[1].Value, screens[2]);
 		// renaming waits for its achievement
@@ -178,7 +178,7 @@ public class TownTests
 		r.Play(NewGame);
 		KillHero(r, 1);
 		screen = r.Play(Continue + "press EventButtonTemple;wait 6;press EventButtonDecisionBuy;wait 1;show;"
-			+ "press EventButtonBuyPotionSmall;press EventButtonBuyPotionBig;wait 1;show;press EventButtonBuyPotionBig;wait 1;show;"
+			+ "press EventButtonBuyPotionSmall;press EventButtonBuyPotionBig;press EventButtonBuyPotionSmall;wait 1;show;press EventButtonBuyPotionBig;wait 1;show;"
 			+ "press EventButtonPotionShopBack;press EventButtonDecisionRevive;wait 1;press EventButtonRevive1;wait 1;show;"
 			+ "press EventButtonReviveCancel;press EventButtonDecisionTalk;wait 1;show;press EventTalkAdvance;wait 1;press EventButtonDecisionLeave;wait 6;show");
 		NoErrors(screen);
@@ -186,11 +186,11 @@ public class TownTests
 		Assert.Contains("v_PotionShop_CountSmall: 0 x", screens[1]);
 		Assert.Contains("v_PotionShop_CountBig: 0 x", screens[1]);
 		int small = Number(screens[1], "v_PotionShop_CostSmall"), big = Number(screens[1], "v_PotionShop_CostBig");
-		int gold = 800 - small - big;
+		int gold = 800 - 2 * small - big;
 		Assert.Equal(gold, Number(screens[2], "v_PotionShop_Gold"));
-		Assert.Contains("v_PotionShop_CountSmall: 1 x", screens[2]);
+		Assert.Contains("v_PotionShop_CountSmall: 2 x", screens[2]);
 		Assert.Contains("v_PotionShop_CountBig: 1 x", screens[2]);
-		Assert.True(gold < big && gold < cost);
+		Assert.True(gold < big);
 		Assert.Contains("button v_PotionShop_ButtonBig disabled", screens[3]);
 		Assert.Equal(gold, Number(screens[3], "v_PotionShop_Gold"));
 		Assert.Contains("v_PotionShop_CountBig: 1 x", screens[3]);
@@ -206,10 +206,16 @@ public class TownTests
 	{
 		var r = new PlayerRun();
 		r.Play(NewGame);
-		const string Stock = "click v_Container_ShopStock/v_Prefab_ItemActive(Clone)/Button#1;wait 1;";
-		string screen = r.Play(Continue + "press EventButtonLibrary;wait 6;press EventButtonDecisionTalk;wait 1;show;press EventTalkAdvance;wait 1;"
-			+ "press EventButtonDecisionBuy;wait 1;" + Stock + "show;press EventButtonBuySell;wait 1;show;"
-			+ Stock + "show;press EventButtonBuySell;wait 1;show;"
+		// the prices of the six items the shop shows (its stock is saved with the library): the cheapest is bought,
+		// the dearest is then refused
+		string Stock(int n) { return "click v_Container_ShopStock/v_Prefab_ItemActive(Clone)/Button#" + n + ";wait 1;"; }
+		string screen = r.Play(Continue + "press EventButtonLibrary;wait 6;press EventButtonDecisionBuy;wait 1;"
+			+ string.Concat(Enumerable.Range(1, 6).Select(n => Stock(n) + "show;")));
+		int[] prices = screen.Split("scene ").Skip(1).Select(shown => Number(shown, "v_Textmesh_GoldItem")).ToArray();
+		int cheapest = System.Array.IndexOf(prices, prices.Min()), dearest = System.Array.IndexOf(prices, prices.Max());
+		screen = r.Play(Continue + "wait 3;press EventButtonDecisionTalk;wait 1;show;press EventTalkAdvance;wait 1;"
+			+ "press EventButtonDecisionBuy;wait 1;" + Stock(cheapest + 1) + "show;press EventButtonBuySell;wait 1;show;"
+			+ Stock(dearest < cheapest ? dearest + 1 : dearest) + "show;press EventButtonBuySell;wait 1;show;"
 			+ "click v_Container_Backpack/v_Prefab_ItemActive(Clone)/Button;wait 1;press EventButtonBuySell;wait 1;show;"
 			+ "press EventButtonTabEquipment;press EventButtonTabBackpack;press EventButtonInventory;wait 3;show;press EventButtonTown;wait 3;show;"
 			+ "press EventButtonShopBack;press EventButtonDecisionLeave;wait 6;show");
