@@ -25,7 +25,7 @@ public class BattleTests
 		ScreenBase.CurrentScene = eScenes.eSceneInventory;
 		SaveManager.SaveStats();
 		Directory.CreateDirectory(dataPath);
-		foreach (string file in new[] { "pixelheroesST.dat", "pixelheroesSR.dat", "pixelheroesSC.dat" })
+		foreach (string file in new[] { PlayerRun.SaveFileName("StatsFileName"), PlayerRun.SaveFileName("RecordsFileName"), PlayerRun.SaveFileName("CheckpointsFileName") })
 			File.Copy(Path.Combine(SaveManager.GetDataDirectory(), file), Path.Combine(dataPath, file), true);
 		ScreenBase.CurrentScene = eScenes.COUNT;
 		GameState.Reset();
@@ -65,8 +65,8 @@ public class BattleTests
 		screen = fall.Play(EnterBattle + Fight(3) + "wait 5;show");
 		Assert.DoesNotContain("error ", screen);
 		Assert.Contains("scene SceneGraveyard", screen);
-		Assert.True(File.Exists(fall.DataFile("pixelheroesTO.dat")));
-		Assert.False(File.Exists(fall.DataFile("pixelheroesSR.dat")));
+		Assert.True(File.Exists(fall.DataFile(PlayerRun.SaveFileName("TownFileName"))));
+		Assert.False(File.Exists(fall.DataFile(PlayerRun.SaveFileName("RecordsFileName"))));
 	}
 
 	// In-process: a scene's prefabs (PrefabManager), enemies spawned from the enemy prefab as the battle does.

@@ -55,7 +55,7 @@ public class InventoryTests
 		if (dataPath == null)
 			return;
 		Directory.CreateDirectory(dataPath);
-		foreach (string file in new[] { "pixelheroesST.dat", "pixelheroesSR.dat", "pixelheroesSC.dat" })
+		foreach (string file in new[] { PlayerRun.SaveFileName("StatsFileName"), PlayerRun.SaveFileName("RecordsFileName"), PlayerRun.SaveFileName("CheckpointsFileName") })
 			File.Copy(Path.Combine(SaveManager.GetDataDirectory(), file), Path.Combine(dataPath, file), true);
 		GameState.Reset();
 	}
@@ -200,7 +200,7 @@ public class InventoryTests
 		SaveRun(wipe.DataPath, true, true);
 		output = wipe.Play(Continue + Room + "press EventButtonDestroy;wait 15;show");
 		Assert.Contains("text v_TextMesh_Tombstone: Defeated", output);
-		Assert.False(File.Exists(wipe.DataFile("pixelheroesSR.dat")));
+		Assert.False(File.Exists(wipe.DataFile(PlayerRun.SaveFileName("RecordsFileName"))));
 	}
 
 	// A missing checkpoint gives a scene no checkpoint to resume from (not the reader of the file read before it).
@@ -209,7 +209,7 @@ public class InventoryTests
 	{
 		SaveRun(null, true);
 		Assert.True(SaveManager.LoadGameState());
-		File.Delete(Path.Combine(SaveManager.GetDataDirectory(), "pixelheroesSC.dat"));
+		File.Delete(Path.Combine(SaveManager.GetDataDirectory(), PlayerRun.SaveFileName("CheckpointsFileName")));
 		Assert.Null(SaveManager.LoadCheckpoint());
 		GameState.Reset();
 	}

@@ -3,6 +3,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -37,4 +38,13 @@ public class PlayerRun
 	}
 
 	public string DataFile(string name) { return Path.Combine(DataPath, name); }
+
+	// The debug log file the game writes in the data folder.
+	public string LogFile() { return Directory.GetFiles(DataPath, "*LOG*.txt")[0]; }
+
+	// A save file's name as SaveManager names it, e.g. SaveFileName("StatsFileName").
+	public static string SaveFileName(string field)
+	{
+		return (string)typeof(SaveManager).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+	}
 }

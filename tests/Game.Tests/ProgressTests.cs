@@ -128,9 +128,9 @@ public class ProgressTests
 	{
 		var android = new PlayerRun();
 		android.Play("wait 2", "--platform", "Android");
-		Assert.Contains("ChartboostAndroid.init", File.ReadAllText(android.DataFile("PixelHeroesLOG100.txt")));
+		Assert.Contains("ChartboostAndroid.init", File.ReadAllText(android.LogFile()));
 		var desktop = new PlayerRun();
 		desktop.Play("wait 2");
-		Assert.DoesNotContain("ChartboostAndroid.init", File.ReadAllText(desktop.DataFile("PixelHeroesLOG100.txt")));
+		Assert.DoesNotContain("ChartboostAndroid.init", File.ReadAllText(desktop.LogFile()));
 	}
 }

@@ -40,7 +40,7 @@ sealed class TempData : IDisposable
 
 public class SaveTests
 {
-	static readonly string[] SaveFiles = { "pixelheroesST.dat", "pixelheroesSR.dat", "pixelheroesSC.dat" };
+	static readonly string[] SaveFiles = { PlayerRun.SaveFileName("StatsFileName"), PlayerRun.SaveFileName("RecordsFileName"), PlayerRun.SaveFileName("CheckpointsFileName") };
 
 	// A run in its third room with a named party, gold, potions, items, the shop's stock, saved in the inventory.
 	static void SaveRun()

@@ -93,7 +93,7 @@ public class StartTests
 		Assert.Contains("v_Popup_AbandonGame/v_Button_Popup_NewGameStart enabled: Abandon", screens[1]);
 		Assert.Contains("v_Campaigns[0]/v_Objects[2] enabled", screens[2]);
 		Assert.Contains("button v_Button_Continue disabled", screens[2]);
-		Assert.True(File.Exists(r.DataFile("Backup/pixelheroesST.dat")));
+		Assert.True(File.Exists(r.DataFile("Backup/" + PlayerRun.SaveFileName("StatsFileName"))));
 		NoErrors(r.Output);
 	}
 
@@ -216,7 +216,7 @@ public class StartTests
 	{
 		var r = new PlayerRun();
 		r.Play("wait 1");
-		string log = File.ReadAllText(r.DataFile("PixelHeroesLOG100.txt"));
+		string log = File.ReadAllText(r.LogFile());
 		Assert.Contains("VERSION=100", log);
 		Assert.Contains("PLATFORM=LinuxPlayer", log);
 	}

@@ -67,7 +67,7 @@ public class TownTests
 		NoErrors(screen);
 		Assert.Contains("text v_Talkbox/v_TalkingName: Mayor Gilbert", screen);
 		Assert.StartsWith("scene SceneTown", Last(screen));
-		Assert.True(File.Exists(r.DataFile("pixelheroesSR.dat")));
+		Assert.True(File.Exists(r.DataFile(PlayerRun.SaveFileName("RecordsFileName"))));
 
 		// party and gold saved: Continue opens the town with three heroes, the tavern shows the starting gold
 		screen = r.Play(Continue + "show;press EventButtonTavern;wait 8;show");
@@ -132,7 +132,7 @@ public class TownTests
 	{
 		DebugUtil.LoadAll();
 		SaveManager.Initialize();
-		string[] files = { "pixelheroesST.dat", "pixelheroesSR.dat", "pixelheroesSC.dat" };
+		string[] files = { PlayerRun.SaveFileName("StatsFileName"), PlayerRun.SaveFileName("RecordsFileName"), PlayerRun.SaveFileName("CheckpointsFileName") };
 		foreach (string file in files)
 			File.Copy(r.DataFile(file), Path.Combine(SaveManager.GetDataDirectory(), file), true);
 		Assert.True(SaveManager.LoadGameState());
