@@ -24,9 +24,7 @@ public class BattleTests
 			return;
 		ScreenBase.CurrentScene = eScenes.eSceneInventory;
 		SaveManager.SaveStats();
-		Directory.CreateDirectory(dataPath);
-		foreach (string file in new[] { PlayerRun.SaveFileName("StatsFileName"), PlayerRun.SaveFileName("RecordsFileName"), PlayerRun.SaveFileName("CheckpointsFileName") })
-			File.Copy(Path.Combine(SaveManager.GetDataDirectory(), file), Path.Combine(dataPath, file), true);
+		PlayerRun.CopySaves(SaveManager.GetDataDirectory(), dataPath);
 		ScreenBase.CurrentScene = eScenes.COUNT;
 		GameState.Reset();
 	}

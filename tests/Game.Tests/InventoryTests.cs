@@ -54,9 +54,7 @@ public class InventoryTests
 		ScreenBase.CurrentScene = eScenes.COUNT;
 		if (dataPath == null)
 			return;
-		Directory.CreateDirectory(dataPath);
-		foreach (string file in new[] { PlayerRun.SaveFileName("StatsFileName"), PlayerRun.SaveFileName("RecordsFileName"), PlayerRun.SaveFileName("CheckpointsFileName") })
-			File.Copy(Path.Combine(SaveManager.GetDataDirectory(), file), Path.Combine(dataPath, file), true);
+		PlayerRun.CopySaves(SaveManager.GetDataDirectory(), dataPath);
 		GameState.Reset();
 	}
 

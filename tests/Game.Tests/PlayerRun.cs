@@ -42,6 +42,17 @@ public class PlayerRun
 	// The debug log file the game writes in the data folder.
 	public string LogFile() { return Directory.GetFiles(DataPath, "*LOG*.txt")[0]; }
 
+	// The three files of a saved game, as SaveManager names them.
+	public static readonly string[] SaveFiles = { SaveFileName("StatsFileName"), SaveFileName("RecordsFileName"), SaveFileName("CheckpointsFileName") };
+
+	// Copies a saved game from one data folder to another.
+	public static void CopySaves(string from, string to)
+	{
+		Directory.CreateDirectory(to);
+		foreach (string file in SaveFiles)
+			File.Copy(Path.Combine(from, file), Path.Combine(to, file), true);
+	}
+
 	// A save file's name as SaveManager names it, e.g. SaveFileName("StatsFileName").
 	public static string SaveFileName(string field)
 	{

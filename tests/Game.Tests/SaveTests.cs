@@ -40,8 +40,6 @@ sealed class TempData : IDisposable
 
 public class SaveTests
 {
-	static readonly string[] SaveFiles = { PlayerRun.SaveFileName("StatsFileName"), PlayerRun.SaveFileName("RecordsFileName"), PlayerRun.SaveFileName("CheckpointsFileName") };
-
 	// A run in its third room with a named party, gold, potions, items, the shop's stock, saved in the inventory.
 	static void SaveRun()
 	{
@@ -105,20 +103,20 @@ public class SaveTests
 			GameState.Reset();
 
 			// a damaged checkpoint: the game loads, the scene gets no checkpoint to resume from
-			Halve(data.File(SaveFiles[2]));
+			Halve(data.File(PlayerRun.SaveFiles[2]));
 			Assert.True(SaveManager.LoadGameState());
 			Assert.Null(SaveManager.LoadCheckpoint());
 
 			// a damaged records file: the load fails and leaves no game (Continue then offers to delete it)
-			Halve(data.File(SaveFiles[1]));
+			Halve(data.File(PlayerRun.SaveFiles[1]));
 			Assert.True(SaveManager.HasSaveFiles());
 			Assert.False(SaveManager.LoadGameState());
 			Assert.False(GameState.IsSaveLoaded());
 
 			// a missing file: no Continue, no game
-			File.Delete(data.File(SaveFiles[2]));
+			File.Delete(data.File(PlayerRun.SaveFiles[2]));
 			Assert.False(SaveManager.HasSaveFiles());
-			File.Delete(data.File(SaveFiles[0]));
+			File.Delete(data.File(PlayerRun.SaveFiles[0]));
 			Assert.False(SaveManager.LoadGameState());
 			Assert.False(GameState.IsSaveLoaded());
 		}

@@ -132,9 +132,7 @@ public class TownTests
 	{
 		DebugUtil.LoadAll();
 		SaveManager.Initialize();
-		string[] files = { PlayerRun.SaveFileName("StatsFileName"), PlayerRun.SaveFileName("RecordsFileName"), PlayerRun.SaveFileName("CheckpointsFileName") };
-		foreach (string file in files)
-			File.Copy(r.DataFile(file), Path.Combine(SaveManager.GetDataDirectory(), file), true);
+		PlayerRun.CopySaves(r.DataPath, SaveManager.GetDataDirectory());
 		Assert.True(SaveManager.LoadGameState());
 		SaveManager.LoadCheckpoint();
 		SaveManager.CloseReader();
@@ -143,11 +141,9 @@ public class TownTests
 		ScreenBase.CurrentScene = eScenes.eSceneTown;
 		new UnityEngine.GameObject("Town").AddComponent<Town>();
 		SaveManager.SaveStats();
-		foreach (string file in files)
-		{
-			File.Copy(Path.Combine(SaveManager.GetDataDirectory(), file), r.DataFile(file), true);
+		PlayerRun.CopySaves(SaveManager.GetDataDirectory(), r.DataPath);
+		foreach (string file in PlayerRun.SaveFiles)
 			File.Delete(Path.Combine(SaveManager.GetDataDirectory(), file));
-		}
 		UnityEngine.EngineHost.ResetAll();
 		ScreenBase.current = null;
 		ScreenBase.CurrentScene = eScenes.COUNT;
