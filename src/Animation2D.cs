@@ -1,11 +1,9 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// Animation2D plays the frames of a sprite group on the sprite of its object.
-/// A group is a sprite name without its frame number: the frames of the group
-/// "Door" are the sprites "Door_1", "Door_2", ... . v_Frames may name the frame
-/// numbers to play ("3,4"); empty plays every frame of the group.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * Animation2D plays the frames of a sprite group on the sprite of its object.
+ * A group is a sprite name without its frame number: the frames of the group
+ * "Door" are the sprites "Door_1", "Door_2", ... . v_Frames may name the frame
+ * numbers to play ("3,4"); empty plays every frame of the group.
+ */
 
 using UnityEngine;
 using System.Collections.Generic;

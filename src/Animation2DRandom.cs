@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// Animation2DRandom plays its animation once, waits a random pause and
-/// plays it again, until it is stopped (glitter).
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * Animation2DRandom plays its animation once, waits a random pause and
+ * plays it again, until it is stopped (glitter).
+ */
 
 using UnityEngine;
 

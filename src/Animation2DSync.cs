@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// Animation2DSync marks a character whose sprite animation runs in step with
-/// the others; Character keeps a reference to it (AnimationSync), nothing calls it.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * Animation2DSync marks a character whose sprite animation runs in step with
+ * the others; Character keeps a reference to it (AnimationSync), nothing calls it.
+ */
 
 using UnityEngine;
 

@@ -1,12 +1,10 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// BattleLog is the progress kept across runs in the progress file: the achievements and
-/// what they unlock, the victories per hero class and campaign, how far each NPC's story
-/// has come, the tavern's candidates and re-rolls and the barkeeper's stories.
-/// It also collects the result of each battle action (Begin ... Commit) and checks the
-/// achievements against it; unlocked achievements are shown one after another.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * BattleLog is the progress kept across runs in the progress file: the achievements and
+ * what they unlock, the victories per hero class and campaign, how far each NPC's story
+ * has come, the tavern's candidates and re-rolls and the barkeeper's stories.
+ * It also collects the result of each battle action (Begin ... Commit) and checks the
+ * achievements against it; unlocked achievements are shown one after another.
+ */
 
 using System;
 using System.Collections.Generic;

@@ -1,12 +1,10 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// BattleLogic is the battle scene (SceneBattle): the party fights the room's
-/// wave of enemies. On the party's turn the player picks an item or skill of a
-/// hero that has not acted yet (a stunned hero only breaks the stun) and, where
-/// its range leaves a choice, a target; then one enemy acts (EnemyTargetTracker).
-/// Each side's statuses tick when its turn begins; every action goes to the log.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * BattleLogic is the battle scene (SceneBattle): the party fights the room's
+ * wave of enemies. On the party's turn the player picks an item or skill of a
+ * hero that has not acted yet (a stunned hero only breaks the stun) and, where
+ * its range leaves a choice, a target; then one enemy acts (EnemyTargetTracker).
+ * Each side's statuses tick when its turn begins; every action goes to the log.
+ */
 
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// BehaviorAnimation plays the frame animations of a character (standing,
-/// walking, attacking, ...) and turns it left or right.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * BehaviorAnimation plays the frame animations of a character (standing,
+ * walking, attacking, ...) and turns it left or right.
+ */
 
 using UnityEngine;
 

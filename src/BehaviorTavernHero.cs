@@ -1,10 +1,8 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// BehaviorTavernHero moves a hero around the tavern: candidates stand on free
-/// spots and now and then stroll to another one; hired heroes walk to their seat,
-/// the others to the top door; the party walks out through the bottom door.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * BehaviorTavernHero moves a hero around the tavern: candidates stand on free
+ * spots and now and then stroll to another one; hired heroes walk to their seat,
+ * the others to the top door; the party walks out through the bottom door.
+ */
 
 using UnityEngine;
 using System.Collections.Generic;

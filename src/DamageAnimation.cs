@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// DamageAnimation shows a hit on a hero: the hit effect, the amount above the
-/// hero and the hero blinking red, then asks the screen to refresh its display.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * DamageAnimation shows a hit on a hero: the hit effect, the amount above the
+ * hero and the hero blinking red, then asks the screen to refresh its display.
+ */
 
 using UnityEngine;
 using Extensions;

@@ -1,10 +1,8 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// DragDropArea lets the player drag one of its objects with the mouse and drop
-/// it on another: entering and leaving another object's area and dropping on it
-/// are reported to the handlers. Dropped elsewhere, the object goes back.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * DragDropArea lets the player drag one of its objects with the mouse and drop
+ * it on another: entering and leaving another object's area and dropping on it
+ * are reported to the handlers. Dropped elsewhere, the object goes back.
+ */
 
 using UnityEngine;
 using System.Collections.Generic;

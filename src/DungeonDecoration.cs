@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// DungeonDecoration dresses a room with decoration sprites of the current
-/// dungeon, each showing one of the dungeon's decoration frames at random.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * DungeonDecoration dresses a room with decoration sprites of the current
+ * dungeon, each showing one of the dungeon's decoration frames at random.
+ */
 
 using UnityEngine;
 

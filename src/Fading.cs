@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// Fading covers the screen with a coloured sprite and fades it
-/// in (start) or out (changeToColor) over a duration.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * Fading covers the screen with a coloured sprite and fades it
+ * in (start) or out (changeToColor) over a duration.
+ */
 
 using UnityEngine;
 using Extensions;

@@ -1,10 +1,8 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// GameState holds the running game: the save data of the current run (Inventory2),
-/// the party, the dungeon and its rooms, and the rules the scenes share about them
-/// (backpack size, element relations, target ranges).
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * GameState holds the running game: the save data of the current run (Inventory2),
+ * the party, the dungeon and its rooms, and the rules the scenes share about them
+ * (backpack size, element relations, target ranges).
+ */
 
 using UnityEngine;
 using System.Collections.Generic;
@@ -335,12 +333,6 @@ public static class GameState
     public static NpcData GetNpcData(string npcKey)
     {
         return NpcData2.GetNpcData(GameUtils.ParseEnum<NpcData2.Npc>(npcKey));
-    }
-
-    // the first frame of an NPC animation, named like the shop owner's
-    public static string GetNpcAnimation(string animationKey)
-    {
-        return "NPC_" + animationKey + "_1";
     }
 
     // the quest state of an NPC in this run, created on first use

@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// GaugeSegmented shows a value as a row of segments: the first value segments
-/// are lit, the rest are dimmed.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * GaugeSegmented shows a value as a row of segments: the first value segments
+ * are lit, the rest are dimmed.
+ */
 
 using UnityEngine;
 using Extensions;

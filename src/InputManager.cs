@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// InputManager keeps a press from reaching into the next scene: after a scene
-/// change the buttons stay blocked until the mouse button has been released.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * InputManager keeps a press from reaching into the next scene: after a scene
+ * change the buttons stay blocked until the mouse button has been released.
+ */
 
 using UnityEngine;
 

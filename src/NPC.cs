@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// NPC is a non-player character standing or walking in a scene: it knows its
-/// data and quest state, speaks through its speech bubble and the talkbox.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * NPC is a non-player character standing or walking in a scene: it knows its
+ * data and quest state, speaks through its speech bubble and the talkbox.
+ */
 
 using UnityEngine;
 using System.Collections.Generic;

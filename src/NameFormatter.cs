@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// NameFormatter builds display names: an affix put before a name, and texts
-/// written for both genders. A gendered part is written *G[male|female]*.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * NameFormatter builds display names: an affix put before a name, and texts
+ * written for both genders. A gendered part is written *G[male|female]*.
+ */
 
 public static class NameFormatter
 {

@@ -1,12 +1,10 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// Overland is the scene of the journey to a dungeon (SceneOverland): the way
-/// with its decorations moves under the party; on the way the party meets an
-/// overland event, whose dialogue plays in the talkbox, and the answer's outcome
-/// is applied (loot, or a battle in SceneBattle); arriving, the party enters the
-/// first room of its quest's dungeon.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * Overland is the scene of the journey to a dungeon (SceneOverland): the way
+ * with its decorations moves under the party; on the way the party meets an
+ * overland event, whose dialogue plays in the talkbox, and the answer's outcome
+ * is applied (loot, or a battle in SceneBattle); arriving, the party enters the
+ * first room of its quest's dungeon.
+ */
 
 using UnityEngine;
 using Extensions;

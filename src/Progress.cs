@@ -1,11 +1,9 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// Progress is the achievements scene (SceneProgress): every achievement of the
-/// progress file with its title, description, the hero class it unlocks and its
-/// state (reached or not, the count so far for one of several stages);
-/// back to the title.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * Progress is the achievements scene (SceneProgress): every achievement of the
+ * progress file with its title, description, the hero class it unlocks and its
+ * state (reached or not, the count so far for one of several stages);
+ * back to the title.
+ */
 
 using UnityEngine;
 

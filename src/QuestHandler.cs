@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// QuestHandler tells the levels of an NPC's quest line: the reward tier reached
-/// and the level its quest progress leads to.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * QuestHandler tells the levels of an NPC's quest line: the reward tier reached
+ * and the level its quest progress leads to.
+ */
 
 public class QuestHandler
 {

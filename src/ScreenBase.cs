@@ -104,7 +104,7 @@ public abstract class ScreenBase : MonoBehaviour
 
         OverlandDeco.TreeAnimations.Clear();
 
-        if (Application.isEditor && !DebugUtil.IsLoaded())
+        if (Application.isEditor && !BattleLog.AreAchievementsLoaded())
         {
             SaveManager.SaveScores();
         }

@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// Shadow gives a sprite two drop shadows, one to each side, made from the
-/// shadow prefab and showing the sprite's current frame.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * Shadow gives a sprite two drop shadows, one to each side, made from the
+ * shadow prefab and showing the sprite's current frame.
+ */
 
 using UnityEngine;
 

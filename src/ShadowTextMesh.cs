@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// ShadowTextMesh gives a text mesh its drop shadow and rebuilds it with the
-/// text it holds now.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * ShadowTextMesh gives a text mesh its drop shadow and rebuilds it with the
+ * text it holds now.
+ */
 
 public static class ShadowTextMesh
 {

@@ -1,10 +1,8 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// SpeechBubble shows a line of text above a hero or NPC for a while.
-/// The bubble's children (background, text) are shown and hidden; the bubble
-/// object itself stays active so that it can count its delay and duration.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * SpeechBubble shows a line of text above a hero or NPC for a while.
+ * The bubble's children (background, text) are shown and hidden; the bubble
+ * object itself stays active so that it can count its delay and duration.
+ */
 
 using UnityEngine;
 using System.Collections.Generic;

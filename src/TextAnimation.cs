@@ -1,9 +1,7 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// TextAnimation types a line into its text mesh letter by letter, with the
-/// speaker's voice, until it is complete or skipped.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * TextAnimation types a line into its text mesh letter by letter, with the
+ * speaker's voice, until it is complete or skipped.
+ */
 
 using UnityEngine;
 

@@ -1,14 +1,12 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// Timer measures a duration in game time (Time.time).
-/// Once:     runs once from 0 to the duration, then it is finished.
-/// Toggle:   runs again and again; the toggled state flips each time the duration passes.
-/// Triangle: runs again and again; the direction flips each time the duration passes,
-///           so the triangle factor goes 0..1..0.
-/// The timer brings itself up to date whenever it is asked, so callers may poll it
-/// without updating it each frame.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * Timer measures a duration in game time (Time.time).
+ * Once:     runs once from 0 to the duration, then it is finished.
+ * Toggle:   runs again and again; the toggled state flips each time the duration passes.
+ * Triangle: runs again and again; the direction flips each time the duration passes,
+ *           so the triangle factor goes 0..1..0.
+ * The timer brings itself up to date whenever it is asked, so callers may poll it
+ * without updating it each frame.
+ */
 
 using UnityEngine;
 

@@ -1,10 +1,8 @@
-/////////////////////////////////////////////////////////////////////////////////
-///
-/// Town is the scene between the buildings: it shows the party and leads to
-/// the tavern, the temple, the library and the inventory. It also holds the
-/// town's state that the other scenes set.
-///
-/////////////////////////////////////////////////////////////////////////////////
+/*
+ * Town is the scene between the buildings: it shows the party and leads to
+ * the tavern, the temple, the library and the inventory. It also holds the
+ * town's state that the other scenes set.
+ */
 
 public class Town : ScreenBase
 {

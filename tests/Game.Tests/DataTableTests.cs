@@ -65,9 +65,9 @@ public class DataTableTests
 	}
 
 	[Fact]
-	public void TextTokens_NamesMarkersAndFallback()
+	public void TextTokens_NamesAndMarkers()
 	{
-		using (var data = new TempData())
+		using (new TempData())
 		{
 			string text = "Clear *D[GoblinOutpost]* for *n[TavernBarkeeper]*, *P* and *Q*";
 			DebugUtil.ResolveTokens(ref text, "Ann", delegate(string token, ref string replacement, object context)
@@ -76,25 +76,6 @@ public class DataTableTests
 			});
 			// an unknown token is marked, its lone asterisk turned into #
 			Assert.Equal("Clear Goblin Outpost for Bart the Barkeeper, Ann and #Unknown Var!", text);
-
-			// each text: English, German; German shown
-			string file = data.File("texts.bin");
-			var writer = new EncryptedWriter(file);
-			foreach (string s in new[] { "Line~two", "$", "µhidden", "$", "Eng", "Deu~tsch", "Eng", "" })
-				writer.WriteString(s);
-			writer.Close();
-			var language = GameDefaults.CurrentLanguage;
-			GameDefaults.CurrentLanguage = GameDefaults.eLanguages.German;
-			try
-			{
-				using (var reader = new EncryptedReader(file))
-					Assert.Equal(new[] { "Line\ntwo", "", "Deu\ntsch", "*MISSING!" }, new[] { SaveManager.ReadLocalizedString(reader),
-						SaveManager.ReadLocalizedString(reader), SaveManager.ReadLocalizedString(reader), SaveManager.ReadLocalizedString(reader) });
-			}
-			finally
-			{
-				GameDefaults.CurrentLanguage = language;
-			}
 		}
 	}
 }

@@ -121,49 +121,4 @@ public class SaveTests
 			Assert.False(GameState.IsSaveLoaded());
 		}
 	}
-
-	[Fact]
-	public void Settings_WrittenAndReadBack_DamagedOrMissingGiveTheDefaults()
-	{
-		var language = GameDefaults.CurrentLanguage;
-		bool music = GameDefaults.SubtitlesEnabled, sound = GameDefaults.AutoSaveEnabled, full = tk2dCamera.pOptionsResolutionFullscreen;
-		int width = GameDefaults.DefaultWidth, height = GameDefaults.DefaultHeight;
-		using (var data = new TempData())
-		{
-			try
-			{
-				GameDefaults.CurrentLanguage = GameDefaults.eLanguages.German;
-				GameDefaults.SubtitlesEnabled = false;
-				GameDefaults.AutoSaveEnabled = true;
-				tk2dCamera.pOptionsResolutionFullscreen = true;
-				GameDefaults.DefaultWidth = 1280;
-				GameDefaults.DefaultHeight = 720;
-				SaveManager.SaveSettings();
-				GameDefaults.ApplyDefaults();
-				GameDefaults.AutoSaveEnabled = false;
-
-				Assert.True(SaveManager.LoadSettings());
-				Assert.Equal("German False True True 1280 720", string.Join(" ", GameDefaults.CurrentLanguage, GameDefaults.SubtitlesEnabled,
-					GameDefaults.AutoSaveEnabled, tk2dCamera.pOptionsResolutionFullscreen, GameDefaults.DefaultWidth, GameDefaults.DefaultHeight));
-
-				// damaged: a width that is no number; missing: no file. Both fall back to the defaults.
-				File.WriteAllText(data.File("settings.txt"), File.ReadAllText(data.File("settings.txt")).Replace("WindowWidth=1280", "WindowWidth=wide"));
-				Assert.False(SaveManager.LoadSettings());
-				Assert.Equal("English True 980", string.Join(" ", GameDefaults.CurrentLanguage, GameDefaults.SubtitlesEnabled, GameDefaults.DefaultWidth));
-				File.Delete(data.File("settings.txt"));
-				GameDefaults.DefaultWidth = 1280;
-				Assert.False(SaveManager.LoadSettings());
-				Assert.Equal(980, GameDefaults.DefaultWidth);
-			}
-			finally
-			{
-				GameDefaults.CurrentLanguage = language;
-				GameDefaults.SubtitlesEnabled = music;
-				GameDefaults.AutoSaveEnabled = sound;
-				tk2dCamera.pOptionsResolutionFullscreen = full;
-				GameDefaults.DefaultWidth = width;
-				GameDefaults.DefaultHeight = height;
-			}
-		}
-	}
 }

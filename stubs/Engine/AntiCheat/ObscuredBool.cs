@@ -1,24 +1,19 @@
-// Stand-in for the Anti-Cheat Toolkit's ObscuredBool: a bool kept XOR-obscured in memory.
+// Stand-in for the Anti-Cheat Toolkit's ObscuredBool: a bool value type (the game sets no key for it).
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
 	public struct ObscuredBool : System.IEquatable<ObscuredBool>
 	{
-		private const byte DefaultKey = 215;
-		private static byte cryptoKey = DefaultKey;
-
-		// A value made by the conversion always has a non-zero key; the default struct (key 0) stands for false.
-		private byte currentKey;
-		private int hiddenValue;
+		// the game sets no key for bools, so the value is kept as it is; the default struct stands for false
+		private bool hiddenValue;
 
 		private ObscuredBool(bool value)
 		{
-			currentKey = cryptoKey;
-			hiddenValue = (value ? 213 : 181) ^ currentKey;
+			hiddenValue = value;
 		}
 
 		private bool InternalDecrypt()
 		{
-			return currentKey != 0 && (hiddenValue ^ currentKey) == 213;
+			return hiddenValue;
 		}
 
 		public static implicit operator ObscuredBool(bool value)

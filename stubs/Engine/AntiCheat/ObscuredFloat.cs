@@ -1,11 +1,10 @@
 // Stand-in for the Anti-Cheat Toolkit's ObscuredFloat: a float kept XOR-obscured in memory; the bits of the
-// float are obscured as an int, which is also the encrypted form (GetEncrypted/SetEncrypted).
+// float are obscured as an int, which is also the encrypted form (SetEncrypted).
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
 	public struct ObscuredFloat : System.IEquatable<ObscuredFloat>, System.IFormattable
 	{
-		private const int DefaultKey = 230887;
-		private static int cryptoKey = DefaultKey;
+		private static int cryptoKey;
 
 		// The default struct (key 0, hidden 0) stands for 0f, whose bits are 0.
 		private int currentKey;
@@ -33,13 +32,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return System.BitConverter.Int32BitsToSingle(value ^ key);
 		}
 
-		/// <summary>The value obscured with the current crypto key, as an old save stores it.</summary>
-		public int GetEncrypted()
-		{
-			return Encrypt(InternalDecrypt(), cryptoKey);
-		}
-
-		/// <summary>Takes a value obscured with the current crypto key (see GetEncrypted).</summary>
+		/// <summary>Takes a value obscured with the current crypto key (as EncryptedReader reads it).</summary>
 		public void SetEncrypted(int encrypted)
 		{
 			currentKey = cryptoKey;

@@ -3,8 +3,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 {
 	public struct ObscuredInt : System.IEquatable<ObscuredInt>, System.IFormattable
 	{
-		private const int DefaultKey = 444444;
-		private static int cryptoKey = DefaultKey;
+		private static int cryptoKey;
 
 		// Each value remembers the key it was obscured with, so a later key change keeps it readable.
 		// The default struct (key 0, hidden 0) stands for 0.
@@ -23,23 +22,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			cryptoKey = newKey;
 		}
 
-		private static int Encrypt(int value, int key)
-		{
-			return value ^ key;
-		}
-
 		private static int Decrypt(int value, int key)
 		{
 			return value ^ key;
 		}
 
-		/// <summary>The value obscured with the current crypto key, as an old save stores it.</summary>
-		public int GetEncrypted()
-		{
-			return Encrypt(InternalDecrypt(), cryptoKey);
-		}
-
-		/// <summary>Takes a value obscured with the current crypto key (see GetEncrypted).</summary>
+		/// <summary>Takes a value obscured with the current crypto key (as EncryptedReader reads it).</summary>
 		public void SetEncrypted(int encrypted)
 		{
 			currentKey = cryptoKey;

@@ -4,8 +4,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 {
 	public sealed class ObscuredString
 	{
-		private const string DefaultKey = "4441";
-		private static string cryptoKey = DefaultKey;
+		private static string cryptoKey = "";
 
 		private readonly string currentKey;
 		private readonly char[] hiddenValue;

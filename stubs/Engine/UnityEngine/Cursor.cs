@@ -1,9 +1,7 @@
-// Stand-in for the Unity engine: UnityEngine.Cursor — keeps the cursor image it is given (nothing is drawn).
+// Stand-in for the Unity engine: UnityEngine.Cursor — nothing is drawn, so the cursor image is not kept.
 namespace UnityEngine {
 	public static class Cursor {
-		internal static Texture2D sTexture;
-
-		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode mode) { sTexture = texture; }
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode mode) { }
 	}
 
 	public enum CursorMode { Auto = 0, ForceSoftware = 1 }

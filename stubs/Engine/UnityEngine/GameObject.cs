@@ -19,7 +19,6 @@ namespace UnityEngine {
 
 		public Transform transform { get; private set; }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public bool activeSelf { get { return mActive; } }
 		public bool activeInHierarchy { get { return mActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActive(bool value) {

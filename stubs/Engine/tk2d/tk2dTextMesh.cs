@@ -13,8 +13,6 @@ public class tk2dTextMesh : MonoBehaviour
 
 	private string m_Text = string.Empty;
 	private Color m_Color = Color.white;
-	private bool m_NeedsCommit;
-	private Vector2 m_MeshDimensions;
 
 	public string text
 	{
@@ -22,7 +20,6 @@ public class tk2dTextMesh : MonoBehaviour
 		set
 		{
 			m_Text = value;
-			m_NeedsCommit = true;
 		}
 	}
 
@@ -32,20 +29,7 @@ public class tk2dTextMesh : MonoBehaviour
 		set
 		{
 			m_Color = value;
-			m_NeedsCommit = true;
 		}
-	}
-
-	/// <summary>Size of the mesh built by the last Commit.</summary>
-	internal Vector2 MeshDimensions
-	{
-		get { return m_MeshDimensions; }
-	}
-
-	/// <summary>True while text or colour changed since the last Commit.</summary>
-	internal bool NeedsCommit
-	{
-		get { return m_NeedsCommit; }
 	}
 
 	public void SetText(string newText)
@@ -72,12 +56,11 @@ public class tk2dTextMesh : MonoBehaviour
 
 	public void Commit()
 	{
-		m_MeshDimensions = GetMeshDimensionsForString(m_Text);
-		m_NeedsCommit = false;
+		Vector2 meshDimensions = GetMeshDimensionsForString(m_Text);
 		Renderer meshRenderer = GetComponent<Renderer>();
 		if (meshRenderer != null)
 		{
-			meshRenderer.meshSize = new Vector3(m_MeshDimensions.x, m_MeshDimensions.y, 0f);
+			meshRenderer.meshSize = new Vector3(meshDimensions.x, meshDimensions.y, 0f);
 		}
 	}
 

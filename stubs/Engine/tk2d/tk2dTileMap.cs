@@ -18,12 +18,6 @@ public class tk2dTileMap : MonoBehaviour
 	public ColorChannel ColorChannel { get; set; }
 	public Layer[] Layers { get; set; }
 
-	/// <summary>The meshes the builder changed since they were handed out.</summary>
-	internal HashSet<Mesh> TouchedMeshes
-	{
-		get { return m_TouchedMeshes; }
-	}
-
 	public Mesh GetOrCreateMesh()
 	{
 		return new Mesh();
