@@ -20,6 +20,13 @@ public class HeroStatisticsDisplay : MonoBehaviour
         text.text += "\n" + Graveyard.GetText(EnumKey.Graveyard_Hero_Kills, stats.KillCount);
         text.text += "\n" + Graveyard.GetText(EnumKey.Graveyard_Hero_SkillsUsed, stats.SkillsUsed);
         text.text += "\n" + Graveyard.GetText(EnumKey.Graveyard_Hero_DeathCount, stats.DeathCount);
+        if (stats.DeathCount > 0)
+        {
+            // where the hero last fell, and the foe or the status that felled it
+            text.text += "\n" + Graveyard.GetText(EnumKey.Graveyard_Hero_KilledInBattle, true) + DungeonRegistry.GetDungeonName(stats.Dungeon)
+                + (stats.Element != MonsterDatabase.MonsterId.None ? ", " + MonsterDatabase.GetMonster(stats.Element).GetName() : string.Empty)
+                + (stats.StatusEffect != eStatusEffects.None ? ", " + StatusDatabase.GetEffectName(stats.StatusEffect) : string.Empty);
+        }
         text.Commit();
     }
 }

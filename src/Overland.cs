@@ -31,6 +31,7 @@ public class Overland : ScreenBase
     public OverlandEvent v_Event;
     public Talkbox v_Talkbox;
     public LootScreen v_Lootscreen;
+    public Popup v_Popup_Inventory;             // the rest: its message, then its Break button (Continue closes it)
 
     // the monsters of the battle an event led to; after it the journey goes on without an event
     public static BossSet EventBattle = null;
@@ -61,6 +62,10 @@ public class Overland : ScreenBase
         mEventDone = (EventBattle != null);
         EventBattle = null;
         mEvent = (EventData.eEvents)RandomSource.RangeInt(0, (int)EventData.eEvents.COUNT);
+        if (encounter != null)
+        {
+            OnEncounterChanged(encounter);
+        }
         v_Event.Initialize(EventData.GetEvent(mEvent), Direction, EventDistance);
         v_Event.SetVisible(!mEventDone);
         mState = eOverlandStates.Travelling;
@@ -68,6 +73,11 @@ public class Overland : ScreenBase
 
     protected override void RunScreen()
     {
+        if (GameUtils.pPause)
+        {
+            return;
+        }
+
         switch (mState)
         {
             case eOverlandStates.Travelling:
@@ -95,6 +105,41 @@ public class Overland : ScreenBase
                 }
                 break;
         }
+    }
+
+    // the checkpoint keeps the journey's event and the way travelled
+    public override void OnScreenMessage(EncryptedWriter writer)
+    {
+        writer.Write(mEvent);
+        writer.Write(mEventDone);
+        writer.Write(v_Way.GetLocalPosition().x);
+    }
+
+    public override void OnEncounterChanged(EncryptedReader reader)
+    {
+        mEvent = reader.ReadEnum<EventData.eEvents>();
+        mEventDone = reader.ReadBool();
+        v_Way.SetLocalX(reader.ReadFloat());
+    }
+
+    protected override void OnScreenExit()
+    {
+        SaveManager.SaveStats();
+    }
+
+    // a rest on the way to the event: the inventory, from where the party sets out again (a new journey: so not
+    // once the event is met)
+    public void EventButtonInventory()
+    {
+        bool possible = (mState == eOverlandStates.Travelling && !mEventDone);
+        v_Popup_Inventory.Open();
+        v_Popup_Inventory.SlotContainer.GetTextMesh(0).SetText(GetLocalizedText(possible ? EnumKey.Overland_PopupInventory_Possible : EnumKey.Overland_PopupInventory_Impossible));
+        v_Popup_Inventory.SlotContainer.GetButton(1).SetEnabled(possible);
+    }
+
+    public void EventPopupInventoryButtonBreak()
+    {
+        FadeToScene(eScenes.eSceneInventory, false, Fading.eFadingColors.Black, 0f);
     }
 
     private void OnOptionChosen(int option)

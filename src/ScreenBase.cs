@@ -193,6 +193,9 @@ public abstract class ScreenBase : MonoBehaviour
 
         sceneLoadNew = false;
         RefreshUI();
+
+        // an achievement unlocked while the scene before faded out shows here
+        BattleLog.UpdateAchievements();
     }
 
     private void Update()

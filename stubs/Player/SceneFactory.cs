@@ -18,6 +18,7 @@ public static class SceneFactory
 	{
 		{ "SceneSplashscreen", "Splashscreen" },
 		{ "SceneTitleMenu", "TitleMenu" },
+		{ "SceneCredits", "Credits" },
 		{ "SceneTavern", "Tavern" },
 		{ "SceneTown", "Town" },
 		{ "SceneTemple", "Temple" },
@@ -111,6 +112,7 @@ public static class SceneFactory
 		{ "TitleMenu.v_Campaigns", "tk2dTextMesh,tk2dTextMesh,tk2dButton,tk2dSprite" },
 		{ "TitleMenu.v_Popup_SaveFailed", "tk2dTextMesh" },
 		{ "Tavern.v_Popup_Welcome", "tk2dTextMesh" },
+		{ "Overland.v_Popup_Inventory", "tk2dTextMesh,tk2dButton" },
 		{ "Tavern.v_Popup_HeroRename", "tk2dSprite,tk2dTextMesh,tk2dTextMesh,tk2dTextMesh" },
 		{ "Tavern.v_Container_InterfaceDecision", "tk2dButton,tk2dButton,tk2dButton,tk2dButton" },
 		{ "Tavern.v_Container_Reroll", "tk2dTextMesh,tk2dButton" },

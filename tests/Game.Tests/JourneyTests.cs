@@ -21,9 +21,11 @@ public class JourneyTests
 		string output = new PlayerRun().Play("wait 5;press EventCheckboxEnglish;press EventButtonLanguageOk;wait 1;show;"
 			+ "press EventButtonNewGame;wait 1;press EventCampaign1;wait 3;press EventPopupWelcomeButtonOK;wait 2;show;"
 			+ Hire(1) + Hire(2) + Hire(3) + "show;press EventButtonStart;wait 20;press EventTalkAdvance;wait 1;press EventTalkAdvance;wait 4;show;"
-			+ "press EventButtonInventory;wait 4;show;press EventButtonGo;wait 9;show;"
+			+ "press EventClose v_Popup_Achievement;wait 1;press EventButtonInventory;wait 4;show;press EventButtonGo;wait 9;show;"
 			// the event's lines, then its answers; the last answer of every event is no fight (loot or nothing)
 			+ Repeat("press EventTalkAdvance;wait 1;", 3) + "show;click v_ButtonsOptions_2;wait 1;"
+			// any event unlocks "Adventurer" and its hero: two popups, under which the party stands still
+			+ "press EventClose v_Popup_Achievement;wait 1;press EventClose v_Popup_Achievement;wait 1;"
 			+ Repeat("press EventTalkAdvance;wait 1;", 3) + "wait 25;show");
 		Assert.DoesNotContain("error ", output);
 		string[] screens = output.Split("scene ");

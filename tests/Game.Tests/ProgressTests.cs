@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class ProgressTests
@@ -31,14 +32,30 @@ public class ProgressTests
 		return string.Join("\n", session.ScreenLines());
 	}
 
+	// Closes the achievement popups on screen (those unlocked earlier in this process show in the next scene).
+	static string CloseAchievements(PlayerSession session, string screen)
+	{
+		while (screen.Contains("v_Popup_Achievement/v_TextMesh_Title"))
+			screen = Screen(session, "press EventClose v_Popup_Achievement;wait 1;show");
+		return screen;
+	}
+
+	// From the title: Continue into the saved inventory, then on to the overland.
+	static PlayerSession ToOverland(StringWriter output)
+	{
+		SaveRunWithQuest();
+		var session = new PlayerSession("SceneTitleMenu") { Output = output };
+		CloseAchievements(session, Screen(session, "wait 2;press EventButtonContinue;wait 2;show"));
+		Assert.Contains("scene SceneOverland", CloseAchievements(session, Screen(session, "press EventButtonGo;wait 2;show")));
+		return session;
+	}
+
 	[Fact]
 	public void Overland_EventAnswerGivesLootThenPartyEntersTheDungeon()
 	{
-		SaveRunWithQuest();
 		var output = new StringWriter();
-		var session = new PlayerSession("SceneTitleMenu") { Output = output };
-		string screen = Screen(session, "wait 2;press EventButtonContinue;wait 2;press EventButtonGo;wait 2;show");
-		Assert.Contains("scene SceneOverland", screen);
+		var session = ToOverland(output);
+		string screen;
 		int goldBefore = GameState.Inventory2.GetGold();
 
 		// the event comes along the way and its speaker talks; after the lines the answers are offered
@@ -48,15 +65,51 @@ public class ProgressTests
 		Assert.Contains("button v_Talkbox/v_ButtonsOptions_" + loot + " enabled", screen);
 
 		// the answer's lines, then its loot: gold rises
-		screen = Screen(session, "click v_ButtonsOptions_" + loot + ";press EventTalkAdvance;press EventTalkAdvance;wait 1");
+		screen = Screen(session, "click v_ButtonsOptions_" + loot + ";press EventTalkAdvance;press EventTalkAdvance;wait 1;show");
 		Assert.True(GameState.Inventory2.GetGold() > goldBefore, screen);
 		Assert.True(BattleLog.GetAchievement(2).IsActive());     // any overland event
+		Assert.Single(GameState.Inventory2.Items);               // the answer's drop
+		CloseAchievements(session, screen);
 
 		// the loot screen goes, the party walks on and enters the first room of its quest's dungeon
 		screen = Screen(session, "press EventSkipLoot;wait 15;show");
 		Assert.Contains("scene SceneRoomTreasure", screen);
 		Assert.Equal(GameModes.Dungeon, GameState.GetGameMode());
 		Assert.DoesNotContain("error", output.ToString());
+	}
+
+	// Paused (the pause popup open), the party stands still: the event does not come; closed, it comes.
+	[Fact]
+	public void Overland_StandsStillWhilePaused()
+	{
+		var session = ToOverland(new StringWriter());
+		Assert.DoesNotContain("v_TalkingName", Screen(session, "press EventButtonPause;wait 8;show"));
+		Assert.Contains("text v_Talkbox/v_TalkingName: ", Screen(session, "press EventClose v_Popup_Pause;wait 5;show"));
+	}
+
+	// A rest on the way: the popup offers the inventory; from there the party sets out onto the way again.
+	[Fact]
+	public void Overland_RestOpensTheInventoryThenTheJourneyGoesOn()
+	{
+		var session = ToOverland(new StringWriter());
+		string screen = Screen(session, "press EventButtonInventory;wait 1;show");
+		Assert.Contains("text v_Popup_Inventory/v_Objects[0]: Rest and open the inventory?", screen);
+		Assert.Contains("button v_Popup_Inventory/v_Objects[1] enabled", screen);
+		Assert.Contains("scene SceneInventory", Screen(session, "press EventPopupInventoryButtonBreak;wait 4;show"));
+		Assert.Contains("text v_Talkbox/v_TalkingName: ", Screen(session, "press EventButtonGo;wait 7;show"));
+	}
+
+	// Save and Exit on the way, then Continue: the same event, on the way travelled (it speaks at once).
+	[Fact]
+	public void Overland_SaveAndExitThenContinueGivesTheSameEvent()
+	{
+		var session = ToOverland(new StringWriter());
+		string name = Regex.Match(Screen(session, "wait 5;show"), "v_TalkingName: (\\w+)").Groups[1].Value;
+		for (int i = 0; i < 2; i++)
+		{
+			string screen = Screen(session, "press EventButtonPause;press EventButtonSaveAndExit;wait 3;press EventButtonContinue;wait 2;show");
+			Assert.Contains("scene SceneOverland\ntext v_Talkbox/v_TalkingName: " + name, screen);
+		}
 	}
 
 	[Fact]
@@ -71,12 +124,17 @@ public class ProgressTests
 		SaveManager.DeleteTownFile();
 		SaveManager.LoadGameState();
 		GameState.Inventory2.AddGold(1234, false);
+		HeroProfile fallen = GameState.Inventory2.Heroes[0];      // fallen as SaveData.RecordBattleResult records it
+		fallen.Rebirths = 1;
+		fallen.Dungeon = DungeonRegistry.eDungeons.GoblinOutpost;
+		fallen.Element = MonsterDatabase.MonsterId.GoblinOutpost_SpearGob;
 		GameState.EndRun(SaveData.Difficulty.Normal);
 		screen = Screen(new PlayerSession("SceneGraveyard"), "wait 2;show");
 		Assert.Contains("text v_TextMesh_Title: One party rests here.", screen);
 		Assert.Contains("text v_TextMesh_Tombstone: Victorious", screen);
 		Assert.Contains("Gold looted: 1,234", screen);
 		Assert.Contains("v_HeroStatisticsDisplays[2]", screen);
+		Assert.Contains("Deaths: 1\\nKilled in battle: Goblin Outpost, Spear Gob", screen);
 	}
 
 	[Fact]

@@ -178,14 +178,26 @@ public class StartTests
 		NoErrors(r.Output);
 	}
 
+	// "First Steps" unlocks as the tavern fades out (the party set): its popup opens in the town.
 	[Fact]
-	public void J9_UnlockedAchievementPopupOpensAndCloses()
+	public void J9_UnlockedAchievementPopupOpensInTheNextSceneAndCloses()
 	{
 		var r = new PlayerRun();
-		string[] screens = Screens(r.Play(FirstStart + NewGameToTown + "press EventButtonTavern;wait 4;press EventButtonDecisionDrink1;wait 1;show;"
-			+ "press EventClose v_Popup_Achievement;wait 1;show"));
+		string[] screens = Screens(r.Play(FirstStart + NewGameToTown + "show;press EventClose v_Popup_Achievement;wait 1;show"));
+		Assert.StartsWith("SceneTown", screens[screens.Length - 2]);
 		Assert.Contains("text v_Popup_Achievement/v_Container_Achievement/v_Objects[1]: First Steps", screens[screens.Length - 2]);
 		Assert.DoesNotContain("v_Popup_Achievement", screens.Last());
+		NoErrors(r.Output);
+	}
+
+	// J35: the title's Credits shows the credits texts; Back returns to the title.
+	[Fact]
+	public void J35_CreditsShowTheirTextsAndGoBack()
+	{
+		var r = new PlayerRun();
+		string[] screens = Screens(r.Play(FirstStart + "press EventButtonCredits;wait 2;show;press EventButtonBack;wait 2;show"));
+		Assert.Contains("text v_TextMesh_Credits: Made by the team\\nDesign\\nCode\\nArt\\nMusic\\nSound\\nThank you for playing!", screens[0]);
+		Assert.StartsWith("SceneTitleMenu", screens[1]);
 		NoErrors(r.Output);
 	}
 
