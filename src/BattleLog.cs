@@ -378,6 +378,19 @@ public static class BattleLog
         return null;
     }
 
+    // a new run in the campaign: the NPC's story starts again at the campaign's first quest line
+    public static void RestartNpcStory(NpcData2.Npc npc, SaveData.eCampaigns campaign)
+    {
+        npcRecords.Remove(GetNpcRecord(npc));
+        foreach (QuestLine quest in NpcData2.GetNpcData(npc).questLines)
+        {
+            if (quest.campaign < campaign)
+            {
+                GetNpcRecord(npc).Advance();
+            }
+        }
+    }
+
     // the NPC's quest line: its story's progress, counted from 0
     public static int GetNpcDialogIndex(NpcData2.Npc npc)
     {

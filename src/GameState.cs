@@ -52,6 +52,7 @@ public static class GameState
         Inventory2 = new SaveData();
         Inventory2.CurrentCampaign = campaign;
         BattleLog.rerollCount = BattleLog.MaxRerolls;
+        BattleLog.RestartNpcStory(NpcData2.Npc.TavernQuestGiver, campaign);
     }
 
     // the saved run is given up for a new one: its files are copied to the backup folder, it is
@@ -96,6 +97,7 @@ public static class GameState
     private static void RecordRun(SaveData.Difficulty outcome)
     {
         SaveManager.AddRecord(new BattleStatistics(outcome, Inventory2));
+        BattleLog.ClearRoster();                                  // the next run's tavern rolls new candidates
         BattleLog.RecordRun(outcome, Inventory2);
     }
 
@@ -257,15 +259,21 @@ public static class GameState
         return true;
     }
 
-    // the NPC gives its quest: a dungeon is rolled for it and the party follows it (the Overland leads there)
+    // the NPC gives its quest (after a completed one, its next): a dungeon is rolled for it and the party follows
+    // it (the Overland leads there); the NPC's story goes on to its next quest line
     public static void TakeQuest(NpcData2.Npc npc)
     {
         NpcQuestState quest = GetNpcQuestState(npc);
+        if (quest.GetQuestState() == NPC.NpcState.QuestCompleted)
+        {
+            quest.ResetQuest();
+        }
         if (quest.TryStartQuest())
         {
             Inventory2.Quests.Add(new NpcQuestRecord(quest.GetNpcData(), quest.GetDialogIndex(), quest.GetQuestDungeon()));
             Inventory2.Leader = quest;
             quest.BeginQuest();
+            SaveManager.SaveProgress();
         }
     }
 

@@ -119,7 +119,7 @@ public class Inventory : ScreenBase
         Extensions.ComponentExtensions.Hide(v_DragAndDropFlashBackpack);
         Extensions.ComponentExtensions.Hide(v_DragAndDropFlashTrash);
         _UpdateHeroLevelingMenu();
-        if (GameState.GetGameMode() == GameModes.DungeonFinished || ScreenBase.PreviousScene == eScenes.eSceneLibrary)
+        if (GameState.GetGameMode() == GameModes.DungeonFinished || ScreenBase.PreviousScene != eScenes.COUNT)
         {
             Extensions.ComponentExtensions.Hide(v_ButtonRoomOverview);
             if (ScreenBase.PreviousScene != eScenes.COUNT)

@@ -6,6 +6,9 @@
 ///
 /////////////////////////////////////////////////////////////////////////////////
 
+using UnityEngine;
+using Extensions;
+
 public class Town : ScreenBase
 {
     // Tavern: the hiring visit (COUNT) or a visit of the party in the kingdom
@@ -30,15 +33,55 @@ public class Town : ScreenBase
     public static eTownTokens s_eLastTownToken;
     public static eTownStates fCurrentTownState;
 
+    public Talkbox v_Talkbox;
+    public GameObject v_Container_Quest;            // accept or refuse the quest on offer
+    public Popup v_Popup_Leave;                     // message, stay, go, end game
+    public Shop v_Shop;                             // the blacksmith's
+
+    private NPC m_QuestGiver;
+
     protected override void SetupScreen()
     {
         audioControl.PlayMusic(AudioControl.eMusicTracks.Screen_Town);
 
         InitializeHeroes();
+        foreach (CharacterHero hero in heroes)
+        {
+            hero.AddAnimationBehavior();
+        }
+        RefreshItems(false);
+        if (GameState.Inventory2.Relics == null)
+        {
+            ItemFactory.InitializeShop();
+        }
+        v_Shop.Hide();
+        v_Container_Quest.Hide();
+
+        v_Talkbox.BeginSequence(null, EventTalkingDone, null);
+        m_QuestGiver = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
+        m_QuestGiver.Setup(NpcData2.GetNpcData(NpcData2.Npc.TavernQuestGiver), false, 0f, 0f);
     }
 
     protected override void RunScreen()
     {
+        // back from the inventory the blacksmith's shop opens again, as the library's does
+        if (PreviousScene != eScenes.COUNT)
+        {
+            PreviousScene = eScenes.COUNT;
+            EventButtonBlacksmith();
+        }
+    }
+
+    // the quest giver's lines of the run's campaign (and those before) are all taken
+    private static bool HasFinishedCampaign()
+    {
+        return NpcData2.GetNpcData(NpcData2.Npc.TavernQuestGiver).HasFinishedCampaign(GameState.Inventory2.CurrentCampaign);
+    }
+
+    // while the party follows no quest, the quest giver offers the campaign's next one
+    private static bool IsQuestOffered()
+    {
+        return GameState.Inventory2.Leader == null && !HasFinishedCampaign();
     }
 
     public void EventButtonTavern()
@@ -59,5 +102,99 @@ public class Town : ScreenBase
     public void EventButtonInventory()
     {
         FadeToScene(eScenes.eSceneInventory, false, Fading.eFadingColors.Black, 0f);
+    }
+
+    public void EventButtonBlacksmith()
+    {
+        v_Shop.OpenShop(ref GameState.Inventory2.Relics, GetLocalizedText(EnumKey.Shop_Blacksmith), GameState.GetNpcAnimation("Blacksmith_Idle"));
+    }
+
+    protected override void EventSelectItem(Item item)
+    {
+        if (v_Shop.IsVisible())
+        {
+            v_Shop.EventSelectItem(item);
+        }
+    }
+
+    // the quest giver tells the quest on offer (then it is accepted or refused), else greets
+    public void EventButtonTalk()
+    {
+        if (IsQuestOffered())
+        {
+            v_Talkbox.StartNpcTalk(m_QuestGiver, Talkbox.TalkSource.NpcQuestTalk, false);
+        }
+        else
+        {
+            v_Talkbox.ShowMessage(m_QuestGiver.GetName(), m_QuestGiver.GetGreeting(), false);
+        }
+    }
+
+    private void EventTalkingDone()
+    {
+        v_Container_Quest.SetActive(IsQuestOffered());
+    }
+
+    public void EventButtonQuestAccept()
+    {
+        v_Container_Quest.Hide();
+        GameState.TakeQuest(NpcData2.Npc.TavernQuestGiver);
+        SaveManager.SaveRecords();
+    }
+
+    public void EventButtonQuestRefuse()
+    {
+        v_Container_Quest.Hide();
+    }
+
+    // the way out: to the quest's destination; with the campaign's quests done, the end of the game
+    public void EventButtonLeave()
+    {
+        v_Popup_Leave.Open();
+        if (GameState.Inventory2.Leader != null)
+        {
+            SetLeaveMessage(EnumKey.Town_PopupLeave_ToDestination, true, false);
+        }
+        else if (HasFinishedCampaign())
+        {
+            SetLeaveMessage(EnumKey.Town_PopupLeave_GameFinished, true, false);
+        }
+        else
+        {
+            SetLeaveMessage(EnumKey.Town_PopupLeave_NoQuest, false, false);
+        }
+    }
+
+    private void SetLeaveMessage(EnumKey message, bool go, bool endGame)
+    {
+        v_Popup_Leave.SlotContainer.GetTextMesh(0).SetText(GetLocalizedText(message));
+        v_Popup_Leave.SlotContainer.GetButton(2).SetVisible(go);
+        v_Popup_Leave.SlotContainer.GetButton(3).SetVisible(endGame);
+    }
+
+    public void EventButtonPopupStay()
+    {
+        v_Popup_Leave.Close();
+    }
+
+    // to the inventory, from where the party sets out; the game finished, the end is asked for
+    public void EventButtonPopupGo()
+    {
+        if (GameState.Inventory2.Leader != null)
+        {
+            v_Popup_Leave.Close();
+            FadeToScene(eScenes.eSceneInventory, false, Fading.eFadingColors.Black, 0f);
+        }
+        else if (HasFinishedCampaign())
+        {
+            SetLeaveMessage(EnumKey.Town_PopupLeave_FinallyEndGame, false, true);
+        }
+    }
+
+    // the campaign is won
+    public void EventButtonPopupEndGame()
+    {
+        v_Popup_Leave.Close();
+        GameState.EndRun(SaveData.Difficulty.Normal);
     }
 }

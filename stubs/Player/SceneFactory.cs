@@ -68,6 +68,7 @@ public static class SceneFactory
 		{ "Scrollbar.v_Handle", "tk2dSprite+tk2dButton" },
 		{ "PopupPause.v_CheckboxResolution1", "Container+tk2dButton" }, { "PopupPause.v_CheckboxResolution2", "Container+tk2dButton" },
 		{ "Inventory.v_ButtonTrash", "tk2dSprite" }, // the bin's size: Inventory._DragAndDropItemPositions
+		{ "Town.v_Container_Quest", "- v_ButtonQuestAccept:tk2dButton v_ButtonQuestRefuse:tk2dButton" },
 		// prefabs: the components their users take from the spawned copy
 		{ "PrefabManager.v_Prefab_AudioControl", "AudioControl" },
 		{ "PrefabManager.v_Prefab_Hero", "CharacterHero+tk2dSprite+Renderer+DamageAnimation+Animation2DSync+BehaviorAnimation+BehaviorMove+BehaviorTavernHero Selector:tk2dButton" },
@@ -111,6 +112,7 @@ public static class SceneFactory
 		{ "TitleMenu.v_Campaigns", "tk2dTextMesh,tk2dTextMesh,tk2dButton,tk2dSprite" },
 		{ "TitleMenu.v_Popup_SaveFailed", "tk2dTextMesh" },
 		{ "Tavern.v_Popup_Welcome", "tk2dTextMesh" },
+		{ "Town.v_Popup_Leave", "tk2dTextMesh,tk2dButton,tk2dButton,tk2dButton" },
 		{ "Tavern.v_Popup_HeroRename", "tk2dSprite,tk2dTextMesh,tk2dTextMesh,tk2dTextMesh" },
 		{ "Tavern.v_Container_InterfaceDecision", "tk2dButton,tk2dButton,tk2dButton,tk2dButton" },
 		{ "Tavern.v_Container_Reroll", "tk2dTextMesh,tk2dButton" },
