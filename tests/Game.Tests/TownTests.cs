@@ -1,5 +1,6 @@
-// The town (J10-J14) through the player: hiring in the tavern, the tavern when returning, the town's buildings,
-// the temple and the library's shop; and the backpack rule the shop and the inventory rest on.
+// The town (J10-J14, J33, J34) through the player: hiring in the tavern, the tavern when returning, the town's buildings,
+// the temple and the library's shop, the campaign played to its end and the blacksmith; and the backpack rule the shop and
+// the inventory rest on.
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -238,6 +239,140 @@ public class TownTests
 		Assert.StartsWith("SceneLibrary", screens[8]);
 		Assert.Contains("In stock: 7", screens[8]);
 		Assert.StartsWith("SceneTown", screens[9]);
+	}
+
+	// A campaign 1 run back from the boss room of its quest number questsDone (in the inventory, the town next), its
+	// tavern's candidates six of one class; with the progress file, which holds the quest giver's story.
+	static void SaveCampaignRun(PlayerRun r, int questsDone)
+	{
+		DebugUtil.LoadAll();
+		SaveManager.Initialize();
+		GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
+		foreach (var heroClass in new[] { GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Rogue, GameEnums.eHeroesClasses.Bard })
+			GameState.Inventory2.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
+		for (int i = 0; i < 6; i++)
+			BattleLog.AddToRoster(GameState.CreateLoadout(GameEnums.eHeroesClasses.Barbarian));
+		for (int i = 0; i < questsDone; i++)
+		{
+			GameState.TakeQuest(NpcData2.Npc.TavernQuestGiver);
+			GameState.Inventory2.SetPendingEncounter(new DungeonSequence(GameState.Inventory2.Leader.GetQuestDungeon()));
+			GameState.Inventory2.Region = DialogSlot.Slot7;
+			GameState.AdvanceRoom();
+		}
+		// saved in the inventory, with a scene standing as ScreenBase.current for the checkpoint
+		ScreenBase.CurrentScene = eScenes.eSceneInventory;
+		new UnityEngine.GameObject("Town").AddComponent<Town>();
+		SaveManager.SaveStats();
+		SaveManager.SaveProgress();
+		string progress = PlayerRun.SaveFileName("ProgressFileName");
+		foreach (string file in PlayerRun.SaveFiles.Append(progress))
+		{
+			File.Copy(Path.Combine(SaveManager.GetDataDirectory(), file), r.DataFile(file), true);
+			File.Delete(Path.Combine(SaveManager.GetDataDirectory(), file));
+		}
+		BattleLog.ClearRoster();
+		UnityEngine.EngineHost.ResetAll();
+		ScreenBase.current = null;
+		ScreenBase.CurrentScene = eScenes.COUNT;
+		GameState.Reset();
+	}
+
+	[Fact]
+	public void J33_Campaign_NextQuestInTown_WonThroughTheLeavePopup_RecordUnlockNewCandidates()
+	{
+		const string ToTown = "wait 5;press EventCheckboxEnglish;press EventButtonLanguageOk;wait 1;press EventButtonContinue;wait 3;press EventButtonTown;wait 4;";
+		// the first quest done: no quest to go to; the quest giver tells the next, accepted: the party sets out
+		var r = new PlayerRun();
+		Directory.CreateDirectory(r.DataPath);
+		SaveCampaignRun(r, 1);
+		string screen = r.Play(ToTown + "press EventButtonLeave;wait 1;show;press EventButtonPopupStay;wait 1;press EventButtonTalk;wait 1;show;"
+			+ "press EventTalkAdvance;wait 1;show;press EventTalkAdvance;wait 1;show;press EventButtonQuestAccept;press EventButtonLeave;wait 1;show;"
+			+ "press EventButtonPopupGo;wait 4;press EventButtonGo;wait 2;show");
+		NoErrors(screen);
+		string[] screens = screen.Split("scene ");
+		Assert.Contains("v_Popup_Leave/v_Objects[0]: You have no quest yet.", screens[1]);
+		Assert.Contains("v_Talkbox/v_TalkingName: Mayor Gilbert", screens[2]);
+		Assert.Contains("v_Talkbox/v_TalkingText: The dead walk again.", screens[2]);
+		Assert.Contains("v_Talkbox/v_TalkingText: Put them to rest in The Boneyard.", screens[3]);
+		Assert.Contains("button v_Container_Quest/v_ButtonQuestAccept enabled", screens[4]);
+		Assert.Contains("v_Popup_Leave/v_Objects[0]: Set out for your destination?", screens[5]);
+		Assert.StartsWith("SceneOverland", screens[6]);
+
+		// both quests done: the game ends won, the next campaign opens, the tavern rolls new candidates
+		r = new PlayerRun();
+		Directory.CreateDirectory(r.DataPath);
+		SaveCampaignRun(r, 2);
+		screen = r.Play(ToTown + "press EventButtonLeave;wait 1;show;press EventButtonPopupGo;wait 1;show;press EventButtonPopupEndGame;wait 5;show;"
+			+ "press EventButtonBack;wait 3;press EventButtonNewGame;wait 1;show;press EventCampaign1;wait 3;press EventPopupWelcomeButtonOK;wait 2;"
+			+ string.Concat(Enumerable.Range(1, 6).Select(n => "click v_Prefab_Hero(Clone)/Selector#" + n + ";wait 1;show;press EventPopupBack;wait 1;")));
+		NoErrors(screen);
+		screens = screen.Split("scene ");
+		Assert.Contains("v_Popup_Leave/v_Objects[0]: Your quest is done!", screens[1]);
+		Assert.Contains("v_Popup_Leave/v_Objects[0]: End the game for good?", screens[2]);
+		Assert.Contains("button v_Popup_Leave/v_Objects[3] enabled", screens[2]);
+		Assert.StartsWith("SceneGraveyard", screens[3]);
+		Assert.Contains("v_TextMesh_Tombstone: Victorious", screens[3]);
+		Assert.Contains("v_Campaigns[1]/v_Objects[2] enabled: Campaign 2", screens[4]);
+		Assert.Contains("v_Campaigns[2]/v_Objects[2] disabled: Campaign 3", screens[4]);
+		Assert.True(Regex.Matches(screen, @"v_Popup_Textmeshs\[2\]: Barbarian\n").Count < 6);
+		Assert.Equal(6, Regex.Matches(screen, @"v_Popup_Textmeshs\[2\]: ").Count);
+	}
+
+	[Fact]
+	public void J34_Blacksmith_SellsAWeaponAndBuysItBack()
+	{
+		var r = new PlayerRun();
+		r.Play(NewGame);
+		// the weapons follow the six armours of the stock; the cheapest of the first three is bought
+		string Weapon(int n) { return "click v_Container_ShopStock/v_Prefab_ItemActive(Clone)/Button#" + n + ";wait 1;"; }
+		string screen = r.Play(Continue + "press EventButtonBlacksmith;wait 1;show;press EventScrollArrowDown v_Container_ShopStock;wait 1;"
+			+ string.Concat(Enumerable.Range(1, 3).Select(n => Weapon(n) + "show;")));
+		NoErrors(screen);
+		string[] screens = screen.Split("scene ");
+		Assert.Contains("v_Shop/v_ShopTitle: Blacksmith", screens[1]);
+		Assert.Contains("In stock: 14", screens[1]);
+		int[] prices = screens.Skip(2).Select(shown => Number(shown, "v_Textmesh_GoldItem")).ToArray();
+		int cheapest = System.Array.IndexOf(prices, prices.Min());
+		screen = r.Play(Continue + "press EventButtonBlacksmith;wait 1;press EventScrollArrowDown v_Container_ShopStock;wait 1;" + Weapon(cheapest + 1)
+			+ "press EventButtonBuySell;wait 1;show;click v_Container_Backpack/v_Prefab_ItemActive(Clone)/Button;wait 1;press EventButtonBuySell;wait 1;show");
+		NoErrors(screen);
+		screens = screen.Split("scene ");
+		// bought: gold falls by the price, the weapon in the backpack; sold back: the gold again, the stock full
+		Assert.Equal(800 - prices[cheapest], Number(screens[1], "v_Textmesh_GoldCurrent"));
+		Assert.Contains("Backpack:\\n1/8", screens[1]);
+		Assert.Contains("In stock: 13", screens[1]);
+		Assert.Contains("button v_Shop/v_Container_Backpack/v_Prefab_ItemActive(Clone)/Button enabled", screens[1]);
+		Assert.Equal(800, Number(screens[2], "v_Textmesh_GoldCurrent"));
+		Assert.Contains("Backpack:\\n0/8", screens[2]);
+		Assert.Contains("In stock: 14", screens[2]);
+	}
+
+	// Every campaign's run takes the quest giver's lines of its campaign one after the other until the campaign is
+	// finished (its story's progress ends at NpcSpawnSlot.MaxIndex); each line names the dungeon its quest gives.
+	[Fact]
+	public void EachCampaignIsFinishedWithItsQuestLines_EachLineNamesItsDungeon()
+	{
+		DebugUtil.LoadAll();
+		SaveManager.Initialize();
+		NpcData giver = NpcData2.GetNpcData(NpcData2.Npc.TavernQuestGiver);
+		for (var campaign = SaveData.eCampaigns.Campaign1; campaign < SaveData.eCampaigns.COUNT; campaign++)
+		{
+			GameState.CreateSaveData(campaign);
+			while (!giver.HasFinishedCampaign(campaign))
+			{
+				Assert.True(GameState.Inventory2.Quests.Count < giver.questLines.Count);
+				GameState.TakeQuest(NpcData2.Npc.TavernQuestGiver);
+				NpcQuestRecord quest = GameState.Inventory2.Quests.Last();
+				string lines = string.Join(" ", quest.GetRecordData().possibleDialogueOptions);
+				DebugUtil.ResolveTokens(ref lines, null, null);
+				Assert.Equal(campaign, quest.GetRecordData().campaign);
+				Assert.Contains(DungeonRegistry.GetDungeonName(quest.Dungeon), lines);
+				GameState.Inventory2.Leader.MarkQuestComplete();
+				GameState.Inventory2.Leader = null;
+			}
+			Assert.NotEmpty(GameState.Inventory2.Quests);
+		}
+		GameState.Reset();
 	}
 
 	[Fact]
