@@ -36,8 +36,6 @@ public static class BattleLog
 
     // the battle action being recorded between Begin and Commit
     private static List<CharacterEnemy> defeatedEnemies = new List<CharacterEnemy>();
-    private static bool actionFailed = false;
-    private static int battleTurns = 0;
 
     private delegate bool ConditionCheck(AchievementCondition achievement, object obj);
 
@@ -204,8 +202,6 @@ public static class BattleLog
     public static void Begin()
     {
         defeatedEnemies.Clear();
-        actionFailed = false;
-        battleTurns = 0;
     }
 
     public static void AddDefeatedEnemies(List<CharacterEnemy> enemies)
@@ -213,27 +209,21 @@ public static class BattleLog
         defeatedEnemies.AddRange(enemies);
     }
 
+    // an action's failure and its turn count for no achievement (the exact count is the run's, see RecordRun)
     public static void MarkFailed()
     {
-        actionFailed = true;
     }
 
     public static void SetTurns(int turns)
     {
-        battleTurns = turns;
     }
 
-    // defeated enemies count for the enemy achievements; an action nobody evaded counts for the
-    // achievements of an exact turn
+    // defeated enemies count for the enemy achievements
     public static void Commit()
     {
         if (defeatedEnemies.Count > 0)
         {
             CheckConditions((a, o) => a.CheckEnemies(a, o), new List<CharacterEnemy>(defeatedEnemies));
-        }
-        if (!actionFailed)
-        {
-            CheckConditions((a, o) => a.CheckExactLevel(a, o), battleTurns);
         }
         defeatedEnemies.Clear();
         UpdateAchievements();
@@ -263,7 +253,7 @@ public static class BattleLog
     }
 
     // a finished run counts for its heroes' classes and its campaign; Normal counts as a victory,
-    // Easy as a defeat
+    // Easy as a defeat; its count of merges (potions used) for the achievements of a count reached and of an exact count
     public static void RecordRun(SaveData.Difficulty outcome, SaveData data)
     {
         if (classRecords.Count < (int)GameEnums.eHeroesClasses.COUNT)
@@ -276,6 +266,7 @@ public static class BattleLog
         }
         campaignRecords[(int)data.CurrentCampaign].RecordEvent(outcome);
         CheckConditions((a, o) => a.CheckMinimumLevel(a, o), data.Retreats);
+        CheckConditions((a, o) => a.CheckExactLevel(a, o), data.Retreats);
         SaveManager.SaveProgress();
     }
 

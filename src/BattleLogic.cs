@@ -36,6 +36,7 @@ public class BattleLogic : ScreenBase
     private CharacterHero mActingHero = null;
     private ItemActive mChosenItem = null;
     private List<Character> mCandidates = null;
+    private Dictionary<ItemActive, int> mCooldowns = new Dictionary<ItemActive, int>();   // per skill: its hero's turns until it can be used again
     private Timer mTimer_Fall = new Timer(Timer.eTimerModes.Once, 1f, false);
 
     // the monsters of this fight: outside a dungeon an overland event's group, else the dungeon room's wave
@@ -55,7 +56,12 @@ public class BattleLogic : ScreenBase
                 ComponentExtensions.SetLocalPosition(heroes[i].GetItemAt(slot), 0f, 0f);
             }
             v_HeroDisplays[i].SetHero(heroes[i], string.Empty);
+            foreach (ItemActiveSkill skill in heroes[i].ActiveSkills)
+            {
+                mCooldowns[skill] = 0;
+            }
         }
+        audioControl.PlayDungeonMusic();
 
         v_Lootscreen.Initialize(heroes);
 
@@ -119,6 +125,13 @@ public class BattleLogic : ScreenBase
         }
         mTracker.WriteTarget(writer, mEnemies);
         v_LogScreen.SaveTurnCount(writer);
+        foreach (CharacterHero hero in heroes)
+        {
+            foreach (ItemActiveSkill skill in hero.ActiveSkills)
+            {
+                writer.Write(mCooldowns[skill]);
+            }
+        }
     }
 
     public override void OnEncounterChanged(EncryptedReader reader)
@@ -133,6 +146,13 @@ public class BattleLogic : ScreenBase
         }
         mTracker.ReadTarget(reader, mEnemies);
         v_LogScreen.LoadState(reader);
+        foreach (CharacterHero hero in heroes)
+        {
+            foreach (ItemActiveSkill skill in hero.ActiveSkills)
+            {
+                mCooldowns[skill] = reader.ReadInt();
+            }
+        }
     }
 
     private CharacterEnemy SpawnEnemy()
@@ -171,10 +191,29 @@ public class BattleLogic : ScreenBase
         for (int i = 0; i < heroes.Length; ++i)
         {
             heroes[i].SetItemsVisible(partyTurn && heroes[i].CanSelect());
-            heroes[i].SetSelectorVisible(false);
-            v_HeroDisplays[i].Refresh();
+            v_HeroDisplays[i].SetHero(heroes[i], partyTurn && heroes[i].CanSelect() ? GetLocalizedText(EnumKey.MessageSelectHand) : string.Empty);
         }
+        ShowSelectors(new List<Character>());
         RefreshHeroMaterials();
+    }
+
+    // the target choice: the candidates' selectors take a click, the others are hidden
+    private void ShowSelectors(List<Character> candidates)
+    {
+        for (int i = 0; i < heroes.Length; ++i)
+        {
+            heroes[i].SetSelectorVisible(candidates.Contains(heroes[i]));
+        }
+        foreach (CharacterEnemy enemy in mEnemies)
+        {
+            ComponentExtensions.SetEnabled(enemy.transform.FindChild("Selector").GetComponent<tk2dButton>(), candidates.Contains(enemy), false);
+        }
+    }
+
+    // a prompt or a refusal, shown on the display of the hero it concerns
+    private void ShowMessage(CharacterHero hero, EnumKey key)
+    {
+        v_HeroDisplays[System.Array.IndexOf(heroes, hero)].SetHero(hero, GetLocalizedText(key));
     }
 
     // an item or skill of a hero that may act: its range gives the targets, or those the player picks from
@@ -199,7 +238,14 @@ public class BattleLogic : ScreenBase
             HeroActs(owner, owner.BreakStunItem, new List<Character> { owner }, false);
             return;
         }
+        if (mCooldowns.ContainsKey((ItemActive)pItem) && mCooldowns[(ItemActive)pItem] > 0)
+        {
+            ShowMessage(owner, EnumKey.MessageSelectedCoolingDown);
+            return;
+        }
 
+        // a Shapeshifter's placeholder turns into the rolled skill now, so that the rolled skill's range gives the targets
+        ((ItemActive)pItem).OnActivated();
         bool choose = true;
         List<Character> targets = TargetsInRange(((ItemActive)pItem).GetRange(), owner, ref choose);
         if (targets.Count == 0)
@@ -216,13 +262,8 @@ public class BattleLogic : ScreenBase
         mActingHero = owner;
         mChosenItem = (ItemActive)pItem;
         mCandidates = targets;
-        foreach (Character target in targets)
-        {
-            if (target.IsFriendly())
-            {
-                ((CharacterHero)target).SetSelectorVisible(true);
-            }
-        }
+        ShowSelectors(targets);
+        ShowMessage(owner, EnumKey.MessageSelectTarget);
     }
 
     protected override void EventSelectHero(CharacterHero aHero)
@@ -278,7 +319,15 @@ public class BattleLogic : ScreenBase
 
     private void HeroActs(CharacterHero hero, ItemActive item, List<Character> targets, bool logged)
     {
+        foreach (ItemActiveSkill skill in hero.ActiveSkills)
+        {
+            mCooldowns[skill] = Mathf.Max(0, mCooldowns[skill] - 1);
+        }
         EffectBatch batch = item.GetEffect().Execute(hero, targets);
+        if (item.IsSkill())
+        {
+            mCooldowns[item] = ((ItemActiveSkill)item).GetCooldown();
+        }
         if (logged)
         {
             v_LogScreen.AddActionEntry(batch);

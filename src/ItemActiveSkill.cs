@@ -24,12 +24,6 @@ public class ItemActiveSkill : ItemActive
                 effect = new ItemForwardStatus(this);
                 break;
             }
-            case ActiveItems.eItemActiveClasses.Skill_Shapeshifter_1_RandomOne:
-            case ActiveItems.eItemActiveClasses.Skill_Shapeshifter_2_RandomTwo:
-            {
-                effect = new RandomTargetStatus(this);
-                break;
-            }
             default:
             {
                 effect = new ItemCombatAction(this);
@@ -64,6 +58,26 @@ public class ItemActiveSkill : ItemActive
         }
 
         return base.GetDescription(aTowerList);
+    }
+
+    // a Shapeshifter's placeholder skill is re-rolled when used: its hero's slot takes the rolled skill (keeping the
+    // level) and this item acts as it
+    public override void OnActivated()
+    {
+        if (GetItemActiveClass() != ActiveItems.eItemActiveClasses.Skill_Shapeshifter_1_RandomOne && GetItemActiveClass() != ActiveItems.eItemActiveClasses.Skill_Shapeshifter_2_RandomTwo)
+        {
+            return;
+        }
+        foreach (CharacterHero hero in ScreenBase.current.heroes)
+        {
+            if (hero.GetItemSlot(this) >= 0)
+            {
+                WeakActiveItem rolled = hero.WrapSkill(this);
+                rolled.Weight = GameBalance.BonusRate;
+                UpdateVisuals(rolled);
+                return;
+            }
+        }
     }
 
     public int GetCurrentSkillLevel()

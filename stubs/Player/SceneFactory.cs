@@ -328,7 +328,9 @@ public static class SceneFactory
 	static IEnumerable<string> ClipNames(string key)
 	{
 		if (key == "AudioControl.pClipsMusic")
-			return Enum.GetNames(typeof(AudioControl.eMusicTracks)).Where(n => n != "COUNT");
+			return Enum.GetNames(typeof(AudioControl.eMusicTracks)).Where(n => n != "COUNT")
+				.Concat(Enum.GetNames(typeof(DungeonRegistry.eDungeons)).Where(n => n != "COUNT")
+					.SelectMany(n => new[] { "Dungeon_" + n, "Dungeon_" + n + "_Boss" }));   // AudioControl.PlayDungeonMusic
 		if (key == "AudioControl.pClipsSFX")
 		{
 			Type effectSounds = FindType("EffectTypes+eEffectSounds");

@@ -2,6 +2,7 @@
 // the game's own classes.
 using System.Collections.Generic;
 using System.IO;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +10,8 @@ public class BattleTests
 {
 	// A run of three heroes in the first room of a dungeon, saved as the game saves it in the inventory (room
 	// overview), into the data folder of a player run: the party enters the battle room from there after Continue.
-	static void SaveDungeonRun(string dataPath, bool nearlyDead, params GameEnums.eHeroesClasses[] classes)
+	// Praying heroes hold a prayer that heals the party in their first hand.
+	static void SaveDungeonRun(string dataPath, bool nearlyDead, bool praying, params GameEnums.eHeroesClasses[] classes)
 	{
 		DebugUtil.LoadAll();
 		SaveManager.Initialize();
@@ -17,7 +19,10 @@ public class BattleTests
 		foreach (GameEnums.eHeroesClasses heroClass in classes)
 			GameState.Inventory2.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
 		foreach (HeroProfile hero in GameState.Inventory2.Heroes)
+		{
 			hero.Level = nearlyDead ? 1 : -1;
+			hero.Equipments2[0] = praying ? ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Prayer_Mercy) : null;
+		}
 		GameState.Inventory2.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.AncientTemple));
 		GameState.Inventory2.Region = DialogSlot.Slot0;
 		if (dataPath == null)
@@ -46,7 +51,7 @@ public class BattleTests
 	public void PartyEntersBattleRoomFightsAndWinsOrFalls()
 	{
 		var win = new PlayerRun();
-		SaveDungeonRun(win.DataPath, false, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
+		SaveDungeonRun(win.DataPath, false, false, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
 		string screen = win.Play(EnterBattle + Fight(1) + "show;press EventButtonSaveAndExit;wait 3;press EventButtonContinue;wait 3;show;"
 			+ Fight(14) + "wait 10;show");
 		Assert.DoesNotContain("error ", screen);
@@ -59,12 +64,51 @@ public class BattleTests
 		Assert.StartsWith("scene SceneInventory", screen.Substring(screen.LastIndexOf("scene ")));
 
 		var fall = new PlayerRun();
-		SaveDungeonRun(fall.DataPath, true, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
+		SaveDungeonRun(fall.DataPath, true, false, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
 		screen = fall.Play(EnterBattle + Fight(3) + "wait 5;show");
 		Assert.DoesNotContain("error ", screen);
 		Assert.Contains("scene SceneGraveyard", screen);
 		Assert.True(File.Exists(fall.DataFile(PlayerRun.SaveFileName("TownFileName"))));
 		Assert.False(File.Exists(fall.DataFile(PlayerRun.SaveFileName("RecordsFileName"))));
+	}
+
+	// A Shapeshifter's skill is a placeholder: used, it is re-rolled into another class's skill and acts as that skill.
+	[Fact]
+	public void ShapeshiftersSkillActsAsTheRolledSkill()
+	{
+		var r = new PlayerRun();
+		SaveDungeonRun(r.DataPath, false, false, GameEnums.eHeroesClasses.Shapeshifter, GameEnums.eHeroesClasses.Shapeshifter, GameEnums.eHeroesClasses.Shapeshifter);
+		string screen = r.Play(EnterBattle + "show;click v_ItemSlots[2]/v_Prefab_ItemActiveSkill(Clone)/Selector;wait 0.5;show");
+		Assert.DoesNotContain("error ", screen);
+		Assert.Matches("v_HeroDisplays\\[0\\]: [^\\\\]*\\\\nShapeshifter\\\\n\\d+/\\d+\\\\nChoose an item", screen);
+		string name = Regex.Match(screen, "v_HeroDisplays\\[0\\]: ([^\\\\]*)").Groups[1].Value;
+		string skill = Regex.Match(screen, "Turn 1 -+\\\\n" + name + " used ([^:]+):").Groups[1].Value;
+		Assert.NotEqual("", skill);
+		Assert.DoesNotContain("Random", skill);
+	}
+
+	// A used skill is refused while it cools down (Rage: 4 of its hero's turns), then it can be used again. The heroes
+	// otherwise heal (a prayer), so that the battle lasts.
+	[Fact]
+	public void UsedSkillCoolsDownForItsTurnsThenComesBack()
+	{
+		var r = new PlayerRun();
+		SaveDungeonRun(r.DataPath, false, true, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
+		const string close = "press EventClose v_Popup_Achievement;wait 0.5;press EventClose v_Popup_Achievement;wait 0.5;";
+		const string rage = "click v_ItemSlots[2]/v_Prefab_ItemActiveSkill(Clone)/Selector;" + close;
+		string pray = "";
+		foreach (int slot in new[] { 4, 8 })
+			pray += "click v_ItemSlots[" + slot + "]/v_Prefab_ItemActive(Clone)/Button;" + close;
+		string commands = EnterBattle + rage + pray;
+		for (int i = 0; i < 4; i++)
+			commands += rage + "show;click v_ItemSlots[0]/v_Prefab_ItemActive(Clone)/Button;" + close + pray;
+		string[] screens = Regex.Split(r.Play(commands + rage + "show"), "(?=scene )");
+		Assert.DoesNotContain("error ", r.Output);
+		Assert.Equal(6, screens.Length);
+		for (int i = 1; i < 5; i++)
+			Assert.Matches("v_HeroDisplays\\[0\\]: [^\\\\]*\\\\n[^\\\\]*\\\\n\\d+/\\d+\\\\nThis item is cooling down", screens[i]);
+		Assert.DoesNotContain(" used Rage:", screens[4]);
+		Assert.Contains(" used Rage:", screens[5]);
 	}
 
 	// In-process: a scene's prefabs (PrefabManager), enemies spawned from the enemy prefab as the battle does.
@@ -169,7 +213,7 @@ public class BattleTests
 	public void EnemiesActInTurnOnTargetsOfTheSkillsRange()
 	{
 		StartScene();
-		SaveDungeonRun(null, false, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
+		SaveDungeonRun(null, false, false, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
 		var heroes = new List<CharacterHero>();
 		for (int i = 0; i < 3; i++)
 			heroes.Add(GameState.SpawnHero(GameState.Inventory2.Heroes[i], i, true));
