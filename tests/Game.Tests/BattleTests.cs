@@ -78,7 +78,7 @@ public class BattleTests
 	{
 		var r = new PlayerRun();
 		SaveDungeonRun(r.DataPath, false, false, GameEnums.eHeroesClasses.Shapeshifter, GameEnums.eHeroesClasses.Shapeshifter, GameEnums.eHeroesClasses.Shapeshifter);
-		string screen = r.Play(EnterBattle + "show;click v_ItemSlots[2]/v_Prefab_ItemActiveSkill(Clone)/Selector;wait 0.5;show");
+		string screen = r.Play(EnterBattle + "press EventClose v_Popup_Achievement;wait 0.5;show;click v_ItemSlots[2]/v_Prefab_ItemActiveSkill(Clone)/Selector;wait 0.5;show");
 		Assert.DoesNotContain("error ", screen);
 		Assert.Matches("v_HeroDisplays\\[0\\]: [^\\\\]*\\\\nShapeshifter\\\\n\\d+/\\d+\\\\nChoose an item", screen);
 		string name = Regex.Match(screen, "v_HeroDisplays\\[0\\]: ([^\\\\]*)").Groups[1].Value;
@@ -99,7 +99,7 @@ public class BattleTests
 		string pray = "";
 		foreach (int slot in new[] { 4, 8 })
 			pray += "click v_ItemSlots[" + slot + "]/v_Prefab_ItemActive(Clone)/Button;" + close;
-		string commands = EnterBattle + rage + pray;
+		string commands = EnterBattle + close + rage + pray;
 		for (int i = 0; i < 4; i++)
 			commands += rage + "show;click v_ItemSlots[0]/v_Prefab_ItemActive(Clone)/Button;" + close + pray;
 		string[] screens = Regex.Split(r.Play(commands + rage + "show"), "(?=scene )");
