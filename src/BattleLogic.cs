@@ -165,6 +165,7 @@ public class BattleLogic : ScreenBase
 
     private void BeginPartyTurn()
     {
+        TickStatuses(new List<Character>(GetLivingHeroes()));
         bool allActed = true;
         foreach (CharacterHero hero in GetLivingHeroes())
         {
@@ -175,7 +176,6 @@ public class BattleLogic : ScreenBase
             heroes[i].IsDefeated &= !allActed;
         }
 
-        Record(TickStatuses(new List<Character>(GetLivingHeroes())));
         if (!IsBattleOver())
         {
             mState = BattleState.PartyTurn;
@@ -345,7 +345,7 @@ public class BattleLogic : ScreenBase
 
     private void EnemiesAct()
     {
-        Record(TickStatuses(new List<Character>(mEnemies)));
+        TickStatuses(new List<Character>(mEnemies));
         RemoveDeadEnemies();
         if (mEnemies.Count == 0)
         {
@@ -368,21 +368,26 @@ public class BattleLogic : ScreenBase
         }
     }
 
-    private EffectBatch TickStatuses(List<Character> characters)
+    // each tick is recorded as it comes, so that only the tick that kills a hero counts its death
+    private void TickStatuses(List<Character> characters)
     {
-        EffectBatch ticks = new EffectBatch(null);
         foreach (Character character in characters)
         {
             foreach (StatusEffect status in character.StatusEffects.ToArray())
             {
+                if (!character.IsAlive())
+                {
+                    break;      // killed by an earlier tick
+                }
+                EffectBatch tick = new EffectBatch(null);
                 EffectRecord record = status.Tick();
                 if (record != null)
                 {
-                    ticks.Results.Add(record);
+                    tick.Results.Add(record);
                 }
+                Record(tick);
             }
         }
-        return ticks;
     }
 
     private void Record(EffectBatch batch)

@@ -111,6 +111,39 @@ public class BattleTests
 		Assert.Contains(" used Rage:", screens[5]);
 	}
 
+	// In-process: the battle entered from a saved run. The first and third heroes carry two statuses whose ticks kill
+	// them when the party's turn begins, after the second hero acts (the enemies are stunned, so that none strikes):
+	// the first dies of its second tick, the third of its first. The hero left alive, though it acted, may act again,
+	// and each death counts once (J17, J23).
+	[Fact]
+	public void HeroesKilledByStatusTicksDieOnceAndThePartyActsOn()
+	{
+		SaveDungeonRun(null, false, false, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
+		ScreenBase.CurrentScene = eScenes.eSceneInventory;
+		SaveManager.SaveStats();
+		var session = new PlayerSession("SceneTitleMenu");
+		foreach (string command in (EnterBattle + "press EventClose v_Popup_Achievement;wait 0.5").Split(';'))
+			session.Execute(command);
+		CharacterHero[] heroes = ((BattleLogic)Object.FindObjectsOfType(typeof(BattleLogic))[0]).heroes;
+		foreach (CharacterEnemy enemy in Object.FindObjectsOfType(typeof(CharacterEnemy)))
+			enemy.ApplyStatusEffect(eStatusEffects.Stunned);
+		foreach (int i in new[] { 0, 2 })
+		{
+			heroes[i].SetHealth(i == 0 ? 2 : 1);
+			heroes[i].ApplyStatusEffect(eStatusEffects.Bleeding);
+			heroes[i].ApplyStatusEffect(eStatusEffects.Burning);
+		}
+		session.Execute("click v_ItemSlots[4]/v_Prefab_ItemActive(Clone)/Button");
+		Assert.True(heroes[1].CanSelect());
+		Assert.Contains("Choose an item", string.Join("\n", session.ScreenLines()));
+		foreach (int i in new[] { 0, 2 })
+		{
+			Assert.False(heroes[i].IsAlive());
+			Assert.Equal(1, (int)heroes[i].GetData().Rebirths);
+		}
+		GameState.Reset();
+	}
+
 	// In-process: a scene's prefabs (PrefabManager), enemies spawned from the enemy prefab as the battle does.
 	static CharacterEnemy Enemy(MonsterDatabase.MonsterId id)
 	{
