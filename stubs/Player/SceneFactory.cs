@@ -133,6 +133,11 @@ public static class SceneFactory
 	static readonly Dictionary<string, string> Parents = new Dictionary<string, string>
 	{
 		{ "TitleMenu.v_Button_Popup_NewGameStart", "v_Popup_AbandonGame" }, { "TitleMenu.v_Campaigns", "v_Popup_CampaignSelect" },
+		{ "Tavern.v_Popup_Textmeshs", "v_Popup_HeroInfo" }, { "Tavern.v_Popup_Textmeshs_Attributes", "v_Popup_HeroInfo" },
+		{ "Tavern.v_Popup_Gauges_Attributes", "v_Popup_HeroInfo" }, { "Tavern.v_HeroPortraitOnPopup", "v_Popup_HeroInfo" },
+		{ "Tavern.v_Button_Popup_Hire", "v_Popup_HeroInfo" }, { "Tavern.v_Button_ChangeHeroName", "v_Popup_HeroInfo" },
+		{ "Tavern.v_TextmeshHeroSkillNames", "v_Popup_HeroInfo" }, { "Tavern.v_DisplaySkill", "v_Popup_HeroInfo" },
+		{ "Tavern.v_SelectedSkillMarker", "v_Popup_HeroInfo" },
 	};
 
 	// Where the scene puts an object (its local position) when code finds it by position: the bin of the inventory's

@@ -50,9 +50,9 @@ public class TownTests
 		string[] screens = screen.Split("scene SceneTavern");
 		// six candidates at the first difficulty; the inspected one with its class and two skills
 		Assert.Equal(6, Regex.Matches(screens[1], "Selector enabled").Count);
-		Assert.Matches(@"text v_Popup_Textmeshs\[3\]: [^\\]+ \(\d\+\) \\n[^\\]+ \(\d\+\)", screens[2]);
-		Assert.Contains("text v_TextmeshHeroSkillNames[1]: ", screens[2]);
-		Assert.Contains("text v_DisplaySkill/v_ItemTexts[0]: " + Regex.Match(screens[2], @"v_TextmeshHeroSkillNames\[1\]: (.*)").Groups[1].Value, screens[2]);
+		Assert.Matches(@"text v_Popup_HeroInfo/v_Popup_Textmeshs\[3\]: [^\\]+ \(\d\+\) \\n[^\\]+ \(\d\+\)", screens[2]);
+		Assert.Contains("text v_Popup_HeroInfo/v_TextmeshHeroSkillNames[1]: ", screens[2]);
+		Assert.Contains("text v_Popup_HeroInfo/v_DisplaySkill/v_ItemTexts[0]: " + Regex.Match(screens[2], @"v_TextmeshHeroSkillNames\[1\]: (.*)").Groups[1].Value, screens[2]);
 		// renaming waits for its achievement
 		Assert.Contains("text v_Popup_Welcome/v_Objects[0]: Unlock the achievement to rename heroes:\\n\\n\"Regular\"", screens[3]);
 		// three hired: start; one dismissed: no start, re-roll offered; re-rolled: one re-roll less
@@ -112,7 +112,7 @@ public class TownTests
 		NoErrors(screen);
 		string name = Regex.Match(screen, @"text v_Popup_HeroRename/v_Objects\[3\]: (.+)").Groups[1].Value;
 		Assert.True(name.Length > 2);
-		Assert.Contains("text v_Popup_Textmeshs[0]: " + name.Substring(0, name.Length - 2) + "xy\n", Last(screen));
+		Assert.Contains("text v_Popup_HeroInfo/v_Popup_Textmeshs[0]: " + name.Substring(0, name.Length - 2) + "xy\n", Last(screen));
 	}
 
 	[Fact]
