@@ -9,7 +9,7 @@ internal class AndroidGooglePlayServicesController : MonoBehaviour
     {
         get
         {
-            return instance ?? new GameObject("AndroidGooglePlayServicesController").AddComponent<AndroidGooglePlayServicesController>();
+            return instance ?? (instance = new GameObject("AndroidGooglePlayServicesController").AddComponent<AndroidGooglePlayServicesController>());
         }
     }
 
@@ -25,7 +25,7 @@ internal class AndroidGooglePlayServicesController : MonoBehaviour
     private void Start()
     {
         ChartboostAndroid.init("CHARTBOOST_APP_ID", "CHARTBOOST_APP_SIGNATURE", false);
-        if (instance != null)
+        if (instance != null && instance != this)
         {
             Object.Destroy(this.gameObject);
         }

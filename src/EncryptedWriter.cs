@@ -36,7 +36,10 @@ public class EncryptedWriter : SaveEncryption, System.IDisposable
 
     public void Dispose()
     {
-        Close();
+        if (writer != null)
+        {
+            Close();
+        }
     }
 
     private void Save()
@@ -52,7 +55,7 @@ public class EncryptedWriter : SaveEncryption, System.IDisposable
             using (CryptoStream cs = new CryptoStream(new FileStream(filePath, FileMode.Create), ic, CryptoStreamMode.Write))
             {
 
-                cs.Write(data, 0, data.Length);
+                cs.Write(data, 0, (int)ms.Length);
                 cs.FlushFinalBlock();
             }
         }

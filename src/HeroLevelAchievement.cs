@@ -12,7 +12,7 @@ public class HeroLevelAchievement : AchievementCondition
     {
         foreach (CharacterHero hero in heroTeam)
         {
-            if ((int)hero.GetMaxHealth() >= _minLevel)
+            if ((int)hero.GetLevel() >= _minLevel)
                 return true;
         }
         return false;

@@ -353,13 +353,14 @@ public abstract class ItemActive : Item
         }
         else if (IsSpellOrPrayer())
         {
-            return NameFormatter.Combine(itemData.PrimaryLink.Name, itemData.SecondaryLink.Name) + " " +
-                   itemData.GetName(false);
+            return NameFormatter.Combine(NameFormatter.Combine(itemData.PrimaryLink != null ? itemData.PrimaryLink.Name : null,
+                                                               itemData.SecondaryLink != null ? itemData.SecondaryLink.Name : null),
+                                         itemData.GetName(false));
         }
         else
         {
-            return NameFormatter.Combine(itemData.PrimaryLink.Name, itemData.GetName(false)) + " " +
-                   itemData.SecondaryLink.Name;
+            return NameFormatter.Combine(itemData.PrimaryLink != null ? itemData.PrimaryLink.Name : null, itemData.GetName(false)) +
+                   (itemData.SecondaryLink != null ? " " + itemData.SecondaryLink.Name : string.Empty);
         }
     }
 

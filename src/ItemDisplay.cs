@@ -338,6 +338,10 @@ public class ItemDisplay : MonoBehaviour
             }
             v_ItemTexts[3].text = string.Empty;
             v_ItemTexts[4].text = string.Empty;
+            if (list.Count > 2)
+            {
+                list.RemoveRange(2, list.Count - 2);
+            }
             if (list.Count <= 2)
             {
                 for (var l = 0; l < list.Count; l++)

@@ -412,6 +412,7 @@ public class LootScreen : MonoBehaviour {
 
 	public bool RollRoomLoot(ItemState t_ItemState) {
 		m_AutoClose = false;
+		m_HasPotions = false;
 
 		m_ExpReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.Scale * GameBalance.RollDamage());
 
@@ -436,6 +437,7 @@ public class LootScreen : MonoBehaviour {
 	// use this function to generate loot with predefined items list
 	public void ShowItemsByName(List<string> t_ItemIDList, ItemFactory.ItemPool t_CreateItemForm = ItemFactory.ItemPool.None, float t_LevelModifier = 1.0f) {
 		m_AutoClose = false;
+		m_HasPotions = false;
 		m_ExpReward = (ObscuredInt)0;
 		m_GoldReward = (ObscuredInt)0;
 

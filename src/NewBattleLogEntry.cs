@@ -15,6 +15,7 @@ public class NewBattleLogEntry : LogEntry
     
     public NewBattleLogEntry(EncryptedReader memoryStream)
     {
+        entryType = LogScreen.eEntryTypes.eEntryNewBattle;
         battleId = memoryStream.ReadInt();
     }
     

@@ -105,11 +105,11 @@ public class OverlandDeco : MonoBehaviour
     	            
     		        if ( scrollSpeed >= 0 )
                     {
-    					gameObject.SetLocalX( tree.GetWorldLeft() - v_Animation.GetWidth() * 0.5f - gap );
+    					gameObject.SetLocalX( tree.GetWorldLeft() - v_Animation.GetWidth() * 0.5f - gap - transform.parent.GetLocalPosition().x );
                     }
     		        else
                     {
-    					gameObject.SetLocalX( tree.GetWorldRight() + v_Animation.GetWidth() * 0.5f + gap );
+    					gameObject.SetLocalX( tree.GetWorldRight() + v_Animation.GetWidth() * 0.5f + gap - transform.parent.GetLocalPosition().x );
     				}
     			   
                     break;

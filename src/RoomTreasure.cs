@@ -519,7 +519,7 @@ public class RoomTreasure : ScreenBase
                         if (mOutCome == eTreasureRoomOutcomes.Destroyed)
                         {
                             source = LootScreen.LootSource.TreasureDestroyed;
-                            initalValue -= (int)mTreasureOutcomeDestroyedGold;
+                            initalValue = GameUtils.ClampToZero(initalValue - (int)mTreasureOutcomeDestroyedGold);
                         }
 
                         v_Lootscreen.RollLoot(source, null, initalValue);

@@ -327,8 +327,9 @@ public abstract class ScreenBase : MonoBehaviour
             }
             else
             {
-                v_Mat_HeroGhost.SetTexture("_MainTex", mHeroOriginalMat[i].GetTexture("_MainTex"));
-                heroes[i].GetComponent<Renderer>().material = v_Mat_HeroGhost;
+                Material ghost = new Material(v_Mat_HeroGhost);
+                ghost.SetTexture("_MainTex", mHeroOriginalMat[i].GetTexture("_MainTex"));
+                heroes[i].GetComponent<Renderer>().material = ghost;
             }
         }
     }
@@ -364,21 +365,21 @@ public abstract class ScreenBase : MonoBehaviour
                     case eItemTypes.Active2:
                         {
                             items.Add(Item.InstantiateItemActive(GameState.Inventory2.Items[i].ActiveItemRef));
-                            items[i].GetComponentInChildren<tk2dButton>().ButtonDownEvent += OnItemButtonDown;
+                            items.Last().GetComponentInChildren<tk2dButton>().ButtonDownEvent += OnItemButtonDown;
                             break;
                         }
                     case eItemTypes.Passive:
                         {
                             items.Add(PrefabManager.Spawn(v_PrefabManager.v_Prefab_ItemPassive).GetComponent<ItemPassive>());
-                            items[i].UpdateVisuals(GameState.Inventory2.Items[i]);
-                            items[i].GetComponentInChildren<tk2dButton>().ButtonDownEvent += OnItemButtonDown;
+                            items.Last().UpdateVisuals(GameState.Inventory2.Items[i]);
+                            items.Last().GetComponentInChildren<tk2dButton>().ButtonDownEvent += OnItemButtonDown;
                             break;
                         }
                     case eItemTypes.Potion:
                         {
                             items.Add(PrefabManager.Spawn(v_PrefabManager.v_Prefab_ItemPotion).GetComponent<ItemPotion>());
-                            items[i].UpdateVisuals(GameState.Inventory2.Items[i]);
-                            items[i].GetComponentInChildren<tk2dButton>().ButtonDownEvent += OnItemButtonDown;
+                            items.Last().UpdateVisuals(GameState.Inventory2.Items[i]);
+                            items.Last().GetComponentInChildren<tk2dButton>().ButtonDownEvent += OnItemButtonDown;
                             break;
                         }
                 }

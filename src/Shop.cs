@@ -74,7 +74,7 @@ public class Shop : MonoBehaviour
 	//
 	private Transform				p_HeroPositions_Parent;			// For resetting all hero positions
 	private Vector3[]				p_HeroPositions_Offset = new Vector3[3];	// For resetting all hero positions
-	private eDirections				p_HeroPositions_Direction;		// For resetting all hero positions
+	private eDirections[]				p_HeroPositions_Direction = new eDirections[3];	// For resetting all hero positions
     private ScreenBase              p_ScreenBase;  
 	//
 	private static readonly float[]	 	p_HeroPositions_Y = new float[]{
@@ -114,7 +114,7 @@ public class Shop : MonoBehaviour
 			CharacterHero aChar = p_ScreenBase.heroes[i];
 			p_HeroPositions_Parent = aChar.transform.parent;
 			p_HeroPositions_Offset[i] = ComponentExtensions.GetLocalPosition(aChar);
-			p_HeroPositions_Direction = aChar.AnimationBehavior.GetDirection();
+			p_HeroPositions_Direction[i] = aChar.AnimationBehavior.GetDirection();
 			//
 			ComponentExtensions.SetParent(aChar, v_Container_Characters);
 			// Heroes are lined up along local x by index. For example, the second hero goes to x =
@@ -186,7 +186,7 @@ public class Shop : MonoBehaviour
 			ComponentExtensions.SetLocalPosition(aChar, p_HeroPositions_Offset[i]);
 			//
 			aChar.AnimationBehavior.Stop();
-			aChar.AnimationBehavior.SetDirection(p_HeroPositions_Direction);
+			aChar.AnimationBehavior.SetDirection(p_HeroPositions_Direction[i]);
 			aChar.SetSelectorVisible(false);
 		}
 

@@ -98,7 +98,7 @@ public class Splashscreen : MonoBehaviour
 					else
 					{
 						float tmp = TITLE_SCREEN_SHOW_TIME;
-						if(Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXDashboardPlayer)
+						if(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 						{
 							tmp = TITLE_SCREEN_SHOW_TIME_MOBILE;
 						}

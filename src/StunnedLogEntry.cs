@@ -31,6 +31,7 @@ public class StunnedLogEntry : LogEntry
     public StunnedLogEntry(EncryptedReader memoryStream)
     {
         // Reads the faction and then the index, matching Serialize after its leading entry type.
+        entryType = LogScreen.eEntryTypes.eEntryStunned;
         targetType = memoryStream.ReadEnum<Character.Faction>();
         targetIndex = memoryStream.ReadInt();
     }

@@ -495,7 +495,7 @@ public class Tavern : ScreenBase
 
         if (BattleLog.GetRosterCount() >= numberOfHirableHeroes && !m_IsRerolling)
         {
-            for (int i = 0; i < BattleLog.GetRosterCount(); i++)
+            for (int i = 0; i < numberOfHirableHeroes; i++)
             {
                 indicesHeroesToHire[i] = BattleLog.GetRosterEntry(i);
             }

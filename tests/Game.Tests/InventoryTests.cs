@@ -8,7 +8,7 @@ using Xunit;
 
 public class InventoryTests
 {
-	// achievement popups (a new game, a hero with 150 hit points, the hero class it unlocks) close one after the other
+	// achievement popups (a new game, and any unlocked on the way) close one after the other; a press with none open does nothing
 	static readonly string Close = string.Concat(Enumerable.Repeat("press EventClose v_Popup_Achievement;wait 1;", 4));
 
 	static readonly string Continue = "wait 6;press EventCheckboxEnglish;press EventButtonLanguageOk;wait 2;press EventButtonContinue;wait 3;"

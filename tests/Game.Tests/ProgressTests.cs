@@ -178,6 +178,17 @@ public class ProgressTests
 		GameState.Inventory2.Retreats = 2;
 		BattleLog.RecordRun(SaveData.Difficulty.Easy, GameState.Inventory2);
 		Assert.True(BattleLog.GetAchievement(10).IsActive());                    // LevelAchievement at the run's end
+
+		// HeroLevelAchievement, checked on the inventory's heroes: a hero's level counts, not its health
+		SaveRunWithQuest();
+		Screen(new PlayerSession("SceneTitleMenu"), "wait 2;press EventButtonContinue;wait 2");
+		BattleLog.Clear();
+		BattleLog.Refresh();
+		BattleLog.UpdateHeroes(ScreenBase.current.heroes);
+		Assert.False(BattleLog.GetAchievement(9).IsActive());
+		ScreenBase.current.heroes[2].GetData().Health = 5;
+		BattleLog.UpdateHeroes(ScreenBase.current.heroes);
+		Assert.True(BattleLog.GetAchievement(9).IsActive());
 		GameState.Reset();
 	}
 

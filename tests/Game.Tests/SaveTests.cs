@@ -85,6 +85,15 @@ public class SaveTests
 			Assert.NotNull(SaveManager.LoadCheckpoint());                // the scene reads its checkpoint next
 			SaveManager.CloseReader();
 			Assert.Equal(new[] { 4, 7 }, GameState.Inventory2.TurnLog);
+
+			// a writer closed inside its using block: the file is written once and reads back
+			using (var writer = new EncryptedWriter(data.File("closed.dat")))
+			{
+				writer.Write(7);
+				writer.Close();
+			}
+			using (var reader = new EncryptedReader(data.File("closed.dat")))
+				Assert.Equal(7, reader.ReadInt());
 		}
 	}
 

@@ -298,12 +298,14 @@ public class TownTests
 		Assert.Contains("v_Popup_Leave/v_Objects[0]: Set out for your destination?", screens[5]);
 		Assert.StartsWith("SceneOverland", screens[6]);
 
-		// both quests done: the game ends won, the next campaign opens, the tavern rolls new candidates
+		// both quests done: the game ends won, the next campaign opens, the tavern rolls new candidates (seven in campaign 2;
+		// left for campaign 1, its tavern offers six of them)
 		r = new PlayerRun();
 		Directory.CreateDirectory(r.DataPath);
 		SaveCampaignRun(r, 2);
 		screen = r.Play(ToTown + "press EventButtonLeave;wait 1;show;press EventButtonPopupGo;wait 1;show;press EventButtonPopupEndGame;wait 5;show;"
-			+ "press EventButtonBack;wait 3;press EventButtonNewGame;wait 1;show;press EventCampaign1;wait 3;press EventPopupWelcomeButtonOK;wait 2;"
+			+ "press EventButtonBack;wait 3;press EventButtonNewGame;wait 1;show;press EventCampaign2;wait 3;press EventPopupWelcomeButtonOK;wait 2;show;"
+			+ "press EventButtonSaveAndExit;wait 3;press EventButtonNewGame;wait 1;press EventCampaign1;wait 3;press EventPopupWelcomeButtonOK;wait 2;"
 			+ string.Concat(Enumerable.Range(1, 6).Select(n => "click v_Prefab_Hero(Clone)/Selector#" + n + ";wait 1;show;press EventPopupBack;wait 1;")));
 		NoErrors(screen);
 		screens = screen.Split("scene ");
@@ -314,6 +316,7 @@ public class TownTests
 		Assert.Contains("v_TextMesh_Tombstone: Victorious", screens[3]);
 		Assert.Contains("v_Campaigns[1]/v_Objects[2] enabled: Campaign 2", screens[4]);
 		Assert.Contains("v_Campaigns[2]/v_Objects[2] disabled: Campaign 3", screens[4]);
+		Assert.Equal(7, Regex.Matches(screens[5], "Selector enabled").Count);
 		Assert.True(Regex.Matches(screen, @"v_Popup_Textmeshs\[2\]: Barbarian\n").Count < 6);
 		Assert.Equal(6, Regex.Matches(screen, @"v_Popup_Textmeshs\[2\]: ").Count);
 	}

@@ -6,6 +6,11 @@ namespace UnityEngine {
 	public class Material : Object {
 		readonly Dictionary<string, Texture> mTextures = new Dictionary<string, Texture>();
 
+		public Material() { }
+
+		// a copy of the source material, with its textures
+		public Material(Material source) { mTextures = new Dictionary<string, Texture>(source.mTextures); }
+
 		public Texture GetTexture(string propertyName) {
 			Texture texture;
 			return mTextures.TryGetValue(propertyName, out texture) ? texture : null;
