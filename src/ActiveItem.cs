@@ -99,7 +99,7 @@ public class ActiveItem : ItemBase
         m_ElementSave = element;
     }
 
-    public ActiveItem2 GetData()
+    public ActiveItemData GetData()
     {
         return ActiveItems.GetItem(ActiveClass);
     }

@@ -124,7 +124,7 @@ public static class ActiveItems
 		COUNT
 	}
 
-	private static List<ActiveItem2> _classes = null;
+	private static List<ActiveItemData> _classes = null;
 
 	public static List<eItemActiveClasses> GetClassesOfType(eItemActiveTypes a_type)
 	{
@@ -167,7 +167,7 @@ public static class ActiveItems
 		{
 			if((int)a_class < (int)eItemActiveClasses.COUNT)
 			{
-				ActiveItem2 item = GetItem(a_class);
+				ActiveItemData item = GetItem(a_class);
 
 				switch(GetActiveItemType(a_class))
 				{
@@ -196,14 +196,14 @@ public static class ActiveItems
 		return str;
 	}
 
-	public static ActiveItem2 GetItem(eItemActiveClasses a_class)
+	public static ActiveItemData GetItem(eItemActiveClasses a_class)
 	{
 		return _classes[(int)a_class];
 	}
 
 	public static void Load(EncryptedReader a_reader)
 	{
-		_classes = new List<ActiveItem2>();
+		_classes = new List<ActiveItemData>();
 		for(int i = 0; i < (int)eItemActiveClasses.COUNT; i++)
 			_classes.Add(null);
 
@@ -215,7 +215,7 @@ public static class ActiveItems
 			ActivationInfo value1 = a_reader.ReadEnum<ActivationInfo>();
 			int value2 = a_reader.ReadInt();
 			int[] value3 = new int[]{ a_reader.ReadInt(), a_reader.ReadInt(), a_reader.ReadInt(), a_reader.ReadInt() };
-			ActiveItem2 item = null;
+			ActiveItemData item = null;
 			
 			switch(GetActiveItemType(activeClass))
 			{

@@ -173,7 +173,7 @@ public static class BattleLog
         {
             campaignRecords.Add(new ScoreTally());
         }
-        for (NpcData2.Npc npc = 0; npc < NpcData2.Npc.COUNT; npc++)
+        for (NpcDatabase.Npc npc = 0; npc < NpcDatabase.Npc.COUNT; npc++)
         {
             if (FindNpcRecord(npc) == null)
             {
@@ -305,7 +305,7 @@ public static class BattleLog
     // the barkeeper has told all his stories; they start over
     public static void RestartTalks()
     {
-        miniGameRecord = NpcData2.GetNpcData(NpcData2.Npc.TavernBarkeeper).dialogues.Count;
+        miniGameRecord = NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernBarkeeper).dialogues.Count;
     }
 
     #endregion
@@ -344,7 +344,7 @@ public static class BattleLog
         return classRecords[(int)heroClass];
     }
 
-    public static NpcSpawnSlot GetNpcRecord(NpcData2.Npc npc)
+    public static NpcSpawnSlot GetNpcRecord(NpcDatabase.Npc npc)
     {
         NpcSpawnSlot record = FindNpcRecord(npc);
         if (record == null)
@@ -355,7 +355,7 @@ public static class BattleLog
         return record;
     }
 
-    private static NpcSpawnSlot FindNpcRecord(NpcData2.Npc npc)
+    private static NpcSpawnSlot FindNpcRecord(NpcDatabase.Npc npc)
     {
         foreach (NpcSpawnSlot record in npcRecords)
         {
@@ -368,10 +368,10 @@ public static class BattleLog
     }
 
     // a new run in the campaign: the NPC's story starts again at the campaign's first quest line
-    public static void RestartNpcStory(NpcData2.Npc npc, SaveData.eCampaigns campaign)
+    public static void RestartNpcStory(NpcDatabase.Npc npc, SaveData.eCampaigns campaign)
     {
         npcRecords.Remove(GetNpcRecord(npc));
-        foreach (QuestLine quest in NpcData2.GetNpcData(npc).questLines)
+        foreach (QuestLine quest in NpcDatabase.GetNpcData(npc).questLines)
         {
             if (quest.campaign < campaign)
             {
@@ -381,7 +381,7 @@ public static class BattleLog
     }
 
     // the NPC's quest line: its story's progress, counted from 0
-    public static int GetNpcDialogIndex(NpcData2.Npc npc)
+    public static int GetNpcDialogIndex(NpcDatabase.Npc npc)
     {
         return GetNpcRecord(npc).GetSpawnIndex() - NpcSpawnSlot.MinIndex;
     }

@@ -22,7 +22,7 @@ public static class DebugUtil
 		GlyphTables.InitializeTables();
 
 		LoadFrom("Data02", DungeonRegistry.Load);
-		LoadFrom("Data08", NpcData2.Load);
+		LoadFrom("Data08", NpcDatabase.Load);
 		LoadFrom("Data18", AchievementLookup.Load);
 		SaveManager.SaveScores();
 
@@ -86,8 +86,8 @@ public static class DebugUtil
 				if (TestString.StartsWith(kNPC))
 				{
 					string Switch = TestString.Substring(TestString.IndexOf("[") + 1).Replace("]", string.Empty);
-					NpcData2.Npc sw = GameUtils.ParseEnum<NpcData2.Npc>(Switch);
-					ReplacedString = NpcData2.GetNpcData(sw).mFullName;
+					NpcDatabase.Npc sw = GameUtils.ParseEnum<NpcDatabase.Npc>(Switch);
+					ReplacedString = NpcDatabase.GetNpcData(sw).mFullName;
 				}
 				// The resolver runs last, so it can override a dungeon or NPC name as well as fill
 				// unknown tokens.

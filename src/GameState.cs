@@ -50,7 +50,7 @@ public static class GameState
         Inventory2 = new SaveData();
         Inventory2.CurrentCampaign = campaign;
         BattleLog.rerollCount = BattleLog.MaxRerolls;
-        BattleLog.RestartNpcStory(NpcData2.Npc.TavernQuestGiver, campaign);
+        BattleLog.RestartNpcStory(NpcDatabase.Npc.TavernQuestGiver, campaign);
     }
 
     // the saved run is given up for a new one: its files are copied to the backup folder, it is
@@ -233,8 +233,8 @@ public static class GameState
         {
             return ComponentExtensions.Last<NpcQuestRecord>(Inventory2.Quests);
         }
-        NpcData2.Npc questGiver = NpcData2.Npc.TavernQuestGiver;
-        return new NpcQuestRecord(NpcData2.GetNpcData(questGiver), BattleLog.GetNpcDialogIndex(questGiver), DungeonRegistry.eDungeons.Overland);
+        NpcDatabase.Npc questGiver = NpcDatabase.Npc.TavernQuestGiver;
+        return new NpcQuestRecord(NpcDatabase.GetNpcData(questGiver), BattleLog.GetNpcDialogIndex(questGiver), DungeonRegistry.eDungeons.Overland);
     }
 
     public static bool IsBossMap()
@@ -259,7 +259,7 @@ public static class GameState
 
     // the NPC gives its quest (after a completed one, its next): a dungeon is rolled for it and the party follows
     // it (the Overland leads there); the NPC's story goes on to its next quest line
-    public static void TakeQuest(NpcData2.Npc npc)
+    public static void TakeQuest(NpcDatabase.Npc npc)
     {
         NpcQuestState quest = GetNpcQuestState(npc);
         if (quest.GetQuestState() == NPC.NpcState.QuestCompleted)
@@ -340,11 +340,11 @@ public static class GameState
 
     public static NpcData GetNpcData(string npcKey)
     {
-        return NpcData2.GetNpcData(GameUtils.ParseEnum<NpcData2.Npc>(npcKey));
+        return NpcDatabase.GetNpcData(GameUtils.ParseEnum<NpcDatabase.Npc>(npcKey));
     }
 
     // the quest state of an NPC in this run, created on first use
-    public static NpcQuestState GetNpcQuestState(NpcData2.Npc npc)
+    public static NpcQuestState GetNpcQuestState(NpcDatabase.Npc npc)
     {
         foreach (NpcQuestState state in Inventory2.Rewards)
         {

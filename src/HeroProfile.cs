@@ -47,7 +47,7 @@ public class HeroProfile
 
     public ActiveItem[] Equipments2 = new ActiveItem[2];
 
-    public PassiveItem2[] Accessories = new PassiveItem2[3];
+    public PassiveItem[] Accessories = new PassiveItem[3];
 
     public WeakActiveItem[] SkillSlots = new WeakActiveItem[2];
 

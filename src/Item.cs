@@ -89,7 +89,7 @@ public abstract class Item : MonoBehaviour
         return _item;
     }
 
-    public static ItemPassive InstantiateItemPassive(PassiveItem2 aData)
+    public static ItemPassive InstantiateItemPassive(PassiveItem aData)
     {
         ItemPassive _item = PrefabManager.Spawn(PrefabManager.pPrefabManagerGlobalInstance.v_Prefab_ItemPassive).GetComponent<ItemPassive>();
 

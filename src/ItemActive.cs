@@ -16,7 +16,7 @@ public abstract class ItemActive : Item
     public tk2dSprite magicalIndicator;
 
     protected ActiveItem itemData;
-    protected ActiveItem2 stats;
+    protected ActiveItemData stats;
     protected CombatAction effect;
 
     public abstract List<StatusEffectEntry> GetEnchantmentFunctionalList();

@@ -6,7 +6,7 @@ public abstract class ItemBase
 {
 	// === Variables ===================================================================================================
 	public ActiveItem ActiveItemRef;
-	public PassiveItem2 PassiveItemRef;
+	public PassiveItem PassiveItemRef;
 	public PotionItem PotionItemRef;
 
     public eItemTypes ItemType;
@@ -34,7 +34,7 @@ public abstract class ItemBase
             case eItemTypes.Active2:
                 return new ActiveItem(mbrReader);
             case eItemTypes.Passive:
-                return new PassiveItem2(mbrReader);
+                return new PassiveItem(mbrReader);
             case eItemTypes.Potion:
                 return new PotionItem(mbrReader);
             default:

@@ -96,7 +96,7 @@ public static class ItemDatabase
 	}
 
 	// The second affix of a passive carries the element it was rolled for, where the table has one of that element.
-	public static void SetItemPassive(PassiveItem2 aItem, eElements aElement, ItemFactory.ItemPool aPool, bool aFull)
+	public static void SetItemPassive(PassiveItem aItem, eElements aElement, ItemFactory.ItemPool aPool, bool aFull)
 	{
 		List<MonsterData> Candidates = gMonsterData.FindAll(delegate(MonsterData aData) { return aData.Element.Element == aElement; });
 		if (ComponentExtensions.IsEmpty(Candidates))

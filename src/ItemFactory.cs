@@ -180,7 +180,7 @@ public static class ItemFactory
         }
 
         PassiveItems.eItemPassiveClasses itemPassiveClass = GameUtils.ParseEnum<PassiveItems.eItemPassiveClasses>(nameItem);
-        PassiveItem2 itemPassiveAdded = CreatePassive(itemPassiveClass, itemPool, eElements.Neutral, effectivenessMultiplier);
+        PassiveItem itemPassiveAdded = CreatePassive(itemPassiveClass, itemPool, eElements.Neutral, effectivenessMultiplier);
         AddToInventory(itemPassiveAdded);
         return Item.InstantiateItemPassive(itemPassiveAdded);
     }
@@ -258,7 +258,7 @@ public static class ItemFactory
         return currentItem;
     }
 
-    public static PassiveItem2 RollPassive(eItemPassiveTypes itemPassiveType, ItemPool itemPool = ItemPool.None, eElements itemElement = eElements.Neutral, float effectivenessMultiplier = 1, List<ItemBase> excludedItems = null)
+    public static PassiveItem RollPassive(eItemPassiveTypes itemPassiveType, ItemPool itemPool = ItemPool.None, eElements itemElement = eElements.Neutral, float effectivenessMultiplier = 1, List<ItemBase> excludedItems = null)
     {
         int minClass = 99999;
         int maxClass = -1;
@@ -299,9 +299,9 @@ public static class ItemFactory
         return CreatePassive(itemPassiveClassRandom, itemPool, itemElement, effectivenessMultiplier);
     }
 
-    public static PassiveItem2 CreatePassive(PassiveItems.eItemPassiveClasses itemPassiveClass, ItemPool itemPool = ItemPool.None, eElements itemElement = eElements.Neutral, float effectivenessMultiplier = 1)
+    public static PassiveItem CreatePassive(PassiveItems.eItemPassiveClasses itemPassiveClass, ItemPool itemPool = ItemPool.None, eElements itemElement = eElements.Neutral, float effectivenessMultiplier = 1)
     {
-        PassiveItem2 currentItem = new PassiveItem2(itemPassiveClass, (float)GameBalance.BonusRate * effectivenessMultiplier);
+        PassiveItem currentItem = new PassiveItem(itemPassiveClass, (float)GameBalance.BonusRate * effectivenessMultiplier);
         if (!currentItem.IsUnique())
         {
             ItemDatabase.SetItemPassive(currentItem, itemElement, itemPool, false);
@@ -309,9 +309,9 @@ public static class ItemFactory
         return currentItem;
     }
 
-    public static PassiveItem2 CreateFullPassive(PassiveItems.eItemPassiveClasses itemPassiveClass)
+    public static PassiveItem CreateFullPassive(PassiveItems.eItemPassiveClasses itemPassiveClass)
     {
-        PassiveItem2 currentItem = new PassiveItem2(itemPassiveClass, (float)GameBalance.BonusRate);
+        PassiveItem currentItem = new PassiveItem(itemPassiveClass, (float)GameBalance.BonusRate);
         ItemDatabase.SetItemPassive(currentItem, eElements.Neutral, ItemPool.None, true);
         return currentItem;
     }

@@ -12,7 +12,7 @@ public class ItemPassive : Item {
     *            Protected area           *
     **************************************/
 
-    protected PassiveItem2 passiveData;
+    protected PassiveItem passiveData;
 
     /**************************************
     *              Core area              *
@@ -93,7 +93,7 @@ public class ItemPassive : Item {
         return passiveData;
     }
 
-    public PassiveItem2 GetPassiveData() {
+    public PassiveItem GetPassiveData() {
         return passiveData;
     }
 

@@ -2,7 +2,7 @@
 * An active item class with one name: spells, prayers, uniques and skills. Unlike weapons, they carry
 * their own damage, stat scales and status effects.
 */
-public class NamedItem : ActiveItem2
+public class NamedItem : ActiveItemData
 {
 	public string Name;
 

@@ -6,14 +6,14 @@ using System.Collections.Generic;
 
 public class NpcData
 {
-	public NpcData2.Npc Npc;
+	public NpcDatabase.Npc Npc;
 	public string mFullName;
 	public string description;
 	public List<string> greetings;
 	public List<List<string>> dialogues;
 	public List<QuestLine> questLines;
 
-	public NpcData(NpcData2.Npc aNpc)
+	public NpcData(NpcDatabase.Npc aNpc)
 	{
 		Npc = aNpc;
 		mFullName = string.Empty;

@@ -4,7 +4,7 @@ using static DungeonRegistry;
 
 public class NpcQuestRecord
 {
-	public NpcData2.Npc Npc;
+	public NpcDatabase.Npc Npc;
 	private int dialogueIndex;
 	public eDungeons Dungeon;
 
@@ -17,7 +17,7 @@ public class NpcQuestRecord
 
 	public NpcQuestRecord(EncryptedReader _reader)
 	{
-		Npc = _reader.ReadEnum<NpcData2.Npc>();
+		Npc = _reader.ReadEnum<NpcDatabase.Npc>();
 		Dungeon = _reader.ReadEnum<eDungeons>();
 		dialogueIndex = _reader.ReadInt();
 	}
@@ -31,6 +31,6 @@ public class NpcQuestRecord
 
 	public QuestLine GetRecordData()
 	{
-		return NpcData2.GetNpcData(Npc).GetQuestLine(dialogueIndex);
+		return NpcDatabase.GetNpcData(Npc).GetQuestLine(dialogueIndex);
 	}
 }

@@ -8,14 +8,14 @@ using static DungeonRegistry;
 public class NpcQuestState
 {
 	#region Properties
-	public NpcData2.Npc Npc;
+	public NpcDatabase.Npc Npc;
 	private NPC.NpcState encounter;
 	private eDungeons questDungeon;
 
 	private List<int> dialogues;
 	#endregion
 
-	public NpcQuestState(NpcData2.Npc _npcName)
+	public NpcQuestState(NpcDatabase.Npc _npcName)
 	{
 		Npc = _npcName;
 		questDungeon = eDungeons.COUNT;
@@ -25,7 +25,7 @@ public class NpcQuestState
 
 	public NpcQuestState(EncryptedReader _reader)
 	{
-		Npc = _reader.ReadEnum<NpcData2.Npc>();
+		Npc = _reader.ReadEnum<NpcDatabase.Npc>();
 		encounter = _reader.ReadEnum<NPC.NpcState>();
 		questDungeon = _reader.ReadEnum<eDungeons>();
 		dialogues = new List<int>();
@@ -38,7 +38,7 @@ public class NpcQuestState
 		_writer.Write(questDungeon);
 	}
 
-	public NpcData GetNpcData() { return NpcData2.GetNpcData(Npc); }
+	public NpcData GetNpcData() { return NpcDatabase.GetNpcData(Npc); }
 	public QuestLine GetQuestLine() { return GetNpcData().GetQuestLine(GetDialogIndex()); }
 	public string NextDialogLine()
 	{
@@ -60,7 +60,7 @@ public class NpcQuestState
 		if (HasQuest()) return GetQuestLine().possibleDialogueOptions;
 
 		var npc = GetNpcData();
-		if (npc.Npc == NpcData2.Npc.TavernBarkeeper)
+		if (npc.Npc == NpcDatabase.Npc.TavernBarkeeper)
 		{
 			BattleLog.barkeeperReplyIndex = GameUtils.ClampInt(BattleLog.barkeeperReplyIndex, 0, npc.dialogues.Count - 1);
 			var dialogue = npc.dialogues[BattleLog.barkeeperReplyIndex];

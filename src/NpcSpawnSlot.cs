@@ -3,10 +3,10 @@ using UnityEngine;
 
 public class NpcSpawnSlot
 {
-	private NpcData2.Npc NPCType;
+	private NpcDatabase.Npc NPCType;
 	private int id;
 	
-	public NpcSpawnSlot( NpcData2.Npc _Type )
+	public NpcSpawnSlot( NpcDatabase.Npc _Type )
 	{
 		NPCType	= _Type;
 		id = 1;
@@ -14,7 +14,7 @@ public class NpcSpawnSlot
 	
 	public NpcSpawnSlot( EncryptedReader _Rdr )
 	{
-		NPCType = _Rdr.ReadEnum<NpcData2.Npc>();
+		NPCType = _Rdr.ReadEnum<NpcDatabase.Npc>();
 		id = _Rdr.ReadInt();
 		CalculateStoryRange();	
 	}
@@ -38,7 +38,7 @@ public class NpcSpawnSlot
 		id = GameUtils.ClampInt( id, MinIndex, MaxIndex );
 	}
 
-	public NpcData2.Npc GetNPCID()
+	public NpcDatabase.Npc GetNPCID()
 	{
 		return NPCType;
 	}

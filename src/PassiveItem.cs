@@ -1,77 +1,109 @@
-using System;
-using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 
-public class PassiveItem
+public class PassiveItem : ItemBase
 {
-	public PassiveItems.eItemPassiveClasses PassiveClass;
-	
-	public List<string> Descriptions;
-	
-	public int Tier;
-	public int Value;
-	public string Caption;
+    public PassiveItems.eItemPassiveClasses PassiveClass;
+    private int iPassiveEffects;
+    public HeroData PrimaryPassiveLink;
+    public MonsterData SecondaryPassiveLink;
+    private PassiveItemData m_PassiveItemData;
 
-	private List<eStatusEffects> m_status = null;
-	private List<ElementEntry> m_element_resistance = null;
+    public PassiveItem(PassiveItems.eItemPassiveClasses type, float weight)
+    {
+        this.ItemType = eItemTypes.Passive;
+        this.ActiveItemRef = null;
+        this.PassiveItemRef = this;
+        this.PotionItemRef = null;
 
-	private int[] m_attributes = new int[5];
+        this.PassiveClass = type;
+        this.m_PassiveItemData = PassiveItems.GetPassiveItem(this.PassiveClass);
+        this.Weight = weight;
+        this.PossessionState = Item.eItemPossessionStates.OwnedByPlayer;
 
-	public PassiveItem(PassiveItems.eItemPassiveClasses a_class)
-	{
-		PassiveClass = a_class;
+        this.iPassiveEffects = Extensions.ComponentExtensions.RandomIndex<string>(GetData().Descriptions);
 
-		Tier = 0;
-		Value = 0;
-		Caption = string.Empty;
+        this.SlotIndices = new int[1] { -1 };
+    }
 
-		m_status = new List<eStatusEffects>();
-		m_element_resistance = new List<ElementEntry>();
-	}
+    public PassiveItem(EncryptedReader mbrReader)
+    {
+        this.ItemType = eItemTypes.Passive;
+        this.ActiveItemRef = null;
+        this.PassiveItemRef = this;
+        this.PotionItemRef = null;
 
-	public void ReadEffects(EncryptedReader a_reader)
-	{
-		int amounts0 = a_reader.ReadInt();
+        this.Weight = mbrReader.ReadObscuredFloat();
+        this.PossessionState = mbrReader.ReadEnum<Item.eItemPossessionStates>();
+        this.SlotIndices = new int[1] { -1 };
+        for (int i = 0; i < this.SlotIndices.Length; i++)
+        {
+            this.SlotIndices[i] = mbrReader.ReadInt();
+        }
 
-		for(int j = 0; j < amounts0; j++)
-		{
-			int type = a_reader.ReadInt();
+        this.PassiveClass = mbrReader.ReadEnum<PassiveItems.eItemPassiveClasses>();
+        this.m_PassiveItemData = PassiveItems.GetPassiveItem(this.PassiveClass);
 
-			switch(type)
-			{
-				case 0:
-						m_element_resistance.Add(new ElementEntry(a_reader.ReadEnum<eElements>(), a_reader.ReadInt()));
-						break;
-				case 1:
-						m_status.Add(a_reader.ReadEnum<eStatusEffects>());
-						break;
-				case 2:
-						eHeroAttributes eAttribute = a_reader.ReadEnum<eHeroAttributes>();
-						m_attributes[(int)eAttribute] = a_reader.ReadInt();
-						break;
-			}
-		}
-	}
+        iPassiveEffects = mbrReader.ReadInt();
 
-	public int GetAttributeBonus(eHeroAttributes eAttribute)
-	{
-		return m_attributes[(int)eAttribute];
-	}
+        int iPrimaryId = mbrReader.ReadInt();
+        if (iPrimaryId >= 0)
+        {
+            PrimaryPassiveLink = ItemDatabase.GetHeroData(iPrimaryId);
+        }
+        else
+        {
+            PrimaryPassiveLink = null;
+        }
 
-	public float GetStatusEffectValue(eStatusEffects a_status)
-	{
-		if(m_status.Contains(a_status))
-			return 1;
-		
-		return 0;
-	}
+        int iSecondaryId = mbrReader.ReadInt();
+        if (iSecondaryId >= 0)
+        {
+            SecondaryPassiveLink = ItemDatabase.GetMonsterData(iSecondaryId);
+        }
+        else
+        {
+            SecondaryPassiveLink = null;
+        }
+    }
 
-    public ObscuredFloat GetElementBonus(eElements a_element)
-	{
-		foreach(ElementEntry e in m_element_resistance)
-			if(e.Element == a_element)
-				return e.Strength;
+    public override void Save(EncryptedWriter mbwWriter)
+    {
+        mbwWriter.Write(this.ItemType);
+        mbwWriter.Write(this.Weight);
+        mbwWriter.Write(this.PossessionState);
+        foreach (int val in this.SlotIndices)
+        {
+            mbwWriter.Write(val);
+        }
 
-        return (ObscuredFloat)0;
-	}
+        mbwWriter.Write(this.PassiveClass);
+        mbwWriter.Write(this.iPassiveEffects);
+        mbwWriter.Write(PrimaryPassiveLink != null ? PrimaryPassiveLink.Id : NoneId);
+        mbwWriter.Write(SecondaryPassiveLink != null ? SecondaryPassiveLink.Id : NoneId);
+    }
+
+    public PassiveItemData GetData()
+    {
+        return this.m_PassiveItemData;
+    }
+
+    public override string GetName(bool bMarkUpgrade = false)
+    {
+        iPassiveEffects = GameUtils.ClampInt(iPassiveEffects, 0, GetData().Descriptions.Count - 1);
+        if (Extensions.ComponentExtensions.IsEmpty<string>(GetData().Descriptions))
+        {
+            return "?";
+        }
+        return GetData().Descriptions[iPassiveEffects];
+    }
+
+    public eItemPassiveTypes GetPassiveType()
+    {
+        return PassiveItems.GetPassiveItemType(PassiveClass);
+    }
+
+    public override bool IsUnique()
+    {
+        return PassiveItems.IsUnique(PassiveClass);
+    }
 }

@@ -31,7 +31,7 @@ public static class PassiveItems
 		COUNT
 	}
 	
-	private static List<PassiveItem> _classes = null;
+	private static List<PassiveItemData> _classes = null;
 	
 	public static eItemPassiveTypes GetPassiveItemType(eItemPassiveClasses a_class)
 	{
@@ -50,14 +50,14 @@ public static class PassiveItems
 		return str.StartsWith("Unique");
 	}
 
-	public static PassiveItem GetPassiveItem(eItemPassiveClasses a_class)
+	public static PassiveItemData GetPassiveItem(eItemPassiveClasses a_class)
 	{
 		return _classes[(int)a_class];
 	}
 
 	public static void Load(EncryptedReader a_reader)
 	{
-		_classes = new List<PassiveItem>();
+		_classes = new List<PassiveItemData>();
 		for(int i = 0; i < (int)eItemPassiveClasses.COUNT; i++)
 			_classes.Add(null);
 		
@@ -67,7 +67,7 @@ public static class PassiveItems
 			
 			a_reader.ReadString();
 			
-			PassiveItem Passive = new PassiveItem(passiveClass);
+			PassiveItemData Passive = new PassiveItemData(passiveClass);
 			Passive.Tier = a_reader.ReadInt();
 			Passive.Value = a_reader.ReadInt();
 			Passive.ReadEffects(a_reader);

@@ -83,7 +83,7 @@ public class RoomTreasure : ScreenBase
     private TreasureRoomState mState;
     private Timer mTimer_Blink = null;
     private Timer mTimer_Intro = null;
-    private TreasureData2 mTreasureInfo = null;
+    private TreasureEntry mTreasureInfo = null;
     private eHeroAttributes mAttribute = eHeroAttributes.STR;
     private EffectSpawner mSpawner_Nova = null;
     private EffectSpawner mSpawner_Explosion = null;

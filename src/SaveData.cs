@@ -19,7 +19,7 @@ public class SaveData : System.Object
     public List<NpcQuestRecord> Quests;
     public List<EventData.eEvents> Events;
     public Overland.eTerrainTypes Terrain;
-    public List<NpcData2.Npc> Npcs;
+    public List<NpcDatabase.Npc> Npcs;
     int totalExperience;
     public int Turns, Rounds, Steps;
     public List<int> TurnLog;
@@ -44,7 +44,7 @@ public class SaveData : System.Object
         Relics = null;
         Events = new List<EventData.eEvents>();
         Terrain = Overland.eTerrainTypes.Default;
-        Npcs = new List<NpcData2.Npc>();
+        Npcs = new List<NpcDatabase.Npc>();
         totalExperience = 0;
         Turns = 0;
         Rounds = 0;
@@ -232,13 +232,13 @@ public class SaveData : System.Object
             int m = reader.ReadInt();
             for (int n = 0; n < m; n++)
             {
-                Companions.Add(GameState.GetNpcQuestState(reader.ReadEnum<NpcData2.Npc>()));
+                Companions.Add(GameState.GetNpcQuestState(reader.ReadEnum<NpcDatabase.Npc>()));
             }
         }
         //Loading the leader
         if (reader.ReadBool())
         {
-            Leader = GameState.GetNpcQuestState(reader.ReadEnum<NpcData2.Npc>());
+            Leader = GameState.GetNpcQuestState(reader.ReadEnum<NpcDatabase.Npc>());
         }
         //Loading quests
         var questCount = reader.ReadInt();

@@ -205,7 +205,7 @@ public class Tavern : ScreenBase
         m_BouncingObject = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
 
         Extensions.ComponentExtensions.SetLocalPosition(m_BouncingObject, BehaviorTavernHero.DOOR_X, 99f, BehaviorTavernHero.DEPTH);
-        m_BouncingObject.Setup(GameState.GetNpcData(NpcData2.Npc.TavernQuestGiver.ToString()), false, 0f, 0f);
+        m_BouncingObject.Setup(GameState.GetNpcData(NpcDatabase.Npc.TavernQuestGiver.ToString()), false, 0f, 0f);
         m_BouncingObject.SetFacing(eDirections.Left);
         Extensions.ComponentExtensions.Hide(m_BouncingObject);
         Extensions.ComponentExtensions.Hide(v_BackgroundDialog);
@@ -273,7 +273,7 @@ public class Tavern : ScreenBase
         m_BarKeepers = new List<NPC>();
         NPC NPCA = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
         Extensions.ComponentExtensions.SetLocalPosition(NPCA, 38f, 100f, 160f);
-        NPCA.Setup(GameState.GetNpcData(NpcData2.Barkeeper), false, 0f, 0f);
+        NPCA.Setup(GameState.GetNpcData(NpcDatabase.Barkeeper), false, 0f, 0f);
         NPCA.SetFacing(eDirections.Right);
         NPCA.StayInPlace();
 
@@ -767,7 +767,7 @@ public class Tavern : ScreenBase
         }
         else
         {
-            GameState.TakeQuest(NpcData2.Npc.TavernQuestGiver);
+            GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
             SweepAwayRemainingMusicBandAndBarkeepers();
         }
     }

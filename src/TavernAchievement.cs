@@ -18,7 +18,7 @@ public class TavernAchievement : AchievementCondition
     }
     public override int GetTargetValue()
     {
-        return NpcData2.GetNpcData(NpcData2.Npc.TavernBarkeeper).dialogues.Count;
+        return NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernBarkeeper).dialogues.Count;
     }
 
 }

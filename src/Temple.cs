@@ -234,7 +234,7 @@ public class Temple : ScreenBase {
 		NPC npc = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
 		npc.SetParent(v_ContainerNPCs);
 		npc.SetLocalPosition(GAMEOD_NPC_X_POS, 0, -4);
-		npc.Setup(GameState.GetNpcData(NpcData2.TempleGoddess), false, 0f, 0f);
+		npc.Setup(GameState.GetNpcData(NpcDatabase.TempleGoddess), false, 0f, 0f);
 		// Faces left, toward the heroes who enter from the left.
 		npc.SetFacing(eDirections.Left);
 

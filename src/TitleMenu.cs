@@ -149,7 +149,7 @@ public class TitleMenu : ScreenBase
         
         for (int i = 0; i < 3; i++)
         {           
-            v_Campaigns[i].v_Objects[1].GetComponent<tk2dTextMesh>().SetText(NpcData2.Get(NpcData2.KeyPrefix + (i + 1).ToString()).GetLevel(1).Name);
+            v_Campaigns[i].v_Objects[1].GetComponent<tk2dTextMesh>().SetText(NpcDatabase.Get(NpcDatabase.KeyPrefix + (i + 1).ToString()).GetLevel(1).Name);
             tk2dButton _Button = v_Campaigns[i].v_Objects[2].GetComponent<tk2dButton>();
             _Button.SetText(GetLocalizedText(EnumKey.GUI_GL_T_Campaign) + " "+ (i + 1).ToString() + "\n("+GetLocalizedText(EnumKey.Campaign_Difficulty_1 + i)+") ");
 

@@ -57,7 +57,7 @@ public class Town : ScreenBase
 
         v_Talkbox.BeginSequence(null, EventTalkingDone, null);
         m_QuestGiver = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
-        m_QuestGiver.Setup(NpcData2.GetNpcData(NpcData2.Npc.TavernQuestGiver), false, 0f, 0f);
+        m_QuestGiver.Setup(NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernQuestGiver), false, 0f, 0f);
     }
 
     protected override void RunScreen()
@@ -73,7 +73,7 @@ public class Town : ScreenBase
     // the quest giver's lines of the run's campaign (and those before) are all taken
     private static bool HasFinishedCampaign()
     {
-        return NpcData2.GetNpcData(NpcData2.Npc.TavernQuestGiver).HasFinishedCampaign(GameState.Inventory2.CurrentCampaign);
+        return NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernQuestGiver).HasFinishedCampaign(GameState.Inventory2.CurrentCampaign);
     }
 
     // while the party follows no quest, the quest giver offers the campaign's next one
@@ -136,7 +136,7 @@ public class Town : ScreenBase
     public void EventButtonQuestAccept()
     {
         v_Container_Quest.Hide();
-        GameState.TakeQuest(NpcData2.Npc.TavernQuestGiver);
+        GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
         SaveManager.SaveRecords();
     }
 

@@ -7,11 +7,11 @@ using Extensions;
 
 public class TreasureData
 {
-	private static List<TreasureData2> s_treasures = null;
+	private static List<TreasureEntry> s_treasures = null;
 
-	public static TreasureData2 GetTreasure(eTreasureTypes aCategory, int aId)
+	public static TreasureEntry GetTreasure(eTreasureTypes aCategory, int aId)
 	{
-		foreach (TreasureData2 treasure in s_treasures)
+		foreach (TreasureEntry treasure in s_treasures)
 		{
 			if (treasure.mCategory == aCategory && treasure.mTreasureId == aId)
 			{
@@ -21,10 +21,10 @@ public class TreasureData
 		return null;
 	}
 
-	public static TreasureData2 GetRandomTreasure(eTreasureTypes aCategory)
+	public static TreasureEntry GetRandomTreasure(eTreasureTypes aCategory)
 	{
-		List<TreasureData2> candidates = new List<TreasureData2>();
-		foreach (TreasureData2 treasure in s_treasures)
+		List<TreasureEntry> candidates = new List<TreasureEntry>();
+		foreach (TreasureEntry treasure in s_treasures)
 		{
 			if (treasure.mCategory == aCategory)
 			{
@@ -38,11 +38,11 @@ public class TreasureData
 	{
 		// Row count, then per row: category (enum int), id (int), obstacle, success and failure
 		// texts (localized).
-		s_treasures = new List<TreasureData2>();
+		s_treasures = new List<TreasureEntry>();
 		int count = aReader.ReadInt();
 		for (int i = 0; i < count; i++)
 		{
-			TreasureData2 treasure = new TreasureData2(aReader.ReadEnum<eTreasureTypes>(), aReader.ReadInt());
+			TreasureEntry treasure = new TreasureEntry(aReader.ReadEnum<eTreasureTypes>(), aReader.ReadInt());
 			treasure.mObstacleText = SaveManager.ReadLocalizedString(aReader);
 			treasure.mSuccessText = SaveManager.ReadLocalizedString(aReader);
 			treasure.mFailureText = SaveManager.ReadLocalizedString(aReader);

@@ -47,7 +47,7 @@ public class InventoryTests
 		{
 			ItemFactory.AddToInventory(ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Weapon_Sword));
 			GameState.Inventory2.AddPotions(ItemPotion.PotionSize.Small, 2);
-			GameState.TakeQuest(NpcData2.Npc.TavernQuestGiver);
+			GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
 		}
 		ScreenBase.CurrentScene = scene;
 		SaveManager.SaveStats();

@@ -18,7 +18,7 @@ public class ProgressTests
 		GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
 		for (int i = 0; i < 3; i++)
 			GameState.Inventory2.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(GameEnums.eHeroesClasses.Barbarian)));
-		GameState.TakeQuest(NpcData2.Npc.TavernQuestGiver);
+		GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
 		ScreenBase.CurrentScene = eScenes.eSceneInventory;
 		SaveManager.SaveStats();
 		ScreenBase.CurrentScene = eScenes.COUNT;
@@ -171,7 +171,7 @@ public class ProgressTests
 		BattleLog.RecordEvent(EventData.eEvents.FlySwarmRun, 0);
 		Assert.True(BattleLog.GetAchievement(13).IsActive());
 
-		BattleLog.miniGameRecord = NpcData2.GetNpcData(NpcData2.Npc.TavernBarkeeper).dialogues.Count;
+		BattleLog.miniGameRecord = NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernBarkeeper).dialogues.Count;
 		BattleLog.UpdateAchievements();
 		Assert.True(BattleLog.GetAchievement(53).IsActive());                    // renaming in the tavern
 

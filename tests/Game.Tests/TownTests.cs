@@ -254,7 +254,7 @@ public class TownTests
 			BattleLog.AddToRoster(GameState.CreateLoadout(GameEnums.eHeroesClasses.Barbarian));
 		for (int i = 0; i < questsDone; i++)
 		{
-			GameState.TakeQuest(NpcData2.Npc.TavernQuestGiver);
+			GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
 			GameState.Inventory2.SetPendingEncounter(new DungeonSequence(GameState.Inventory2.Leader.GetQuestDungeon()));
 			GameState.Inventory2.Region = DialogSlot.Slot7;
 			GameState.AdvanceRoom();
@@ -357,14 +357,14 @@ public class TownTests
 	{
 		DebugUtil.LoadAll();
 		SaveManager.Initialize();
-		NpcData giver = NpcData2.GetNpcData(NpcData2.Npc.TavernQuestGiver);
+		NpcData giver = NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernQuestGiver);
 		for (var campaign = SaveData.eCampaigns.Campaign1; campaign < SaveData.eCampaigns.COUNT; campaign++)
 		{
 			GameState.CreateSaveData(campaign);
 			while (!giver.HasFinishedCampaign(campaign))
 			{
 				Assert.True(GameState.Inventory2.Quests.Count < giver.questLines.Count);
-				GameState.TakeQuest(NpcData2.Npc.TavernQuestGiver);
+				GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
 				NpcQuestRecord quest = GameState.Inventory2.Quests.Last();
 				string lines = string.Join(" ", quest.GetRecordData().possibleDialogueOptions);
 				DebugUtil.ResolveTokens(ref lines, null, null);

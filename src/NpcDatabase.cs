@@ -4,7 +4,7 @@
  */
 using System.Collections.Generic;
 
-public class NpcData2
+public class NpcDatabase
 {
 	// Keys the scenes pass to GameState.GetNpcData: the names of their NPCs.
 	public static readonly string Barkeeper = Npc.TavernBarkeeper.ToString();

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 
 /**
 * The definition of one active item class, one per ActiveItems.eItemActiveClasses, built by ActiveItems.Load.
-* Its passive counterpart is PassiveItem; the item a player owns is an ActiveItem.
+* Its passive counterpart is PassiveItemData; the item a player owns is an ActiveItem.
 */
-public abstract class ActiveItem2
+public abstract class ActiveItemData
 {
 	public ActiveItems.eItemActiveClasses ActiveClass;
 
@@ -23,7 +23,7 @@ public abstract class ActiveItem2
 
 	private int[] m_cooldowns;
 
-	protected ActiveItem2(ActiveItems.eItemActiveClasses a_class)
+	protected ActiveItemData(ActiveItems.eItemActiveClasses a_class)
 	{
 		ActiveClass = a_class;
 

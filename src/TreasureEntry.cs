@@ -2,7 +2,7 @@
  * One treasure row: its category (the attribute that opens it), its id within the category and
  * the texts shown for the obstacle and for a success or failure.
  */
-public class TreasureData2
+public class TreasureEntry
 {
 	public TreasureData.eTreasureTypes mCategory;
 	public int mTreasureId;
@@ -10,7 +10,7 @@ public class TreasureData2
 	public string mSuccessText;
 	public string mFailureText;
 
-	public TreasureData2(TreasureData.eTreasureTypes aCategory, int aTreasureId)
+	public TreasureEntry(TreasureData.eTreasureTypes aCategory, int aTreasureId)
 	{
 		mCategory = aCategory;
 		mTreasureId = aTreasureId;
