@@ -274,7 +274,7 @@ public static class BattleLog
 
     public static SaveData.eCampaigns GetDifficultyLevel()
     {
-        return GameState.Inventory2.CurrentCampaign;
+        return GameState.CurrentRun.CurrentCampaign;
     }
 
     public static int GetRerollCount()

@@ -38,7 +38,7 @@ public class BattleLogic : ScreenBase
     private Timer mTimer_Fall = new Timer(Timer.eTimerModes.Once, 1f, false);
 
     // the monsters of this fight: outside a dungeon an overland event's group, else the dungeon room's wave
-    private BossSet Wave { get { return GameState.GetDungeon() == null ? Overland.EventBattle : GameState.GetDungeon().GetDialogEntry(GameState.Inventory2.Region); } }
+    private BossSet Wave { get { return GameState.GetDungeon() == null ? Overland.EventBattle : GameState.GetDungeon().GetDialogEntry(GameState.CurrentRun.Region); } }
 
     protected override void SetupScreen()
     {
@@ -79,7 +79,7 @@ public class BattleLogic : ScreenBase
                 }
             }
             v_LogScreen.ResetLog(false, true);
-            GameState.Inventory2.TurnLog.Add(0);
+            GameState.CurrentRun.TurnLog.Add(0);
             BeginPartyTurn();
         }
     }
@@ -396,8 +396,8 @@ public class BattleLogic : ScreenBase
         {
             return;
         }
-        int turn = ComponentExtensions.Last(GameState.Inventory2.TurnLog) + 1;
-        GameState.Inventory2.RecordBattleResult(new List<EffectBatch> { batch }, turn);
+        int turn = ComponentExtensions.Last(GameState.CurrentRun.TurnLog) + 1;
+        GameState.CurrentRun.RecordBattleResult(new List<EffectBatch> { batch }, turn);
     }
 
     private void RemoveDeadEnemies()

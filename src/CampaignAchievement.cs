@@ -13,8 +13,8 @@ public class CampaignAchievement : AchievementCondition
     public override bool MatchesHeroCondition()
     {
         if (GameState.IsValid()
-            && GameState.Inventory2.GetTotalVictories() == _campaignsDone
-            && (int)GameState.Inventory2.CurrentCampaign >= (int)_campaignDone)
+            && GameState.CurrentRun.GetTotalVictories() == _campaignsDone
+            && (int)GameState.CurrentRun.CurrentCampaign >= (int)_campaignDone)
             return true;
 
         return false;

@@ -220,7 +220,7 @@ public abstract class Character : MonoBehaviour {
 				for (int i = 0; i < 10; ++i) {
 					mStatusEffectBadChances.Add(i < trues);
 				}
-				ComponentExtensions.Shuffle2(mStatusEffectBadChances);
+				ComponentExtensions.Shuffle(mStatusEffectBadChances);
 			}
 			bool result = ComponentExtensions.First(mStatusEffectBadChances);
 			mStatusEffectBadChances.RemoveAt(0);
@@ -236,7 +236,7 @@ public abstract class Character : MonoBehaviour {
 				for (int i = 0; i < 10; ++i) {
 					mStatusEffectGoodChances.Add(i < trues);
 				}
-				ComponentExtensions.Shuffle2(mStatusEffectGoodChances);
+				ComponentExtensions.Shuffle(mStatusEffectGoodChances);
 			}
 			bool result = ComponentExtensions.First(mStatusEffectGoodChances);
 			mStatusEffectGoodChances.RemoveAt(0);

@@ -118,7 +118,7 @@ public class CharacterEnemy : Character {
 				mCombatActionSequence.Add(ComponentExtensions.First(mCombatActionSequence));
 			}
 		}
-		ComponentExtensions.Shuffle2(mCombatActionSequence);
+		ComponentExtensions.Shuffle(mCombatActionSequence);
 		mCombatActionIndex = 0;
 	}
 

@@ -66,7 +66,7 @@ public class CharacterHero : Character
 		}
 		for( int i = 0; i < 2; i++ )
 		{
-			if( v_HeroSave.Equipments2[i] == null )
+			if( v_HeroSave.ActiveEquipment[i] == null )
 			{
 				if( _setInitialEquip )
 				{
@@ -76,7 +76,7 @@ public class CharacterHero : Character
 			}
 			else
 			{
-				ActiveItems[i] = Item.InstantiateItemActive( v_HeroSave.Equipments2[i] );
+				ActiveItems[i] = Item.InstantiateItemActive( v_HeroSave.ActiveEquipment[i] );
 			}
 		}
 		for( int i = 0; i < 3; i++ )
@@ -526,7 +526,7 @@ public class CharacterHero : Character
 		return v_HeroSave.GetStats().Gender;
 	}
 
-	public bool IsAlive2()
+	public bool IsShapeshifter()
 	{
 		return v_HeroSave.IsShapeshifter();
 	}

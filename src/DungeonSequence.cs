@@ -17,7 +17,7 @@ public class DungeonSequence
 		for (int i = 1; i < GetDungeonData().Waves.Count; i++)
 			waveIndexes.Add(i);
 
-		waveIndexes.Shuffle2();
+		waveIndexes.Shuffle();
 
 		Order = new List<int>();
 		Order.Add(0);

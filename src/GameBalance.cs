@@ -89,14 +89,14 @@ public static class GameBalance
     {
         int level = GameState.GetCompletedDungeons();
         mLevelFactor = level * 8f;
-        if (GameState.IsSaveLoaded() && (int)GameState.Inventory2.Region < 8)
+        if (GameState.IsSaveLoaded() && (int)GameState.CurrentRun.Region < 8)
         {
-            mLevelFactor += (int)GameState.Inventory2.Region;
+            mLevelFactor += (int)GameState.CurrentRun.Region;
         }
         EffectiveRate = mRateBase + mRatePerLevel * level + mRatePerFactor * mLevelFactor;
         if (GameState.IsSaveLoaded())
         {
-            switch (GameState.Inventory2.CurrentCampaign)
+            switch (GameState.CurrentRun.CurrentCampaign)
             {
                 case SaveData.eCampaigns.Campaign2:
                     EffectiveRate = EffectiveRate * (1f + mCampaignRateBonus);

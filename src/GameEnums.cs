@@ -28,11 +28,11 @@ public class GameEnums
 			for (int j = 0; j < textCount; j++)
 				stats.SkillSets[j] = SaveManager.ReadLocalizedStrings(a_reader);
 
-			stats.Stat1 = a_reader.ReadInt();
-			stats.Stat2 = a_reader.ReadInt();
-			stats.Stat3 = a_reader.ReadInt();
-			stats.Stat4 = a_reader.ReadInt();
-			stats.Stat5 = a_reader.ReadInt();
+			stats.Life = a_reader.ReadInt();
+			stats.Strength = a_reader.ReadInt();
+			stats.Dexterity = a_reader.ReadInt();
+			stats.Intelligence = a_reader.ReadInt();
+			stats.Faith = a_reader.ReadInt();
 			s_heroes.Add(stats);
 		}
 	}

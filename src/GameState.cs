@@ -1,5 +1,5 @@
 /*
- * GameState holds the running game: the save data of the current run (Inventory2),
+ * GameState holds the running game: the save data of the current run (CurrentRun),
  * the party, the dungeon and its rooms, and the rules the scenes share about them
  * (backpack size, element relations, target ranges).
  */
@@ -15,7 +15,7 @@ public static class GameState
     public static readonly string versionText = "Version " + saveVersion.ToString().Substring(0, 1) + "." + saveVersion.ToString().Substring(1);
 
     // the save data of the current run, null when no run is loaded
-    public static SaveData Inventory2 = null;
+    public static SaveData CurrentRun = null;
 
     private static readonly int BackpackCapacity = 8;             // the backpack shows 2 rows of 4 items
     private static readonly int HeroesPerParty = 3;
@@ -30,25 +30,25 @@ public static class GameState
 
     public static void Reset()
     {
-        Inventory2 = null;
+        CurrentRun = null;
     }
 
     public static bool IsSaveLoaded()
     {
-        return Inventory2 != null;
+        return CurrentRun != null;
     }
 
     // a run with a campaign and a full party, the only kind that is saved
     public static bool IsValid()
     {
-        return Inventory2 != null && Inventory2.CurrentCampaign != SaveData.eCampaigns.COUNT && Inventory2.Heroes.Count == HeroesPerParty;
+        return CurrentRun != null && CurrentRun.CurrentCampaign != SaveData.eCampaigns.COUNT && CurrentRun.Heroes.Count == HeroesPerParty;
     }
 
     // starts a new run in the given campaign; the party is hired in the tavern
     public static void CreateSaveData(SaveData.eCampaigns campaign)
     {
-        Inventory2 = new SaveData();
-        Inventory2.CurrentCampaign = campaign;
+        CurrentRun = new SaveData();
+        CurrentRun.CurrentCampaign = campaign;
         BattleLog.rerollCount = BattleLog.MaxRerolls;
         BattleLog.RestartNpcStory(NpcDatabase.Npc.TavernQuestGiver, campaign);
     }
@@ -94,18 +94,18 @@ public static class GameState
 
     private static void RecordRun(SaveData.Difficulty outcome)
     {
-        SaveManager.AddRecord(new BattleStatistics(outcome, Inventory2));
+        SaveManager.AddRecord(new BattleStatistics(outcome, CurrentRun));
         BattleLog.ClearRoster();                                  // the next run's tavern rolls new candidates
-        BattleLog.RecordRun(outcome, Inventory2);
+        BattleLog.RecordRun(outcome, CurrentRun);
     }
 
     public static GameModes GetGameMode()
     {
-        if (Inventory2 == null || Inventory2.GetPendingEncounter() == null)
+        if (CurrentRun == null || CurrentRun.GetPendingEncounter() == null)
         {
             return GameModes.Town;
         }
-        if (Inventory2.Region == DialogSlot.COUNT)
+        if (CurrentRun.Region == DialogSlot.COUNT)
         {
             return GameModes.DungeonFinished;
         }
@@ -115,11 +115,11 @@ public static class GameState
     // the dungeons whose quests are done; the quest of the current leader is still running
     public static int GetCompletedDungeons()
     {
-        if (Inventory2 == null)
+        if (CurrentRun == null)
         {
             return 0;
         }
-        return Inventory2.Quests.Count - (Inventory2.Leader != null ? 1 : 0);
+        return CurrentRun.Quests.Count - (CurrentRun.Leader != null ? 1 : 0);
     }
 
     #endregion
@@ -178,19 +178,19 @@ public static class GameState
     // the party of the current run, in battle with fists for empty hands and the break-stun item
     public static void LoadHeroesForScene(ref CharacterHero[] heroes, bool battle)
     {
-        heroes = new CharacterHero[Inventory2.Heroes.Count];
+        heroes = new CharacterHero[CurrentRun.Heroes.Count];
         for (int i = 0; i < heroes.Length; i++)
         {
-            heroes[i] = SpawnHero(Inventory2.Heroes[i], i, battle);
+            heroes[i] = SpawnHero(CurrentRun.Heroes[i], i, battle);
         }
     }
 
     public static void SetParty(List<CharacterHero> party)
     {
-        Inventory2.Heroes = new List<HeroProfile>();
+        CurrentRun.Heroes = new List<HeroProfile>();
         for (int i = 0; i < party.Count; i++)
         {
-            Inventory2.Heroes.Add(party[i].GetData());
+            CurrentRun.Heroes.Add(party[i].GetData());
         }
         BattleLog.UpdateAchievements();
     }
@@ -223,15 +223,15 @@ public static class GameState
 
     public static DungeonSequence GetDungeon()
     {
-        return (Inventory2 == null) ? null : Inventory2.GetPendingEncounter();
+        return (CurrentRun == null) ? null : CurrentRun.GetPendingEncounter();
     }
 
     // the quest the party follows: the latest one taken, before any the quest giver's next one
     public static NpcQuestRecord GetCurrentMapLocation()
     {
-        if (!ComponentExtensions.IsEmpty<NpcQuestRecord>(Inventory2.Quests))
+        if (!ComponentExtensions.IsEmpty<NpcQuestRecord>(CurrentRun.Quests))
         {
-            return ComponentExtensions.Last<NpcQuestRecord>(Inventory2.Quests);
+            return ComponentExtensions.Last<NpcQuestRecord>(CurrentRun.Quests);
         }
         NpcDatabase.Npc questGiver = NpcDatabase.Npc.TavernQuestGiver;
         return new NpcQuestRecord(NpcDatabase.GetNpcData(questGiver), BattleLog.GetNpcDialogIndex(questGiver), DungeonRegistry.eDungeons.Overland);
@@ -239,17 +239,17 @@ public static class GameState
 
     public static bool IsBossMap()
     {
-        return GetGameMode() == GameModes.Dungeon && Inventory2.Region == DialogSlot.Slot7;
+        return GetGameMode() == GameModes.Dungeon && CurrentRun.Region == DialogSlot.Slot7;
     }
 
     public static bool CanGoNextRoom(ref string info)
     {
-        if (Inventory2.Items.Count > GetBackpackCapacity())
+        if (CurrentRun.Items.Count > GetBackpackCapacity())
         {
             info = TextTable.GetText(EnumKey.Message_EnterImpossible_Backpack);
             return false;
         }
-        if (GetGameMode() == GameModes.Town && Inventory2.Leader == null)
+        if (GetGameMode() == GameModes.Town && CurrentRun.Leader == null)
         {
             info = TextTable.GetText(EnumKey.Town_PopupLeave_NoQuest);
             return false;
@@ -268,8 +268,8 @@ public static class GameState
         }
         if (quest.TryStartQuest())
         {
-            Inventory2.Quests.Add(new NpcQuestRecord(quest.GetNpcData(), quest.GetDialogIndex(), quest.GetQuestDungeon()));
-            Inventory2.Leader = quest;
+            CurrentRun.Quests.Add(new NpcQuestRecord(quest.GetNpcData(), quest.GetDialogIndex(), quest.GetQuestDungeon()));
+            CurrentRun.Leader = quest;
             quest.BeginQuest();
             SaveManager.SaveProgress();
         }
@@ -278,7 +278,7 @@ public static class GameState
     // a treasure of the run waits in the next room unless it is the boss room
     public static void EnterNextRoom(ScreenBase screen)
     {
-        if (Inventory2.Region != DialogSlot.Slot7 && !ComponentExtensions.IsEmpty<TreasureData.eTreasureTypes>(Inventory2.Treasures))
+        if (CurrentRun.Region != DialogSlot.Slot7 && !ComponentExtensions.IsEmpty<TreasureData.eTreasureTypes>(CurrentRun.Treasures))
         {
             screen.FadeToScene(eScenes.eSceneRoomTreasure, false, Fading.eFadingColors.Black, 0f);
         }
@@ -291,14 +291,14 @@ public static class GameState
     // the room is cleared; after the boss room the dungeon's quest is done
     public static void AdvanceRoom()
     {
-        Inventory2.Region = Inventory2.Region + 1;
-        if (Inventory2.Region > DialogSlot.Slot7)
+        CurrentRun.Region = CurrentRun.Region + 1;
+        if (CurrentRun.Region > DialogSlot.Slot7)
         {
-            Inventory2.Region = DialogSlot.COUNT;
-            if (Inventory2.Leader != null)
+            CurrentRun.Region = DialogSlot.COUNT;
+            if (CurrentRun.Leader != null)
             {
-                Inventory2.Leader.MarkQuestComplete();
-                Inventory2.Leader = null;
+                CurrentRun.Leader.MarkQuestComplete();
+                CurrentRun.Leader = null;
             }
         }
         SaveManager.SaveRecords();
@@ -314,9 +314,9 @@ public static class GameState
     {
         if (GetGameMode() == GameModes.DungeonFinished && ScreenBase.CurrentScene != eScenes.eSceneInventory)
         {
-            Inventory2.SetPendingEncounter(null);
-            Inventory2.Trinkets = null;
-            Inventory2.Relics = null;
+            CurrentRun.SetPendingEncounter(null);
+            CurrentRun.Trinkets = null;
+            CurrentRun.Relics = null;
         }
     }
 
@@ -331,7 +331,7 @@ public static class GameState
 
     public static bool HasBackpackSpace()
     {
-        return Inventory2.Items.Count < GetBackpackCapacity();
+        return CurrentRun.Items.Count < GetBackpackCapacity();
     }
 
     #endregion
@@ -346,7 +346,7 @@ public static class GameState
     // the quest state of an NPC in this run, created on first use
     public static NpcQuestState GetNpcQuestState(NpcDatabase.Npc npc)
     {
-        foreach (NpcQuestState state in Inventory2.Rewards)
+        foreach (NpcQuestState state in CurrentRun.Rewards)
         {
             if (state.Npc == npc)
             {
@@ -354,7 +354,7 @@ public static class GameState
             }
         }
         NpcQuestState newState = new NpcQuestState(npc);
-        Inventory2.Rewards.Add(newState);
+        CurrentRun.Rewards.Add(newState);
         return newState;
     }
 

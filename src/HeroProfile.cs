@@ -45,7 +45,7 @@ public class HeroProfile
     public int DefenseBonus;
     public int LuckBonus;
 
-    public ActiveItem[] Equipments2 = new ActiveItem[2];
+    public ActiveItem[] ActiveEquipment = new ActiveItem[2];
 
     public PassiveItem[] Accessories = new PassiveItem[3];
 
@@ -94,7 +94,7 @@ public class HeroProfile
             {
                 _potionDropChances.Add(1 + potionDropChancesPool[pick][i]);
             }
-            ComponentExtensions.Shuffle2<int>(_potionDropChances);
+            ComponentExtensions.Shuffle<int>(_potionDropChances);
 
             ActiveSkills = new List<ActiveItems.eItemActiveClasses>();
             ActiveSkills.Add(ActiveItems.eItemActiveClasses.Skill_Shapeshifter_1_RandomOne);
@@ -192,11 +192,11 @@ public class HeroProfile
         writer.Write((int)Mana);
         writer.Write((int)Experience);
 
-        for (int i = 0; i < Equipments2.Length; i++)
+        for (int i = 0; i < ActiveEquipment.Length; i++)
         {
-            if (writer.WriteIsNotNull(Equipments2[i]))
+            if (writer.WriteIsNotNull(ActiveEquipment[i]))
             {
-                Equipments2[i].Save(writer);
+                ActiveEquipment[i].Save(writer);
             }
         }
 
@@ -245,11 +245,11 @@ public class HeroProfile
         Mana = repository.ReadObscuredInt();
         Experience = repository.ReadObscuredInt();
 
-        for (int i = 0; i < Equipments2.Length; i++)
+        for (int i = 0; i < ActiveEquipment.Length; i++)
         {
             if (repository.ReadBool())
             {
-                Equipments2[i] = ItemBase.Load(repository).ActiveItemRef;
+                ActiveEquipment[i] = ItemBase.Load(repository).ActiveItemRef;
             }
         }
 
@@ -357,15 +357,15 @@ public class HeroProfile
         switch (attribute)
         {
             case eHeroAttributes.LIF:
-                return heroData.Stat1;
+                return heroData.Life;
             case eHeroAttributes.FAI:
-                return heroData.Stat5;
+                return heroData.Faith;
             case eHeroAttributes.DEX:
-                return heroData.Stat3;
+                return heroData.Dexterity;
             case eHeroAttributes.STR:
-                return heroData.Stat2;
+                return heroData.Strength;
             case eHeroAttributes.INT:
-                return heroData.Stat4;
+                return heroData.Intelligence;
         }
         return 0;
     }
@@ -414,7 +414,7 @@ public class HeroProfile
                 _cacheTextsIdForHero[index].Add(i);
             }
 
-            ComponentExtensions.Shuffle2<int>(_cacheTextsIdForHero[index]);
+            ComponentExtensions.Shuffle<int>(_cacheTextsIdForHero[index]);
         }
 
         return heroData.SkillSets[index][ComponentExtensions.PopLast<int>(_cacheTextsIdForHero[index])];

@@ -13,11 +13,11 @@ public class HeroStats
 
 	public List<string> Skills;
 	public List<List<string>> SkillSets;
-	public int Stat1;
-	public int Stat2;
-	public int Stat3;
-	public int Stat4;
-	public int Stat5;
+	public int Life;
+	public int Strength;
+	public int Dexterity;
+	public int Intelligence;
+	public int Faith;
 	public ActiveItems.eItemActiveClasses FirstActiveClass;
 	public ActiveItems.eItemActiveClasses SecondActiveClass;
 	public PassiveItems.eItemPassiveClasses FirstPassiveClass;

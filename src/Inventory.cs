@@ -140,7 +140,7 @@ public class Inventory : ScreenBase
             Extensions.ComponentExtensions.Show(v_ButtonRoomOverview);
         }
         Extensions.ComponentExtensions.Hide(v_ButtonTrash);
-        v_Textmesh_Gold.SetText(GameUtils.FormatThousands(GameState.Inventory2.GetGold()));
+        v_Textmesh_Gold.SetText(GameUtils.FormatThousands(GameState.CurrentRun.GetGold()));
         ScreenBase.audioControl.PlayMusic(AudioControl.eMusicTracks.Screen_Inventory);
         pHitEffectInfo = new EffectSet(EffectTypes.eEffectTypesImpact.Heal, EffectTypes.eEffectSounds.Heal, EffectTypes.eEffectTypesProjectile.None, EffectTypes.eEffectSounds.None, -1f);
         pLevelUpEffectInfo = new EffectSet(EffectTypes.eEffectTypesImpact.Sparks, EffectTypes.eEffectSounds.None, EffectTypes.eEffectTypesProjectile.None, EffectTypes.eEffectSounds.None, -1f);
@@ -161,7 +161,7 @@ public class Inventory : ScreenBase
         {
             v_Popup_LevelGained.Open();
         }
-        if (GameState.Inventory2.Region == DialogSlot.Slot0 && GameState.GetCompletedDungeons() < 4)
+        if (GameState.CurrentRun.Region == DialogSlot.Slot0 && GameState.GetCompletedDungeons() < 4)
         {
             Extensions.ComponentExtensions.Last(heroes).v_SpeechBubble.ShowText(GetLocalizedText(EnumKey.Inventory_MessageHeroReorder), 15f, 2f);
         }
@@ -203,7 +203,7 @@ public class Inventory : ScreenBase
 
     private void _ArrangeHeroesForInventory()
     {
-        v_BackpackCount.text = GetLocalizedText(EnumKey.Inventory_Backpack) + "\n" + GameState.Inventory2.Items.Count.ToString() + "/" +
+        v_BackpackCount.text = GetLocalizedText(EnumKey.Inventory_Backpack) + "\n" + GameState.CurrentRun.Items.Count.ToString() + "/" +
             GameState.GetBackpackCapacity().ToString();
         if (GameState.HasBackpackSpace() == true)
         {
@@ -300,7 +300,7 @@ public class Inventory : ScreenBase
     {
         for (int i = 0; i < heroes.Length; i++)
         {
-            if (heroes[i].IsAlive() == true && (int)GameState.Inventory2.Heroes[i].Experience > 0)
+            if (heroes[i].IsAlive() == true && (int)GameState.CurrentRun.Heroes[i].Experience > 0)
             {
                 Extensions.ComponentExtensions.Show(v_LevelUpMarkers[i]);
             }
@@ -536,16 +536,16 @@ public class Inventory : ScreenBase
                         {
                             ScreenBase.audioControl.PlayMenuSound(AudioControl.eSoundsMenu.Equip);
                             items.RemoveAt(current_index);
-                            GameState.Inventory2.Items.RemoveAt(current_index);
+                            GameState.CurrentRun.Items.RemoveAt(current_index);
                             if (old_index <= items.Count)
                             {
                                 items.Insert(old_index, pDraggedItem);
-                                GameState.Inventory2.Items.Insert(old_index, pDraggedItem.GetItemData());
+                                GameState.CurrentRun.Items.Insert(old_index, pDraggedItem.GetItemData());
                             }
                             else
                             {
                                 items.Add(pDraggedItem);
-                                GameState.Inventory2.Items.Add(pDraggedItem.GetItemData());
+                                GameState.CurrentRun.Items.Add(pDraggedItem.GetItemData());
                             }
                         }
                     }
@@ -555,12 +555,12 @@ public class Inventory : ScreenBase
                         if (old_index <= items.Count)
                         {
                             items.Insert(old_index, pDraggedItem);
-                            GameState.Inventory2.Items.Insert(old_index, pDraggedItem.GetItemData());
+                            GameState.CurrentRun.Items.Insert(old_index, pDraggedItem.GetItemData());
                         }
                         else
                         {
                             items.Add(pDraggedItem);
-                            GameState.Inventory2.Items.Add(pDraggedItem.GetItemData());
+                            GameState.CurrentRun.Items.Add(pDraggedItem.GetItemData());
                         }
                         switch (pDraggedItem.GetItemType())
                         {
@@ -571,12 +571,12 @@ public class Inventory : ScreenBase
                                     active_index = 1;
                                 }
                                 pSelectedHero.ActiveItems[active_index] = null;
-                                GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[active_index] = null;
+                                GameState.CurrentRun.Heroes[pSelectedHero.SlotIndex].ActiveEquipment[active_index] = null;
                                 break;
                             case eItemTypes.Passive:
                                 int passive_index = (int)pDraggedItem.PassiveItem.GetPassiveType();
                                 pSelectedHero.PassiveItems[passive_index] = null;
-                                GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Accessories[passive_index] = null;
+                                GameState.CurrentRun.Heroes[pSelectedHero.SlotIndex].Accessories[passive_index] = null;
                                 break;
                             default:
                                 break;
@@ -608,11 +608,11 @@ public class Inventory : ScreenBase
         if (pDraggingFromBackpack == true)
         {
             items.Remove(pDraggedItem);
-            GameState.Inventory2.Items.Remove(pDraggedItem.GetItemData());
+            GameState.CurrentRun.Items.Remove(pDraggedItem.GetItemData());
             if (pSelectedHero.ActiveItems[aIndex] != null)
             {
                 items.Add(pSelectedHero.ActiveItems[aIndex]);
-                GameState.Inventory2.Items.Add(pSelectedHero.ActiveItems[aIndex].GetItemData());
+                GameState.CurrentRun.Items.Add(pSelectedHero.ActiveItems[aIndex].GetItemData());
             }
         }
         else
@@ -620,29 +620,29 @@ public class Inventory : ScreenBase
             if (pDraggedItem == pSelectedHero.ActiveItems[0])
             {
                 pSelectedHero.ActiveItems[0] = pSelectedHero.ActiveItems[1];
-                GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[0] = GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[1];
+                GameState.CurrentRun.Heroes[pSelectedHero.SlotIndex].ActiveEquipment[0] = GameState.CurrentRun.Heroes[pSelectedHero.SlotIndex].ActiveEquipment[1];
             }
             else
             {
                 pSelectedHero.ActiveItems[1] = pSelectedHero.ActiveItems[0];
-                GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[1] = GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[0];
+                GameState.CurrentRun.Heroes[pSelectedHero.SlotIndex].ActiveEquipment[1] = GameState.CurrentRun.Heroes[pSelectedHero.SlotIndex].ActiveEquipment[0];
             }
         }
         pSelectedHero.ActiveItems[aIndex] = pDraggedItem.ActiveItem;
-        GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Equipments2[aIndex] = pDraggedItem.ActiveItem.GetItemData();
+        GameState.CurrentRun.Heroes[pSelectedHero.SlotIndex].ActiveEquipment[aIndex] = pDraggedItem.ActiveItem.GetItemData();
     }
 
     private void _InventorySwapPassive(int aIndex)
     {
         items.Remove(pDraggedItem);
-        GameState.Inventory2.Items.Remove(pDraggedItem.GetItemData());
+        GameState.CurrentRun.Items.Remove(pDraggedItem.GetItemData());
         if (pSelectedHero.PassiveItems[aIndex] != null)
         {
             items.Add(pSelectedHero.PassiveItems[aIndex]);
-            GameState.Inventory2.Items.Add(pSelectedHero.PassiveItems[aIndex].GetItemData());
+            GameState.CurrentRun.Items.Add(pSelectedHero.PassiveItems[aIndex].GetItemData());
         }
         pSelectedHero.PassiveItems[aIndex] = pDraggedItem.PassiveItem;
-        GameState.Inventory2.Heroes[pSelectedHero.SlotIndex].Accessories[aIndex] = pDraggedItem.PassiveItem.GetPassiveData();
+        GameState.CurrentRun.Heroes[pSelectedHero.SlotIndex].Accessories[aIndex] = pDraggedItem.PassiveItem.GetPassiveData();
     }
 
     private void _HeroSelected(CharacterHero aHero)
@@ -817,17 +817,17 @@ public class Inventory : ScreenBase
 
         if (GameState.GetGameMode() == GameModes.Dungeon)
         {
-            for (int i = 0; i < (int)GameState.Inventory2.Region; i++)
+            for (int i = 0; i < (int)GameState.CurrentRun.Region; i++)
             {
                 Extensions.ComponentExtensions.Show(v_RoomOverviewMarkers[i]);
                 v_RoomOverviewMarkers[i].spriteId = v_RoomOverviewMarkers[i].GetSpriteIdByName("Rooms_RoomClear");
             }
-            tk2dSprite next_room_marker = v_RoomOverviewMarkers[(int)GameState.Inventory2.Region];
+            tk2dSprite next_room_marker = v_RoomOverviewMarkers[(int)GameState.CurrentRun.Region];
             next_room_marker.SetSprite("Rooms_RoomPresent_1");
             Extensions.ComponentExtensions.Show(next_room_marker);
             if (next_room_marker.GetComponent<Animation2D>() == null)
             {
-                v_RoomOverviewMarkers[(int)GameState.Inventory2.Region].gameObject.AddComponent("Animation2D");
+                v_RoomOverviewMarkers[(int)GameState.CurrentRun.Region].gameObject.AddComponent("Animation2D");
                 Animation2D anim = next_room_marker.GetComponent<Animation2D>();
                 anim.v_Frames = string.Empty;
                 anim.v_RunDuringPause = true;
@@ -835,7 +835,7 @@ public class Inventory : ScreenBase
                 anim.Play();
             }
         }
-        else if (GameState.Inventory2.Leader.GetQuestState() == NPC.NpcState.Finished)
+        else if (GameState.CurrentRun.Leader.GetQuestState() == NPC.NpcState.Finished)
         {
             for (int i = 0; i < v_RoomOverviewMarkers.Length; i++)
             {
@@ -984,8 +984,8 @@ public class Inventory : ScreenBase
         var secondIndex = character.SlotIndex;
         if (firstIndex != secondIndex)
         {
-            GameState.Inventory2.Heroes[secondIndex] = GameState.Inventory2.Heroes[firstIndex];
-            GameState.Inventory2.Heroes[firstIndex] = character.GetData();
+            GameState.CurrentRun.Heroes[secondIndex] = GameState.CurrentRun.Heroes[firstIndex];
+            GameState.CurrentRun.Heroes[firstIndex] = character.GetData();
 
             heroes[secondIndex] = pSelectedHero;
             heroes[firstIndex] = character;

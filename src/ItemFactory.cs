@@ -32,14 +32,14 @@ public static class ItemFactory
 
     public static void AddToInventory(ItemBase itemToAdd)
     {
-        GameState.Inventory2.Items.Add(itemToAdd);
+        GameState.CurrentRun.Items.Add(itemToAdd);
         if (itemToAdd.IsUnique())
         {
-            GameState.Inventory2.Steps++;
+            GameState.CurrentRun.Steps++;
         }
         else
         {
-            GameState.Inventory2.Rounds++;
+            GameState.CurrentRun.Rounds++;
         }
     }
 
@@ -61,7 +61,7 @@ public static class ItemFactory
             if (success)
             {
                 AddToInventory(RollActive(itemActiveType, ItemPool.None, itemActiveElement, isHolying, 1f, null));
-                items.Add(Item.InstantiateItemActive(ComponentExtensions.Last(GameState.Inventory2.Items).ActiveItemRef));
+                items.Add(Item.InstantiateItemActive(ComponentExtensions.Last(GameState.CurrentRun.Items).ActiveItemRef));
             }
             if (lootSource != LootScreen.LootSource.Dungeon && items.Count >= maxItemToAdd)
             {
@@ -73,7 +73,7 @@ public static class ItemFactory
             if (success)
             {    
                 AddToInventory(RollPassive(itemPassiveType, ItemPool.None, itemActiveElement, 1f, null));
-                items.Add(Item.InstantiateItemPassive(ComponentExtensions.Last(GameState.Inventory2.Items).PassiveItemRef));
+                items.Add(Item.InstantiateItemPassive(ComponentExtensions.Last(GameState.CurrentRun.Items).PassiveItemRef));
             }
             if (lootSource != LootScreen.LootSource.Dungeon && items.Count >= maxItemToAdd)
             {
@@ -319,50 +319,50 @@ public static class ItemFactory
     public static void InitializeShop()
     {
         GameBalance.Recalculate();
-        GameState.Inventory2.Trinkets = new List<ItemBase>();
-        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
-        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
-        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
-        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Phoenix, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
-        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Griffon, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
-        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Wyrm, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
-        GameState.Inventory2.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Leviathan, false, WeaponBonusMultiplier, GameState.Inventory2.Trinkets));
+        GameState.CurrentRun.Trinkets = new List<ItemBase>();
+        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
+        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
+        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
+        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Phoenix, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
+        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Griffon, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
+        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Wyrm, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
+        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Leviathan, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
 
         float magnitude = 0.3f;
         int[] distributionElement = new int[] { 52, 12, 12, 12, 12 };
-        GameState.Inventory2.Relics = new List<ItemBase>();
+        GameState.CurrentRun.Relics = new List<ItemBase>();
         List<ActiveItems.eItemActiveClasses> weaponActiveItemActiveClasses = ActiveItems.GetClassesOfType(eItemActiveTypes.Weapon);
         foreach (ActiveItems.eItemActiveClasses _itemActiveClass in weaponActiveItemActiveClasses)
         {
             bool isHolyWeapon = RandomSource.RollChance(magnitude);
             eElements randomElement = (eElements)RandomSource.WeightedChoice(distributionElement);
-            GameState.Inventory2.Relics.Add(CreateActive(_itemActiveClass, ItemPool.Shop, randomElement, isHolyWeapon, WeaponBonusMultiplier));
+            GameState.CurrentRun.Relics.Add(CreateActive(_itemActiveClass, ItemPool.Shop, randomElement, isHolyWeapon, WeaponBonusMultiplier));
         }
-        ComponentExtensions.Shuffle2<ItemBase>(GameState.Inventory2.Relics);
+        ComponentExtensions.Shuffle<ItemBase>(GameState.CurrentRun.Relics);
 
-        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Robe, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Breastplate, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Leather, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Hat, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Helmet, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.Inventory2.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Cap, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Robe, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Breastplate, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Leather, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Hat, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Helmet, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Cap, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
 
-        foreach (ItemBase itm in GameState.Inventory2.Trinkets)
+        foreach (ItemBase itm in GameState.CurrentRun.Trinkets)
         {
             itm.PossessionState = Item.eItemPossessionStates.OwnedByShop;
         }
-        foreach (ItemBase itm in GameState.Inventory2.Relics)
+        foreach (ItemBase itm in GameState.CurrentRun.Relics)
         {
             itm.PossessionState = Item.eItemPossessionStates.OwnedByShop;
         }
-        foreach (ItemBase itm in GameState.Inventory2.Items)
+        foreach (ItemBase itm in GameState.CurrentRun.Items)
         {
             itm.PossessionState = Item.eItemPossessionStates.OwnedByPlayer;
         }
 
-        foreach (HeroProfile classData in GameState.Inventory2.Heroes)
+        foreach (HeroProfile classData in GameState.CurrentRun.Heroes)
         {
-            foreach (ItemBase itm in classData.Equipments2)
+            foreach (ItemBase itm in classData.ActiveEquipment)
             {
                 if (itm != null)
                 {

@@ -10,7 +10,7 @@ public class LevelReachedAchievement : AchievementCondition
 
     public override bool MatchesLevelReached()
     {
-        if (GameState.Inventory2.Retreats >= _nbMaxHeroMerge)
+        if (GameState.CurrentRun.Retreats >= _nbMaxHeroMerge)
             return true;
 
         return false;

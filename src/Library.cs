@@ -79,7 +79,7 @@ public class Library : ScreenBase {
 	
         _SetupHeroes();
         // if the shop stock has not been created yet, create it
-		if(GameState.Inventory2.Trinkets == null)
+		if(GameState.CurrentRun.Trinkets == null)
             ItemFactory.InitializeShop();
 		
 		RefreshItems(false);
@@ -316,8 +316,8 @@ public class Library : ScreenBase {
 			
 		
 		// The stock is passed by ref, so OpenShop can replace the list held in
-		// GameState.Inventory2.
-		v_Shop.OpenShop(ref GameState.Inventory2.Trinkets, ScreenBase.GetLocalizedText(EnumKey.Shop_Library), "NPC_LibraryLibrarian_Idle_1");
+		// GameState.CurrentRun.
+		v_Shop.OpenShop(ref GameState.CurrentRun.Trinkets, ScreenBase.GetLocalizedText(EnumKey.Shop_Library), "NPC_LibraryLibrarian_Idle_1");
 		
 		ComponentExtensions.Hide(v_Container_InterfaceDecision);
 		ComponentExtensions.Hide(v_Container_InterfaceTalking);

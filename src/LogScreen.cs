@@ -37,14 +37,14 @@ public class LogScreen : MonoBehaviour {
     
     /// <summary>
     /// A true first flag always replaces the list, otherwise an existing list is kept; a true
-    /// second flag appends a new-battle entry numbered one past the battles in Inventory2.TurnLog.
+    /// second flag appends a new-battle entry numbered one past the battles in CurrentRun.TurnLog.
     /// </summary>
     public void ResetLog(bool DontMakeNewListIfNull, bool NewRoomRemoveSells) {
         if ((m_Log == null) || DontMakeNewListIfNull) {
             m_Log = new List<LogEntry>();
         }
         if (NewRoomRemoveSells) {
-            m_Log.Add(new NewBattleLogEntry(GameState.Inventory2.TurnLog.Count + 1));
+            m_Log.Add(new NewBattleLogEntry(GameState.CurrentRun.TurnLog.Count + 1));
         }
         v_Scrollbar.Initialize();
         UpdateView();

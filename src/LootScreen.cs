@@ -353,7 +353,7 @@ public class LootScreen : MonoBehaviour {
 				break;
 		}
 
-		GameState.Inventory2.AddHeroBonus(m_ExpReward);
+		GameState.CurrentRun.AddHeroBonus(m_ExpReward);
 
 		m_GoldReward = (ObscuredInt)0;
 		switch(reason) {
@@ -370,7 +370,7 @@ public class LootScreen : MonoBehaviour {
 				break;
 		}
 		m_GoldReward = (ObscuredInt)GameUtils.RoundToInt(GameBalance.GetBonusRate() * (int)m_GoldReward);
-		GameState.Inventory2.AddGold(m_GoldReward, false);
+		GameState.CurrentRun.AddGold(m_GoldReward, false);
 
 		// generate loot
 		m_Items = new List<Item>();
@@ -405,7 +405,7 @@ public class LootScreen : MonoBehaviour {
 			v_Textmeshs_Potions[i].SetText(t_PotionQuantities[i].ToString());
 			if(t_PotionQuantities[i] > 0) {
 				m_HasPotions = true;
-				GameState.Inventory2.AddPotions((ItemPotion.PotionSize)i, t_PotionQuantities[i]);
+				GameState.CurrentRun.AddPotions((ItemPotion.PotionSize)i, t_PotionQuantities[i]);
 			}
 		}
 	}
@@ -416,11 +416,11 @@ public class LootScreen : MonoBehaviour {
 
 		m_ExpReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.Scale * GameBalance.RollDamage());
 
-		GameState.Inventory2.AddHeroBonus(m_ExpReward);
+		GameState.CurrentRun.AddHeroBonus(m_ExpReward);
 
 		m_GoldReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.Range * GameBalance.GetBonusRate() * (int)GameBalance.MaxTime);
 
-		GameState.Inventory2.AddGold(m_GoldReward, false);
+		GameState.CurrentRun.AddGold(m_GoldReward, false);
 
 		// generate loot
 		m_Items = new List<Item>();

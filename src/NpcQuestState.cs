@@ -49,7 +49,7 @@ public class NpcQuestState
 			for (int i = 0; i < npcInfo.greetings.Count; i++)
 				dialogues.Add(i);
 
-			dialogues.Shuffle2();
+			dialogues.Shuffle();
 		}
 
 		return npcInfo.greetings[dialogues.PopLast()];
@@ -91,9 +91,9 @@ public class NpcQuestState
 			if (e.rollableDungeons[i] != extraExclude)
 			{
 				bool canAdd = true;
-				for (int j = 0; j < GameState.Inventory2.Quests.Count; j++)
+				for (int j = 0; j < GameState.CurrentRun.Quests.Count; j++)
 				{
-					if (GameState.Inventory2.Quests[j].Dungeon == e.rollableDungeons[i])
+					if (GameState.CurrentRun.Quests[j].Dungeon == e.rollableDungeons[i])
 					{
 						canAdd = false;
 						break;

@@ -173,9 +173,9 @@ public class Overland : ScreenBase
     private void Arrive()
     {
         mState = eOverlandStates.Arrived;
-        GameState.Inventory2.SetPendingEncounter(new DungeonSequence(GameState.Inventory2.Leader.GetQuestDungeon()));
-        GameState.Inventory2.Region = DialogSlot.Slot0;
-        GameState.Inventory2.Treasures.Add((TreasureData.eTreasureTypes)RandomSource.RangeInt(0, (int)TreasureData.eTreasureTypes.FAI + 1));
+        GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(GameState.CurrentRun.Leader.GetQuestDungeon()));
+        GameState.CurrentRun.Region = DialogSlot.Slot0;
+        GameState.CurrentRun.Treasures.Add((TreasureData.eTreasureTypes)RandomSource.RangeInt(0, (int)TreasureData.eTreasureTypes.FAI + 1));
         GameState.EnterNextRoom(this);
     }
 }

@@ -29,7 +29,7 @@ public class PopupQuestLog : Popup
 
     protected override void OnUpdated()
     {
-        if( GameState.Inventory2.Leader != null )
+        if( GameState.CurrentRun.Leader != null )
         {
             v_MarkerCurrent.SetVisible( m_Timers.CalculateToggled() );
         }
@@ -47,7 +47,7 @@ public class PopupQuestLog : Popup
     {
         GetComponent<TabView>().Initialize();
 
-        BattleStatistics statistics = new BattleStatistics( SaveData.Difficulty.Normal, GameState.Inventory2 );
+        BattleStatistics statistics = new BattleStatistics( SaveData.Difficulty.Normal, GameState.CurrentRun );
         UpdateQuestLog();
         UpdateHeroDisplays( statistics );
         UpdateStats( statistics );
@@ -62,8 +62,8 @@ public class PopupQuestLog : Popup
     private void UpdateQuestLog()
     {
         tk2dTextMesh display = v_Container_QuestLog.GetTextMesh( 0 );
-        display.text = this.ToDisplayText( EnumKey.GUI_GL_T_Campaign ) + " " + (1 + (int)GameState.Inventory2.CurrentCampaign).ToString() + " (";
-        v_Container_QuestLog.GetTextMesh( 0 ).text += this.ToDisplayText( (EnumKey)((int)EnumKey.Campaign_Difficulty_1 + (int)GameState.Inventory2.CurrentCampaign) );
+        display.text = this.ToDisplayText( EnumKey.GUI_GL_T_Campaign ) + " " + (1 + (int)GameState.CurrentRun.CurrentCampaign).ToString() + " (";
+        v_Container_QuestLog.GetTextMesh( 0 ).text += this.ToDisplayText( (EnumKey)((int)EnumKey.Campaign_Difficulty_1 + (int)GameState.CurrentRun.CurrentCampaign) );
         v_Container_QuestLog.GetTextMesh( 0 ).text += ")  " + GameUtils.QuoteChar + GameState.GetCurrentMapLocation().GetRecordData().pcsLabel + GameUtils.QuoteChar;
 
         v_Container_QuestLog.GetTextMesh( 0 ).Commit();
@@ -97,14 +97,14 @@ public class PopupQuestLog : Popup
             ShadowTextMesh.BakeNow( tQuestContainer.GetTextMesh( 1 ) );
             ShadowTextMesh.BakeNow( tQuestContainer.GetTextMesh( 2 ) );
 
-            if( i < GameState.Inventory2.Quests.Count )
+            if( i < GameState.CurrentRun.Quests.Count )
             {
-                NpcQuestRecord quest = GameState.Inventory2.Quests[i];
+                NpcQuestRecord quest = GameState.CurrentRun.Quests[i];
                 tQuestContainer.GetTextMesh( 1 ).SetText( DungeonRegistry.GetDungeonName( quest.Dungeon ) );
                 GameUtils.SetTruncatedText( tQuestContainer.GetTextMesh( 2 ), GameUtils.QuoteChar + quest.GetRecordData().pcsLabel + GameUtils.QuoteChar, 145 );
 
                 // Move marker to current quest
-                if( GameState.Inventory2.Leader != null && i == GameState.Inventory2.Quests.Count - 1 )
+                if( GameState.CurrentRun.Leader != null && i == GameState.CurrentRun.Quests.Count - 1 )
                 {
                     v_MarkerCurrent.SetLocalY( tQuestContainer.GetLocalPosition().y );
                 }

@@ -12,7 +12,7 @@ public class RaceAchievement : AchievementCondition
     {
         if (GameState.IsValid())
         {
-            foreach(HeroProfile hero in GameState.Inventory2.Heroes)
+            foreach(HeroProfile hero in GameState.CurrentRun.Heroes)
             {
                 if (hero.GetStats().Race != _race)
                     return false;

@@ -572,8 +572,8 @@ public class RoomTreasure : ScreenBase
 
     private void InitializeTreasureOutcome()
     {
-        TreasureData.eTreasureTypes treasureType = ComponentExtensions.First(GameState.Inventory2.Treasures);
-        GameState.Inventory2.Treasures.RemoveAt(0);
+        TreasureData.eTreasureTypes treasureType = ComponentExtensions.First(GameState.CurrentRun.Treasures);
+        GameState.CurrentRun.Treasures.RemoveAt(0);
 
         mTreasureInfo = TreasureData.GetRandomTreasure(treasureType);
         int[] difficulties = { 34, 33, 33 };
@@ -1093,25 +1093,25 @@ public class RoomTreasure : ScreenBase
 
     private void LootTreasureRoom()
     {
-        GameState.Inventory2.Victories += mFailedAttempts;
+        GameState.CurrentRun.Victories += mFailedAttempts;
 
         switch (mOutCome)
         {
             case eTreasureRoomOutcomes.Succeeded:
                 {
-                    GameState.Inventory2.Deaths++;
+                    GameState.CurrentRun.Deaths++;
                 }
                 break;
 
             case eTreasureRoomOutcomes.Destroyed:
                 {
-                    GameState.Inventory2.Escapes++;
+                    GameState.CurrentRun.Escapes++;
                 }
                 break;
 
             case eTreasureRoomOutcomes.Ignored:
                 {
-                    GameState.Inventory2.Restores++;
+                    GameState.CurrentRun.Restores++;
                 }
                 break;
         }

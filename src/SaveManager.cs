@@ -435,17 +435,17 @@ public static class SaveManager
     }
     private static void WriteStatsData()
     {
-        GameState.Inventory2.SaveSummary(SaveManager.writer);
+        GameState.CurrentRun.SaveSummary(SaveManager.writer);
     }
     private static void WriteRecordsData()
     {
         SaveManager.writer.Write((Enum)ScreenBase.CurrentScene);
-        GameState.Inventory2.Save(SaveManager.writer);
+        GameState.CurrentRun.Save(SaveManager.writer);
     }
     private static void WriteCheckpointData()
     {
         RandomSource.ExportSamples(SaveManager.writer);
-        GameState.Inventory2.SaveCounters(SaveManager.writer);
+        GameState.CurrentRun.SaveCounters(SaveManager.writer);
         ScreenBase.current.OnScreenMessage(SaveManager.writer);
     }
     public static bool LoadGameState()
@@ -479,8 +479,8 @@ public static class SaveManager
         {
             SaveManager.reader.ReadInt();
         }
-        GameState.Inventory2 = new SaveData();
-        GameState.Inventory2.ReadSummary(SaveManager.reader);
+        GameState.CurrentRun = new SaveData();
+        GameState.CurrentRun.ReadSummary(SaveManager.reader);
         return true;
     }
     private static bool ReadRecordsData()
@@ -490,7 +490,7 @@ public static class SaveManager
             return false;
         }
         SaveManager.currentScene = SaveManager.reader.ReadEnum<eScenes>();
-        GameState.Inventory2.Load(SaveManager.reader);
+        GameState.CurrentRun.Load(SaveManager.reader);
         return true;
     }
     private static bool ReadCheckpointData()
@@ -500,7 +500,7 @@ public static class SaveManager
             return false;
         }
         RandomSource.LoadSamples(SaveManager.reader);
-        GameState.Inventory2.LoadCounters(SaveManager.reader);
+        GameState.CurrentRun.LoadCounters(SaveManager.reader);
         return true;
     }
     private delegate void WriteCallback();

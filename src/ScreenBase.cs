@@ -341,10 +341,10 @@ public abstract class ScreenBase : MonoBehaviour
             items = new List<Item>();
         }
 
-        for (int i = 0; i < GameState.Inventory2.Items.Count; i++)
+        for (int i = 0; i < GameState.CurrentRun.Items.Count; i++)
         {
             bool add = true;
-            var dataItem = GameState.Inventory2.Items[i];
+            var dataItem = GameState.CurrentRun.Items[i];
 
             if (onlyBackpack)
             {
@@ -360,25 +360,25 @@ public abstract class ScreenBase : MonoBehaviour
 
             if (add)
             {
-                switch (GameState.Inventory2.Items[i].ItemType)
+                switch (GameState.CurrentRun.Items[i].ItemType)
                 {
                     case eItemTypes.Active2:
                         {
-                            items.Add(Item.InstantiateItemActive(GameState.Inventory2.Items[i].ActiveItemRef));
+                            items.Add(Item.InstantiateItemActive(GameState.CurrentRun.Items[i].ActiveItemRef));
                             items.Last().GetComponentInChildren<tk2dButton>().ButtonDownEvent += OnItemButtonDown;
                             break;
                         }
                     case eItemTypes.Passive:
                         {
                             items.Add(PrefabManager.Spawn(v_PrefabManager.v_Prefab_ItemPassive).GetComponent<ItemPassive>());
-                            items.Last().UpdateVisuals(GameState.Inventory2.Items[i]);
+                            items.Last().UpdateVisuals(GameState.CurrentRun.Items[i]);
                             items.Last().GetComponentInChildren<tk2dButton>().ButtonDownEvent += OnItemButtonDown;
                             break;
                         }
                     case eItemTypes.Potion:
                         {
                             items.Add(PrefabManager.Spawn(v_PrefabManager.v_Prefab_ItemPotion).GetComponent<ItemPotion>());
-                            items.Last().UpdateVisuals(GameState.Inventory2.Items[i]);
+                            items.Last().UpdateVisuals(GameState.CurrentRun.Items[i]);
                             items.Last().GetComponentInChildren<tk2dButton>().ButtonDownEvent += OnItemButtonDown;
                             break;
                         }
@@ -425,7 +425,7 @@ public abstract class ScreenBase : MonoBehaviour
         // completely remove?
         if (aList.Contains(removeDataReference))
         {
-            GameState.Inventory2.Items.Remove(removeDataReference.GetItemData());
+            GameState.CurrentRun.Items.Remove(removeDataReference.GetItemData());
             aList.Remove(removeDataReference);
         }
         // no...? only unequip it from hero
@@ -438,7 +438,7 @@ public abstract class ScreenBase : MonoBehaviour
                     if (heroes[i].ActiveItems[ii] == removeDataReference)
                     {
                         heroes[i].ActiveItems[ii] = null;
-                        GameState.Inventory2.Heroes[i].Equipments2[ii] = null;
+                        GameState.CurrentRun.Heroes[i].ActiveEquipment[ii] = null;
                     }
                 }
 
@@ -447,7 +447,7 @@ public abstract class ScreenBase : MonoBehaviour
                     if (heroes[i].PassiveItems[iii] == removeDataReference)
                     {
                         heroes[i].PassiveItems[iii] = null;
-                        GameState.Inventory2.Heroes[i].Accessories[iii] = null;
+                        GameState.CurrentRun.Heroes[i].Accessories[iii] = null;
                     }
                 }
             }

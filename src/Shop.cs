@@ -317,14 +317,14 @@ public class Shop : MonoBehaviour
 		}
 
 		// Gold
-		v_Textmesh_GoldCurrent.SetText(GameUtils.FormatThousands(GameState.Inventory2.GetGold()));
+		v_Textmesh_GoldCurrent.SetText(GameUtils.FormatThousands(GameState.CurrentRun.GetGold()));
 		
 		// Backpack Count
 		v_ShopStockCount.SetText(ComponentExtensions.ToDisplayText(this, EnumKey.Shop_StockedItems) +": " + p_ShopStock.Count);
-		// Builds two lines, such as the label followed by "5/8", from the item count in Inventory2
+		// Builds two lines, such as the label followed by "5/8", from the item count in CurrentRun
 		// and the maximum backpack size.
 		v_BackpackCount.text = ComponentExtensions.ToDisplayText(this, EnumKey.Shop_Backpack);
-		v_BackpackCount.text += ":\n" + GameState.Inventory2.Items.Count + "/" + GameState.GetBackpackCapacity();
+		v_BackpackCount.text += ":\n" + GameState.CurrentRun.Items.Count + "/" + GameState.GetBackpackCapacity();
 		if(GameState.HasBackpackSpace())
 		{v_BackpackCount.color = p_StandardTextColor;}
 		else
@@ -392,7 +392,7 @@ public class Shop : MonoBehaviour
 			// disables the button and turns the price red.
 			if(IsItemFromShop())
 			{
-				if(GameState.Inventory2.GetGold() >= (int)p_CurrentlySelectedItem.CalculateValue())
+				if(GameState.CurrentRun.GetGold() >= (int)p_CurrentlySelectedItem.CalculateValue())
 				{
 				ComponentExtensions.SetEnabled(v_ButtonBuySell, true, true);
 				v_Textmesh_GoldItem.SetColor(Color.white);
@@ -454,7 +454,7 @@ public class Shop : MonoBehaviour
 		int itemCost = (int)p_CurrentlySelectedItem.CalculateValue();
 		
 		// Buy
-		GameState.Inventory2.AddGold(itemCost, true);
+		GameState.CurrentRun.AddGold(itemCost, true);
 		// Receive the Item
 		p_ShopItemsData.Add(p_CurrentlySelectedItem.GetItemData());
 		p_ShopStock.Add(p_CurrentlySelectedItem);
@@ -484,12 +484,12 @@ public class Shop : MonoBehaviour
 		{return;}
 
 		int itemCost = (int)p_CurrentlySelectedItem.CalculateValue();
-		if(GameState.Inventory2.GetGold() < itemCost)
+		if(GameState.CurrentRun.GetGold() < itemCost)
 		{return;}
 
 		// Sell
-		GameState.Inventory2.SpendGold(itemCost);
-		GameState.Inventory2.Items.Add(p_CurrentlySelectedItem.GetItemData());
+		GameState.CurrentRun.SpendGold(itemCost);
+		GameState.CurrentRun.Items.Add(p_CurrentlySelectedItem.GetItemData());
 		p_ScreenBase.items.Add(p_CurrentlySelectedItem);
 		
 		// Needs correct data to be visualized and is_shop state needs to be reverted
@@ -497,7 +497,7 @@ public class Shop : MonoBehaviour
 		{
 			// The counter rises only when the item's state is still OwnedByShop, so an item the
 			// player sold earlier does not count again when it is taken back.
-			GameState.Inventory2.Turns++;
+			GameState.CurrentRun.Turns++;
 			p_CurrentlySelectedItem.GetItemData().PossessionState = Item.eItemPossessionStates.JustBoughtFromShop;
 		}
 

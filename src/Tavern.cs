@@ -181,7 +181,7 @@ public class Tavern : ScreenBase
 
     private void DoStuffAtStartUpCrossOver()
     {
-        if (Application.isEditor && GameState.Inventory2 == null)
+        if (Application.isEditor && GameState.CurrentRun == null)
         {
             GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
         }
@@ -522,7 +522,7 @@ public class Tavern : ScreenBase
                 }
             }
 
-            Extensions.ComponentExtensions.Shuffle2<GameEnums.eHeroesClasses>(availableHerClasses);
+            Extensions.ComponentExtensions.Shuffle<GameEnums.eHeroesClasses>(availableHerClasses);
 
             for (int i = 0; i < indicesHeroesToHire.Length; i++)
             {
@@ -610,11 +610,11 @@ public class Tavern : ScreenBase
             return ret;
         });
 
-        GameState.Inventory2.Heroes.Clear();
+        GameState.CurrentRun.Heroes.Clear();
 
         for (int i = 0; i < m_HeroesToHire.Count; i++)
         {
-            GameState.Inventory2.Heroes.Add(m_HeroesToHire[i].GetData());
+            GameState.CurrentRun.Heroes.Add(m_HeroesToHire[i].GetData());
         }
 
         m_BehaviorsHeroesToChangeWaitingAssignment.Clear();
@@ -675,7 +675,7 @@ public class Tavern : ScreenBase
             m_BehaviorHeroesEverything.Add(m_BehaviorTavernHeroes[i]);
         }
 
-        Extensions.ComponentExtensions.Shuffle2<BehaviorTavernHero>(m_BehaviorHeroesEverything);
+        Extensions.ComponentExtensions.Shuffle<BehaviorTavernHero>(m_BehaviorHeroesEverything);
     }
 
     private void SweepAwayRemainingMusicBandAndBarkeepers()
@@ -718,7 +718,7 @@ public class Tavern : ScreenBase
 
         // Configure rerolling heroes display
 
-        if (GameState.Inventory2.Heroes.Count < 3)
+        if (GameState.CurrentRun.Heroes.Count < 3)
         {
             Extensions.ComponentExtensions.Show(v_Container_Reroll);
             Extensions.ComponentExtensions.Hide(v_Button_Start);
@@ -779,8 +779,8 @@ public class Tavern : ScreenBase
         Extensions.ComponentExtensions.Show(v_Container_InterfaceDecision);
         Extensions.ComponentExtensions.Hide(v_Container_InterfaceHeroSelection);
 
-        v_Textmesh_Gold.SetText(GameUtils.FormatThousands(GameState.Inventory2.GetGold()));
-        v_Textmesh_DrinkCount.SetText(GetLocalizedText(EnumKey.Graveyard_Stat_Drinks) + ":\n" + GameUtils.FormatThousands(GameState.Inventory2.SumScores()));
+        v_Textmesh_Gold.SetText(GameUtils.FormatThousands(GameState.CurrentRun.GetGold()));
+        v_Textmesh_DrinkCount.SetText(GetLocalizedText(EnumKey.Graveyard_Stat_Drinks) + ":\n" + GameUtils.FormatThousands(GameState.CurrentRun.SumScores()));
 
         // Interface
         for (int i = 0; i < 4; i++)
@@ -788,7 +788,7 @@ public class Tavern : ScreenBase
             Extensions.ComponentExtensions.SetText(v_Container_InterfaceDecision.GetButton(i), GetLocalizedText((EnumKey)(173 + i)) + "\n   ||" + GetDrinkPrice(i).ToString());
 
             // Available gold has higher/equal value than the costs
-            if (GameState.Inventory2.GetGold() >= GetDrinkPrice(i))
+            if (GameState.CurrentRun.GetGold() >= GetDrinkPrice(i))
             {
                 Extensions.ComponentExtensions.SetColor(v_Container_InterfaceDecision.GetButton(i), GameUtils.PaleYellow);
                 Extensions.ComponentExtensions.SetEnabled(v_Container_InterfaceDecision.GetButton(i), true, true);
@@ -817,10 +817,10 @@ public class Tavern : ScreenBase
     {
         int price = GetDrinkPrice(index);
 
-        if (GameState.Inventory2.GetGold() >= price)
+        if (GameState.CurrentRun.GetGold() >= price)
         {
-            GameState.Inventory2.SpendGold(price);
-            GameState.Inventory2.Scores[index]++;
+            GameState.CurrentRun.SpendGold(price);
+            GameState.CurrentRun.Scores[index]++;
             SaveManager.SaveRecords();
             BattleLog.UpdateAchievements();
 
@@ -855,7 +855,7 @@ public class Tavern : ScreenBase
                 m_IndexesOfBarkeeperSentences.Add(i);
             }
 
-            Extensions.ComponentExtensions.Shuffle2<int>(m_IndexesOfBarkeeperSentences);
+            Extensions.ComponentExtensions.Shuffle<int>(m_IndexesOfBarkeeperSentences);
         }
 
         m_KeeperSpeechBubble.ShowText(GetLocalizedText((EnumKey)(177 + Extensions.ComponentExtensions.PopLast<int>(m_IndexesOfBarkeeperSentences))), 2.5f, 0f);
@@ -880,7 +880,7 @@ public class Tavern : ScreenBase
                 m_IndexesOfBandSentences.Add(i);
             }
 
-            Extensions.ComponentExtensions.Shuffle2<int>(m_IndexesOfBandSentences);
+            Extensions.ComponentExtensions.Shuffle<int>(m_IndexesOfBandSentences);
         }
 
         v_SpeechBubbleBand.ShowText(GetLocalizedText((EnumKey)(179 + Extensions.ComponentExtensions.PopLast<int>(m_IndexesOfBandSentences))), 2.5f, 0f);
@@ -929,10 +929,10 @@ public class Tavern : ScreenBase
 
     private void DisplayInfoWhenHeroIsSelected(CharacterHero hero)
     {
-        if (!GameState.Inventory2.Heroes.Contains(hero.GetData()) && !m_HeroesToHire.Contains(hero))
+        if (!GameState.CurrentRun.Heroes.Contains(hero.GetData()) && !m_HeroesToHire.Contains(hero))
         {
             Extensions.ComponentExtensions.SetText(v_Button_Popup_Hire, GetLocalizedText(EnumKey.Tavern_Button_Hire));
-            Extensions.ComponentExtensions.SetEnabled(v_Button_Popup_Hire, (GameState.Inventory2.Heroes.Count < 3), true);
+            Extensions.ComponentExtensions.SetEnabled(v_Button_Popup_Hire, (GameState.CurrentRun.Heroes.Count < 3), true);
         }
         else
         {
@@ -965,7 +965,7 @@ public class Tavern : ScreenBase
 
         for (int i = 0; i < v_Popup_Textmeshs_Attributes.Length; i++)
         {
-            if (hero.IsAlive2())
+            if (hero.IsShapeshifter())
             {
                 v_Popup_Textmeshs_Attributes[i].text = "?";
                 v_Popup_Gauges_Attributes[i].SetValue(0);
@@ -1023,7 +1023,7 @@ public class Tavern : ScreenBase
 
     public void EventPopupHire()
     {
-        if (GameState.Inventory2.Heroes.Count < 3 && !GameState.Inventory2.Heroes.Contains(m_CurrentlySelectedHero.GetData()) && !m_HeroesToHire.Contains(m_CurrentlySelectedHero))
+        if (GameState.CurrentRun.Heroes.Count < 3 && !GameState.CurrentRun.Heroes.Contains(m_CurrentlySelectedHero.GetData()) && !m_HeroesToHire.Contains(m_CurrentlySelectedHero))
         {
             m_HeroesToHire.Add(m_CurrentlySelectedHero);
         }

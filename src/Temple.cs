@@ -303,7 +303,7 @@ public class Temple : ScreenBase {
 				v_ReviveCosts[lCount].SetText(GameUtils.FormatThousands(lCost));
 				// Uses >=, so having exactly the price is enough; a red label marks a revive the
 				// player can't afford.
-				if (GameState.Inventory2.GetGold() >= lCost) {
+				if (GameState.CurrentRun.GetGold() >= lCost) {
 					v_ReviveCosts[lCount].SetColor(Color.white);
 
 					v_ButtonsRevive[lCount].SetEnabled(true, true);
@@ -320,7 +320,7 @@ public class Temple : ScreenBase {
 		ChangeState();
 		v_Container_InterfaceRevive.Show();
 
-		v_Textmesh_Gold.SetText(GameUtils.FormatThousands(GameState.Inventory2.GetGold()));
+		v_Textmesh_Gold.SetText(GameUtils.FormatThousands(GameState.CurrentRun.GetGold()));
 	}
 
 	/// <summary>
@@ -332,11 +332,11 @@ public class Temple : ScreenBase {
 		ChangeState();
 		v_Container_InterfacePotionShop.Show();
 
-		v_PotionShop_Gold.SetText(GameUtils.FormatThousands(GameState.Inventory2.GetGold()));
+		v_PotionShop_Gold.SetText(GameUtils.FormatThousands(GameState.CurrentRun.GetGold()));
 
 
-		v_PotionShop_CountSmall.SetText(GameState.Inventory2.GetPotionCount(ItemPotion.PotionSize.Small).ToString() + " x");
-		v_PotionShop_CountBig.SetText(GameState.Inventory2.GetPotionCount(ItemPotion.PotionSize.Big).ToString() + " x");
+		v_PotionShop_CountSmall.SetText(GameState.CurrentRun.GetPotionCount(ItemPotion.PotionSize.Small).ToString() + " x");
+		v_PotionShop_CountBig.SetText(GameState.CurrentRun.GetPotionCount(ItemPotion.PotionSize.Big).ToString() + " x");
 
 		v_PotionShop_NameSmall.SetText(GetLocalizedText(EnumKey.Potion_Name_Small));
 		v_PotionShop_NameBig.SetText(GetLocalizedText(EnumKey.Potion_Name_Big));
@@ -346,7 +346,7 @@ public class Temple : ScreenBase {
 		v_PotionShop_CostBig.SetText(GameUtils.FormatThousands(GameBalance.GetPotionAmount(ItemPotion.PotionSize.Big)));
 
 		//small
-		if (GameState.Inventory2.GetGold() >= GameBalance.GetPotionAmount(ItemPotion.PotionSize.Small)) {
+		if (GameState.CurrentRun.GetGold() >= GameBalance.GetPotionAmount(ItemPotion.PotionSize.Small)) {
 			v_PotionShop_CostSmall.SetColor(Color.white);
 
 			v_PotionShop_ButtonSmall.SetEnabled(true, true);
@@ -358,7 +358,7 @@ public class Temple : ScreenBase {
 		}
 
 		//big
-		if (GameState.Inventory2.GetGold() >= GameBalance.GetPotionAmount(ItemPotion.PotionSize.Big)) {
+		if (GameState.CurrentRun.GetGold() >= GameBalance.GetPotionAmount(ItemPotion.PotionSize.Big)) {
 			v_PotionShop_CostBig.SetColor(Color.white);
 
 			v_PotionShop_ButtonBig.SetEnabled(true, true);
@@ -379,9 +379,9 @@ public class Temple : ScreenBase {
 		//test if enough gold is there
 		int lPrice = GameBalance.GetPotionAmount(p_potion);
 
-		if (GameState.Inventory2.GetGold() >= lPrice) {
-			GameState.Inventory2.SpendGold(lPrice);
-			GameState.Inventory2.AddPotions(p_potion, 1);
+		if (GameState.CurrentRun.GetGold() >= lPrice) {
+			GameState.CurrentRun.SpendGold(lPrice);
+			GameState.CurrentRun.AddPotions(p_potion, 1);
 
 			SaveManager.SaveRecords();
 
@@ -566,9 +566,9 @@ public class Temple : ScreenBase {
 		if (lChar != null) {
 			int lReviveCost = GameBalance.GetHeroPower(lChar);
 
-			if (GameState.Inventory2.GetGold() >= lReviveCost) {
-				GameState.Inventory2.SpendGold(lReviveCost);
-				GameState.Inventory2.Recruits++;
+			if (GameState.CurrentRun.GetGold() >= lReviveCost) {
+				GameState.CurrentRun.SpendGold(lReviveCost);
+				GameState.CurrentRun.Recruits++;
 				// Health is restored and stats are saved before the effect plays, so the revive
 				// counts even if the screen is left mid-animation.
 				lChar.ResetHealth();

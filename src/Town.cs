@@ -48,7 +48,7 @@ public class Town : ScreenBase
             hero.AddAnimationBehavior();
         }
         RefreshItems(false);
-        if (GameState.Inventory2.Relics == null)
+        if (GameState.CurrentRun.Relics == null)
         {
             ItemFactory.InitializeShop();
         }
@@ -73,13 +73,13 @@ public class Town : ScreenBase
     // the quest giver's lines of the run's campaign (and those before) are all taken
     private static bool HasFinishedCampaign()
     {
-        return NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernQuestGiver).HasFinishedCampaign(GameState.Inventory2.CurrentCampaign);
+        return NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernQuestGiver).HasFinishedCampaign(GameState.CurrentRun.CurrentCampaign);
     }
 
     // while the party follows no quest, the quest giver offers the campaign's next one
     private static bool IsQuestOffered()
     {
-        return GameState.Inventory2.Leader == null && !HasFinishedCampaign();
+        return GameState.CurrentRun.Leader == null && !HasFinishedCampaign();
     }
 
     public void EventButtonTavern()
@@ -104,7 +104,7 @@ public class Town : ScreenBase
 
     public void EventButtonBlacksmith()
     {
-        v_Shop.OpenShop(ref GameState.Inventory2.Relics, GetLocalizedText(EnumKey.Shop_Blacksmith), "NPC_TownBlacksmith_Idle_1");
+        v_Shop.OpenShop(ref GameState.CurrentRun.Relics, GetLocalizedText(EnumKey.Shop_Blacksmith), "NPC_TownBlacksmith_Idle_1");
     }
 
     protected override void EventSelectItem(Item item)
@@ -149,7 +149,7 @@ public class Town : ScreenBase
     public void EventButtonLeave()
     {
         v_Popup_Leave.Open();
-        if (GameState.Inventory2.Leader != null)
+        if (GameState.CurrentRun.Leader != null)
         {
             SetLeaveMessage(EnumKey.Town_PopupLeave_ToDestination, true, false);
         }
@@ -178,7 +178,7 @@ public class Town : ScreenBase
     // to the inventory, from where the party sets out; the game finished, the end is asked for
     public void EventButtonPopupGo()
     {
-        if (GameState.Inventory2.Leader != null)
+        if (GameState.CurrentRun.Leader != null)
         {
             v_Popup_Leave.Close();
             FadeToScene(eScenes.eSceneInventory, false, Fading.eFadingColors.Black, 0f);

@@ -111,7 +111,7 @@ namespace Extensions {
 			return true;
 		}
 		
-		public static void Shuffle2<T>(this IList<T> list) {  
+		public static void Shuffle<T>(this IList<T> list) {  
 			int n = list.Count;  
 			while (n > 1) {  
 				n--;  
@@ -123,7 +123,7 @@ namespace Extensions {
 			}  
 		}
 
-		public static void Shuffle<T>(this IList<T> list) {  
+		public static void ShuffleDirect<T>(this IList<T> list) {  
 			int n = list.Count;  
 			while (n > 1) {  
 				n--;  
@@ -145,7 +145,7 @@ namespace Extensions {
 					list.Add(i);
 				}
 				
-				list.Shuffle2();
+				list.Shuffle();
 			}
 		}
 

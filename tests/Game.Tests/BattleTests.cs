@@ -17,14 +17,14 @@ public class BattleTests
 		SaveManager.Initialize();
 		GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
 		foreach (GameEnums.eHeroesClasses heroClass in classes)
-			GameState.Inventory2.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
-		foreach (HeroProfile hero in GameState.Inventory2.Heroes)
+			GameState.CurrentRun.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
+		foreach (HeroProfile hero in GameState.CurrentRun.Heroes)
 		{
 			hero.Level = nearlyDead ? 1 : -1;
-			hero.Equipments2[0] = praying ? ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Prayer_Mercy) : null;
+			hero.ActiveEquipment[0] = praying ? ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Prayer_Mercy) : null;
 		}
-		GameState.Inventory2.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.AncientTemple));
-		GameState.Inventory2.Region = DialogSlot.Slot0;
+		GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.AncientTemple));
+		GameState.CurrentRun.Region = DialogSlot.Slot0;
 		if (dataPath == null)
 			return;
 		ScreenBase.CurrentScene = eScenes.eSceneInventory;
@@ -249,7 +249,7 @@ public class BattleTests
 		SaveDungeonRun(null, false, false, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Barbarian);
 		var heroes = new List<CharacterHero>();
 		for (int i = 0; i < 3; i++)
-			heroes.Add(GameState.SpawnHero(GameState.Inventory2.Heroes[i], i, true));
+			heroes.Add(GameState.SpawnHero(GameState.CurrentRun.Heroes[i], i, true));
 		var id = FindMonster(m => m.Skills.Count > 0);
 		var enemies = new List<CharacterEnemy> { Enemy(id), Enemy(id), Enemy(id) };
 		var tracker = new EnemyTargetTracker();

@@ -25,28 +25,28 @@ public class InventoryTests
 		GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
 		GameBalance.Recalculate();
 		foreach (var heroClass in new[] { GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Rogue, GameEnums.eHeroesClasses.Bard })
-			GameState.Inventory2.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
-		foreach (HeroProfile hero in GameState.Inventory2.Heroes)
+			GameState.CurrentRun.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
+		foreach (HeroProfile hero in GameState.CurrentRun.Heroes)
 			hero.Defense = 60;                                  // LIF: health for many failed locks
-		GameState.Inventory2.Heroes[0].Level = dungeon ? -1 : 20;
-		GameState.Inventory2.Heroes[0].Experience = 2;
-		GameState.Inventory2.Heroes[0].Speed = 0;               // STR
-		GameState.Inventory2.Heroes[1].Speed = 60;
+		GameState.CurrentRun.Heroes[0].Level = dungeon ? -1 : 20;
+		GameState.CurrentRun.Heroes[0].Experience = 2;
+		GameState.CurrentRun.Heroes[0].Speed = 0;               // STR
+		GameState.CurrentRun.Heroes[1].Speed = 60;
 		if (nearlyDead)
-			foreach (HeroProfile hero in GameState.Inventory2.Heroes)
+			foreach (HeroProfile hero in GameState.CurrentRun.Heroes)
 				hero.Level = 1;
 		foreach (var item in dungeon ? new PassiveItems.eItemPassiveClasses[0] : new[] { PassiveItems.eItemPassiveClasses.Body_Leather, PassiveItems.eItemPassiveClasses.Head_Cap, PassiveItems.eItemPassiveClasses.Trinket_Ring })
 			ItemFactory.AddToInventory(ItemFactory.CreatePassive(item));
 		if (dungeon)
 		{
-			GameState.Inventory2.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.GoblinOutpost));
-			GameState.Inventory2.Region = DialogSlot.Slot0;
-			GameState.Inventory2.Treasures.AddRange(Enumerable.Repeat(TreasureData.eTreasureTypes.STR, 3));
+			GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.GoblinOutpost));
+			GameState.CurrentRun.Region = DialogSlot.Slot0;
+			GameState.CurrentRun.Treasures.AddRange(Enumerable.Repeat(TreasureData.eTreasureTypes.STR, 3));
 		}
 		else
 		{
 			ItemFactory.AddToInventory(ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Weapon_Sword));
-			GameState.Inventory2.AddPotions(ItemPotion.PotionSize.Small, 2);
+			GameState.CurrentRun.AddPotions(ItemPotion.PotionSize.Small, 2);
 			GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
 		}
 		ScreenBase.CurrentScene = scene;

@@ -17,7 +17,7 @@ public class ProgressTests
 		SaveManager.Initialize();
 		GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
 		for (int i = 0; i < 3; i++)
-			GameState.Inventory2.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(GameEnums.eHeroesClasses.Barbarian)));
+			GameState.CurrentRun.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(GameEnums.eHeroesClasses.Barbarian)));
 		GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
 		ScreenBase.CurrentScene = eScenes.eSceneInventory;
 		SaveManager.SaveStats();
@@ -56,7 +56,7 @@ public class ProgressTests
 		var output = new StringWriter();
 		var session = ToOverland(output);
 		string screen;
-		int goldBefore = GameState.Inventory2.GetGold();
+		int goldBefore = GameState.CurrentRun.GetGold();
 
 		// the event comes along the way and its speaker talks; after the lines the answers are offered
 		screen = Screen(session, "wait 5;press EventTalkAdvance;press EventTalkAdvance");
@@ -66,9 +66,9 @@ public class ProgressTests
 
 		// the answer's lines, then its loot: gold rises
 		screen = Screen(session, "click v_ButtonsOptions_" + loot + ";press EventTalkAdvance;press EventTalkAdvance;wait 1;show");
-		Assert.True(GameState.Inventory2.GetGold() > goldBefore, screen);
+		Assert.True(GameState.CurrentRun.GetGold() > goldBefore, screen);
 		Assert.True(BattleLog.GetAchievement(2).IsActive());     // any overland event
-		Assert.Single(GameState.Inventory2.Items);               // the answer's drop
+		Assert.Single(GameState.CurrentRun.Items);               // the answer's drop
 		CloseAchievements(session, screen);
 
 		// the loot screen goes, the party walks on and enters the first room of its quest's dungeon
@@ -123,8 +123,8 @@ public class ProgressTests
 		SaveRunWithQuest();
 		SaveManager.DeleteTownFile();
 		SaveManager.LoadGameState();
-		GameState.Inventory2.AddGold(1234, false);
-		HeroProfile fallen = GameState.Inventory2.Heroes[0];      // fallen as SaveData.RecordBattleResult records it
+		GameState.CurrentRun.AddGold(1234, false);
+		HeroProfile fallen = GameState.CurrentRun.Heroes[0];      // fallen as SaveData.RecordBattleResult records it
 		fallen.Rebirths = 1;
 		fallen.Dungeon = DungeonRegistry.eDungeons.GoblinOutpost;
 		fallen.Element = MonsterDatabase.MonsterId.GoblinOutpost_SpearGob;
@@ -175,8 +175,8 @@ public class ProgressTests
 		BattleLog.UpdateAchievements();
 		Assert.True(BattleLog.GetAchievement(53).IsActive());                    // renaming in the tavern
 
-		GameState.Inventory2.Retreats = 2;
-		BattleLog.RecordRun(SaveData.Difficulty.Easy, GameState.Inventory2);
+		GameState.CurrentRun.Retreats = 2;
+		BattleLog.RecordRun(SaveData.Difficulty.Easy, GameState.CurrentRun);
 		Assert.True(BattleLog.GetAchievement(10).IsActive());                    // LevelAchievement at the run's end
 
 		// HeroLevelAchievement, checked on the inventory's heroes: a hero's level counts, not its health

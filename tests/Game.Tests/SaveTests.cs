@@ -45,16 +45,16 @@ public class SaveTests
 	{
 		GameState.CreateSaveData(SaveData.eCampaigns.Campaign2);
 		foreach (var heroClass in new[] { GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Bard, GameEnums.eHeroesClasses.Rogue })
-			GameState.Inventory2.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
-		GameState.Inventory2.Heroes[1].SetCustomName("Lute");
-		GameState.Inventory2.Heroes[0].Equipments2[0] = ItemFactory.CreateFullActive(ActiveItems.eItemActiveClasses.Weapon_Axe);
-		GameState.Inventory2.AddGold(250);
-		GameState.Inventory2.AddPotions(ItemPotion.PotionSize.Big, 2);
+			GameState.CurrentRun.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
+		GameState.CurrentRun.Heroes[1].SetCustomName("Lute");
+		GameState.CurrentRun.Heroes[0].ActiveEquipment[0] = ItemFactory.CreateFullActive(ActiveItems.eItemActiveClasses.Weapon_Axe);
+		GameState.CurrentRun.AddGold(250);
+		GameState.CurrentRun.AddPotions(ItemPotion.PotionSize.Big, 2);
 		ItemFactory.AddToInventory(ItemFactory.CreateFullPassive(PassiveItems.eItemPassiveClasses.Body_Robe));
 		ItemFactory.InitializeShop();
-		GameState.Inventory2.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.GoblinOutpost));
-		GameState.Inventory2.Region = DialogSlot.Slot2;
-		GameState.Inventory2.TurnLog = new System.Collections.Generic.List<int> { 4, 7 };      // in the checkpoint
+		GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.GoblinOutpost));
+		GameState.CurrentRun.Region = DialogSlot.Slot2;
+		GameState.CurrentRun.TurnLog = new System.Collections.Generic.List<int> { 4, 7 };      // in the checkpoint
 		ScreenBase.CurrentScene = eScenes.eSceneInventory;
 		try { SaveManager.SaveStats(); }
 		finally { ScreenBase.CurrentScene = eScenes.COUNT; }
@@ -64,7 +64,7 @@ public class SaveTests
 	{
 		return string.Join("|", save.CurrentCampaign, save.GetGold(), save.GetPotionCount(ItemPotion.PotionSize.Big),
 			save.GetPendingEncounter().Dungeon, save.Region, save.Trinkets.Count, save.Relics.Count, save.Steps + save.Rounds,
-			string.Join(",", save.Heroes.Select(h => h.HeroClass + " " + h.GetDisplayName() + " " + (h.Equipments2[0] == null ? "-" : h.Equipments2[0].GetName()))),
+			string.Join(",", save.Heroes.Select(h => h.HeroClass + " " + h.GetDisplayName() + " " + (h.ActiveEquipment[0] == null ? "-" : h.ActiveEquipment[0].GetName()))),
 			string.Join(",", save.Items.Select(i => i.ItemType + " " + i.GetName())),
 			string.Join(",", save.Relics.Select(i => i.GetName() + " " + i.PossessionState)));
 	}
@@ -75,16 +75,16 @@ public class SaveTests
 		using (var data = new TempData())
 		{
 			SaveRun();
-			string saved = Summary(GameState.Inventory2);
+			string saved = Summary(GameState.CurrentRun);
 			GameState.Reset();
 
 			Assert.True(SaveManager.HasSaveFiles());                     // Continue is offered
 			Assert.True(SaveManager.LoadGameState());
 			Assert.Equal(eScenes.eSceneInventory, SaveManager.GetCurrentScene());
-			Assert.Equal(saved, Summary(GameState.Inventory2));
+			Assert.Equal(saved, Summary(GameState.CurrentRun));
 			Assert.NotNull(SaveManager.LoadCheckpoint());                // the scene reads its checkpoint next
 			SaveManager.CloseReader();
-			Assert.Equal(new[] { 4, 7 }, GameState.Inventory2.TurnLog);
+			Assert.Equal(new[] { 4, 7 }, GameState.CurrentRun.TurnLog);
 
 			// a writer closed inside its using block: the file is written once and reads back
 			using (var writer = new EncryptedWriter(data.File("closed.dat")))

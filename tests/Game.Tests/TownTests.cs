@@ -137,7 +137,7 @@ public class TownTests
 		Assert.True(SaveManager.LoadGameState());
 		SaveManager.LoadCheckpoint();
 		SaveManager.CloseReader();
-		GameState.Inventory2.Heroes[hero].Level = 0;
+		GameState.CurrentRun.Heroes[hero].Level = 0;
 		// saved in the town, whose controller adds its message to the checkpoint
 		ScreenBase.CurrentScene = eScenes.eSceneTown;
 		new UnityEngine.GameObject("Town").AddComponent<Town>();
@@ -249,14 +249,14 @@ public class TownTests
 		SaveManager.Initialize();
 		GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
 		foreach (var heroClass in new[] { GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Rogue, GameEnums.eHeroesClasses.Bard })
-			GameState.Inventory2.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
+			GameState.CurrentRun.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
 		for (int i = 0; i < 6; i++)
 			BattleLog.AddToRoster(GameState.CreateLoadout(GameEnums.eHeroesClasses.Barbarian));
 		for (int i = 0; i < questsDone; i++)
 		{
 			GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
-			GameState.Inventory2.SetPendingEncounter(new DungeonSequence(GameState.Inventory2.Leader.GetQuestDungeon()));
-			GameState.Inventory2.Region = DialogSlot.Slot7;
+			GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(GameState.CurrentRun.Leader.GetQuestDungeon()));
+			GameState.CurrentRun.Region = DialogSlot.Slot7;
 			GameState.AdvanceRoom();
 		}
 		// saved in the inventory, with a scene standing as ScreenBase.current for the checkpoint
@@ -363,17 +363,17 @@ public class TownTests
 			GameState.CreateSaveData(campaign);
 			while (!giver.HasFinishedCampaign(campaign))
 			{
-				Assert.True(GameState.Inventory2.Quests.Count < giver.questLines.Count);
+				Assert.True(GameState.CurrentRun.Quests.Count < giver.questLines.Count);
 				GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
-				NpcQuestRecord quest = GameState.Inventory2.Quests.Last();
+				NpcQuestRecord quest = GameState.CurrentRun.Quests.Last();
 				string lines = string.Join(" ", quest.GetRecordData().possibleDialogueOptions);
 				DebugUtil.ResolveTokens(ref lines, null, null);
 				Assert.Equal(campaign, quest.GetRecordData().campaign);
 				Assert.Contains(DungeonRegistry.GetDungeonName(quest.Dungeon), lines);
-				GameState.Inventory2.Leader.MarkQuestComplete();
-				GameState.Inventory2.Leader = null;
+				GameState.CurrentRun.Leader.MarkQuestComplete();
+				GameState.CurrentRun.Leader = null;
 			}
-			Assert.NotEmpty(GameState.Inventory2.Quests);
+			Assert.NotEmpty(GameState.CurrentRun.Quests);
 		}
 		GameState.Reset();
 	}
@@ -384,10 +384,10 @@ public class TownTests
 		DebugUtil.LoadAll();
 		GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
 		string info = string.Empty;
-		while (GameState.Inventory2.Items.Count < GameState.GetBackpackCapacity())
-			GameState.Inventory2.Items.Add(ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Weapon_Sword));
+		while (GameState.CurrentRun.Items.Count < GameState.GetBackpackCapacity())
+			GameState.CurrentRun.Items.Add(ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Weapon_Sword));
 		Assert.False(GameState.HasBackpackSpace());
-		GameState.Inventory2.Items.Add(ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Weapon_Sword));
+		GameState.CurrentRun.Items.Add(ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Weapon_Sword));
 		Assert.False(GameState.CanGoNextRoom(ref info));
 		Assert.Equal(TextTable.GetText(EnumKey.Message_EnterImpossible_Backpack), info);
 		GameState.Reset();
