@@ -90,19 +90,19 @@ public class BattleStatistics
 		{
 			DeadHeroData heroData = new DeadHeroData();
 			heroData.HeroClass = hero.HeroClass;
-			heroData.Level = (int)hero.Health;
+			heroData.Level = (int)hero.Level;
 			heroData.Name = hero.GetDisplayName();
-			heroData.Experience = (int)hero.Mana;
-			heroData.KillCount = hero.DefenseBonus;
-			heroData.TurnsSurvived = hero.BonusPoints;
+			heroData.Experience = (int)hero.Experience;
+			heroData.KillCount = hero.KillCount;
+			heroData.TurnsSurvived = hero.TurnsSurvived;
 			heroData.Dungeon = hero.Dungeon;
-			heroData.Element = hero.Element;
+			heroData.KilledBy = hero.KilledBy;
 			heroData.StatusEffect = hero.StatusEffect;
-			heroData.DamageDealt = hero.HealthBonus;
-			heroData.DamageReceived = hero.ManaBonus;
-			heroData.HealDealt = hero.SpeedBonus;
-			heroData.SkillsUsed = hero.LuckBonus;
-			heroData.DeathCount = (int)hero.Rebirths;
+			heroData.DamageDealt = hero.DamageDealt;
+			heroData.DamageReceived = hero.DamageReceived;
+			heroData.HealDealt = hero.HealDealt;
+			heroData.SkillsUsed = hero.SkillsUsed;
+			heroData.DeathCount = (int)hero.DeathCount;
 			Heroes.Add(heroData);
 		}
 	}
@@ -146,7 +146,7 @@ public class BattleStatistics
 			writer.Write(hero.KillCount);
 			writer.Write(hero.TurnsSurvived);
 			writer.Write(hero.Dungeon);
-			writer.Write(hero.Element);
+			writer.Write(hero.KilledBy);
 			writer.Write(hero.StatusEffect);
 			writer.Write(hero.DamageDealt);
 			writer.Write(hero.DamageReceived);
@@ -197,7 +197,7 @@ public class BattleStatistics
 			hero.KillCount = reader.ReadInt();
 			hero.TurnsSurvived = reader.ReadInt();
 			hero.Dungeon = reader.ReadEnum<DungeonRegistry.eDungeons>();
-			hero.Element = reader.ReadEnum<MonsterDatabase.MonsterId>();
+			hero.KilledBy = reader.ReadEnum<MonsterDatabase.MonsterId>();
 			hero.StatusEffect = reader.ReadEnum<eStatusEffects>();
 			hero.DamageDealt = reader.ReadInt();
 			hero.DamageReceived = reader.ReadInt();

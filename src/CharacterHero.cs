@@ -144,11 +144,11 @@ public class CharacterHero : Character
 	public void RecalculateStats()
 	{
 		// CURRENT
-		Life = v_HeroSave.Defense;
-		Strength = v_HeroSave.Speed;
-		Dexterity = v_HeroSave.Agility;
-		Intelligence = v_HeroSave.Luck;
-		Faith = v_HeroSave.Wisdom;
+		Life = v_HeroSave.Life;
+		Strength = v_HeroSave.Strength;
+		Dexterity = v_HeroSave.Dexterity;
+		Intelligence = v_HeroSave.Intelligence;
+		Faith = v_HeroSave.Faith;
 
 		// TOTAL
 		for( int i = 0; i < PassiveItems.Length; i++ )
@@ -201,9 +201,9 @@ public class CharacterHero : Character
 		}
 
 		// Adjust lif
-		if( v_HeroSave.Level < 0 || v_HeroSave.Level > MaxHealth )
+		if( v_HeroSave.Health < 0 || v_HeroSave.Health > MaxHealth )
 		{
-			v_HeroSave.Level = MaxHealth;
+			v_HeroSave.Health = MaxHealth;
 		}
 	}
 
@@ -300,27 +300,27 @@ public class CharacterHero : Character
 
 	public string GetClassName()
 	{
-		return v_HeroSave.GetHeroName();
+		return v_HeroSave.GetClassName();
 	}
 
-	public string GetDescription()
+	public string GetRaceName()
 	{
-		return v_HeroSave.GetLocalizedName();
+		return v_HeroSave.GetRaceName();
 	}
 
 	public ObscuredInt GetLevel()
 	{
-		return v_HeroSave.Health;
+		return v_HeroSave.Level;
 	}
 
 	public ObscuredInt GetExperience()
 	{
-		return v_HeroSave.Mana;
+		return v_HeroSave.Experience;
 	}
 
-	public ObscuredInt GetActionPoints()
+	public ObscuredInt GetAttributePoints()
 	{
-		return v_HeroSave.Experience;
+		return v_HeroSave.AttributePoints;
 	}
 
 	public HeroProfile GetData()
@@ -330,7 +330,7 @@ public class CharacterHero : Character
 
 	public override ObscuredInt GetHealth()
 	{
-		return v_HeroSave.Level;
+		return v_HeroSave.Health;
 	}
 
 	public override ObscuredInt GetMaxHealth()
@@ -340,7 +340,7 @@ public class CharacterHero : Character
 
 	public override void SetHealth( ObscuredInt _value )
 	{
-		v_HeroSave.Level = _value;
+		v_HeroSave.Health = _value;
 		ClampHealth();
 	}
 
@@ -354,15 +354,15 @@ public class CharacterHero : Character
 		return MagicalDamage;
 	}
 
-	public bool AdvanceSteps()
+	public bool TryLevelUp()
 	{
 		bool _value = false;
-		while( (int)v_HeroSave.Health < (int)GameBalance.TableSize &&
-		       (int)v_HeroSave.Mana >= (int)GameBalance.ExpTable[(int)v_HeroSave.Health + 1] )
+		while( (int)v_HeroSave.Level < (int)GameBalance.TableSize &&
+		       (int)v_HeroSave.Experience >= (int)GameBalance.ExpTable[(int)v_HeroSave.Level + 1] )
 		{
 			_value = true;
-			v_HeroSave.Health = (ObscuredInt)( (int)v_HeroSave.Health + 1 );
-			v_HeroSave.Experience = (ObscuredInt)( (int)v_HeroSave.Experience + GameBalance.GetCostStep() );
+			v_HeroSave.Level = (ObscuredInt)( (int)v_HeroSave.Level + 1 );
+			v_HeroSave.AttributePoints = (ObscuredInt)( (int)v_HeroSave.AttributePoints + GameBalance.GetCostStep() );
 			RecalculateStats();
 			for( int i = 0; i < ActiveSkills.Length; i++ )
 			{
@@ -379,18 +379,18 @@ public class CharacterHero : Character
 
 	public bool TryIncreaseAttribute( eHeroAttributes _type )
 	{
-		if( (int)v_HeroSave.Experience > 0 )
+		if( (int)v_HeroSave.AttributePoints > 0 )
 		{
-			v_HeroSave.Experience = (ObscuredInt)( (int)v_HeroSave.Experience - 1 );
+			v_HeroSave.AttributePoints = (ObscuredInt)( (int)v_HeroSave.AttributePoints - 1 );
 
 			int _incrementAmount = GetAttribute( _type );
 			switch( _type )
 			{
-				case eHeroAttributes.LIF: v_HeroSave.Defense = (ObscuredInt)( (int)v_HeroSave.Defense + _incrementAmount ); break;
-				case eHeroAttributes.FAI: v_HeroSave.Wisdom = (ObscuredInt)( (int)v_HeroSave.Wisdom + _incrementAmount ); break;
-				case eHeroAttributes.DEX: v_HeroSave.Agility = (ObscuredInt)( (int)v_HeroSave.Agility + _incrementAmount ); break;
-				case eHeroAttributes.STR: v_HeroSave.Speed = (ObscuredInt)( (int)v_HeroSave.Speed + _incrementAmount ); break;
-				case eHeroAttributes.INT: v_HeroSave.Luck = (ObscuredInt)( (int)v_HeroSave.Luck + _incrementAmount ); break;
+				case eHeroAttributes.LIF: v_HeroSave.Life = (ObscuredInt)( (int)v_HeroSave.Life + _incrementAmount ); break;
+				case eHeroAttributes.FAI: v_HeroSave.Faith = (ObscuredInt)( (int)v_HeroSave.Faith + _incrementAmount ); break;
+				case eHeroAttributes.DEX: v_HeroSave.Dexterity = (ObscuredInt)( (int)v_HeroSave.Dexterity + _incrementAmount ); break;
+				case eHeroAttributes.STR: v_HeroSave.Strength = (ObscuredInt)( (int)v_HeroSave.Strength + _incrementAmount ); break;
+				case eHeroAttributes.INT: v_HeroSave.Intelligence = (ObscuredInt)( (int)v_HeroSave.Intelligence + _incrementAmount ); break;
 			}
 
 			// Auto readjust Life
@@ -398,10 +398,10 @@ public class CharacterHero : Character
 			RecalculateStats();
 			if( IsAlive() )
 			{
-				v_HeroSave.Level = (ObscuredInt)( (int)v_HeroSave.Level + ( (int)MaxHealth - _lifeBack ) );
-				if( (int)v_HeroSave.Level > (int)MaxHealth )
+				v_HeroSave.Health = (ObscuredInt)( (int)v_HeroSave.Health + ( (int)MaxHealth - _lifeBack ) );
+				if( (int)v_HeroSave.Health > (int)MaxHealth )
 				{
-					v_HeroSave.Level = MaxHealth; // Life cannot exceed Max Life
+					v_HeroSave.Health = MaxHealth; // Life cannot exceed Max Life
 				}
 			}
 			return true; // Success!
@@ -497,12 +497,12 @@ public class CharacterHero : Character
 		return 0;
 	}
 
-	public int GetItemBonus( eHeroAttributes _attributeType )
+	public int GetClassBonus( eHeroAttributes _attributeType )
 	{
 		int _value = 0;
-		for( int i = 0; i < v_HeroSave.Equipments.Length; i++ )
+		for( int i = 0; i < v_HeroSave.ClassBonuses.Length; i++ )
 		{
-			eHeroAttributes _type = v_HeroSave.Equipments[i].v_Type;
+			eHeroAttributes _type = v_HeroSave.ClassBonuses[i].v_Type;
 			if( _type == _attributeType )
 			{
 				_value += ClassDataTable.AttributeBonus;
@@ -511,13 +511,13 @@ public class CharacterHero : Character
 		return _value * GameBalance.GetInitialCost();
 	}
 
-	public void ApplyItemBonuses()
+	public void ApplyClassBonuses()
 	{
-		v_HeroSave.Defense = (ObscuredInt)( (int)v_HeroSave.Defense + GetItemBonus( eHeroAttributes.LIF ) );
-		v_HeroSave.Speed = (ObscuredInt)( (int)v_HeroSave.Speed + GetItemBonus( eHeroAttributes.STR ) );
-		v_HeroSave.Agility = (ObscuredInt)( (int)v_HeroSave.Agility + GetItemBonus( eHeroAttributes.DEX ) );
-		v_HeroSave.Luck = (ObscuredInt)( (int)v_HeroSave.Luck + GetItemBonus( eHeroAttributes.INT ) );
-		v_HeroSave.Wisdom = (ObscuredInt)( (int)v_HeroSave.Wisdom + GetItemBonus( eHeroAttributes.FAI ) );
+		v_HeroSave.Life = (ObscuredInt)( (int)v_HeroSave.Life + GetClassBonus( eHeroAttributes.LIF ) );
+		v_HeroSave.Strength = (ObscuredInt)( (int)v_HeroSave.Strength + GetClassBonus( eHeroAttributes.STR ) );
+		v_HeroSave.Dexterity = (ObscuredInt)( (int)v_HeroSave.Dexterity + GetClassBonus( eHeroAttributes.DEX ) );
+		v_HeroSave.Intelligence = (ObscuredInt)( (int)v_HeroSave.Intelligence + GetClassBonus( eHeroAttributes.INT ) );
+		v_HeroSave.Faith = (ObscuredInt)( (int)v_HeroSave.Faith + GetClassBonus( eHeroAttributes.FAI ) );
 		RecalculateStats();
 	}
 
@@ -619,7 +619,7 @@ public class CharacterHero : Character
 
 	public void ResetHealth()
 	{
-		v_HeroSave.Level = GetMaxHealth();
+		v_HeroSave.Health = GetMaxHealth();
 	}
 
 	public bool ContainsItem( Item itemActive )
@@ -635,7 +635,7 @@ public class CharacterHero : Character
 		return false;
 	}
 
-	public WeakActiveItem WrapSkill( ItemActiveSkill itemSkill )
+	public WeakActiveItem RerollSkill( ItemActiveSkill itemSkill )
 	{
 		int _slot = -1;
 		for( int i = 0; i < v_HeroSave.SkillSlots.Length; i++ ) // Identify the correct skill to be updated

@@ -13,7 +13,7 @@ public struct DeadHeroData
     public int KillCount;
     public int TurnsSurvived;
     public DungeonRegistry.eDungeons Dungeon;
-    public MonsterDatabase.MonsterId Element;
+    public MonsterDatabase.MonsterId KilledBy;
     public eStatusEffects StatusEffect;
 
     public int DamageDealt;

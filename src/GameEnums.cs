@@ -22,11 +22,11 @@ public class GameEnums
 		{
 			HeroStats stats = new HeroStats((eHeroesClasses)i, a_reader.ReadEnum<eRaces>(), a_reader.ReadEnum<eGender>());
 			stats.Title = SaveManager.ReadLocalizedString(a_reader);
-			stats.Skills = a_reader.ReadStringList();
+			stats.Names = a_reader.ReadStringList();
 
 			int textCount = a_reader.ReadInt();
 			for (int j = 0; j < textCount; j++)
-				stats.SkillSets[j] = SaveManager.ReadLocalizedStrings(a_reader);
+				stats.TextGroups[j] = SaveManager.ReadLocalizedStrings(a_reader);
 
 			stats.Life = a_reader.ReadInt();
 			stats.Strength = a_reader.ReadInt();
@@ -82,7 +82,7 @@ public class GameEnums
 		Randoom,
 	}
 
-	// Indexes HeroStats.SkillSets; the table holds one text group per kind.
+	// Indexes HeroStats.TextGroups; the table holds one text group per kind.
 	public enum eHeroTexts
 	{
 	}

@@ -133,36 +133,36 @@ public static class GameState
         // the name the hero is known by
         int nameCount = (heroClass == GameEnums.eHeroesClasses.Shapeshifter)
             ? ClassDataTable.HeroOrigins[4].Count
-            : GameEnums.GetHeroStats(heroClass).Skills.Count;
-        loadout.level = RandomSource.RangeInt(0, nameCount);
+            : GameEnums.GetHeroStats(heroClass).Names.Count;
+        loadout.nameIndex = RandomSource.RangeInt(0, nameCount);
 
         // per skill slot: the attribute the hero's training raises and the level the skill is learnt at
         for (int i = 0; i < 2; i++)
         {
-            loadout.skillIds.Add(RandomSource.RangeInt(0, (int)eHeroAttributes.COUNT));
-            loadout.skillGroups.Add(new List<int> { RandomSource.RangeIntInclusive(1, 3) });
+            loadout.skillAttributes.Add(RandomSource.RangeInt(0, (int)eHeroAttributes.COUNT));
+            loadout.skillLevels.Add(new List<int> { RandomSource.RangeIntInclusive(1, 3) });
         }
         return loadout;
     }
 
     public static HeroProfile CreateProfile(HeroLoadout loadout)
     {
-        HeroProfile profile = new HeroProfile(loadout.heroClass, loadout.level);
+        HeroProfile profile = new HeroProfile(loadout.heroClass, loadout.nameIndex);
 
-        profile.Health = 1;
-        profile.Mana = loadout.experience;
-        profile.Experience = 0;
-        profile.Defense = profile.GetAttribute(eHeroAttributes.LIF);
-        profile.Speed = profile.GetAttribute(eHeroAttributes.STR);
-        profile.Agility = profile.GetAttribute(eHeroAttributes.DEX);
-        profile.Luck = profile.GetAttribute(eHeroAttributes.INT);
-        profile.Wisdom = profile.GetAttribute(eHeroAttributes.FAI);
-        profile.Level = -1;                                        // full health once the stats are known
+        profile.Level = 1;
+        profile.Experience = loadout.experience;
+        profile.AttributePoints = 0;
+        profile.Life = profile.GetAttribute(eHeroAttributes.LIF);
+        profile.Strength = profile.GetAttribute(eHeroAttributes.STR);
+        profile.Dexterity = profile.GetAttribute(eHeroAttributes.DEX);
+        profile.Intelligence = profile.GetAttribute(eHeroAttributes.INT);
+        profile.Faith = profile.GetAttribute(eHeroAttributes.FAI);
+        profile.Health = -1;                                        // full health once the stats are known
 
-        profile.Equipments = new Equipment[loadout.skillIds.Count];
-        for (int i = 0; i < loadout.skillIds.Count; i++)
+        profile.ClassBonuses = new Equipment[loadout.skillAttributes.Count];
+        for (int i = 0; i < loadout.skillAttributes.Count; i++)
         {
-            profile.Equipments[i] = new Equipment((eHeroAttributes)loadout.skillIds[i], profile.SkillSlots[i].ActiveClass, loadout.skillGroups[i][0]);
+            profile.ClassBonuses[i] = new Equipment((eHeroAttributes)loadout.skillAttributes[i], profile.SkillSlots[i].ActiveClass, loadout.skillLevels[i][0]);
         }
         profile.Notes = new string[0];
         return profile;

@@ -10,40 +10,40 @@ public class HeroProfile
     private HeroStats heroData;
 
     public GameEnums.eHeroesClasses HeroClass;
-    ObscuredInt _heroIndex;
+    ObscuredInt _nameIndex;
     string _name;
 
-    public Equipment[] Equipments;
+    public Equipment[] ClassBonuses;
     public string[] Notes;
 
-    public ObscuredInt Health;
-    public ObscuredInt Mana;
+    public ObscuredInt Level;
+    public ObscuredInt Experience;
     public ObscuredInt BaseStamina;
     public ObscuredInt BaseMana;
 
     ObscuredString[] _strs = new ObscuredString[3];
 
-    public ObscuredInt Experience;
+    public ObscuredInt AttributePoints;
 
     List<int>[] _cacheTextsIdForHero;
-    List<int> _potionDropChances;
+    List<int> _attributeGains;
     public List<ActiveItems.eItemActiveClasses> ActiveSkills;
 
-    public ObscuredInt Defense, Speed, Luck, Agility, Wisdom, Rebirths;
+    public ObscuredInt Life, Strength, Intelligence, Dexterity, Faith, DeathCount;
 
-    public int BonusPoints;
+    public int TurnsSurvived;
 
     public DungeonRegistry.eDungeons Dungeon;
 
-    public MonsterDatabase.MonsterId Element;
+    public MonsterDatabase.MonsterId KilledBy;
 
     public eStatusEffects StatusEffect;
 
-    public int HealthBonus;
-    public int ManaBonus;
-    public int SpeedBonus;
-    public int DefenseBonus;
-    public int LuckBonus;
+    public int DamageDealt;
+    public int DamageReceived;
+    public int HealDealt;
+    public int KillCount;
+    public int SkillsUsed;
 
     public ActiveItem[] ActiveEquipment = new ActiveItem[2];
 
@@ -51,7 +51,7 @@ public class HeroProfile
 
     public WeakActiveItem[] SkillSlots = new WeakActiveItem[2];
 
-    public HeroProfile(GameEnums.eHeroesClasses _heroClass, int _heroIndex)
+    public HeroProfile(GameEnums.eHeroesClasses _heroClass, int _nameIndex)
     {
         BaseStamina = 83;
         BaseMana = 112;
@@ -59,25 +59,25 @@ public class HeroProfile
 
         HeroClass = _heroClass;
         heroData = GameEnums.GetHeroStats(HeroClass);
-        this._heroIndex = _heroIndex;
+        this._nameIndex = _nameIndex;
         _name = string.Empty;
 
-        Rebirths = 0;
-        BonusPoints = 0;
+        DeathCount = 0;
+        TurnsSurvived = 0;
 
         Dungeon = DungeonRegistry.eDungeons.COUNT;
-        Element = MonsterDatabase.MonsterId.None;
+        KilledBy = MonsterDatabase.MonsterId.None;
         StatusEffect = eStatusEffects.None;
 
-        HealthBonus = 0;
-        ManaBonus = 0;
-        SpeedBonus = 0;
-        DefenseBonus = 0;
-        LuckBonus = 0;
+        DamageDealt = 0;
+        DamageReceived = 0;
+        HealDealt = 0;
+        KillCount = 0;
+        SkillsUsed = 0;
 
         if (IsShapeshifter())
         {
-            int[][] potionDropChancesPool = new int[][]
+            int[][] attributeGainPool = new int[][]
             {
                 new int[] { 7, 0, 0, 0, 0 },
                 new int[] { 6, 1, 0, 0, 0 },
@@ -87,14 +87,14 @@ public class HeroProfile
                 new int[] { 4, 2, 1, 0, 0 },
                 new int[] { 4, 1, 1, 1, 0 }
             };
-            int pick = ComponentExtensions.RandomIndex<int[]>(potionDropChancesPool);
+            int pick = ComponentExtensions.RandomIndex<int[]>(attributeGainPool);
 
-            _potionDropChances = new List<int>();
+            _attributeGains = new List<int>();
             for (int i = 0; i < 5; i++)
             {
-                _potionDropChances.Add(1 + potionDropChancesPool[pick][i]);
+                _attributeGains.Add(1 + attributeGainPool[pick][i]);
             }
-            ComponentExtensions.Shuffle<int>(_potionDropChances);
+            ComponentExtensions.Shuffle<int>(_attributeGains);
 
             ActiveSkills = new List<ActiveItems.eItemActiveClasses>();
             ActiveSkills.Add(ActiveItems.eItemActiveClasses.Skill_Shapeshifter_1_RandomOne);
@@ -115,7 +115,7 @@ public class HeroProfile
         HeroClass = _repository.ReadEnum<GameEnums.eHeroesClasses>();
         heroData = GameEnums.GetHeroStats(HeroClass);
 
-        _heroIndex = _repository.ReadObscuredInt();
+        _nameIndex = _repository.ReadObscuredInt();
 
         if (_repository.SaveVersion >= 12)
         {
@@ -128,16 +128,16 @@ public class HeroProfile
 
         if (IsShapeshifter())
         {
-            _potionDropChances = new List<int>();
+            _attributeGains = new List<int>();
 
             for (int i = 0; i < 5; i++)
             {
-                _potionDropChances.Add(_repository.ReadInt());
+                _attributeGains.Add(_repository.ReadInt());
             }
         }
     }
 
-    public ObscuredInt Level
+    public ObscuredInt Health
     {
         get { return int.Parse(_strs[1]); }
         set { _strs[1] = value.ToString(); }
@@ -175,22 +175,22 @@ public class HeroProfile
     public void SerializeIdentity(EncryptedWriter writer)
     {
         writer.Write((System.Enum)HeroClass);
-        writer.Write((int)_heroIndex);
+        writer.Write((int)_nameIndex);
         writer.WriteString(_name);
         if (IsShapeshifter())
         {
             for (int i = 0; i < 5; i++)
             {
-                writer.Write(_potionDropChances[i]);
+                writer.Write(_attributeGains[i]);
             }
         }
     }
 
     public void SerializeStats(EncryptedWriter writer)
     {
-        writer.Write((int)Health);
-        writer.Write((int)Mana);
+        writer.Write((int)Level);
         writer.Write((int)Experience);
+        writer.Write((int)AttributePoints);
 
         for (int i = 0; i < ActiveEquipment.Length; i++)
         {
@@ -208,21 +208,21 @@ public class HeroProfile
             }
         }
 
-        writer.Write((int)Defense);
-        writer.Write((int)Speed);
-        writer.Write((int)Luck);
-        writer.Write((int)Agility);
-        writer.Write((int)Wisdom);
-        writer.Write((int)Rebirths);
-        writer.Write(BonusPoints);
+        writer.Write((int)Life);
+        writer.Write((int)Strength);
+        writer.Write((int)Intelligence);
+        writer.Write((int)Dexterity);
+        writer.Write((int)Faith);
+        writer.Write((int)DeathCount);
+        writer.Write(TurnsSurvived);
         writer.Write((System.Enum)Dungeon);
-        writer.Write((System.Enum)Element);
+        writer.Write((System.Enum)KilledBy);
         writer.Write((System.Enum)StatusEffect);
     }
 
     public void SerializeSkills(EncryptedWriter writer)
     {
-        writer.Write((int)Level);
+        writer.Write((int)Health);
         if (IsShapeshifter())
         {
             writer.Write((System.Enum)ActiveSkills[0]);
@@ -232,18 +232,18 @@ public class HeroProfile
         {
             SkillSlots[i].Save(writer);
         }
-        writer.Write(HealthBonus);
-        writer.Write(ManaBonus);
-        writer.Write(SpeedBonus);
-        writer.Write(DefenseBonus);
-        writer.Write(LuckBonus);
+        writer.Write(DamageDealt);
+        writer.Write(DamageReceived);
+        writer.Write(HealDealt);
+        writer.Write(KillCount);
+        writer.Write(SkillsUsed);
     }
 
     public void DeserializeStats(EncryptedReader repository)
     {
-        Health = repository.ReadObscuredInt();
-        Mana = repository.ReadObscuredInt();
+        Level = repository.ReadObscuredInt();
         Experience = repository.ReadObscuredInt();
+        AttributePoints = repository.ReadObscuredInt();
 
         for (int i = 0; i < ActiveEquipment.Length; i++)
         {
@@ -261,22 +261,22 @@ public class HeroProfile
             }
         }
 
-        Defense = repository.ReadObscuredInt();
-        Speed = repository.ReadObscuredInt();
-        Luck = repository.ReadObscuredInt();
-        Agility = repository.ReadObscuredInt();
-        Wisdom = repository.ReadObscuredInt();
+        Life = repository.ReadObscuredInt();
+        Strength = repository.ReadObscuredInt();
+        Intelligence = repository.ReadObscuredInt();
+        Dexterity = repository.ReadObscuredInt();
+        Faith = repository.ReadObscuredInt();
 
-        repository.ReadObscuredInt(ref Rebirths);
-        repository.ReadInt(ref BonusPoints);
+        repository.ReadObscuredInt(ref DeathCount);
+        repository.ReadInt(ref TurnsSurvived);
         repository.ReadEnum<DungeonRegistry.eDungeons>(ref Dungeon);
-        repository.ReadEnum<MonsterDatabase.MonsterId>(ref Element);
+        repository.ReadEnum<MonsterDatabase.MonsterId>(ref KilledBy);
         repository.ReadEnum<eStatusEffects>(ref StatusEffect);
     }
 
     public void DeserializeSkills(EncryptedReader repository)
     {
-        Level = repository.ReadObscuredInt();
+        Health = repository.ReadObscuredInt();
 
         if (IsShapeshifter())
         {
@@ -290,26 +290,26 @@ public class HeroProfile
             SkillSlots[i] = new WeakActiveItem(GetSkillClass(i), repository);
         }
 
-        repository.ReadInt(ref HealthBonus);
-        repository.ReadInt(ref ManaBonus);
-        repository.ReadInt(ref SpeedBonus);
-        repository.ReadInt(ref DefenseBonus);
-        repository.ReadInt(ref LuckBonus);
+        repository.ReadInt(ref DamageDealt);
+        repository.ReadInt(ref DamageReceived);
+        repository.ReadInt(ref HealDealt);
+        repository.ReadInt(ref KillCount);
+        repository.ReadInt(ref SkillsUsed);
     }
 
-    public string GetHeroName()
+    public string GetClassName()
     {
         return heroData.Title;
     }
 
-    public string GetLocalizedName()
+    public string GetRaceName()
     {
         return TextTable.GetRaceName(heroData.Race);
     }
 
-    public static string GetClassAdverb(int heroIndex)
+    public static string GetShapeshifterName(int nameIndex)
     {
-        string heroType = ClassDataTable.HeroOrigins[4][heroIndex].HeroType;
+        string heroType = ClassDataTable.HeroOrigins[4][nameIndex].HeroType;
         return heroType[0].ToString().ToUpper() + heroType.Substring(1) + "ly";
     }
 
@@ -326,15 +326,15 @@ public class HeroProfile
             return _name;
 
         if (IsShapeshifter())
-            return HeroProfile.GetClassAdverb((int)this._heroIndex);
+            return HeroProfile.GetShapeshifterName((int)this._nameIndex);
 
-        _heroIndex = GameUtils.ClampInt((int)_heroIndex, 0, heroData.Skills.Count - 1);
-        return heroData.Skills[(int)this._heroIndex];
+        _nameIndex = GameUtils.ClampInt((int)_nameIndex, 0, heroData.Names.Count - 1);
+        return heroData.Names[(int)this._nameIndex];
     }
 
     public int GetTier()
     {
-        return (int)_heroIndex;
+        return (int)_nameIndex;
     }
 
     public string GetCustomName()
@@ -351,7 +351,7 @@ public class HeroProfile
     {
         if (IsShapeshifter())
         {
-            return _potionDropChances[(int)attribute];
+            return _attributeGains[(int)attribute];
         }
 
         switch (attribute)
@@ -404,12 +404,12 @@ public class HeroProfile
         {
             GameEnums.eHeroesClasses random = (GameEnums.eHeroesClasses)RandomSource.RangeInt(0, 29);
 
-            return ComponentExtensions.PickRandom<string>(GameEnums.GetHeroStats(random).SkillSets[index]);
+            return ComponentExtensions.PickRandom<string>(GameEnums.GetHeroStats(random).TextGroups[index]);
         }
 
         if (ComponentExtensions.IsEmpty<int>(_cacheTextsIdForHero[index]))
         {
-            for (int i = 0; i < heroData.SkillSets[index].Count; i++)
+            for (int i = 0; i < heroData.TextGroups[index].Count; i++)
             {
                 _cacheTextsIdForHero[index].Add(i);
             }
@@ -417,6 +417,6 @@ public class HeroProfile
             ComponentExtensions.Shuffle<int>(_cacheTextsIdForHero[index]);
         }
 
-        return heroData.SkillSets[index][ComponentExtensions.PopLast<int>(_cacheTextsIdForHero[index])];
+        return heroData.TextGroups[index][ComponentExtensions.PopLast<int>(_cacheTextsIdForHero[index])];
     }
 }

@@ -22,7 +22,7 @@ public class HeroStatisticsDisplay : MonoBehaviour
         {
             // where the hero last fell, and the foe or the status that felled it
             text.text += "\n" + Graveyard.GetText(EnumKey.Graveyard_Hero_KilledInBattle, true) + DungeonRegistry.GetDungeonName(stats.Dungeon)
-                + (stats.Element != MonsterDatabase.MonsterId.None ? ", " + MonsterDatabase.GetMonster(stats.Element).GetName() : string.Empty)
+                + (stats.KilledBy != MonsterDatabase.MonsterId.None ? ", " + MonsterDatabase.GetMonster(stats.KilledBy).GetName() : string.Empty)
                 + (stats.StatusEffect != eStatusEffects.None ? ", " + StatusDatabase.GetEffectName(stats.StatusEffect) : string.Empty);
         }
         text.Commit();

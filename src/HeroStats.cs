@@ -1,6 +1,6 @@
 /*
- * Holds one hero's class, race, gender, title, stats, skills and item-class choices as plain
- * public fields.
+ * Holds one hero class's race, gender, title, attributes, hero names, text groups and item-class
+ * choices as plain public fields.
  */
 using System.Collections.Generic;
 
@@ -11,8 +11,8 @@ public class HeroStats
 	public GameEnums.eRaces Race;
 	public string Title;
 
-	public List<string> Skills;
-	public List<List<string>> SkillSets;
+	public List<string> Names;
+	public List<List<string>> TextGroups;
 	public int Life;
 	public int Strength;
 	public int Dexterity;
@@ -30,9 +30,9 @@ public class HeroStats
 		this.Gender = aGender;
 		this.Race = aRace;
 		this.Title = string.Empty;
-		SkillSets = new List<List<string>>();
-		// Ten empty slots let SkillSets be filled by index; Skills is never set here and stays
-		// null, and the stat fields start at zero.
-		for (int i = 0; i < 10; i++) SkillSets.Add(null);
+		TextGroups = new List<List<string>>();
+		// Ten empty slots let TextGroups be filled by index; Names is set by the loader, and the
+		// attribute fields start at zero.
+		for (int i = 0; i < 10; i++) TextGroups.Add(null);
 	}
 }

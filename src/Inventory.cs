@@ -174,7 +174,7 @@ public class Inventory : ScreenBase
         bool result = false;
         for (int i = 0; i < 3; i++)
         {
-            if (heroes[i].AdvanceSteps())
+            if (heroes[i].TryLevelUp())
             {
                 result = true;
             }
@@ -300,7 +300,7 @@ public class Inventory : ScreenBase
     {
         for (int i = 0; i < heroes.Length; i++)
         {
-            if (heroes[i].IsAlive() == true && (int)GameState.CurrentRun.Heroes[i].Experience > 0)
+            if (heroes[i].IsAlive() == true && (int)GameState.CurrentRun.Heroes[i].AttributePoints > 0)
             {
                 Extensions.ComponentExtensions.Show(v_LevelUpMarkers[i]);
             }
@@ -679,7 +679,7 @@ public class Inventory : ScreenBase
         v_HeroHPGauge.UpdateFill((float)(int)pSelectedHero.GetHealth() / (float)(int)pSelectedHero.GetMaxHealth());
 
         v_HeroTexts[0].text = pSelectedHero.GetName();
-        v_HeroTexts[1].text = pSelectedHero.GetDescription();
+        v_HeroTexts[1].text = pSelectedHero.GetRaceName();
         v_HeroTexts[2].text = pSelectedHero.GetClassName();
         v_HeroTexts[3].text = GetLocalizedText(EnumKey.Inventory_Hero_Level) + " " + pSelectedHero.GetLevel().ToString();
         v_HeroTexts[4].text = pSelectedHero.GetHealth().ToString() + " / " + pSelectedHero.MaxHealth.ToString();
@@ -791,10 +791,10 @@ public class Inventory : ScreenBase
 
     private void _UpdateHeroLevelingMenu()
     {
-        if ((int)pSelectedHero.GetActionPoints() > 0)
+        if ((int)pSelectedHero.GetAttributePoints() > 0)
         {
             Extensions.ComponentExtensions.Show(v_HeroLevelingContainer);
-            v_HeroSkillPoints.text = pSelectedHero.GetActionPoints().ToString();
+            v_HeroSkillPoints.text = pSelectedHero.GetAttributePoints().ToString();
             v_HeroSkillPoints.Commit();
         }
         else

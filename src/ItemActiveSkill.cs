@@ -72,7 +72,7 @@ public class ItemActiveSkill : ItemActive
         {
             if (hero.GetItemSlot(this) >= 0)
             {
-                WeakActiveItem rolled = hero.WrapSkill(this);
+                WeakActiveItem rolled = hero.RerollSkill(this);
                 rolled.Weight = GameBalance.BonusRate;
                 UpdateVisuals(rolled);
                 return;

@@ -17,7 +17,7 @@ public class PopupHeroRename : Popup
     {
         characterHero = characterHero_;
         SlotContainer.GetSprite(0).SetSprite(characterHero.GetPortraitSpriteId());
-        SlotContainer.GetTextMesh(1).SetText(characterHero.GetDescription());
+        SlotContainer.GetTextMesh(1).SetText(characterHero.GetRaceName());
         SlotContainer.GetTextMesh(2).SetText(characterHero.GetClassName());
 
         enteredName = characterHero.GetName();

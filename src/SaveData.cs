@@ -348,7 +348,7 @@ public class SaveData : System.Object
         int a = 0;
         foreach (HeroProfile item in this.Heroes)
         {
-            a += (int)item.Rebirths;
+            a += (int)item.DeathCount;
         }
         return a;
     }
@@ -367,10 +367,10 @@ public class SaveData : System.Object
         GameUtils.ClampToZero(ref bonus);
         for (int i = 0; i < (this.Heroes).Count; i++)
         {
-            if (this.Heroes[i].Level > 0)
+            if (this.Heroes[i].Health > 0)
             {
                 HeroProfile f = this.Heroes[i];
-                f.Mana = (ObscuredInt)((int)f.Mana + (int)bonus);
+                f.Experience = (ObscuredInt)((int)f.Experience + (int)bonus);
             }
         }
     }
@@ -435,7 +435,7 @@ public class SaveData : System.Object
                 if (each.Context.GetSourceItem().IsSkill())
                 {
                     this.UsedItems.Add((int)each.Context.GetSourceItem().GetItemActiveClass());
-                    instigatorData.LuckBonus++;
+                    instigatorData.SkillsUsed++;
                 }
                 else
                 {
@@ -465,20 +465,20 @@ public class SaveData : System.Object
                     // Track positive amounts received.
                     if ((int)eachTarget.Amount > 0)
                     {
-                        targetData.ManaBonus += (int)eachTarget.Amount;
+                        targetData.DamageReceived += (int)eachTarget.Amount;
                     }
-                    if (eachTarget.IsResisted || (int)targetData.Level <= 0)
+                    if (eachTarget.IsResisted || (int)targetData.Health <= 0)
                     {
-                        targetData.Rebirths++;
-                        targetData.BonusPoints = this.TurnLog.Count;
+                        targetData.DeathCount++;
+                        targetData.TurnsSurvived = this.TurnLog.Count;
                         targetData.Dungeon = GameState.GetCurrentDungeon().Dungeon;
                         if (character != null && character.IsHostile())
                         {
-                            targetData.Element = ((CharacterEnemy)character).Id;
+                            targetData.KilledBy = ((CharacterEnemy)character).Id;
                         }
                         else
                         {
-                            targetData.Element = MonsterDatabase.MonsterId.None;
+                            targetData.KilledBy = MonsterDatabase.MonsterId.None;
                         }
                         targetData.StatusEffect = eachTarget.StatusEffect;
                     }
@@ -504,7 +504,7 @@ public class SaveData : System.Object
                         resistedEnemies.Add((CharacterEnemy)eachTarget.Target);
                         if (instigatorData != null)
                         {
-                            instigatorData.DefenseBonus++;
+                            instigatorData.KillCount++;
                         }
                     }
                 }
@@ -513,11 +513,11 @@ public class SaveData : System.Object
                 {
                     if ((int)eachTarget.Amount >= 0)
                     {
-                        instigatorData.HealthBonus += (int)eachTarget.Amount;
+                        instigatorData.DamageDealt += (int)eachTarget.Amount;
                     }
                     else
                     {
-                        instigatorData.SpeedBonus += -(int)eachTarget.Amount;
+                        instigatorData.HealDealt += -(int)eachTarget.Amount;
                     }
                 }
             }

@@ -585,7 +585,7 @@ public class Tavern : ScreenBase
 
         m_HeroesToHire.Sort(delegate (CharacterHero p1, CharacterHero p2)
         {
-            int ret = ((int)p2.GetData().Defense).CompareTo((int)p1.GetData().Defense);
+            int ret = ((int)p2.GetData().Life).CompareTo((int)p1.GetData().Life);
 
             if (ret == 0)
             {
@@ -599,12 +599,12 @@ public class Tavern : ScreenBase
 
             if (ret == 0)
             {
-                ret = ((int)p2.GetData().Speed).CompareTo((int)p1.GetData().Speed);
+                ret = ((int)p2.GetData().Strength).CompareTo((int)p1.GetData().Strength);
             }
 
             if (ret == 0)
             {
-                ret = ((int)p2.GetData().Agility).CompareTo((int)p1.GetData().Agility);
+                ret = ((int)p2.GetData().Dexterity).CompareTo((int)p1.GetData().Dexterity);
             }
 
             return ret;
@@ -682,7 +682,7 @@ public class Tavern : ScreenBase
     {
         for (int i = 0; i < m_HeroesToHire.Count; i++)
         {
-            m_HeroesToHire[i].ApplyItemBonuses();
+            m_HeroesToHire[i].ApplyClassBonuses();
             m_HeroesToHire[i].RestoreFullHealth();
         }
 
@@ -945,14 +945,14 @@ public class Tavern : ScreenBase
         v_HeroPortraitOnPopup.spriteId = hero.GetPortraitSpriteId();
 
         v_Popup_Textmeshs[0].text = hero.GetName();
-        v_Popup_Textmeshs[1].text = hero.GetDescription();
+        v_Popup_Textmeshs[1].text = hero.GetRaceName();
         v_Popup_Textmeshs[2].text = hero.GetClassName();
         v_Popup_Textmeshs[3].text = string.Empty;
 
-        for (int i = 0; i < hero.GetData().Equipments.Length; i++)
+        for (int i = 0; i < hero.GetData().ClassBonuses.Length; i++)
         {
-            v_Popup_Textmeshs[3].text += NameFormatter.FormatSkillName(hero.GetData().Equipments[i].Skill, hero.GetGender());
-            v_Popup_Textmeshs[3].text += " (" + hero.GetData().Equipments[i].Level.ToString() + "+) ";
+            v_Popup_Textmeshs[3].text += NameFormatter.FormatSkillName(hero.GetData().ClassBonuses[i].Skill, hero.GetGender());
+            v_Popup_Textmeshs[3].text += " (" + hero.GetData().ClassBonuses[i].Level.ToString() + "+) ";
             v_Popup_Textmeshs[3].text += "\n";
         }
 

@@ -20,7 +20,7 @@ public class BattleTests
 			GameState.CurrentRun.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
 		foreach (HeroProfile hero in GameState.CurrentRun.Heroes)
 		{
-			hero.Level = nearlyDead ? 1 : -1;
+			hero.Health = nearlyDead ? 1 : -1;
 			hero.ActiveEquipment[0] = praying ? ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Prayer_Mercy) : null;
 		}
 		GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.AncientTemple));
@@ -139,7 +139,7 @@ public class BattleTests
 		foreach (int i in new[] { 0, 2 })
 		{
 			Assert.False(heroes[i].IsAlive());
-			Assert.Equal(1, (int)heroes[i].GetData().Rebirths);
+			Assert.Equal(1, (int)heroes[i].GetData().DeathCount);
 		}
 		GameState.Reset();
 	}

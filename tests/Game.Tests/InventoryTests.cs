@@ -27,14 +27,14 @@ public class InventoryTests
 		foreach (var heroClass in new[] { GameEnums.eHeroesClasses.Barbarian, GameEnums.eHeroesClasses.Rogue, GameEnums.eHeroesClasses.Bard })
 			GameState.CurrentRun.Heroes.Add(GameState.CreateProfile(GameState.CreateLoadout(heroClass)));
 		foreach (HeroProfile hero in GameState.CurrentRun.Heroes)
-			hero.Defense = 60;                                  // LIF: health for many failed locks
-		GameState.CurrentRun.Heroes[0].Level = dungeon ? -1 : 20;
-		GameState.CurrentRun.Heroes[0].Experience = 2;
-		GameState.CurrentRun.Heroes[0].Speed = 0;               // STR
-		GameState.CurrentRun.Heroes[1].Speed = 60;
+			hero.Life = 60;                                  // LIF: health for many failed locks
+		GameState.CurrentRun.Heroes[0].Health = dungeon ? -1 : 20;
+		GameState.CurrentRun.Heroes[0].AttributePoints = 2;
+		GameState.CurrentRun.Heroes[0].Strength = 0;               // STR
+		GameState.CurrentRun.Heroes[1].Strength = 60;
 		if (nearlyDead)
 			foreach (HeroProfile hero in GameState.CurrentRun.Heroes)
-				hero.Level = 1;
+				hero.Health = 1;
 		foreach (var item in dungeon ? new PassiveItems.eItemPassiveClasses[0] : new[] { PassiveItems.eItemPassiveClasses.Body_Leather, PassiveItems.eItemPassiveClasses.Head_Cap, PassiveItems.eItemPassiveClasses.Trinket_Ring })
 			ItemFactory.AddToInventory(ItemFactory.CreatePassive(item));
 		if (dungeon)

@@ -125,9 +125,9 @@ public class ProgressTests
 		SaveManager.LoadGameState();
 		GameState.CurrentRun.AddGold(1234, false);
 		HeroProfile fallen = GameState.CurrentRun.Heroes[0];      // fallen as SaveData.RecordBattleResult records it
-		fallen.Rebirths = 1;
+		fallen.DeathCount = 1;
 		fallen.Dungeon = DungeonRegistry.eDungeons.GoblinOutpost;
-		fallen.Element = MonsterDatabase.MonsterId.GoblinOutpost_SpearGob;
+		fallen.KilledBy = MonsterDatabase.MonsterId.GoblinOutpost_SpearGob;
 		GameState.EndRun(SaveData.Difficulty.Normal);
 		screen = Screen(new PlayerSession("SceneGraveyard"), "wait 2;show");
 		Assert.Contains("text v_TextMesh_Title: One party rests here.", screen);
@@ -186,7 +186,7 @@ public class ProgressTests
 		BattleLog.Refresh();
 		BattleLog.UpdateHeroes(ScreenBase.current.heroes);
 		Assert.False(BattleLog.GetAchievement(9).IsActive());
-		ScreenBase.current.heroes[2].GetData().Health = 5;
+		ScreenBase.current.heroes[2].GetData().Level = 5;
 		BattleLog.UpdateHeroes(ScreenBase.current.heroes);
 		Assert.True(BattleLog.GetAchievement(9).IsActive());
 		GameState.Reset();

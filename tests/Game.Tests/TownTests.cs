@@ -137,7 +137,7 @@ public class TownTests
 		Assert.True(SaveManager.LoadGameState());
 		SaveManager.LoadCheckpoint();
 		SaveManager.CloseReader();
-		GameState.CurrentRun.Heroes[hero].Level = 0;
+		GameState.CurrentRun.Heroes[hero].Health = 0;
 		// saved in the town, whose controller adds its message to the checkpoint
 		ScreenBase.CurrentScene = eScenes.eSceneTown;
 		new UnityEngine.GameObject("Town").AddComponent<Town>();
