@@ -141,7 +141,7 @@ public class AudioControl : MonoBehaviour
 
 	private void PlayMusic(AudioClip inTrack)
 	{
-		if (GameDefaults.SubtitlesEnabled) {
+		if (GameDefaults.MusicEnabled) {
 			v_Source_Music.Stop();
 			v_Source_Music.clip = inTrack;
 			v_Source_Music.Play();
@@ -153,7 +153,7 @@ public class AudioControl : MonoBehaviour
 	
 	public void PlayEffect(EffectTypes.eEffectSounds inType, bool inLoop = false)
 	{
-		if(!GameDefaults.AutoSaveEnabled) {
+		if(!GameDefaults.SoundEnabled) {
 			return;
 		}
 		
@@ -179,7 +179,7 @@ public class AudioControl : MonoBehaviour
 
 	public void PlayMenuSound(eSoundsMenu inType)
 	{
-		if(!GameDefaults.AutoSaveEnabled) {
+		if(!GameDefaults.SoundEnabled) {
 			return;
 		}
 		
@@ -192,7 +192,7 @@ public class AudioControl : MonoBehaviour
 	// Play sound if not already playing - otherwise ignore
 	public void PlaySpeech(eGender inGender)
 	{
-		if(!GameDefaults.AutoSaveEnabled) {
+		if(!GameDefaults.SoundEnabled) {
 			return;
 		}
 		
@@ -226,11 +226,11 @@ public class AudioControl : MonoBehaviour
 	// Hack to renew music when muting/unmuting changes:
 	public void ResumeMusic()
 	{
-		if (GameDefaults.SubtitlesEnabled && !v_Source_Music.isPlaying) {
+		if (GameDefaults.MusicEnabled && !v_Source_Music.isPlaying) {
 			PlayMusic(pCurrentMusic);
 		}
 		
-		if (!GameDefaults.SubtitlesEnabled && v_Source_Music.isPlaying) {
+		if (!GameDefaults.MusicEnabled && v_Source_Music.isPlaying) {
 			v_Source_Music.Stop();
 		}
 	}

@@ -263,8 +263,8 @@ public static class BattleLog
             classRecords[(int)hero.HeroClass].RecordEvent(outcome);
         }
         campaignRecords[(int)data.CurrentCampaign].RecordEvent(outcome);
-        CheckConditions((a, o) => a.CheckMinimumLevel(a, o), data.Retreats);
-        CheckConditions((a, o) => a.CheckExactLevel(a, o), data.Retreats);
+        CheckConditions((a, o) => a.CheckMinimumLevel(a, o), data.PotionsUsed);
+        CheckConditions((a, o) => a.CheckExactLevel(a, o), data.PotionsUsed);
         SaveManager.SaveProgress();
     }
 
@@ -320,7 +320,7 @@ public static class BattleLog
             return true;
         }
         int before = (int)campaign - 1;
-        return before < campaignRecords.Count && campaignRecords[before].GetTeamOneScore() > 0;
+        return before < campaignRecords.Count && campaignRecords[before].GetVictories() > 0;
     }
 
     // a class is open unless an achievement unlocks it that is not reached yet

@@ -38,7 +38,7 @@ public class BattleLogic : ScreenBase
     private Timer mTimer_Fall = new Timer(Timer.eTimerModes.Once, 1f, false);
 
     // the monsters of this fight: outside a dungeon an overland event's group, else the dungeon room's wave
-    private BossSet Wave { get { return GameState.GetDungeon() == null ? Overland.EventBattle : GameState.GetDungeon().GetDialogEntry(GameState.CurrentRun.Region); } }
+    private BossSet Wave { get { return GameState.GetDungeon() == null ? Overland.EventBattle : GameState.GetDungeon().GetDialogEntry(GameState.CurrentRun.CurrentRoom); } }
 
     protected override void SetupScreen()
     {
@@ -63,9 +63,9 @@ public class BattleLogic : ScreenBase
 
         v_Lootscreen.Initialize(heroes);
 
-        if (encounter != null)
+        if (checkpoint != null)
         {
-            OnEncounterChanged(encounter);
+            ReadCheckpoint(checkpoint);
             mState = BattleState.PartyTurn;
             ShowParty(true);
         }
@@ -105,7 +105,7 @@ public class BattleLogic : ScreenBase
     }
 
     // the checkpoint holds the battle while the party is to act
-    public override void OnScreenMessage(EncryptedWriter writer)
+    public override void WriteCheckpoint(EncryptedWriter writer)
     {
         if (mState != BattleState.PartyTurn && mState != BattleState.ChoosingTarget)
         {
@@ -132,7 +132,7 @@ public class BattleLogic : ScreenBase
         }
     }
 
-    public override void OnEncounterChanged(EncryptedReader reader)
+    public override void ReadCheckpoint(EncryptedReader reader)
     {
         for (int i = 0; i < heroes.Length; ++i)
         {

@@ -47,17 +47,17 @@ public class BattleStatistics
 		m_Outcome = outcome;
 		m_Campaign = data.CurrentCampaign;
 
-		m_GoldLooted = data.GetTotalExperience();
-		m_ItemsBought = data.Turns;
-		m_ItemsLooted = data.Rounds;
-		m_UniquesLooted = data.Steps;
-		m_Revives = data.Recruits;
-		m_PotionsUsed = data.Retreats;
-		m_Drinks = data.SumScores();
-		m_TreasureSucceeded = data.Deaths;
-		m_TreasureFailed = data.Victories;
-		m_TreasureDestroyed = data.Escapes;
-		m_TreasureIgnored = data.Restores;
+		m_GoldLooted = data.GetGoldLooted();
+		m_ItemsBought = data.ItemsBought;
+		m_ItemsLooted = data.ItemsLooted;
+		m_UniquesLooted = data.UniquesLooted;
+		m_Revives = data.Revives;
+		m_PotionsUsed = data.PotionsUsed;
+		m_Drinks = data.SumDrinksBought();
+		m_TreasureSucceeded = data.TreasuresSucceeded;
+		m_TreasureFailed = data.TreasuresFailed;
+		m_TreasureDestroyed = data.TreasuresDestroyed;
+		m_TreasureIgnored = data.TreasuresIgnored;
 
 		// One TurnLog entry per battle, holding the turns it took.
 		m_BattleCount = data.TurnLog.Count;
@@ -81,10 +81,10 @@ public class BattleStatistics
 
 		// Items that are not skills count as held items, skills as used items; statuses the heroes put on
 		// anyone count as inflicted, the ones enemies put on heroes as suffered.
-		m_FavoriteItemIndex = (ActiveItems.eItemActiveClasses)data.HeldItems.GetMostFrequent(out m_FavoriteItemUseCount);
-		m_FavoriteSkillIndex = (ActiveItems.eItemActiveClasses)data.UsedItems.GetMostFrequent(out m_FavoriteSkillUseCount);
-		m_StatusInflictIndex = (eStatusEffects)data.StatusesOnAllies.GetMostFrequent(out m_StatusInflictCount);
-		m_StatusReceiveIndex = (eStatusEffects)data.StatusesOnEnemies.GetMostFrequent(out m_StatusReceiveCount);
+		m_FavoriteItemIndex = (ActiveItems.eItemActiveClasses)data.ItemUses.GetMostFrequent(out m_FavoriteItemUseCount);
+		m_FavoriteSkillIndex = (ActiveItems.eItemActiveClasses)data.SkillUses.GetMostFrequent(out m_FavoriteSkillUseCount);
+		m_StatusInflictIndex = (eStatusEffects)data.StatusesInflicted.GetMostFrequent(out m_StatusInflictCount);
+		m_StatusReceiveIndex = (eStatusEffects)data.StatusesSuffered.GetMostFrequent(out m_StatusReceiveCount);
 
 		foreach (HeroProfile hero in data.Heroes)
 		{

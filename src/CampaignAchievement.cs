@@ -13,7 +13,7 @@ public class CampaignAchievement : AchievementCondition
     public override bool MatchesHeroCondition()
     {
         if (GameState.IsValid()
-            && GameState.CurrentRun.GetTotalVictories() == _campaignsDone
+            && GameState.CurrentRun.GetTotalDeaths() == _campaignsDone
             && (int)GameState.CurrentRun.CurrentCampaign >= (int)_campaignDone)
             return true;
 

@@ -28,11 +28,11 @@ public class ClassCoverageAchievement : AchievementCondition
             switch (_coverageMode)
             {
                 case MODE_ANY_VICTORY:
-                    if (BattleLog.GetClassRecord(heroClass).GetTeamOneScore() > 0 || BattleLog.GetClassRecord(heroClass).GetTeamTwoScore() > 0)
+                    if (BattleLog.GetClassRecord(heroClass).GetVictories() > 0 || BattleLog.GetClassRecord(heroClass).GetDefeats() > 0)
                         nbClasses++;
                     break;
                 case MODE_HEROIC_VICTORY:
-                    if (BattleLog.GetClassRecord(heroClass).GetTeamTwoScore() > 0)
+                    if (BattleLog.GetClassRecord(heroClass).GetDefeats() > 0)
                         nbClasses++;
                     break;
                 default:

@@ -24,7 +24,7 @@ public static class DebugUtil
 		LoadFrom("Data02", DungeonRegistry.Load);
 		LoadFrom("Data08", NpcDatabase.Load);
 		LoadFrom("Data18", AchievementLookup.Load);
-		SaveManager.SaveScores();
+		SaveManager.LoadProgress();
 
 		LoadFrom("Data01", GameEnums.Load);
 		LoadFrom("Data03", TreasureData.Load);

@@ -89,9 +89,9 @@ public static class GameBalance
     {
         int level = GameState.GetCompletedDungeons();
         mLevelFactor = level * 8f;
-        if (GameState.IsSaveLoaded() && (int)GameState.CurrentRun.Region < 8)
+        if (GameState.IsSaveLoaded() && (int)GameState.CurrentRun.CurrentRoom < 8)
         {
-            mLevelFactor += (int)GameState.CurrentRun.Region;
+            mLevelFactor += (int)GameState.CurrentRun.CurrentRoom;
         }
         EffectiveRate = mRateBase + mRatePerLevel * level + mRatePerFactor * mLevelFactor;
         if (GameState.IsSaveLoaded())

@@ -7,16 +7,16 @@ public static class GameDefaults
 
     public static int DefaultHeight;
 
-    public static bool SubtitlesEnabled = true;
+    public static bool MusicEnabled = true;
 
-    public static bool AutoSaveEnabled = true;
+    public static bool SoundEnabled = true;
 
     // Methods
     public static void ApplyDefaults()
     {
         CurrentLanguage = GameDefaults.eLanguages.English;
-        SubtitlesEnabled = true;
-        AutoSaveEnabled = true;
+        MusicEnabled = true;
+        SoundEnabled = true;
         DefaultWidth = 980;
         DefaultHeight = 740;
         if (Application.platform == RuntimePlatform.LinuxPlayer)

@@ -105,7 +105,7 @@ public static class GameState
         {
             return GameModes.Town;
         }
-        if (CurrentRun.Region == DialogSlot.COUNT)
+        if (CurrentRun.CurrentRoom == DialogSlot.COUNT)
         {
             return GameModes.DungeonFinished;
         }
@@ -119,7 +119,7 @@ public static class GameState
         {
             return 0;
         }
-        return CurrentRun.Quests.Count - (CurrentRun.Leader != null ? 1 : 0);
+        return CurrentRun.Quests.Count - (CurrentRun.ActiveQuest != null ? 1 : 0);
     }
 
     #endregion
@@ -239,7 +239,7 @@ public static class GameState
 
     public static bool IsBossMap()
     {
-        return GetGameMode() == GameModes.Dungeon && CurrentRun.Region == DialogSlot.Slot7;
+        return GetGameMode() == GameModes.Dungeon && CurrentRun.CurrentRoom == DialogSlot.Slot7;
     }
 
     public static bool CanGoNextRoom(ref string info)
@@ -249,7 +249,7 @@ public static class GameState
             info = TextTable.GetText(EnumKey.Message_EnterImpossible_Backpack);
             return false;
         }
-        if (GetGameMode() == GameModes.Town && CurrentRun.Leader == null)
+        if (GetGameMode() == GameModes.Town && CurrentRun.ActiveQuest == null)
         {
             info = TextTable.GetText(EnumKey.Town_PopupLeave_NoQuest);
             return false;
@@ -269,7 +269,7 @@ public static class GameState
         if (quest.TryStartQuest())
         {
             CurrentRun.Quests.Add(new NpcQuestRecord(quest.GetNpcData(), quest.GetDialogIndex(), quest.GetQuestDungeon()));
-            CurrentRun.Leader = quest;
+            CurrentRun.ActiveQuest = quest;
             quest.BeginQuest();
             SaveManager.SaveProgress();
         }
@@ -278,7 +278,7 @@ public static class GameState
     // a treasure of the run waits in the next room unless it is the boss room
     public static void EnterNextRoom(ScreenBase screen)
     {
-        if (CurrentRun.Region != DialogSlot.Slot7 && !ComponentExtensions.IsEmpty<TreasureData.eTreasureTypes>(CurrentRun.Treasures))
+        if (CurrentRun.CurrentRoom != DialogSlot.Slot7 && !ComponentExtensions.IsEmpty<TreasureData.eTreasureTypes>(CurrentRun.Treasures))
         {
             screen.FadeToScene(eScenes.eSceneRoomTreasure, false, Fading.eFadingColors.Black, 0f);
         }
@@ -291,14 +291,14 @@ public static class GameState
     // the room is cleared; after the boss room the dungeon's quest is done
     public static void AdvanceRoom()
     {
-        CurrentRun.Region = CurrentRun.Region + 1;
-        if (CurrentRun.Region > DialogSlot.Slot7)
+        CurrentRun.CurrentRoom = CurrentRun.CurrentRoom + 1;
+        if (CurrentRun.CurrentRoom > DialogSlot.Slot7)
         {
-            CurrentRun.Region = DialogSlot.COUNT;
-            if (CurrentRun.Leader != null)
+            CurrentRun.CurrentRoom = DialogSlot.COUNT;
+            if (CurrentRun.ActiveQuest != null)
             {
-                CurrentRun.Leader.MarkQuestComplete();
-                CurrentRun.Leader = null;
+                CurrentRun.ActiveQuest.MarkQuestComplete();
+                CurrentRun.ActiveQuest = null;
             }
         }
         SaveManager.SaveRecords();
@@ -315,8 +315,8 @@ public static class GameState
         if (GetGameMode() == GameModes.DungeonFinished && ScreenBase.CurrentScene != eScenes.eSceneInventory)
         {
             CurrentRun.SetPendingEncounter(null);
-            CurrentRun.Trinkets = null;
-            CurrentRun.Relics = null;
+            CurrentRun.LibraryStock = null;
+            CurrentRun.BlacksmithStock = null;
         }
     }
 
@@ -346,7 +346,7 @@ public static class GameState
     // the quest state of an NPC in this run, created on first use
     public static NpcQuestState GetNpcQuestState(NpcDatabase.Npc npc)
     {
-        foreach (NpcQuestState state in CurrentRun.Rewards)
+        foreach (NpcQuestState state in CurrentRun.NpcStates)
         {
             if (state.Npc == npc)
             {
@@ -354,7 +354,7 @@ public static class GameState
             }
         }
         NpcQuestState newState = new NpcQuestState(npc);
-        CurrentRun.Rewards.Add(newState);
+        CurrentRun.NpcStates.Add(newState);
         return newState;
     }
 

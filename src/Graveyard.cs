@@ -88,7 +88,7 @@ public class Graveyard : ScreenBase
 	// The most potions used in one run, over the recorded runs and the current one.
 	public static int GetMaxHeroMerge()
 	{
-		int best = GameState.IsSaveLoaded() ? GameState.CurrentRun.Retreats : 0;
+		int best = GameState.IsSaveLoaded() ? GameState.CurrentRun.PotionsUsed : 0;
 		List<BattleStatistics> records = null;
 		SaveManager.LoadRecords(ref records);
 		foreach (BattleStatistics record in records)

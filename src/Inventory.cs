@@ -153,7 +153,7 @@ public class Inventory : ScreenBase
         {
             _SelectedItemInstance(null);
         }
-        if (encounter == null)
+        if (checkpoint == null)
         {
             SaveManager.SaveRecords();
         }
@@ -161,7 +161,7 @@ public class Inventory : ScreenBase
         {
             v_Popup_LevelGained.Open();
         }
-        if (GameState.CurrentRun.Region == DialogSlot.Slot0 && GameState.GetCompletedDungeons() < 4)
+        if (GameState.CurrentRun.CurrentRoom == DialogSlot.Slot0 && GameState.GetCompletedDungeons() < 4)
         {
             Extensions.ComponentExtensions.Last(heroes).v_SpeechBubble.ShowText(GetLocalizedText(EnumKey.Inventory_MessageHeroReorder), 15f, 2f);
         }
@@ -817,17 +817,17 @@ public class Inventory : ScreenBase
 
         if (GameState.GetGameMode() == GameModes.Dungeon)
         {
-            for (int i = 0; i < (int)GameState.CurrentRun.Region; i++)
+            for (int i = 0; i < (int)GameState.CurrentRun.CurrentRoom; i++)
             {
                 Extensions.ComponentExtensions.Show(v_RoomOverviewMarkers[i]);
                 v_RoomOverviewMarkers[i].spriteId = v_RoomOverviewMarkers[i].GetSpriteIdByName("Rooms_RoomClear");
             }
-            tk2dSprite next_room_marker = v_RoomOverviewMarkers[(int)GameState.CurrentRun.Region];
+            tk2dSprite next_room_marker = v_RoomOverviewMarkers[(int)GameState.CurrentRun.CurrentRoom];
             next_room_marker.SetSprite("Rooms_RoomPresent_1");
             Extensions.ComponentExtensions.Show(next_room_marker);
             if (next_room_marker.GetComponent<Animation2D>() == null)
             {
-                v_RoomOverviewMarkers[(int)GameState.CurrentRun.Region].gameObject.AddComponent("Animation2D");
+                v_RoomOverviewMarkers[(int)GameState.CurrentRun.CurrentRoom].gameObject.AddComponent("Animation2D");
                 Animation2D anim = next_room_marker.GetComponent<Animation2D>();
                 anim.v_Frames = string.Empty;
                 anim.v_RunDuringPause = true;
@@ -835,7 +835,7 @@ public class Inventory : ScreenBase
                 anim.Play();
             }
         }
-        else if (GameState.CurrentRun.Leader.GetQuestState() == NPC.NpcState.Finished)
+        else if (GameState.CurrentRun.ActiveQuest.GetQuestState() == NPC.NpcState.Finished)
         {
             for (int i = 0; i < v_RoomOverviewMarkers.Length; i++)
             {

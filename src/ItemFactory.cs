@@ -35,11 +35,11 @@ public static class ItemFactory
         GameState.CurrentRun.Items.Add(itemToAdd);
         if (itemToAdd.IsUnique())
         {
-            GameState.CurrentRun.Steps++;
+            GameState.CurrentRun.UniquesLooted++;
         }
         else
         {
-            GameState.CurrentRun.Rounds++;
+            GameState.CurrentRun.ItemsLooted++;
         }
     }
 
@@ -319,39 +319,39 @@ public static class ItemFactory
     public static void InitializeShop()
     {
         GameBalance.Recalculate();
-        GameState.CurrentRun.Trinkets = new List<ItemBase>();
-        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
-        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
-        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
-        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Phoenix, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
-        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Griffon, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
-        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Wyrm, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
-        GameState.CurrentRun.Trinkets.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Leviathan, false, WeaponBonusMultiplier, GameState.CurrentRun.Trinkets));
+        GameState.CurrentRun.LibraryStock = new List<ItemBase>();
+        GameState.CurrentRun.LibraryStock.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.CurrentRun.LibraryStock));
+        GameState.CurrentRun.LibraryStock.Add(RollActive(eItemActiveTypes.Prayer, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.CurrentRun.LibraryStock));
+        GameState.CurrentRun.LibraryStock.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Neutral, false, WeaponBonusMultiplier, GameState.CurrentRun.LibraryStock));
+        GameState.CurrentRun.LibraryStock.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Phoenix, false, WeaponBonusMultiplier, GameState.CurrentRun.LibraryStock));
+        GameState.CurrentRun.LibraryStock.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Griffon, false, WeaponBonusMultiplier, GameState.CurrentRun.LibraryStock));
+        GameState.CurrentRun.LibraryStock.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Wyrm, false, WeaponBonusMultiplier, GameState.CurrentRun.LibraryStock));
+        GameState.CurrentRun.LibraryStock.Add(RollActive(eItemActiveTypes.Spell, ItemPool.Shop, eElements.Leviathan, false, WeaponBonusMultiplier, GameState.CurrentRun.LibraryStock));
 
         float magnitude = 0.3f;
         int[] distributionElement = new int[] { 52, 12, 12, 12, 12 };
-        GameState.CurrentRun.Relics = new List<ItemBase>();
+        GameState.CurrentRun.BlacksmithStock = new List<ItemBase>();
         List<ActiveItems.eItemActiveClasses> weaponActiveItemActiveClasses = ActiveItems.GetClassesOfType(eItemActiveTypes.Weapon);
         foreach (ActiveItems.eItemActiveClasses _itemActiveClass in weaponActiveItemActiveClasses)
         {
             bool isHolyWeapon = RandomSource.RollChance(magnitude);
             eElements randomElement = (eElements)RandomSource.WeightedChoice(distributionElement);
-            GameState.CurrentRun.Relics.Add(CreateActive(_itemActiveClass, ItemPool.Shop, randomElement, isHolyWeapon, WeaponBonusMultiplier));
+            GameState.CurrentRun.BlacksmithStock.Add(CreateActive(_itemActiveClass, ItemPool.Shop, randomElement, isHolyWeapon, WeaponBonusMultiplier));
         }
-        ComponentExtensions.Shuffle<ItemBase>(GameState.CurrentRun.Relics);
+        ComponentExtensions.Shuffle<ItemBase>(GameState.CurrentRun.BlacksmithStock);
 
-        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Robe, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Breastplate, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Leather, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Hat, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Helmet, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
-        GameState.CurrentRun.Relics.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Cap, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.BlacksmithStock.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Robe, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.BlacksmithStock.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Breastplate, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.BlacksmithStock.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Body_Leather, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.BlacksmithStock.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Hat, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.BlacksmithStock.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Helmet, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
+        GameState.CurrentRun.BlacksmithStock.Insert(0, CreatePassive(PassiveItems.eItemPassiveClasses.Head_Cap, ItemPool.Shop, eElements.Neutral, WeaponBonusMultiplier));
 
-        foreach (ItemBase itm in GameState.CurrentRun.Trinkets)
+        foreach (ItemBase itm in GameState.CurrentRun.LibraryStock)
         {
             itm.PossessionState = Item.eItemPossessionStates.OwnedByShop;
         }
-        foreach (ItemBase itm in GameState.CurrentRun.Relics)
+        foreach (ItemBase itm in GameState.CurrentRun.BlacksmithStock)
         {
             itm.PossessionState = Item.eItemPossessionStates.OwnedByShop;
         }

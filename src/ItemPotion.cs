@@ -109,7 +109,7 @@ public class ItemPotion : Item {
         potionData.Count--;
 
         // 4. Increment the used value
-        GameState.CurrentRun.Retreats++;
+        GameState.CurrentRun.PotionsUsed++;
 
         // 5. Execute the event
         hero.Heal((ObscuredInt)GameUtils.RoundToInt(potionData.GetHealAmount() * (int)hero.MaxHealth));

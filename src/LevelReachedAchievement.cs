@@ -10,7 +10,7 @@ public class LevelReachedAchievement : AchievementCondition
 
     public override bool MatchesLevelReached()
     {
-        if (GameState.CurrentRun.Retreats >= _nbMaxHeroMerge)
+        if (GameState.CurrentRun.PotionsUsed >= _nbMaxHeroMerge)
             return true;
 
         return false;

@@ -58,7 +58,7 @@ public class Library : ScreenBase {
     /// </summary>
     private static readonly float _kfX_POSITION_NPC = 220;
 		
-	public override void OnScreenMessage(EncryptedWriter pData)
+	public override void WriteCheckpoint(EncryptedWriter pData)
 	{
 		// Records the library as the last town location; pData is not read.
 		Town.s_eLastTownToken = Town.eTownTokens.Library; 
@@ -79,7 +79,7 @@ public class Library : ScreenBase {
 	
         _SetupHeroes();
         // if the shop stock has not been created yet, create it
-		if(GameState.CurrentRun.Trinkets == null)
+		if(GameState.CurrentRun.LibraryStock == null)
             ItemFactory.InitializeShop();
 		
 		RefreshItems(false);
@@ -317,7 +317,7 @@ public class Library : ScreenBase {
 		
 		// The stock is passed by ref, so OpenShop can replace the list held in
 		// GameState.CurrentRun.
-		v_Shop.OpenShop(ref GameState.CurrentRun.Trinkets, ScreenBase.GetLocalizedText(EnumKey.Shop_Library), "NPC_LibraryLibrarian_Idle_1");
+		v_Shop.OpenShop(ref GameState.CurrentRun.LibraryStock, ScreenBase.GetLocalizedText(EnumKey.Shop_Library), "NPC_LibraryLibrarian_Idle_1");
 		
 		ComponentExtensions.Hide(v_Container_InterfaceDecision);
 		ComponentExtensions.Hide(v_Container_InterfaceTalking);

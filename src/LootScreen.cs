@@ -353,7 +353,7 @@ public class LootScreen : MonoBehaviour {
 				break;
 		}
 
-		GameState.CurrentRun.AddHeroBonus(m_ExpReward);
+		GameState.CurrentRun.AddExperience(m_ExpReward);
 
 		m_GoldReward = (ObscuredInt)0;
 		switch(reason) {
@@ -416,7 +416,7 @@ public class LootScreen : MonoBehaviour {
 
 		m_ExpReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.Scale * GameBalance.RollDamage());
 
-		GameState.CurrentRun.AddHeroBonus(m_ExpReward);
+		GameState.CurrentRun.AddExperience(m_ExpReward);
 
 		m_GoldReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.Range * GameBalance.GetBonusRate() * (int)GameBalance.MaxTime);
 

@@ -60,9 +60,9 @@ public class Overland : ScreenBase
         mEventDone = (EventBattle != null);
         EventBattle = null;
         mEvent = (EventData.eEvents)RandomSource.RangeInt(0, (int)EventData.eEvents.COUNT);
-        if (encounter != null)
+        if (checkpoint != null)
         {
-            OnEncounterChanged(encounter);
+            ReadCheckpoint(checkpoint);
         }
         v_Event.Initialize(EventData.GetEvent(mEvent), Direction, EventDistance);
         v_Event.SetVisible(!mEventDone);
@@ -106,14 +106,14 @@ public class Overland : ScreenBase
     }
 
     // the checkpoint keeps the journey's event and the way travelled
-    public override void OnScreenMessage(EncryptedWriter writer)
+    public override void WriteCheckpoint(EncryptedWriter writer)
     {
         writer.Write(mEvent);
         writer.Write(mEventDone);
         writer.Write(v_Way.GetLocalPosition().x);
     }
 
-    public override void OnEncounterChanged(EncryptedReader reader)
+    public override void ReadCheckpoint(EncryptedReader reader)
     {
         mEvent = reader.ReadEnum<EventData.eEvents>();
         mEventDone = reader.ReadBool();
@@ -173,8 +173,8 @@ public class Overland : ScreenBase
     private void Arrive()
     {
         mState = eOverlandStates.Arrived;
-        GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(GameState.CurrentRun.Leader.GetQuestDungeon()));
-        GameState.CurrentRun.Region = DialogSlot.Slot0;
+        GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(GameState.CurrentRun.ActiveQuest.GetQuestDungeon()));
+        GameState.CurrentRun.CurrentRoom = DialogSlot.Slot0;
         GameState.CurrentRun.Treasures.Add((TreasureData.eTreasureTypes)RandomSource.RangeInt(0, (int)TreasureData.eTreasureTypes.FAI + 1));
         GameState.EnterNextRoom(this);
     }

@@ -77,8 +77,8 @@ public class PopupPause : Popup
     }
     void UpdateGui()
     {
-        ScreenBase.SetCheckboxSprite(v_CheckboxMusic,	GameDefaults.SubtitlesEnabled);
-        ScreenBase.SetCheckboxSprite(v_CheckboxSFX, 		GameDefaults.AutoSaveEnabled);
+        ScreenBase.SetCheckboxSprite(v_CheckboxMusic,	GameDefaults.MusicEnabled);
+        ScreenBase.SetCheckboxSprite(v_CheckboxSFX, 		GameDefaults.SoundEnabled);
         ScreenBase.SetCheckboxSprite(v_CheckboxEnglish.GetSprite(0), 	 selectedLanguage == GameDefaults.eLanguages.English);
         ScreenBase.SetCheckboxSprite(v_CheckboxGerman.GetSprite(0),		 selectedLanguage == GameDefaults.eLanguages.German);
         ScreenBase.SetCheckboxSprite(v_CheckboxResolution1.GetSprite(0),	 tk2dCamera.pOptionsResolutionFullscreen);
@@ -158,13 +158,13 @@ public class PopupPause : Popup
 
     public void EventCheckboxMusic()
     {
-        GameDefaults.SubtitlesEnabled = !GameDefaults.SubtitlesEnabled;
+        GameDefaults.MusicEnabled = !GameDefaults.MusicEnabled;
         UpdateGui();
         PlayClickSound();
     }
     public void EventCheckboxSFX()
     {
-        GameDefaults.AutoSaveEnabled = !GameDefaults.AutoSaveEnabled;
+        GameDefaults.SoundEnabled = !GameDefaults.SoundEnabled;
         UpdateGui();
         PlayClickSound();
     }

@@ -29,7 +29,7 @@ public class PopupQuestLog : Popup
 
     protected override void OnUpdated()
     {
-        if( GameState.CurrentRun.Leader != null )
+        if( GameState.CurrentRun.ActiveQuest != null )
         {
             v_MarkerCurrent.SetVisible( m_Timers.CalculateToggled() );
         }
@@ -104,7 +104,7 @@ public class PopupQuestLog : Popup
                 GameUtils.SetTruncatedText( tQuestContainer.GetTextMesh( 2 ), GameUtils.QuoteChar + quest.GetRecordData().pcsLabel + GameUtils.QuoteChar, 145 );
 
                 // Move marker to current quest
-                if( GameState.CurrentRun.Leader != null && i == GameState.CurrentRun.Quests.Count - 1 )
+                if( GameState.CurrentRun.ActiveQuest != null && i == GameState.CurrentRun.Quests.Count - 1 )
                 {
                     v_MarkerCurrent.SetLocalY( tQuestContainer.GetLocalPosition().y );
                 }

@@ -126,7 +126,7 @@ public class RoomTreasure : ScreenBase
     #region FUNCTIONS
     #region PUBLIC
 
-    public override void OnScreenMessage(EncryptedWriter p_writer)
+    public override void WriteCheckpoint(EncryptedWriter p_writer)
     {
         if (!heroes[0])
         {
@@ -214,8 +214,8 @@ public class RoomTreasure : ScreenBase
             characterHero.HitAnimation.Initialize(characterHero);
         }
 
-        bool engaged = !(encounter == null);
-        if (engaged) continued_after_pause_SetupIntro(encounter);
+        bool engaged = !(checkpoint == null);
+        if (engaged) continued_after_pause_SetupIntro(checkpoint);
         else InitializeTreasureOutcome();
 
         string text_setting_outcome = string.Empty;
@@ -1093,25 +1093,25 @@ public class RoomTreasure : ScreenBase
 
     private void LootTreasureRoom()
     {
-        GameState.CurrentRun.Victories += mFailedAttempts;
+        GameState.CurrentRun.TreasuresFailed += mFailedAttempts;
 
         switch (mOutCome)
         {
             case eTreasureRoomOutcomes.Succeeded:
                 {
-                    GameState.CurrentRun.Deaths++;
+                    GameState.CurrentRun.TreasuresSucceeded++;
                 }
                 break;
 
             case eTreasureRoomOutcomes.Destroyed:
                 {
-                    GameState.CurrentRun.Escapes++;
+                    GameState.CurrentRun.TreasuresDestroyed++;
                 }
                 break;
 
             case eTreasureRoomOutcomes.Ignored:
                 {
-                    GameState.CurrentRun.Restores++;
+                    GameState.CurrentRun.TreasuresIgnored++;
                 }
                 break;
         }

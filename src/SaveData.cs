@@ -11,21 +11,21 @@ public class SaveData : System.Object
     ObscuredInt gold;
     DungeonSequence pendingEncounter;
     public eCampaigns CurrentCampaign;
-    public DialogSlot Region;
+    public DialogSlot CurrentRoom;
     public List<TreasureData.eTreasureTypes> Treasures;
-    public List<NpcQuestState> Rewards, Companions;
-    public NpcQuestState Leader;
-    public List<ItemBase> Trinkets, Relics;
+    public List<NpcQuestState> NpcStates, Companions;
+    public NpcQuestState ActiveQuest;
+    public List<ItemBase> LibraryStock, BlacksmithStock;
     public List<NpcQuestRecord> Quests;
     public List<EventData.eEvents> Events;
     public Overland.eTerrainTypes Terrain;
     public List<NpcDatabase.Npc> Npcs;
-    int totalExperience;
-    public int Turns, Rounds, Steps;
+    int goldLooted;
+    public int ItemsBought, ItemsLooted, UniquesLooted;
     public List<int> TurnLog;
-    public StatCounter HeldItems, UsedItems, StatusesOnAllies, StatusesOnEnemies;
-    public List<int> Scores;
-    public int Recruits, Retreats, Deaths, Victories, Escapes, Restores;
+    public StatCounter ItemUses, SkillUses, StatusesInflicted, StatusesSuffered;
+    public List<int> DrinksBought;
+    public int Revives, PotionsUsed, TreasuresSucceeded, TreasuresFailed, TreasuresDestroyed, TreasuresIgnored;
 
     public SaveData()
 	{
@@ -35,38 +35,38 @@ public class SaveData : System.Object
         gold = GameBalance.MaxStock;
         Quests = new List<NpcQuestRecord>();
         pendingEncounter = null;
-        Region = DialogSlot.COUNT;
+        CurrentRoom = DialogSlot.COUNT;
         Treasures = new List<TreasureData.eTreasureTypes>();
         Companions = null;
-        Rewards = new List<NpcQuestState>();
-        Leader = null;
-        Trinkets = null;
-        Relics = null;
+        NpcStates = new List<NpcQuestState>();
+        ActiveQuest = null;
+        LibraryStock = null;
+        BlacksmithStock = null;
         Events = new List<EventData.eEvents>();
         Terrain = Overland.eTerrainTypes.Default;
         Npcs = new List<NpcDatabase.Npc>();
-        totalExperience = 0;
-        Turns = 0;
-        Rounds = 0;
-        Steps = 0;
+        goldLooted = 0;
+        ItemsBought = 0;
+        ItemsLooted = 0;
+        UniquesLooted = 0;
         TurnLog = new List<int>();
-        HeldItems = new StatCounter();
-        UsedItems = new StatCounter();
-        StatusesOnAllies = new StatCounter();
-        StatusesOnEnemies = new StatCounter();
-        Recruits = 0;
-        Retreats = 0;
-        Deaths = 0;
-        Victories = 0;
-        Escapes = 0;
-        Restores = 0;
+        ItemUses = new StatCounter();
+        SkillUses = new StatCounter();
+        StatusesInflicted = new StatCounter();
+        StatusesSuffered = new StatCounter();
+        Revives = 0;
+        PotionsUsed = 0;
+        TreasuresSucceeded = 0;
+        TreasuresFailed = 0;
+        TreasuresDestroyed = 0;
+        TreasuresIgnored = 0;
 
-        Scores = new List<int> { 0, 0, 0, 0 };
+        DrinksBought = new List<int> { 0, 0, 0, 0 };
 	}
     
     public void SaveSummary( EncryptedWriter writer)
     {
-        //Casting the campaign and writing it.
+        //Writing the campaign.
         writer.Write(this.CurrentCampaign);
         //Saving the character party's data.
         for (int i = 0; i < (this.Heroes).Count; i++)
@@ -116,18 +116,18 @@ public class SaveData : System.Object
         {
             GetPendingEncounter().Serialize(writer);
         }
-        //Region and treasures
-        writer.Write(this.Region);
+        //Current room and treasures
+        writer.Write(this.CurrentRoom);
         writer.Write(this.Treasures.Count);
         for (int l = 0; l < this.Treasures.Count; l++)
         {
             writer.Write(Treasures[l]);
         }
         //NPCs
-        writer.Write(this.Rewards.Count);
-        for (int l = 0; l < this.Rewards.Count; l++)
+        writer.Write(this.NpcStates.Count);
+        for (int l = 0; l < this.NpcStates.Count; l++)
         {
-            Rewards[l].Serialize(writer);
+            NpcStates[l].Serialize(writer);
         }
         //Companions
         if (writer.WriteIsNotNull(Companions))
@@ -138,10 +138,10 @@ public class SaveData : System.Object
                 writer.Write(Companions[l].Npc);
             }
         }
-        //Leader
-        if (writer.WriteIsNotNull(Leader))
+        //Active quest
+        if (writer.WriteIsNotNull(ActiveQuest))
         {
-            writer.Write(Leader.Npc);
+            writer.Write(ActiveQuest.Npc);
         }
         //Quests
         writer.Write(this.Quests.Count);
@@ -149,40 +149,40 @@ public class SaveData : System.Object
         {
             Quests[l].Serialize(writer);
         }
-        //Trinkets
-        if (writer.WriteIsNotNull(Trinkets))
+        //Library stock
+        if (writer.WriteIsNotNull(LibraryStock))
         {
-            writer.Write(Trinkets.Count);
-            for (int l = 0; l < this.Trinkets.Count; l++)
+            writer.Write(LibraryStock.Count);
+            for (int l = 0; l < this.LibraryStock.Count; l++)
             {
-                Trinkets[l].Save(writer);
+                LibraryStock[l].Save(writer);
             }
         }
-        //Relics
-        if (writer.WriteIsNotNull(Relics))
+        //Blacksmith stock
+        if (writer.WriteIsNotNull(BlacksmithStock))
         {
-            writer.Write(Relics.Count);
-            for (int l = 0; l < this.Relics.Count; l++)
+            writer.Write(BlacksmithStock.Count);
+            for (int l = 0; l < this.BlacksmithStock.Count; l++)
             {
-                Relics[l].Save(writer);
+                BlacksmithStock[l].Save(writer);
             }
         }
         //Saving terrain data
         writer.Write(this.Terrain);
         //Progress variables
-        writer.Write(this.totalExperience);
-        writer.Write(this.Turns);
-        writer.Write(this.Rounds);
-        writer.Write(this.Steps);
+        writer.Write(this.goldLooted);
+        writer.Write(this.ItemsBought);
+        writer.Write(this.ItemsLooted);
+        writer.Write(this.UniquesLooted);
 
-        writer.Write(this.Recruits);
-        writer.Write(this.Retreats);
-        writer.Write(this.Deaths);
-        writer.Write(this.Victories);
-        writer.Write(this.Escapes);
-        writer.Write(this.Restores);
-        //Saves the scores list
-        writer.WriteList(Scores);
+        writer.Write(this.Revives);
+        writer.Write(this.PotionsUsed);
+        writer.Write(this.TreasuresSucceeded);
+        writer.Write(this.TreasuresFailed);
+        writer.Write(this.TreasuresDestroyed);
+        writer.Write(this.TreasuresIgnored);
+        //Saves the drinks bought
+        writer.WriteList(DrinksBought);
     }
 
     public void Load( EncryptedReader reader)
@@ -212,8 +212,8 @@ public class SaveData : System.Object
         {
             SetPendingEncounter(new DungeonSequence(reader));
         }
-        //Loading region and treasure data
-        this.Region = reader.ReadEnum<DialogSlot>();
+        //Loading the current room and treasure data
+        this.CurrentRoom = reader.ReadEnum<DialogSlot>();
         var treasureCount = reader.ReadInt();
         for (int l = 0; l < treasureCount; l++)
         {
@@ -223,7 +223,7 @@ public class SaveData : System.Object
         var rewardCount = reader.ReadInt();
         for (int m = 0; m < rewardCount; m++)
         {
-            Rewards.Add(new NpcQuestState(reader));
+            NpcStates.Add(new NpcQuestState(reader));
         }
         //Loading companions
         if (reader.ReadBool())
@@ -235,10 +235,10 @@ public class SaveData : System.Object
                 Companions.Add(GameState.GetNpcQuestState(reader.ReadEnum<NpcDatabase.Npc>()));
             }
         }
-        //Loading the leader
+        //Loading the active quest
         if (reader.ReadBool())
         {
-            Leader = GameState.GetNpcQuestState(reader.ReadEnum<NpcDatabase.Npc>());
+            ActiveQuest = GameState.GetNpcQuestState(reader.ReadEnum<NpcDatabase.Npc>());
         }
         //Loading quests
         var questCount = reader.ReadInt();
@@ -246,40 +246,40 @@ public class SaveData : System.Object
         {
             Quests.Add(new NpcQuestRecord(reader));
         }
-        //Loading trinkets
+        //Loading the library stock
         if (reader.ReadBool())
         {
             int p = reader.ReadInt();
-            Trinkets = new List<ItemBase>();
+            LibraryStock = new List<ItemBase>();
             for (int o = 0; o < p; o++)
             {
-                Trinkets.Add(ItemBase.Load(reader));
+                LibraryStock.Add(ItemBase.Load(reader));
             }
         }
-        //Loading relics
+        //Loading the blacksmith stock
         if (reader.ReadBool())
         {
             int q = reader.ReadInt();
-            Relics = new List<ItemBase>();
+            BlacksmithStock = new List<ItemBase>();
             for (int r = 0; r < q; r++)
             {
-                Relics.Add(ItemBase.Load(reader));
+                BlacksmithStock.Add(ItemBase.Load(reader));
             }
         }
         //Loading terrain data
         this.Terrain = reader.ReadEnum<Overland.eTerrainTypes>();
         //Load progress variables
-        reader.ReadInt(ref this.totalExperience);
-        reader.ReadInt(ref this.Turns);
-        reader.ReadInt(ref this.Rounds);
-        reader.ReadInt(ref this.Steps);
-        reader.ReadInt(ref this.Recruits);
-        reader.ReadInt(ref this.Retreats);
-        reader.ReadInt(ref this.Deaths);
-        reader.ReadInt(ref this.Victories);
-        reader.ReadInt(ref this.Escapes);
-        reader.ReadInt(ref this.Restores);
-        this.Scores = reader.ReadIntList();
+        reader.ReadInt(ref this.goldLooted);
+        reader.ReadInt(ref this.ItemsBought);
+        reader.ReadInt(ref this.ItemsLooted);
+        reader.ReadInt(ref this.UniquesLooted);
+        reader.ReadInt(ref this.Revives);
+        reader.ReadInt(ref this.PotionsUsed);
+        reader.ReadInt(ref this.TreasuresSucceeded);
+        reader.ReadInt(ref this.TreasuresFailed);
+        reader.ReadInt(ref this.TreasuresDestroyed);
+        reader.ReadInt(ref this.TreasuresIgnored);
+        this.DrinksBought = reader.ReadIntList();
     }
 
     public void SaveCounters( EncryptedWriter writer)
@@ -290,10 +290,10 @@ public class SaveData : System.Object
             this.Heroes[i].SerializeSkills(writer);
         }
         writer.WriteList(TurnLog);
-        this.HeldItems.Serialize(writer);
-        this.UsedItems.Serialize(writer);
-        this.StatusesOnAllies.Serialize(writer);
-        this.StatusesOnEnemies.Serialize(writer);
+        this.ItemUses.Serialize(writer);
+        this.SkillUses.Serialize(writer);
+        this.StatusesInflicted.Serialize(writer);
+        this.StatusesSuffered.Serialize(writer);
     }
 
     public void LoadCounters( EncryptedReader reader)
@@ -304,10 +304,10 @@ public class SaveData : System.Object
             this.Heroes[i].DeserializeSkills(reader);
         }
         this.TurnLog = reader.ReadIntList();
-        this.HeldItems = new StatCounter(reader);
-        this.UsedItems = new StatCounter(reader);
-        this.StatusesOnAllies = new StatCounter(reader);
-        this.StatusesOnEnemies = new StatCounter(reader);
+        this.ItemUses = new StatCounter(reader);
+        this.SkillUses = new StatCounter(reader);
+        this.StatusesInflicted = new StatCounter(reader);
+        this.StatusesSuffered = new StatCounter(reader);
     }
 
     public DungeonSequence GetPendingEncounter()
@@ -325,9 +325,9 @@ public class SaveData : System.Object
         return ((int)gold);
     }
 
-    public int GetTotalExperience()
+    public int GetGoldLooted()
     {
-        return ((int)this.totalExperience);
+        return ((int)this.goldLooted);
     }
 
     public int GetPotionCount( ItemPotion.PotionSize potionSize)
@@ -343,7 +343,7 @@ public class SaveData : System.Object
         }
         return 0;
     }
-    public int GetTotalVictories()
+    public int GetTotalDeaths()
     {
         int a = 0;
         foreach (HeroProfile item in this.Heroes)
@@ -352,17 +352,17 @@ public class SaveData : System.Object
         }
         return a;
     }
-    public int SumScores()
+    public int SumDrinksBought()
     {
         int a = 0;
-        foreach (int item in this.Scores)
+        foreach (int item in this.DrinksBought)
         {
             a += item;
         }
         return a;
     }
 
-    public void AddHeroBonus( ObscuredInt bonus)
+    public void AddExperience( ObscuredInt bonus)
     {
         GameUtils.ClampToZero(ref bonus);
         for (int i = 0; i < (this.Heroes).Count; i++)
@@ -381,7 +381,7 @@ public class SaveData : System.Object
         this.gold = (ObscuredInt)((int)this.gold + (int)amount);
         if (!skipTotal)
         {
-            this.totalExperience += (int)amount;
+            this.goldLooted += (int)amount;
         }
     }
     public void SpendGold( int amount)
@@ -417,7 +417,7 @@ public class SaveData : System.Object
             return;
         }
         bool hasInstigator = false;
-        List<CharacterEnemy> resistedEnemies = new List<CharacterEnemy>();
+        List<CharacterEnemy> killedEnemies = new List<CharacterEnemy>();
         bool failed = false;
         foreach (var each in batches)
         {
@@ -434,12 +434,12 @@ public class SaveData : System.Object
                 instigatorData = ((CharacterHero)each.Context.GetLastTarget()).GetData();
                 if (each.Context.GetSourceItem().IsSkill())
                 {
-                    this.UsedItems.Add((int)each.Context.GetSourceItem().GetItemActiveClass());
+                    this.SkillUses.Add((int)each.Context.GetSourceItem().GetItemActiveClass());
                     instigatorData.SkillsUsed++;
                 }
                 else
                 {
-                    this.HeldItems.Add((int)each.Context.GetSourceItem().GetItemActiveClass());
+                    this.ItemUses.Add((int)each.Context.GetSourceItem().GetItemActiveClass());
                 }
             }
             // Handling targets state data
@@ -454,12 +454,12 @@ public class SaveData : System.Object
                         // If the instigator is a hero.
                         if (character != null && character.IsFriendly())
                         {
-                            this.StatusesOnAllies.Add((int)eachStatusEffect);
+                            this.StatusesInflicted.Add((int)eachStatusEffect);
                         }
                         // If the instigator is an enemy.
                         else if (character != null && character.IsHostile())
                         {
-                            this.StatusesOnEnemies.Add((int)eachStatusEffect);
+                            this.StatusesSuffered.Add((int)eachStatusEffect);
                         }
                     }
                     // Track positive amounts received.
@@ -495,13 +495,13 @@ public class SaveData : System.Object
                         // Tracking the statuses.
                         foreach (eStatusEffects eachStatusEffect in eachTarget.AddedEffects)
                         {
-                            this.StatusesOnAllies.Add((int)eachStatusEffect);
+                            this.StatusesInflicted.Add((int)eachStatusEffect);
                         }
                     }
-                    // Tracking resisted enemies.
+                    // Tracking killed enemies.
                     if (eachTarget.IsResisted)
                     {
-                        resistedEnemies.Add((CharacterEnemy)eachTarget.Target);
+                        killedEnemies.Add((CharacterEnemy)eachTarget.Target);
                         if (instigatorData != null)
                         {
                             instigatorData.KillCount++;
@@ -528,7 +528,7 @@ public class SaveData : System.Object
             this.TurnLog[lastIndex]++;
         }
         BattleLog.Begin();
-        BattleLog.AddDefeatedEnemies(resistedEnemies);
+        BattleLog.AddDefeatedEnemies(killedEnemies);
         if (failed)
         {
             BattleLog.MarkFailed();

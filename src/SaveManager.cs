@@ -7,13 +7,13 @@ using UnityEngine;
 public static class SaveManager
 {
     private static readonly int InternalVersion = 30;
-    private static readonly int TownFileVersion = 30;
+    private static readonly int GraveyardFileVersion = 30;
     private static readonly int ProgressFileVersion = 31;
     private static readonly int StatsFileVersion = 31;
     private static readonly int RecordsFileVersion = 31;
     private static readonly int CheckpointsFileVersion = 31;
     private static readonly string SettingsFileName = "settings.txt";
-    private static readonly string TownFileName = "pixelheroesTO.dat";
+    private static readonly string GraveyardFileName = "pixelheroesTO.dat";
     private static readonly string ProgressFileName = "pixelheroesPR.dat";
     private static readonly string StatsFileName = "pixelheroesST.dat";
     private static readonly string RecordsFileName = "pixelheroesSR.dat";
@@ -37,7 +37,7 @@ public static class SaveManager
     private static readonly string OnValue = "ON";
     private static readonly string OffValue = "OFF";
     private static string dataDirectory = string.Empty;
-    private static List<BattleStatistics> townRecords = null;
+    private static List<BattleStatistics> graveyardRecords = null;
     private static EncryptedReader reader = null;
     private static EncryptedWriter writer = null;
     private static eScenes currentScene = eScenes.COUNT;
@@ -178,7 +178,7 @@ public static class SaveManager
     }
     public static void CopyAllSaves(string targetDirectory)
     {
-        SaveManager.CopyFileOrRemove(SaveManager.dataDirectory, targetDirectory, SaveManager.TownFileName);
+        SaveManager.CopyFileOrRemove(SaveManager.dataDirectory, targetDirectory, SaveManager.GraveyardFileName);
         SaveManager.CopyFileOrRemove(SaveManager.dataDirectory, targetDirectory, SaveManager.ProgressFileName);
         SaveManager.CopyFileOrRemove(SaveManager.dataDirectory, targetDirectory, SaveManager.StatsFileName);
         SaveManager.CopyFileOrRemove(SaveManager.dataDirectory, targetDirectory, SaveManager.RecordsFileName);
@@ -250,8 +250,8 @@ public static class SaveManager
             streamWriter.WriteLine(SaveManager.VersionKey + text + GameState.saveVersion.ToString());
             streamWriter.WriteLine(SaveManager.InternalKey + text + SaveManager.InternalVersion.ToString());
             streamWriter.WriteLine(SaveManager.LanguageKey + text + ((GameDefaults.CurrentLanguage != GameDefaults.eLanguages.German) ? SaveManager.EnglishValue : SaveManager.GermanValue));
-            streamWriter.WriteLine(SaveManager.MusicKey + text + SaveManager.ToOnOff(GameDefaults.SubtitlesEnabled));
-            streamWriter.WriteLine(SaveManager.SfxKey + text + SaveManager.ToOnOff(GameDefaults.AutoSaveEnabled));
+            streamWriter.WriteLine(SaveManager.MusicKey + text + SaveManager.ToOnOff(GameDefaults.MusicEnabled));
+            streamWriter.WriteLine(SaveManager.SfxKey + text + SaveManager.ToOnOff(GameDefaults.SoundEnabled));
             streamWriter.WriteLine(SaveManager.FullscreenKey + text + SaveManager.ToOnOff(tk2dCamera.pOptionsResolutionFullscreen));
             streamWriter.WriteLine(SaveManager.WindowWidthKey + text + GameDefaults.DefaultWidth.ToString());
             streamWriter.WriteLine(SaveManager.WindowHeightKey + text + GameDefaults.DefaultHeight.ToString());
@@ -299,8 +299,8 @@ public static class SaveManager
                 }
                 GameDefaults.CurrentLanguage =
                     ((SaveManager.GetSettingValue(list, SaveManager.LanguageKey) == SaveManager.GermanValue.ToLowerInvariant()) ? GameDefaults.eLanguages.German : GameDefaults.eLanguages.English);
-                GameDefaults.SubtitlesEnabled = (SaveManager.GetSettingValue(list, SaveManager.MusicKey) != SaveManager.OffValue.ToLowerInvariant());
-                GameDefaults.AutoSaveEnabled = (SaveManager.GetSettingValue(list, SaveManager.SfxKey) != SaveManager.OffValue.ToLowerInvariant());
+                GameDefaults.MusicEnabled = (SaveManager.GetSettingValue(list, SaveManager.MusicKey) != SaveManager.OffValue.ToLowerInvariant());
+                GameDefaults.SoundEnabled = (SaveManager.GetSettingValue(list, SaveManager.SfxKey) != SaveManager.OffValue.ToLowerInvariant());
                 tk2dCamera.pOptionsResolutionFullscreen = (SaveManager.GetSettingValue(list, SaveManager.FullscreenKey) == SaveManager.OnValue.ToLowerInvariant());
                 GameDefaults.DefaultWidth = GameUtils.ClampInt(int.Parse(SaveManager.GetSettingValue(list, SaveManager.WindowWidthKey)), 320, 9999999);
                 GameDefaults.DefaultHeight = GameUtils.ClampInt(int.Parse(SaveManager.GetSettingValue(list, SaveManager.WindowHeightKey)), 240, 9999999);
@@ -320,32 +320,32 @@ public static class SaveManager
     }
     public static void AddRecord(BattleStatistics record)
     {
-        SaveManager.townRecords = null;
-        SaveManager.LoadRecords(ref SaveManager.townRecords);
-        SaveManager.townRecords.Add(record);
-        SaveManager.WriteFile(SaveManager.dataDirectory + SaveManager.TownFileName, SaveManager.TownFileVersion, new SaveManager.WriteCallback(SaveManager.WriteTownData));
-        SaveManager.townRecords.Clear();
-        SaveManager.townRecords = null;
+        SaveManager.graveyardRecords = null;
+        SaveManager.LoadRecords(ref SaveManager.graveyardRecords);
+        SaveManager.graveyardRecords.Add(record);
+        SaveManager.WriteFile(SaveManager.dataDirectory + SaveManager.GraveyardFileName, SaveManager.GraveyardFileVersion, new SaveManager.WriteCallback(SaveManager.WriteGraveyardData));
+        SaveManager.graveyardRecords.Clear();
+        SaveManager.graveyardRecords = null;
     }
-    public static void DeleteTownFile()
+    public static void DeleteGraveyardFile()
     {
-        File.Delete(SaveManager.dataDirectory + SaveManager.TownFileName);
+        File.Delete(SaveManager.dataDirectory + SaveManager.GraveyardFileName);
     }
     public static void LoadRecords(ref List<BattleStatistics> records)
     {
-        SaveManager.townRecords = new List<BattleStatistics>();
-        SaveManager.ReadFile(SaveManager.dataDirectory + SaveManager.TownFileName, SaveManager.TownFileVersion, new SaveManager.ReadCallback(SaveManager.ReadTownData), false);
-        records = SaveManager.townRecords;
+        SaveManager.graveyardRecords = new List<BattleStatistics>();
+        SaveManager.ReadFile(SaveManager.dataDirectory + SaveManager.GraveyardFileName, SaveManager.GraveyardFileVersion, new SaveManager.ReadCallback(SaveManager.ReadGraveyardData), false);
+        records = SaveManager.graveyardRecords;
     }
-    private static void WriteTownData()
+    private static void WriteGraveyardData()
     {
-        SaveManager.writer.Write(SaveManager.townRecords.Count);
-        for (int i = 0; i < SaveManager.townRecords.Count; i++)
+        SaveManager.writer.Write(SaveManager.graveyardRecords.Count);
+        for (int i = 0; i < SaveManager.graveyardRecords.Count; i++)
         {
-            SaveManager.townRecords[i].Save(SaveManager.writer);
+            SaveManager.graveyardRecords[i].Save(SaveManager.writer);
         }
     }
-    private static bool ReadTownData()
+    private static bool ReadGraveyardData()
     {
         if (SaveManager.reader.SaveVersion < 20 &&
             SaveManager.reader.SaveVersion != 16)
@@ -358,7 +358,7 @@ public static class SaveManager
         {
             BattleStatistics record = new BattleStatistics();
             record.Load(SaveManager.reader);
-            SaveManager.townRecords.Add(record);
+            SaveManager.graveyardRecords.Add(record);
         }
         return true;
     }
@@ -366,7 +366,7 @@ public static class SaveManager
     {
         SaveManager.WriteFile(SaveManager.dataDirectory + SaveManager.ProgressFileName, SaveManager.ProgressFileVersion, new SaveManager.WriteCallback(SaveManager.WriteProgressData));
     }
-    public static void SaveScores()
+    public static void LoadProgress()
     {
         BattleLog.Clear();
         SaveManager.ReadFile(SaveManager.dataDirectory + SaveManager.ProgressFileName, SaveManager.ProgressFileVersion, new SaveManager.ReadCallback(SaveManager.ReadProgressData), false);
@@ -446,7 +446,7 @@ public static class SaveManager
     {
         RandomSource.ExportSamples(SaveManager.writer);
         GameState.CurrentRun.SaveCounters(SaveManager.writer);
-        ScreenBase.current.OnScreenMessage(SaveManager.writer);
+        ScreenBase.current.WriteCheckpoint(SaveManager.writer);
     }
     public static bool LoadGameState()
     {

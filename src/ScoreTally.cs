@@ -2,35 +2,35 @@ using UnityEngine;
 
 public class ScoreTally
 {
-	private int MonstersAttack;
-	private int MonstersDefend;
+	private int Victories;
+	private int Defeats;
 
 	public ScoreTally()
 	{
-		MonstersAttack = 0;
-		MonstersDefend = 0;
+		Victories = 0;
+		Defeats = 0;
 	}
 
 	public ScoreTally( EncryptedReader _rdr )
 	{
-		MonstersAttack = GameUtils.ClampToZero( _rdr.ReadInt() );
-		MonstersDefend = GameUtils.ClampToZero( _rdr.ReadInt() );
+		Victories = GameUtils.ClampToZero( _rdr.ReadInt() );
+		Defeats = GameUtils.ClampToZero( _rdr.ReadInt() );
 	}
 
 	public void WriteTo( EncryptedWriter _wrtr )
 	{
-		_wrtr.Write( MonstersAttack );
-		_wrtr.Write( MonstersDefend );
+		_wrtr.Write( Victories );
+		_wrtr.Write( Defeats );
 	}
 
-	public int GetTeamOneScore()
+	public int GetVictories()
 	{
-		return MonstersAttack;
+		return Victories;
 	}
 
-	public int GetTeamTwoScore()
+	public int GetDefeats()
 	{
-		return MonstersDefend;
+		return Defeats;
 	}
 
 	public void RecordEvent( SaveData.Difficulty _Result )
@@ -38,10 +38,10 @@ public class ScoreTally
 		switch( _Result )
 		{
 		case SaveData.Difficulty.Normal:
-			MonstersAttack++;
+			Victories++;
 			break;
 		case SaveData.Difficulty.Easy:
-			MonstersDefend++;
+			Defeats++;
 			break;
 		}
 	}

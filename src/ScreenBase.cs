@@ -60,7 +60,7 @@ public abstract class ScreenBase : MonoBehaviour
     // contains all heroes in this scene
     public CharacterHero[] heroes;
 
-    protected EncryptedReader encounter;
+    protected EncryptedReader checkpoint;
     public List<Item> items;
 
     tk2dTextMesh mError;
@@ -106,7 +106,7 @@ public abstract class ScreenBase : MonoBehaviour
 
         if (Application.isEditor && !BattleLog.AreAchievementsLoaded())
         {
-            SaveManager.SaveScores();
+            SaveManager.LoadProgress();
         }
 
         // automaticall assign current scene to values when it can be assigned
@@ -165,7 +165,7 @@ public abstract class ScreenBase : MonoBehaviour
 
             if (GameState.IsValid())
             {
-                encounter = SaveManager.LoadCheckpoint();
+                checkpoint = SaveManager.LoadCheckpoint();
 
                 if (SaveManager.GetCurrentScene() != CurrentScene)
                 {
@@ -175,14 +175,14 @@ public abstract class ScreenBase : MonoBehaviour
             }
             else
             {
-                encounter = null;
+                checkpoint = null;
             }
         }
 
         SetupScreen();
         TileSkyBackground();
         SaveManager.CloseReader();
-        encounter = null;
+        checkpoint = null;
 
         if (IsGameplayScene(CurrentScene) && GameState.IsValid())
         {
@@ -481,11 +481,11 @@ public abstract class ScreenBase : MonoBehaviour
         }
     }
 
-    public virtual void OnScreenMessage(EncryptedWriter writer)
+    public virtual void WriteCheckpoint(EncryptedWriter writer)
     {
 
     }
-    public virtual void OnEncounterChanged(EncryptedReader reader)
+    public virtual void ReadCheckpoint(EncryptedReader reader)
     {
 
     }

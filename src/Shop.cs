@@ -497,7 +497,7 @@ public class Shop : MonoBehaviour
 		{
 			// The counter rises only when the item's state is still OwnedByShop, so an item the
 			// player sold earlier does not count again when it is taken back.
-			GameState.CurrentRun.Turns++;
+			GameState.CurrentRun.ItemsBought++;
 			p_CurrentlySelectedItem.GetItemData().PossessionState = Item.eItemPossessionStates.JustBoughtFromShop;
 		}
 

@@ -245,13 +245,13 @@ public class Tavern : ScreenBase
 
         v_DoorBottom.Close();
 
-        if (encounter == null)
+        if (checkpoint == null)
         {
             SaveManager.SaveRecords();
         }
     }
 
-    public override void OnScreenMessage(EncryptedWriter writer)
+    public override void WriteCheckpoint(EncryptedWriter writer)
     {
         if (v_IsCrossOver)
         {
@@ -780,7 +780,7 @@ public class Tavern : ScreenBase
         Extensions.ComponentExtensions.Hide(v_Container_InterfaceHeroSelection);
 
         v_Textmesh_Gold.SetText(GameUtils.FormatThousands(GameState.CurrentRun.GetGold()));
-        v_Textmesh_DrinkCount.SetText(GetLocalizedText(EnumKey.Graveyard_Stat_Drinks) + ":\n" + GameUtils.FormatThousands(GameState.CurrentRun.SumScores()));
+        v_Textmesh_DrinkCount.SetText(GetLocalizedText(EnumKey.Graveyard_Stat_Drinks) + ":\n" + GameUtils.FormatThousands(GameState.CurrentRun.SumDrinksBought()));
 
         // Interface
         for (int i = 0; i < 4; i++)
@@ -820,7 +820,7 @@ public class Tavern : ScreenBase
         if (GameState.CurrentRun.GetGold() >= price)
         {
             GameState.CurrentRun.SpendGold(price);
-            GameState.CurrentRun.Scores[index]++;
+            GameState.CurrentRun.DrinksBought[index]++;
             SaveManager.SaveRecords();
             BattleLog.UpdateAchievements();
 
@@ -1157,7 +1157,7 @@ public class Tavern : ScreenBase
     {
         if (!BattleLog.AreAchievementsLoaded())
         {
-            SaveManager.SaveScores();
+            SaveManager.LoadProgress();
         }
 
         AchievementCondition condition = BattleLog.GetAchievement(53);

@@ -144,7 +144,7 @@ public class Temple : ScreenBase {
 
 	#region ScreenBase Init
 
-	public override void OnScreenMessage(EncryptedWriter a_Writer) {
+	public override void WriteCheckpoint(EncryptedWriter a_Writer) {
 		// The writer is not read; entering the temple only records the town state.
 		Town.fCurrentTownState = Town.eTownStates.Templek; //since we come from the temple
 	}
@@ -568,7 +568,7 @@ public class Temple : ScreenBase {
 
 			if (GameState.CurrentRun.GetGold() >= lReviveCost) {
 				GameState.CurrentRun.SpendGold(lReviveCost);
-				GameState.CurrentRun.Recruits++;
+				GameState.CurrentRun.Revives++;
 				// Health is restored and stats are saved before the effect plays, so the revive
 				// counts even if the screen is left mid-animation.
 				lChar.ResetHealth();

@@ -42,7 +42,7 @@ public class TitleMenu : ScreenBase
         m_BackFromPopup = false;
 
         SaveManager.LoadSettings();      
-        SaveManager.SaveScores();
+        SaveManager.LoadProgress();
 
         audioControl.PlayMusic(AudioControl.eMusicTracks.Screen_TitleMenu);
 
@@ -145,7 +145,7 @@ public class TitleMenu : ScreenBase
 
     private void ShowCampaignSelectAndHightlightChosenOne()
     {
-        SaveManager.SaveScores();
+        SaveManager.LoadProgress();
         
         for (int i = 0; i < 3; i++)
         {           

@@ -48,7 +48,7 @@ public class Town : ScreenBase
             hero.AddAnimationBehavior();
         }
         RefreshItems(false);
-        if (GameState.CurrentRun.Relics == null)
+        if (GameState.CurrentRun.BlacksmithStock == null)
         {
             ItemFactory.InitializeShop();
         }
@@ -79,7 +79,7 @@ public class Town : ScreenBase
     // while the party follows no quest, the quest giver offers the campaign's next one
     private static bool IsQuestOffered()
     {
-        return GameState.CurrentRun.Leader == null && !HasFinishedCampaign();
+        return GameState.CurrentRun.ActiveQuest == null && !HasFinishedCampaign();
     }
 
     public void EventButtonTavern()
@@ -104,7 +104,7 @@ public class Town : ScreenBase
 
     public void EventButtonBlacksmith()
     {
-        v_Shop.OpenShop(ref GameState.CurrentRun.Relics, GetLocalizedText(EnumKey.Shop_Blacksmith), "NPC_TownBlacksmith_Idle_1");
+        v_Shop.OpenShop(ref GameState.CurrentRun.BlacksmithStock, GetLocalizedText(EnumKey.Shop_Blacksmith), "NPC_TownBlacksmith_Idle_1");
     }
 
     protected override void EventSelectItem(Item item)
@@ -149,7 +149,7 @@ public class Town : ScreenBase
     public void EventButtonLeave()
     {
         v_Popup_Leave.Open();
-        if (GameState.CurrentRun.Leader != null)
+        if (GameState.CurrentRun.ActiveQuest != null)
         {
             SetLeaveMessage(EnumKey.Town_PopupLeave_ToDestination, true, false);
         }
@@ -178,7 +178,7 @@ public class Town : ScreenBase
     // to the inventory, from where the party sets out; the game finished, the end is asked for
     public void EventButtonPopupGo()
     {
-        if (GameState.CurrentRun.Leader != null)
+        if (GameState.CurrentRun.ActiveQuest != null)
         {
             v_Popup_Leave.Close();
             FadeToScene(eScenes.eSceneInventory, false, Fading.eFadingColors.Black, 0f);

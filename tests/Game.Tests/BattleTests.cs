@@ -24,7 +24,7 @@ public class BattleTests
 			hero.ActiveEquipment[0] = praying ? ItemFactory.CreateActive(ActiveItems.eItemActiveClasses.Prayer_Mercy) : null;
 		}
 		GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.AncientTemple));
-		GameState.CurrentRun.Region = DialogSlot.Slot0;
+		GameState.CurrentRun.CurrentRoom = DialogSlot.Slot0;
 		if (dataPath == null)
 			return;
 		ScreenBase.CurrentScene = eScenes.eSceneInventory;
@@ -68,7 +68,7 @@ public class BattleTests
 		screen = fall.Play(EnterBattle + Fight(3) + "wait 5;show");
 		Assert.DoesNotContain("error ", screen);
 		Assert.Contains("scene SceneGraveyard", screen);
-		Assert.True(File.Exists(fall.DataFile(PlayerRun.SaveFileName("TownFileName"))));
+		Assert.True(File.Exists(fall.DataFile(PlayerRun.SaveFileName("GraveyardFileName"))));
 		Assert.False(File.Exists(fall.DataFile(PlayerRun.SaveFileName("RecordsFileName"))));
 	}
 

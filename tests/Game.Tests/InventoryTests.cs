@@ -40,7 +40,7 @@ public class InventoryTests
 		if (dungeon)
 		{
 			GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.GoblinOutpost));
-			GameState.CurrentRun.Region = DialogSlot.Slot0;
+			GameState.CurrentRun.CurrentRoom = DialogSlot.Slot0;
 			GameState.CurrentRun.Treasures.AddRange(Enumerable.Repeat(TreasureData.eTreasureTypes.STR, 3));
 		}
 		else

@@ -20,7 +20,7 @@ public class ItemTests
 			{
 				GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
 				GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.AncientTemple));
-				GameState.CurrentRun.Region = DialogSlot.Slot0;
+				GameState.CurrentRun.CurrentRoom = DialogSlot.Slot0;
 
 				// loot of a treasure: items rolled from the dungeon's table until the asked number, each in the backpack
 				var items = new List<Item>();
@@ -28,23 +28,23 @@ public class ItemTests
 				Assert.Equal(3, items.Count);
 				Assert.Equal(items.Select(i => i.GetItemData()), GameState.CurrentRun.Items);
 				Assert.DoesNotContain(items, i => i.IsLocked());
-				Assert.Equal(3, GameState.CurrentRun.Rounds);
+				Assert.Equal(3, GameState.CurrentRun.ItemsLooted);
 
 				// a monster's drop created by its class name: a unique, counted as one
 				string drop = MonsterDatabase.GetMonster(MonsterDatabase.MonsterId.ArcaneArmory_Boss_M_CT_BigTank).Drops[0].Text;
 				Item unique = ItemFactory.CreateItemByName(drop);
 				Assert.True(unique.IsLocked() && unique is ItemActive);
-				Assert.Equal(1, GameState.CurrentRun.Steps);
+				Assert.Equal(1, GameState.CurrentRun.UniquesLooted);
 				Assert.IsType<ItemPassive>(ItemFactory.CreateItemByName("Head_Helmet"));
 
 				// the shop: two prayers and a spell of each element, the armour, then every weapon; all the shop's
 				ItemFactory.InitializeShop();
-				var stock = GameState.CurrentRun.Trinkets;
+				var stock = GameState.CurrentRun.LibraryStock;
 				Assert.Equal("Prayer Prayer Spell Spell Spell Spell Spell", string.Join(" ", stock.Select(i => i.ActiveItemRef.GetActiveType())));
 				Assert.Equal(new[] { eElements.Neutral, eElements.Phoenix, eElements.Griffon, eElements.Wyrm, eElements.Leviathan },
 					stock.Skip(2).Select(i => ActiveItems.GetSpellElement(i.ActiveItemRef.ActiveClass)));
 				Assert.Equal(stock.Count, stock.Select(i => i.ActiveItemRef.ActiveClass).Distinct().Count());
-				var relics = GameState.CurrentRun.Relics;
+				var relics = GameState.CurrentRun.BlacksmithStock;
 				Assert.Equal(6 + ActiveItems.GetClassesOfType(eItemActiveTypes.Weapon).Count, relics.Count);
 				Assert.Equal(PassiveItems.eItemPassiveClasses.Head_Cap, relics[0].PassiveItemRef.PassiveClass);
 				Assert.All(stock.Concat(relics), i => Assert.Equal(Item.eItemPossessionStates.OwnedByShop, i.PossessionState));

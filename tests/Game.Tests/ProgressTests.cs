@@ -121,7 +121,7 @@ public class ProgressTests
 
 		// a run that ends is recorded and shown
 		SaveRunWithQuest();
-		SaveManager.DeleteTownFile();
+		SaveManager.DeleteGraveyardFile();
 		SaveManager.LoadGameState();
 		GameState.CurrentRun.AddGold(1234, false);
 		HeroProfile fallen = GameState.CurrentRun.Heroes[0];      // fallen as SaveData.RecordBattleResult records it
@@ -175,7 +175,7 @@ public class ProgressTests
 		BattleLog.UpdateAchievements();
 		Assert.True(BattleLog.GetAchievement(53).IsActive());                    // renaming in the tavern
 
-		GameState.CurrentRun.Retreats = 2;
+		GameState.CurrentRun.PotionsUsed = 2;
 		BattleLog.RecordRun(SaveData.Difficulty.Easy, GameState.CurrentRun);
 		Assert.True(BattleLog.GetAchievement(10).IsActive());                    // LevelAchievement at the run's end
 

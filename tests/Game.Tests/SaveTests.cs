@@ -53,7 +53,7 @@ public class SaveTests
 		ItemFactory.AddToInventory(ItemFactory.CreateFullPassive(PassiveItems.eItemPassiveClasses.Body_Robe));
 		ItemFactory.InitializeShop();
 		GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(DungeonRegistry.eDungeons.GoblinOutpost));
-		GameState.CurrentRun.Region = DialogSlot.Slot2;
+		GameState.CurrentRun.CurrentRoom = DialogSlot.Slot2;
 		GameState.CurrentRun.TurnLog = new System.Collections.Generic.List<int> { 4, 7 };      // in the checkpoint
 		ScreenBase.CurrentScene = eScenes.eSceneInventory;
 		try { SaveManager.SaveStats(); }
@@ -63,10 +63,10 @@ public class SaveTests
 	static string Summary(SaveData save)
 	{
 		return string.Join("|", save.CurrentCampaign, save.GetGold(), save.GetPotionCount(ItemPotion.PotionSize.Big),
-			save.GetPendingEncounter().Dungeon, save.Region, save.Trinkets.Count, save.Relics.Count, save.Steps + save.Rounds,
+			save.GetPendingEncounter().Dungeon, save.CurrentRoom, save.LibraryStock.Count, save.BlacksmithStock.Count, save.UniquesLooted + save.ItemsLooted,
 			string.Join(",", save.Heroes.Select(h => h.HeroClass + " " + h.GetDisplayName() + " " + (h.ActiveEquipment[0] == null ? "-" : h.ActiveEquipment[0].GetName()))),
 			string.Join(",", save.Items.Select(i => i.ItemType + " " + i.GetName())),
-			string.Join(",", save.Relics.Select(i => i.GetName() + " " + i.PossessionState)));
+			string.Join(",", save.BlacksmithStock.Select(i => i.GetName() + " " + i.PossessionState)));
 	}
 
 	[Fact]

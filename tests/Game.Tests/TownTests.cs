@@ -255,8 +255,8 @@ public class TownTests
 		for (int i = 0; i < questsDone; i++)
 		{
 			GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
-			GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(GameState.CurrentRun.Leader.GetQuestDungeon()));
-			GameState.CurrentRun.Region = DialogSlot.Slot7;
+			GameState.CurrentRun.SetPendingEncounter(new DungeonSequence(GameState.CurrentRun.ActiveQuest.GetQuestDungeon()));
+			GameState.CurrentRun.CurrentRoom = DialogSlot.Slot7;
 			GameState.AdvanceRoom();
 		}
 		// saved in the inventory, with a scene standing as ScreenBase.current for the checkpoint
@@ -370,8 +370,8 @@ public class TownTests
 				DebugUtil.ResolveTokens(ref lines, null, null);
 				Assert.Equal(campaign, quest.GetRecordData().campaign);
 				Assert.Contains(DungeonRegistry.GetDungeonName(quest.Dungeon), lines);
-				GameState.CurrentRun.Leader.MarkQuestComplete();
-				GameState.CurrentRun.Leader = null;
+				GameState.CurrentRun.ActiveQuest.MarkQuestComplete();
+				GameState.CurrentRun.ActiveQuest = null;
 			}
 			Assert.NotEmpty(GameState.CurrentRun.Quests);
 		}
