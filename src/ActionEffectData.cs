@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class ActionEffectData
 		{
-			public bool isActive;
+			public bool wasKilled;
 			public Character.Faction sourceType;
 			public int sourceId;
 			public bool hasOutcome;
@@ -15,19 +15,19 @@ public class ActionEffectData
 			public eElementRelations elementRelation;
             public System.Collections.Generic.List<eStatusEffects> statusEffectsApplied;
             
-			public System.Collections.Generic.List<eStatusEffects> statusEffectsRemoved;
+			public System.Collections.Generic.List<eStatusEffects> statusEffectsImmune;
 							
 			public ActionEffectData(){}
                     
                     
     		/// <summary>
-    		/// Must read fields in the exact order WriteTo writes them: the active flag, source
+    		/// Must read fields in the exact order WriteTo writes them: the killed flag, source
     		/// faction, source id and outcome flag, then the three outcome fields only when that
     		/// flag is true, then each status list as a count followed by its entries.
     		/// </summary>
     		public ActionEffectData(EncryptedReader memoryStream)
             {
-                isActive = memoryStream.ReadBool();
+                wasKilled = memoryStream.ReadBool();
                 memoryStream.ReadEnum<Character.Faction>(ref sourceType);
                 memoryStream.ReadInt(ref sourceId);
                 hasOutcome = memoryStream.ReadBool();
@@ -45,21 +45,21 @@ public class ActionEffectData
                     statusEffectsApplied.Add(memoryStream.ReadEnum<eStatusEffects>());    
                 }
 
-                statusEffectsRemoved = new System.Collections.Generic.List<eStatusEffects>();
+                statusEffectsImmune = new System.Collections.Generic.List<eStatusEffects>();
                 iCount = memoryStream.ReadInt();
                 for(int i =0; i < iCount; ++i){
-                    statusEffectsRemoved.Add(memoryStream.ReadEnum<eStatusEffects>());    
+                    statusEffectsImmune.Add(memoryStream.ReadEnum<eStatusEffects>());    
                 }
             }
 
             /// <summary>
-            /// For example, an active action with no outcome, one applied effect and none removed
+            /// For example, a killing action with no outcome, one applied effect and none for immunity
             /// writes a bool, a faction, an int, false, 1, the effect, and 0. Both lists must be
             /// non-null here, and the parameterless constructor leaves them null.
             /// </summary>
             public void WriteTo(EncryptedWriter cSaveMemoryStream)
             {
-            	cSaveMemoryStream.Write(isActive);
+            	cSaveMemoryStream.Write(wasKilled);
 				cSaveMemoryStream.Write(sourceType);
 				cSaveMemoryStream.Write(sourceId);
 				cSaveMemoryStream.Write(hasOutcome);
@@ -75,8 +75,8 @@ public class ActionEffectData
                     cSaveMemoryStream.Write(e);
                 }
 
-                cSaveMemoryStream.Write(statusEffectsRemoved.Count);
-                foreach(eStatusEffects e in statusEffectsRemoved){
+                cSaveMemoryStream.Write(statusEffectsImmune.Count);
+                foreach(eStatusEffects e in statusEffectsImmune){
                     cSaveMemoryStream.Write(e);
                 }
             }

@@ -4,7 +4,7 @@
  * monster id, reduces the used ability to a small index, and copies each target's result into
  * ActionEffectData. The reader constructor and Serialize mirror each other field for field.
  * AddLogLines resolves the stored ids again against the current heroes and the monster database,
- * so it renders from ids rather than from the original objects. GetTypeId reports how many display
+ * so it renders from ids rather than from the original objects. GetRowCount reports how many display
  * rows the entry occupies when the log scrolls.
  */
 using System;
@@ -16,7 +16,7 @@ public class ActionLogEntry : LogEntry {
     /// monster template's Skills list.
     /// </summary>
     private int m_ActionIndex;
-    private bool m_WasSpell;
+    private bool m_WasOffensive;
     private eElements m_Element;
     private eDamageTypes m_DamageType;
     private List<ActionEffectData> m_Targets;
@@ -30,7 +30,7 @@ public class ActionLogEntry : LogEntry {
             switch (targetType) {
             case Character.Faction.Friendly:
             {
-                CharacterHero empHero = (CharacterHero)Action.Context.GetLastTarget();
+                CharacterHero empHero = (CharacterHero)Action.Context.GetSourceCharacter();
                 targetIndex = empHero.SlotIndex;
                 ItemActive empActive = Action.Context.GetSourceItem();
                 // The loops do not break, so the last matching slot wins; with no match the index
@@ -49,12 +49,12 @@ public class ActionLogEntry : LogEntry {
             }
             case Character.Faction.Hostile:
             {
-                CharacterEnemy empEnemy = (CharacterEnemy)Action.Context.GetLastTarget();
+                CharacterEnemy empEnemy = (CharacterEnemy)Action.Context.GetSourceCharacter();
                 // Enemies are stored by monster id rather than by instance, so AddLogLines shows
                 // the template's name and skill.
                 targetIndex = (int)empEnemy.Id;
                 Monster empTemplate = empEnemy.GetData();
-                Skill empSkill = Action.Context.GetSourceEnemy();
+                Skill empSkill = Action.Context.GetSourceSkill();
                 for (int i = 0; i < empTemplate.Skills.Count; i++) {
                     // The cast to object makes this a reference comparison between the template's
                     // skill and the used one.
@@ -65,7 +65,7 @@ public class ActionLogEntry : LogEntry {
                 break;
             }
             }
-            m_WasSpell = Action.Context.IsSourceReady();
+            m_WasOffensive = Action.Context.IsOffensive();
             m_Element = Action.Context.GetSourceElement();
             m_DamageType = Action.Context.GetSourceDamageType();
             m_Targets = new List<ActionEffectData>();
@@ -74,7 +74,7 @@ public class ActionLogEntry : LogEntry {
             for (int i = 0; i < Action.Results.Count; i++) {
                 EffectRecord target = Action.Results[i];
                 ActionEffectData newEntry = new ActionEffectData();
-                newEntry.isActive = target.IsResisted;
+                newEntry.wasKilled = target.WasKilled;
                 newEntry.sourceType = target.Target.GetFaction();
                 switch (newEntry.sourceType) {
                 case Character.Faction.Friendly:
@@ -103,7 +103,7 @@ public class ActionLogEntry : LogEntry {
                     }
                 }
                 newEntry.statusEffectsApplied = target.AddedEffects;
-                newEntry.statusEffectsRemoved = target.RemovedEffects;
+                newEntry.statusEffectsImmune = target.ImmuneEffects;
                 m_Targets.Add(newEntry);
             }
         }
@@ -116,7 +116,7 @@ public class ActionLogEntry : LogEntry {
         targetType = Reader.ReadEnum<Character.Faction>();
         targetIndex = Reader.ReadInt();
         m_ActionIndex = Reader.ReadInt();
-        m_WasSpell = Reader.ReadBool();
+        m_WasOffensive = Reader.ReadBool();
         m_Element = Reader.ReadEnum<eElements>();
         m_DamageType = Reader.ReadEnum<eDamageTypes>();
         m_Targets = new List<ActionEffectData>();
@@ -131,7 +131,7 @@ public class ActionLogEntry : LogEntry {
         Writer.Write((Enum)targetType);
         Writer.Write(targetIndex);
         Writer.Write(m_ActionIndex);
-        Writer.Write(m_WasSpell);
+        Writer.Write(m_WasOffensive);
         Writer.Write((Enum)m_Element);
         Writer.Write((Enum)m_DamageType);
         Writer.Write(m_Targets.Count);
@@ -141,7 +141,7 @@ public class ActionLogEntry : LogEntry {
     }
     
     /// <summary>
-    /// Appends one summary line and then one line per target, which matches the count GetTypeId
+    /// Appends one summary line and then one line per target, which matches the count GetRowCount
     /// reports.
     /// </summary>
     public override void AddLogLines(ref List<string> Buffer) {
@@ -172,8 +172,8 @@ public class ActionLogEntry : LogEntry {
             break;
         }
         }
-        // Spells show element and damage type; any other action is labelled defensive.
-        if (m_WasSpell) {
+        // Offensive actions show element and damage type; any other action is labelled defensive.
+        if (m_WasOffensive) {
             buffer += GlyphTables.GetElementName(m_Element) + " ";
             switch (m_DamageType) {
             case eDamageTypes.Physical:
@@ -189,7 +189,7 @@ public class ActionLogEntry : LogEntry {
         Buffer.Add(buffer);
         foreach (ActionEffectData item in m_Targets) {
             buffer = string.Empty;
-            if (item.isActive) {
+            if (item.wasKilled) {
                 buffer += Extensions.ComponentExtensions.ToDisplayText(this, EnumKey.LogTargetWasKilled);
             } else {
                 buffer += LogEntry.Separator;
@@ -237,9 +237,9 @@ public class ActionLogEntry : LogEntry {
                     buffer += (GlyphTables.GetStatusEffectName(status) + " ");
                 }
             }
-            if (!Extensions.ComponentExtensions.IsEmpty<eStatusEffects>(item.statusEffectsRemoved)) {
+            if (!Extensions.ComponentExtensions.IsEmpty<eStatusEffects>(item.statusEffectsImmune)) {
                 buffer += Extensions.ComponentExtensions.ToDisplayText(this, EnumKey.Logscreen_StatusImmune) + " ";
-                foreach (eStatusEffects status in item.statusEffectsRemoved) {
+                foreach (eStatusEffects status in item.statusEffectsImmune) {
                     buffer += (GlyphTables.GetStatusEffectName(status) + " ");
                 }
             }
@@ -251,7 +251,7 @@ public class ActionLogEntry : LogEntry {
     /// Three rows (the turn header and trailing blank that UpdateView adds, plus the summary line)
     /// and one per target; two targets give 5 rows.
     /// </summary>
-    public override int GetTypeId() {
+    public override int GetRowCount() {
         return 3 + m_Targets.Count;
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class BarreledStatus : StatusEffect
 {
-	private static readonly float HealthModifier = -0.5f;
+	private static readonly float DamageTakenModifier = -0.5f;
 
 	protected override void OnStart()
 	{
@@ -16,8 +16,8 @@ public class BarreledStatus : StatusEffect
 	{
 	}
 
-	public override float GetHealthModifier()
+	public override float GetDamageTakenModifier()
 	{
-		return HealthModifier;
+		return DamageTakenModifier;
 	}
 }

@@ -288,7 +288,7 @@ public class BattleLogic : ScreenBase
     private List<Character> TargetsInRange(ActivationInfo range, CharacterHero hero, ref bool choose)
     {
         List<Character> side = new List<Character>();
-        if (GameState.IsElementalCategory(range))
+        if (GameState.IsOffensiveRange(range))
         {
             side.AddRange(mEnemies);
         }

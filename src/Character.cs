@@ -27,7 +27,7 @@ public abstract class Character : MonoBehaviour {
 	public float MoveSpeed;
 	public Material Material;
 
-	Faction mCharacterState;
+	Faction mFaction;
 
 	protected tk2dSprite Sprite;
 	
@@ -47,9 +47,9 @@ public abstract class Character : MonoBehaviour {
 
 	//Initialization functions --------------------------------------------------------------------
 
-	protected void Initialize(Faction _state) {
+	protected void Initialize(Faction _faction) {
 		
-		mCharacterState = _state;
+		mFaction = _faction;
 		
 		//Gather local game objects a single time
 		Sprite = GetComponent<tk2dSprite>();
@@ -87,15 +87,15 @@ public abstract class Character : MonoBehaviour {
 	}
 	
 	public Faction GetFaction(){
-		return mCharacterState;
+		return mFaction;
 	}
 
 	public bool IsFriendly() {
-		return mCharacterState == Faction.Friendly;
+		return mFaction == Faction.Friendly;
 	}
 
 	public bool IsHostile() {
-		return mCharacterState == Faction.Hostile;
+		return mFaction == Faction.Hostile;
 	}
 	
 	public void RestoreFullHealth(){
@@ -179,20 +179,20 @@ public abstract class Character : MonoBehaviour {
 		StatusEffects.Clear();
 	}
 	
-	public ObscuredInt GetEffectiveAttack() {
-		ObscuredInt stat = GetBaseAttack();
+	public ObscuredInt GetEffectivePhysicalDefense() {
+		ObscuredInt stat = GetBasePhysicalDefense();
 		ObscuredInt sum = stat;
 		for (int i = 0; i < StatusEffects.Count; i++) {
-			sum = (ObscuredInt)((int)sum + GameUtils.RoundToInt(StatusEffects[i].GetDefenseModifier() * (int)stat));
+			sum = (ObscuredInt)((int)sum + GameUtils.RoundToInt(StatusEffects[i].GetPhysicalDefenseModifier() * (int)stat));
 		}
 		return sum;
 	}
 
-	public ObscuredInt GetEffectiveDefense() {
-		ObscuredInt stat = GetBaseDefense();
+	public ObscuredInt GetEffectiveMagicalDefense() {
+		ObscuredInt stat = GetBaseMagicalDefense();
 		ObscuredInt sum = stat;
 		for (int i = 0; i < StatusEffects.Count; i++) {
-			sum = (ObscuredInt)((int)sum + GameUtils.RoundToInt(StatusEffects[i].GetSpeedModifier() * (int)stat));
+			sum = (ObscuredInt)((int)sum + GameUtils.RoundToInt(StatusEffects[i].GetMagicalDefenseModifier() * (int)stat));
 		}
 		return sum;
 	}
@@ -205,10 +205,10 @@ public abstract class Character : MonoBehaviour {
 		return stat;
 	}
 	
-	public ObscuredFloat GetTotalSpeedModifier() {
+	public ObscuredFloat GetTotalDamageTakenModifier() {
 		ObscuredFloat stat = (ObscuredFloat)0.0f;
 		for (int i = 0; i < StatusEffects.Count; i++) {
-			stat = (ObscuredFloat)((float)stat + StatusEffects[i].GetHealthModifier());
+			stat = (ObscuredFloat)((float)stat + StatusEffects[i].GetDamageTakenModifier());
 		}
 		return stat;
 	}
@@ -264,9 +264,9 @@ public abstract class Character : MonoBehaviour {
 
 	public abstract void SetHealth(ObscuredInt _health);
 
-	public abstract ObscuredInt GetBaseAttack();
+	public abstract ObscuredInt GetBasePhysicalDefense();
 
-	public abstract ObscuredInt GetBaseDefense();
+	public abstract ObscuredInt GetBaseMagicalDefense();
 
 	public abstract ObscuredFloat GetEffectModifier(eStatusEffects _effect);
 

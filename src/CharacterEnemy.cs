@@ -23,7 +23,7 @@ public class CharacterEnemy : Character {
 
 	public ObscuredInt Health, MaxHealth;
 
-	private ObscuredInt mStrength, mAgility;
+	private ObscuredInt mPhysicalDefense, mMagicalDefense;
 
 	private bool mFresh;
 
@@ -37,8 +37,8 @@ public class CharacterEnemy : Character {
 		
 		MaxHealth = (ObscuredInt)GameUtils.RoundToInt((float)GameBalance.EffectiveRate * GetData().Health);
 		Health = MaxHealth;
-		mStrength = (ObscuredInt)GameUtils.RoundToInt((float)GameBalance.EffectiveRate * GetData().Attack);
-		mAgility = (ObscuredInt)GameUtils.RoundToInt((float)GameBalance.EffectiveRate * GetData().Defense);
+		mPhysicalDefense = (ObscuredInt)GameUtils.RoundToInt((float)GameBalance.EffectiveRate * GetData().PhysicalDefense);
+		mMagicalDefense = (ObscuredInt)GameUtils.RoundToInt((float)GameBalance.EffectiveRate * GetData().MagicalDefense);
 		
 		Initialize(Faction.Hostile);
 		mCombatActionSequence = new List<int>();
@@ -51,12 +51,12 @@ public class CharacterEnemy : Character {
 		displayName = GetData().GetName();
 		MaxHealth = (ObscuredInt)_reader.ReadInt();
 		Health = (ObscuredInt)_reader.ReadInt();
-		mStrength = (ObscuredInt)_reader.ReadInt();
-		mAgility = (ObscuredInt)_reader.ReadInt();
+		mPhysicalDefense = (ObscuredInt)_reader.ReadInt();
+		mMagicalDefense = (ObscuredInt)_reader.ReadInt();
 
 		Initialize(Faction.Hostile);
 		mCombatActionSequence = new List<int>();
-		_reader.FillFloatList(mCombatActionSequence);
+		_reader.FillList(mCombatActionSequence);
 		LoadStatusEffects(_reader);
 		mFresh = false;
 	}
@@ -65,8 +65,8 @@ public class CharacterEnemy : Character {
 		_writer.Write((System.Enum)Id);
 		_writer.Write((int)MaxHealth);
 		_writer.Write((int)Health);
-		_writer.Write((int)mStrength);
-		_writer.Write((int)mAgility);
+		_writer.Write((int)mPhysicalDefense);
+		_writer.Write((int)mMagicalDefense);
 
 		_writer.WriteList(mCombatActionSequence);
 		_writer.Write(StatusEffects.Count);
@@ -109,7 +109,7 @@ public class CharacterEnemy : Character {
 	private void assembleCombatActionSequence() {
 		mCombatActionSequence.Clear();
 		for (int i = 0; i < GetData().Skills.Count; ++i) {
-			for (int j = 0; j < GetData().Skills[i].Cost; ++j) {
+			for (int j = 0; j < GetData().Skills[i].Weight; ++j) {
 				mCombatActionSequence.Add(i);
 			}
 		}
@@ -152,12 +152,12 @@ public class CharacterEnemy : Character {
 	//----------
 
 	//Stats--
-	public override ObscuredInt GetBaseAttack(){
-		return mStrength;
+	public override ObscuredInt GetBasePhysicalDefense(){
+		return mPhysicalDefense;
 	}
 	
-	public override ObscuredInt GetBaseDefense(){
-		return mAgility;
+	public override ObscuredInt GetBaseMagicalDefense(){
+		return mMagicalDefense;
 	}
 	//----------
 
@@ -165,11 +165,11 @@ public class CharacterEnemy : Character {
 		return GetData().Element;
 	}
 
-	public bool IsInitialized() {
+	public bool IsUntouched() {
 		return mFresh;
 	}
 
-	public void ResetInitialized() {
+	public void MarkTouched() {
 		mFresh = false;
 	}
 

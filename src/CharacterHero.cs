@@ -187,8 +187,8 @@ public class CharacterHero : Character
 		{
 			if( PassiveItems[i] != null )
 			{
-				PhysicalDamage += (int)PassiveItems[i].GetMinBonus();
-				MagicalDamage += (int)PassiveItems[i].GetMaxBonus();
+				PhysicalDamage += (int)PassiveItems[i].GetPhysicalDefenseBonus();
+				MagicalDamage += (int)PassiveItems[i].GetMagicalDefenseBonus();
 			}
 		}
 		for( int i = 0; i < ActiveItems.Length; i++ )
@@ -344,12 +344,12 @@ public class CharacterHero : Character
 		ClampHealth();
 	}
 
-	public override ObscuredInt GetBaseAttack()
+	public override ObscuredInt GetBasePhysicalDefense()
 	{
 		return PhysicalDamage;
 	}
 
-	public override ObscuredInt GetBaseDefense()
+	public override ObscuredInt GetBaseMagicalDefense()
 	{
 		return MagicalDamage;
 	}

@@ -6,15 +6,15 @@ using UnityEngine;
 public abstract class CombatAction
 {
 	protected ItemActive SourceItem;
-	protected Skill SourceEnemy;
-	protected bool TargetIsDead;
-	private Character lastTarget;
+	protected Skill SourceSkill;
+	protected bool SourceFailed;
+	private Character sourceCharacter;
 	
 	public CombatAction()
 	{
-		lastTarget = null;
+		sourceCharacter = null;
 		SourceItem = null;
-		SourceEnemy = null;
+		SourceSkill = null;
 	}
 
 	private static readonly int MaxAmount = 999;
@@ -26,7 +26,7 @@ public abstract class CombatAction
 	
 	public EffectBatch Execute(Character attacker, List<Character> targets)
 	{
-		lastTarget = attacker;
+		sourceCharacter = attacker;
 		PrepareTargets( targets );
 		
 		EffectBatch batch = new EffectBatch(this);	
@@ -37,17 +37,17 @@ public abstract class CombatAction
 		{
 		case Character.Faction.Friendly:
 			SourceItem.OnActivated();
-			visuals = SourceItem.GetLevelData();
+			visuals = SourceItem.GetEffects();
 			effects = SourceItem.GetEnchantmentFunctionalList();
 			break;
 				
 		case Character.Faction.Hostile:
-			visuals = SourceEnemy.Target;
-			effects = SourceEnemy.Parts;
+			visuals = SourceSkill.Effects;
+			effects = SourceSkill.Parts;
 			break;
 		}
 		
-		TargetIsDead = !attacker.NextCursedOutcome();
+		SourceFailed = !attacker.NextCursedOutcome();
 		
 		for (ObscuredInt i = 0; i < targets.Count; i++)
 		{
@@ -65,7 +65,7 @@ public abstract class CombatAction
 		ObscuredFloat multiplier = 1f;
 		eElementRelations relation = eElementRelations.Neutral;
 		
-		if (IsSourceReady())
+		if (IsOffensive())
 		{
 			ApplyElementRelation( target, ref multiplier, ref relation );
 		}
@@ -74,13 +74,13 @@ public abstract class CombatAction
 		record.ElementRelation = relation;
 		record.Visuals = visuals;
 		
-		if (TargetIsDead)
+		if (SourceFailed)
 		{
 			record.Outcome = EffectRecord.eOutcomeModes.FailBySource;
 		}
 		else
 		{
-			if (!IsSourceReady())
+			if (!IsOffensive())
 			{
 				record.Amount = -CalculateAttackPower( attacker );
 			}
@@ -99,11 +99,11 @@ public abstract class CombatAction
 					switch (GetSourceDamageType())
 					{
 					case eDamageTypes.Physical:
-						defense = target.GetEffectiveAttack();
+						defense = target.GetEffectivePhysicalDefense();
 					break;
 					
 					case eDamageTypes.Magical:
-						defense = target.GetEffectiveDefense();
+						defense = target.GetEffectiveMagicalDefense();
 					break;
 					}
 
@@ -122,7 +122,7 @@ public abstract class CombatAction
 					}
 					
 					record.Amount = GameUtils.RoundToInt( multiplier * record.Amount );
-					record.Amount = GameUtils.RoundToInt( ( 1f + target.GetTotalSpeedModifier() ) * record.Amount );
+					record.Amount = GameUtils.RoundToInt( ( 1f + target.GetTotalDamageTakenModifier() ) * record.Amount );
 					
 					if (record.Amount < 1)
 					{
@@ -155,7 +155,7 @@ public abstract class CombatAction
 			{
 				if (target.GetEffectModifier(effects[i].Effect) >= 1f)
 				{
-					record.RemovedEffects.Add(effects[i].Effect);
+					record.ImmuneEffects.Add(effects[i].Effect);
 				}
 				else if (target.TryHit(effects[i]))
 				{
@@ -164,18 +164,18 @@ public abstract class CombatAction
 			}
 		}
 		
-		if (!ComponentExtensions.IsEmpty(record.RemovedEffects))
+		if (!ComponentExtensions.IsEmpty(record.ImmuneEffects))
 		{
 			record.Label = target.GetName() + " " + ComponentExtensions.ToDisplayText(this, EnumKey.MessageBattleStatusImmune) + " ";
 			
-			for (ObscuredInt j = 0; j < record.RemovedEffects.Count; j++)
+			for (ObscuredInt j = 0; j < record.ImmuneEffects.Count; j++)
 			{
 				if (j > 0)
 				{
 					record.Label = record.Label + " ";
 				}
 				
-				record.Label = record.Label + StatusDatabase.GetEffectName(record.RemovedEffects[j]) + "|" + GlyphTables.GetStatusEffectName(record.RemovedEffects[j]);
+				record.Label = record.Label + StatusDatabase.GetEffectName(record.ImmuneEffects[j]) + "|" + GlyphTables.GetStatusEffectName(record.ImmuneEffects[j]);
 			}
 			
 			record.Label += "|!";
@@ -213,22 +213,22 @@ public abstract class CombatAction
 		return SourceItem;
 	}
 
-	public Skill GetSourceEnemy()
+	public Skill GetSourceSkill()
 	{
-		return SourceEnemy;
+		return SourceSkill;
 	}
 	
-	public bool IsSourceReady()
+	public bool IsOffensive()
 	{
 		Character.Faction faction = GetSourceCharacterType();
 		
 		switch (faction)
 		{
 		case Character.Faction.Friendly:
-			return SourceItem.HasMultipleTargets();
+			return SourceItem.IsOffensive();
 				
 		case Character.Faction.Hostile:
-			return SourceEnemy.IsElemental();
+			return SourceSkill.IsOffensive();
 		}
 
 		return true;
@@ -252,9 +252,9 @@ public abstract class CombatAction
 				record.Target.Heal( -record.Amount );
 			}
 			
-			for (ObscuredInt j = 0; j < record.ResistedEffects.Count; j++)
+			for (ObscuredInt j = 0; j < record.CuredEffects.Count; j++)
 			{
-				record.Target.RemoveStatusEffect( record.ResistedEffects[j] );
+				record.Target.RemoveStatusEffect( record.CuredEffects[j] );
 			}
 			
 			for (ObscuredInt k = 0; k < record.AddedEffects.Count; k++)
@@ -266,13 +266,13 @@ public abstract class CombatAction
 			{
 				if (record.Target.IsHostile())
 				{
-					((CharacterEnemy) record.Target).ResetInitialized();
+					((CharacterEnemy) record.Target).MarkTouched();
 				}
 			}
 			
 			if (wasAlive && !record.Target.IsAlive())
 			{
-				record.IsResisted = true;
+				record.WasKilled = true;
 			}
 		}
 	}
@@ -305,7 +305,7 @@ public abstract class CombatAction
 		break;
 				
 		case Character.Faction.Hostile:
-			power = SourceEnemy.Power;
+			power = SourceSkill.Power;
 		break;
 		}
 		
@@ -319,7 +319,7 @@ public abstract class CombatAction
 		switch (GetSourceCharacterType())
 		{
 		case Character.Faction.Friendly:
-			if (record.Amount > 0 || (record.Amount == 0 && SourceItem.HasMultipleTargets()))
+			if (record.Amount > 0 || (record.Amount == 0 && SourceItem.IsOffensive()))
 			{
 				return EffectRecord.eNumberDisplayModes.Damage;
 			}
@@ -327,7 +327,7 @@ public abstract class CombatAction
 			return EffectRecord.eNumberDisplayModes.Heal;
 				
 		case Character.Faction.Hostile:
-			if (record.Amount > 0 || (record.Amount == 0 && SourceEnemy.IsElemental()))
+			if (record.Amount > 0 || (record.Amount == 0 && SourceSkill.IsOffensive()))
 			{
 				return EffectRecord.eNumberDisplayModes.Damage;
 			}
@@ -346,15 +346,15 @@ public abstract class CombatAction
 			return SourceItem.GetElement();
 				
 		case Character.Faction.Hostile:
-			return SourceEnemy.Element;
+			return SourceSkill.Element;
 		}
 		
 		return eElements.Neutral;
 	}
 
-	public Character GetLastTarget()
+	public Character GetSourceCharacter()
 	{
-		return lastTarget;
+		return sourceCharacter;
 	}
 
 	public string GetSourceName()
@@ -365,7 +365,7 @@ public abstract class CombatAction
 			return SourceItem.GetName();
 				
 		case Character.Faction.Hostile:
-			return SourceEnemy.GetName();
+			return SourceSkill.GetName();
 		}
 		
 		return "BAD TYPE";
@@ -379,24 +379,24 @@ public abstract class CombatAction
 			return SourceItem.GetDamageType();
 				
 		case Character.Faction.Hostile:
-			return SourceEnemy.DamageType;
+			return SourceSkill.DamageType;
 		}
 		
 		return eDamageTypes.Physical;
 	}
 	
-	protected void AddAllStatusEffects(EffectRecord record)
+	protected void AddAllCurableEffects(EffectRecord record)
 	{
-		record.ResistedEffects.Add(eStatusEffects.Bleeding);
-		record.ResistedEffects.Add(eStatusEffects.Burning);
-		record.ResistedEffects.Add(eStatusEffects.Confused);
-		record.ResistedEffects.Add(eStatusEffects.Cursed);
-		record.ResistedEffects.Add(eStatusEffects.Dull);
-		record.ResistedEffects.Add(eStatusEffects.Infested);
-		record.ResistedEffects.Add(eStatusEffects.Poisoned);
-		record.ResistedEffects.Add(eStatusEffects.Sick);
-		record.ResistedEffects.Add(eStatusEffects.Soft);
-		record.ResistedEffects.Add(eStatusEffects.Stunned);
+		record.CuredEffects.Add(eStatusEffects.Bleeding);
+		record.CuredEffects.Add(eStatusEffects.Burning);
+		record.CuredEffects.Add(eStatusEffects.Confused);
+		record.CuredEffects.Add(eStatusEffects.Cursed);
+		record.CuredEffects.Add(eStatusEffects.Dull);
+		record.CuredEffects.Add(eStatusEffects.Infested);
+		record.CuredEffects.Add(eStatusEffects.Poisoned);
+		record.CuredEffects.Add(eStatusEffects.Sick);
+		record.CuredEffects.Add(eStatusEffects.Soft);
+		record.CuredEffects.Add(eStatusEffects.Stunned);
 	}
 }
 

@@ -2,6 +2,6 @@ public class ContextStatus : CombatAction
 {
 	public ContextStatus(Skill skill)
 	{
-		SourceEnemy = skill;
+		SourceSkill = skill;
 	}
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DullStatus : StatusEffect
 {
-	private static float SpeedModifier = -0.75f;
+	private static float MagicalDefenseModifier = -0.75f;
 
 	protected override void OnStart()
 	{
@@ -16,8 +16,8 @@ public class DullStatus : StatusEffect
 	{
 	}
 
-	public override float GetSpeedModifier()
+	public override float GetMagicalDefenseModifier()
 	{
-		return SpeedModifier;
+		return MagicalDefenseModifier;
 	}
 }

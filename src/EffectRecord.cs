@@ -6,13 +6,13 @@ public class EffectRecord {
     public ObscuredInt Amount;
     public eElements Element;
     public eStatusEffects StatusEffect;
-    public bool IsResisted;
+    public bool WasKilled;
     public eNumberDisplayModes DisplayMode;
     public EffectSet Visuals;
     public eElementRelations ElementRelation;
     public List<eStatusEffects> AddedEffects;
-    public List<eStatusEffects> RemovedEffects;
-    public List<eStatusEffects> ResistedEffects;
+    public List<eStatusEffects> ImmuneEffects;
+    public List<eStatusEffects> CuredEffects;
     public string Label;
     public enum eOutcomeModes {Success, FailBySource, FailByTarget}
     public eOutcomeModes Outcome;
@@ -24,14 +24,14 @@ public class EffectRecord {
         Amount = 0;
         Element = eElements.Neutral;
         StatusEffect = eStatusEffects.None;
-        IsResisted = false;
+        WasKilled = false;
         Outcome = eOutcomeModes.Success;
         DisplayMode = eNumberDisplayModes.NoDisplay;
         Visuals = new EffectSet();
         ElementRelation = eElementRelations.Neutral;
         AddedEffects = new List<eStatusEffects>();
-        RemovedEffects = new List<eStatusEffects>();
-        ResistedEffects = new List<eStatusEffects>();
+        ImmuneEffects = new List<eStatusEffects>();
+        CuredEffects = new List<eStatusEffects>();
         Label = string.Empty;
         SourceElement = eElements.Neutral;
     }

@@ -159,17 +159,17 @@ public class EncryptedReader : SaveEncryption, System.IDisposable
     public List<int> ReadIntList()
     {
         List<int> list = new List<int>();
-        FillFloatList(list);
+        FillList(list);
         return list;
     }
 
     public List<string> ReadStringList()
     {
         List<string> list = new List<string>();
-        FillFloatList(list);
+        FillList(list);
         return list;
     }
-    public void FillFloatList(List<int> list)
+    public void FillList(List<int> list)
     {
         list.Clear();
         var count = ReadInt();
@@ -179,7 +179,7 @@ public class EncryptedReader : SaveEncryption, System.IDisposable
         }
     }
 
-    public void FillFloatList(List<float> list)
+    public void FillList(List<float> list)
     {
         list.Clear();
         var count = ReadInt();
@@ -189,7 +189,7 @@ public class EncryptedReader : SaveEncryption, System.IDisposable
         }
     }
 
-    public void FillFloatList(List<string> list)
+    public void FillList(List<string> list)
     {
         list.Clear();
         var count = ReadInt();

@@ -9,7 +9,7 @@ public class EnemyAchievement : AchievementCondition
     {
         foreach (CharacterEnemy ce in listEnemies)
         {
-            if (ce.IsInitialized())
+            if (ce.IsUntouched())
                 return true;
         }
         return false;

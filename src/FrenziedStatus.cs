@@ -4,9 +4,9 @@ public class FrenziedStatus : StatusEffect
 {
 	private static readonly float DamageBonus = 0.5f;
 
-	private static float DefenseModifier = -0.5f;
+	private static float PhysicalDefenseModifier = -0.5f;
 
-	private static float SpeedModifier = -0.5f;
+	private static float MagicalDefenseModifier = -0.5f;
 
 	protected override void OnStart()
 	{
@@ -25,13 +25,13 @@ public class FrenziedStatus : StatusEffect
 		return DamageBonus;
 	}
 
-	public override float GetDefenseModifier()
+	public override float GetPhysicalDefenseModifier()
 	{
-		return DefenseModifier;
+		return PhysicalDefenseModifier;
 	}
 
-	public override float GetSpeedModifier()
+	public override float GetMagicalDefenseModifier()
 	{
-		return SpeedModifier;
+		return MagicalDefenseModifier;
 	}
 }

@@ -401,7 +401,7 @@ public static class GameState
 
     // ranges that reach the other side (and so carry the element): all but the user, one of its
     // own side or its whole side
-    public static bool IsElementalCategory(ActivationInfo range)
+    public static bool IsOffensiveRange(ActivationInfo range)
     {
         return range != ActivationInfo.Self && range != ActivationInfo.Single && range != ActivationInfo.Beam;
     }

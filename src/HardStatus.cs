@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class HardStatus : StatusEffect
 {
-	private static float DefenseModifier = 0.75f;
+	private static float PhysicalDefenseModifier = 0.75f;
 
 	protected override void OnStart()
 	{
@@ -16,8 +16,8 @@ public class HardStatus : StatusEffect
 	{
 	}
 
-	public override float GetDefenseModifier()
+	public override float GetPhysicalDefenseModifier()
 	{
-		return DefenseModifier;
+		return PhysicalDefenseModifier;
 	}
 }

@@ -256,9 +256,9 @@ public abstract class ItemActive : Item
         return itemData.GetActiveType();
     }
 
-    public bool HasMultipleTargets()
+    public bool IsOffensive()
     {
-        return GameState.IsElementalCategory(stats.Range);
+        return GameState.IsOffensiveRange(stats.Range);
     }
 
     public eDamageTypes GetDamageType()
@@ -266,7 +266,7 @@ public abstract class ItemActive : Item
         return itemData.GetDamageType();
     }
 
-    public EffectSet GetLevelData()
+    public EffectSet GetEffects()
     {
         return stats.Effects;
     }

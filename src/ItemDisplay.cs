@@ -117,7 +117,7 @@ public class ItemDisplay : MonoBehaviour
                 if (pItem.GetItemActiveClass() != ActiveItems.eItemActiveClasses.Unique_BreakStunned)
                 {
                     var num = (int)pItem.CalculateDamage(pHero);
-                    if (pItem.HasMultipleTargets())
+                    if (pItem.IsOffensive())
                     {
                         var text = v_ItemTexts[1];
                         text.text = text.text + GlyphTables.GetElementName(pItem.GetElement()) + str;
@@ -264,9 +264,9 @@ public class ItemDisplay : MonoBehaviour
             if (pItem.GetPassiveType() != eItemPassiveTypes.Trinket)
             {
                 v_ItemTexts[1].color = Color.white;
-                v_ItemTexts[1].text = GlyphTables.GetHeroValueName(eHeroValues.DefPhy) + _attributes + pItem.GetMinBonus().ToString();
+                v_ItemTexts[1].text = GlyphTables.GetHeroValueName(eHeroValues.DefPhy) + _attributes + pItem.GetPhysicalDefenseBonus().ToString();
                 v_ItemTexts[2].color = Color.white;
-                v_ItemTexts[2].text = GlyphTables.GetHeroValueName(eHeroValues.DefMag) + _attributes + pItem.GetMaxBonus().ToString();
+                v_ItemTexts[2].text = GlyphTables.GetHeroValueName(eHeroValues.DefMag) + _attributes + pItem.GetMagicalDefenseBonus().ToString();
             }
             var list = new System.Collections.Generic.List<string>();
             var str = string.Empty;

@@ -9,6 +9,6 @@ public class ItemForwardStatus : CombatAction
 
 	protected override void ApplyStatusEffects(Character target, EffectRecord record, List<StatusEffectEntry> entries)
 	{
-		AddAllStatusEffects(record);
+		AddAllCurableEffects(record);
 	}
 }

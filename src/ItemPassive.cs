@@ -130,11 +130,11 @@ public class ItemPassive : Item {
         return passiveData.GetData().Caption;
     }
 
-    public ObscuredInt GetMinBonus() {
+    public ObscuredInt GetPhysicalDefenseBonus() {
         return ReturnPotency(passiveData.GetData().Tier);
     }
 
-    public ObscuredInt GetMaxBonus() {
+    public ObscuredInt GetMagicalDefenseBonus() {
         return ReturnPotency(passiveData.GetData().Value);
     }
 
@@ -232,7 +232,7 @@ public class ItemPassive : Item {
         float rarityBoost = GameBalance.PassThrough((float)passiveData.Weight);
 
         int returnValue =
-            (((int)GetMinBonus() + (int)GetMaxBonus()) * 30); // Min+Max
+            (((int)GetPhysicalDefenseBonus() + (int)GetMagicalDefenseBonus()) * 30); // Min+Max
         returnValue += ReduceNegativePointsWeight((int)GetAttributeBonus(eHeroAttributes.LIF) * 35); // Hero Attr's
         returnValue += ReduceNegativePointsWeight((int)GetAttributeBonus(eHeroAttributes.STR) * 35);
         returnValue += ReduceNegativePointsWeight((int)GetAttributeBonus(eHeroAttributes.DEX) * 35);

@@ -1,6 +1,6 @@
 /*
  * Base for battle log entries: each subclass writes itself to save data, adds display lines and
- * reports a numeric type id.
+ * reports how many display rows it takes.
  */
 using System.Collections.Generic;
 
@@ -11,7 +11,7 @@ public abstract class LogEntry {
 
     public abstract void Serialize(EncryptedWriter cSaveMemoryStream);
     public abstract void AddLogLines(ref List<string> e_Table_Messages);
-    public abstract int GetTypeId();
+    public abstract int GetRowCount();
     protected LogEntry()
     {
     }

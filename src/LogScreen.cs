@@ -3,7 +3,7 @@
  * window of it into a tk2d text mesh, scrolled so that value 0 shows the newest rows. Entries
  * arrive through AddActionEntry, AddCharacterEntry or ResetLog for a new battle, and each append
  * resets the scroll and the cached value so Update redraws on the next frame. UpdateView uses each
- * entry's GetTypeId as its row count, walks from newest to oldest and prefixes each entry with a
+ * entry's GetRowCount as its row count, walks from newest to oldest and prefixes each entry with a
  * padded turn or room header. Saving keeps only the current battle's turn count, and loading
  * rebuilds that many placeholder turn entries.
  */
@@ -96,7 +96,7 @@ public class LogScreen : MonoBehaviour {
         int displayable = 0;
         if (!Extensions.ComponentExtensions.IsEmpty<LogEntry>(m_Log)) {
             foreach (LogEntry item in m_Log) {
-                displayable += item.GetTypeId();
+                displayable += item.GetRowCount();
             }
             // One row is taken off the total; entries of 5 and 4 rows give 8, and with 15 visible
             // rows the maximum scroll is 0.
@@ -118,11 +118,11 @@ public class LogScreen : MonoBehaviour {
         // the first is skipped (5 counted), the second is chosen and overlay becomes 2 rows to
         // skip inside it.
         for (i2 = m_Log.Count - 1; i2 >= 0; i2--) {
-            if (countedSoFar + m_Log[i2].GetTypeId() > currentIndex) {
+            if (countedSoFar + m_Log[i2].GetRowCount() > currentIndex) {
                 overlay = (currentIndex - countedSoFar);
                 break;
             }
-            countedSoFar += m_Log[i2].GetTypeId();
+            countedSoFar += m_Log[i2].GetRowCount();
         }
         List<string> lines = new List<string>();
         for (int i = i2; i >= 0; i--) {

@@ -5,20 +5,20 @@ public class Monster
 	public MonsterDatabase.MonsterId Id;
 	public string Name;
 	public int Health;
-	public int Attack;
-	public int Defense;
+	public int PhysicalDefense;
+	public int MagicalDefense;
 	public eElements Element;
 	public List<eStatusEffects> StatusEffects;
 	public List<Skill> Skills;
 	public List<WeightedItem> Drops;
 
-	public Monster(MonsterDatabase.MonsterId id, string name, eElements element, int health, int attack, int defense)
+	public Monster(MonsterDatabase.MonsterId id, string name, eElements element, int health, int physicalDefense, int magicalDefense)
 	{
 		Id = id;
 		Name = name;
 		Health = health;
-		Attack = attack;
-		Defense = defense;
+		PhysicalDefense = physicalDefense;
+		MagicalDefense = magicalDefense;
 		Element = element;
 		Skills = new List<Skill>();
 		StatusEffects = new List<eStatusEffects>();
@@ -37,7 +37,7 @@ public class Monster
 
 	public void Log()
 	{
-		string line = Id.ToString() + "," + GetName() + "," + Element.ToString() + "," + Health.ToString() + "," + Attack.ToString() + "," + Defense.ToString() + ",[";
+		string line = Id.ToString() + "," + GetName() + "," + Element.ToString() + "," + Health.ToString() + "," + PhysicalDefense.ToString() + "," + MagicalDefense.ToString() + ",[";
 		foreach (eStatusEffects effect in StatusEffects)
 		{
 			line = line + effect.ToString() + ",";

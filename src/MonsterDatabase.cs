@@ -42,8 +42,8 @@ public class MonsterDatabase
 				}
 
 				lSkill.Power = inReader.ReadInt();
-				lSkill.Cost = inReader.ReadInt();
-				lSkill.Target = new EffectSet(
+				lSkill.Weight = inReader.ReadInt();
+				lSkill.Effects = new EffectSet(
 					GameUtils.ParseEnum<EffectTypes.eEffectTypesImpact>(inReader.ReadString()),
 					GameUtils.ParseEnum<EffectTypes.eEffectSounds>(inReader.ReadString()),
 					GameUtils.ParseEnum<EffectTypes.eEffectTypesProjectile>(inReader.ReadString()),

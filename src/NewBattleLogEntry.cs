@@ -30,7 +30,7 @@ public class NewBattleLogEntry : LogEntry
         // no string here!
     }
     
-    public override int GetTypeId()
+    public override int GetRowCount()
     {
         return 4;
     }

@@ -20,7 +20,7 @@ public static class RandomSource
     public static void LoadSamples(EncryptedReader reader)
     {
         samples.Clear();
-        reader.FillFloatList(samples);
+        reader.FillList(samples);
     }
 
 

@@ -425,13 +425,13 @@ public class SaveData : System.Object
             Character character = null;
             if (each.Context != null)
             {
-                character = each.Context.GetLastTarget();
+                character = each.Context.GetSourceCharacter();
                 hasInstigator = true;
             }
             // Handling instigator state data
             if (character != null && character.IsFriendly())
             {
-                instigatorData = ((CharacterHero)each.Context.GetLastTarget()).GetData();
+                instigatorData = ((CharacterHero)each.Context.GetSourceCharacter()).GetData();
                 if (each.Context.GetSourceItem().IsSkill())
                 {
                     this.SkillUses.Add((int)each.Context.GetSourceItem().GetItemActiveClass());
@@ -467,7 +467,7 @@ public class SaveData : System.Object
                     {
                         targetData.DamageReceived += (int)eachTarget.Amount;
                     }
-                    if (eachTarget.IsResisted || (int)targetData.Health <= 0)
+                    if (eachTarget.WasKilled || (int)targetData.Health <= 0)
                     {
                         targetData.DeathCount++;
                         targetData.TurnsSurvived = this.TurnLog.Count;
@@ -499,7 +499,7 @@ public class SaveData : System.Object
                         }
                     }
                     // Tracking killed enemies.
-                    if (eachTarget.IsResisted)
+                    if (eachTarget.WasKilled)
                     {
                         killedEnemies.Add((CharacterEnemy)eachTarget.Target);
                         if (instigatorData != null)

@@ -8,8 +8,8 @@ public class Skill
 	public eElements Element;
 	public List<StatusEffectEntry> Parts;
 	public int Power;
-	public int Cost;
-	public EffectSet Target;
+	public int Weight;
+	public EffectSet Effects;
 	public CombatAction View;
 
 	public Skill(string name)
@@ -29,9 +29,9 @@ public class Skill
 		return Category == ActivationInfo.All || Category == ActivationInfo.Beam;
 	}
 
-	public bool IsElemental()
+	public bool IsOffensive()
 	{
-		return GameState.IsElementalCategory(Category);
+		return GameState.IsOffensiveRange(Category);
 	}
 
 	public CombatAction GetView()

@@ -133,12 +133,12 @@ public abstract class StatusEffect
 		return PendingDamage;
 	}
 
-	public virtual float GetDefenseModifier()
+	public virtual float GetPhysicalDefenseModifier()
 	{
 		return 0f;
 	}
 
-	public virtual float GetSpeedModifier()
+	public virtual float GetMagicalDefenseModifier()
 	{
 		return 0f;
 	}
@@ -148,7 +148,7 @@ public abstract class StatusEffect
 		return 0f;
 	}
 
-	public virtual float GetHealthModifier()
+	public virtual float GetDamageTakenModifier()
 	{
 		return 0f;
 	}
@@ -162,7 +162,7 @@ public abstract class StatusEffect
 		Target.TakeDamage(PendingDamage.Amount);
 		if (wasAlive && !Target.IsAlive())
 		{
-			PendingDamage.IsResisted = true;
+			PendingDamage.WasKilled = true;
 		}
 	}
 

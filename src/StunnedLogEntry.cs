@@ -68,7 +68,7 @@ public class StunnedLogEntry : LogEntry
         e_Table_Messages.Add(str);
     }
     
-    public override int GetTypeId()
+    public override int GetRowCount()
     {
         return 3;
     }

@@ -589,12 +589,12 @@ public class Tavern : ScreenBase
 
             if (ret == 0)
             {
-                ret = ((int)p2.GetBaseAttack()).CompareTo((int)p1.GetBaseAttack());
+                ret = ((int)p2.GetBasePhysicalDefense()).CompareTo((int)p1.GetBasePhysicalDefense());
             }
 
             if (ret == 0)
             {
-                ret = ((int)p2.GetBaseDefense()).CompareTo((int)p1.GetBaseDefense());
+                ret = ((int)p2.GetBaseMagicalDefense()).CompareTo((int)p1.GetBaseMagicalDefense());
             }
 
             if (ret == 0)

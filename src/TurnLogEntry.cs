@@ -23,7 +23,7 @@ public class TurnLogEntry : LogEntry
 
     }
     
-    public override int GetTypeId()
+    public override int GetRowCount()
     {
         return 3;
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class WittyStatus : StatusEffect
 {
-	private static float SpeedModifier = 0.75f;
+	private static float MagicalDefenseModifier = 0.75f;
 
 	protected override void OnStart()
 	{
@@ -16,8 +16,8 @@ public class WittyStatus : StatusEffect
 	{
 	}
 
-	public override float GetSpeedModifier()
+	public override float GetMagicalDefenseModifier()
 	{
-		return SpeedModifier;
+		return MagicalDefenseModifier;
 	}
 }

@@ -219,7 +219,7 @@ public class BattleTests
 		EffectBatch batch = skill.GetView().Execute(attacker, new List<Character> { open, immune });
 		Assert.Equal(new[] { effect }, batch.Results[0].AddedEffects);
 		Assert.True(open.HasStatusEffect(effect));
-		Assert.Equal(new[] { effect }, batch.Results[1].RemovedEffects);
+		Assert.Equal(new[] { effect }, batch.Results[1].ImmuneEffects);
 		Assert.False(immune.HasStatusEffect(effect));
 
 		// burning hurts when it starts, each turn and when it ends, then it is gone
@@ -235,10 +235,10 @@ public class BattleTests
 		Assert.Equal(open.GetMaxHealth() - ticks * perTick, (int)open.GetHealth());
 
 		// modifiers: soft lowers the physical defense, blessed raises the damage
-		int attack = open.GetBaseAttack();
+		int attack = open.GetBasePhysicalDefense();
 		open.ApplyStatusEffect(eStatusEffects.Soft);
 		open.ApplyStatusEffect(eStatusEffects.Blessed);
-		Assert.Equal(attack + GameUtils.RoundToInt(-0.75f * attack), (int)open.GetEffectiveAttack());
+		Assert.Equal(attack + GameUtils.RoundToInt(-0.75f * attack), (int)open.GetEffectivePhysicalDefense());
 		Assert.Equal(0.25f, (float)open.GetTotalAttackModifier());
 	}
 
