@@ -56,9 +56,7 @@ public class ActionLogEntry : LogEntry {
                 Monster empTemplate = empEnemy.GetData();
                 Skill empSkill = Action.Context.GetSourceSkill();
                 for (int i = 0; i < empTemplate.Skills.Count; i++) {
-                    // The cast to object makes this a reference comparison between the template's
-                    // skill and the used one.
-                    if ((object)(empTemplate.Skills[i]) == empSkill) {
+                    if (empTemplate.Skills[i] == empSkill) {
                         m_ActionIndex = i;
                     }
                 }
@@ -127,13 +125,13 @@ public class ActionLogEntry : LogEntry {
     }
 
     public override void Serialize(EncryptedWriter Writer) {
-        Writer.Write((Enum)entryType);
-        Writer.Write((Enum)targetType);
+        Writer.Write(entryType);
+        Writer.Write(targetType);
         Writer.Write(targetIndex);
         Writer.Write(m_ActionIndex);
         Writer.Write(m_WasOffensive);
-        Writer.Write((Enum)m_Element);
-        Writer.Write((Enum)m_DamageType);
+        Writer.Write(m_Element);
+        Writer.Write(m_DamageType);
         Writer.Write(m_Targets.Count);
         foreach (ActionEffectData item in m_Targets) {
             item.WriteTo(Writer);

@@ -106,27 +106,27 @@ public class ActiveItem : ItemBase
 
     public WeaponItem GetWeaponData()
     {
-        return (WeaponItem) (object) GetData();
+        return (WeaponItem) GetData();
     }
 
     public SpellItem GetSpellData()
     {
-        return (SpellItem) (object) GetData();
+        return (SpellItem) GetData();
     }
 
     public PrayerItem GetPrayerData()
     {
-        return (PrayerItem) (object) GetData();
+        return (PrayerItem) GetData();
     }
 
     public UniqueItem GetUniqueData()
     {
-        return (UniqueItem) (object) GetData();
+        return (UniqueItem) GetData();
     }
 
     public SkillItem GetSkillData()
     {
-        return (SkillItem) (object) GetData();
+        return (SkillItem) GetData();
     }
     
     override public String GetName(Boolean bMarkUpgrade = false)
@@ -157,7 +157,7 @@ public class ActiveItem : ItemBase
             return sResult;
         }
         
-        sResult = ((NamedItem) (object) GetData()).Name;
+        sResult = ((NamedItem) GetData()).Name;
         if (bMarkUpgrade == false)
         {
             sResult = sResult.Replace(GameUtils.SectionSignChar.ToString(), string.Empty);

@@ -77,7 +77,7 @@ public class AudioControl : MonoBehaviour
 	#endregion Variables
 	
 	public static AudioControl Instantiate(GameObject inPrefab) {
-		GameObject lGameObject = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)inPrefab);
+		GameObject lGameObject = (GameObject)UnityEngine.Object.Instantiate(inPrefab);
 		AudioControl lScript = lGameObject.GetComponent<AudioControl>();
 		lScript.LoadClips();
 		return lScript;
@@ -173,7 +173,7 @@ public class AudioControl : MonoBehaviour
 			v_Source_Sound_BattleEffect.clip = lAudioClip;
 			v_Source_Sound_BattleEffect.Play();
 		} else {
-			v_Source_Sound_BattleEffect.PlayOneShot((AudioClip)lAudioClip);
+			v_Source_Sound_BattleEffect.PlayOneShot(lAudioClip);
 		}
 	}
 

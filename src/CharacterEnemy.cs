@@ -62,7 +62,7 @@ public class CharacterEnemy : Character {
 	}
 	
 	public void Serialize(EncryptedWriter _writer){
-		_writer.Write((System.Enum)Id);
+		_writer.Write(Id);
 		_writer.Write((int)MaxHealth);
 		_writer.Write((int)Health);
 		_writer.Write((int)mPhysicalDefense);
@@ -188,7 +188,7 @@ public class CharacterEnemy : Character {
 
 	public int IndexOfAttackPattern(Skill _action) {
 		for (int i = 0; i < GetData().Skills.Count; ++i) {
-			if((object)_action == (object)GetData().Skills[i]) {
+			if(_action == GetData().Skills[i]) {
 				return i;
 			}
 		}

@@ -210,10 +210,10 @@ public class CharacterHero : Character
 	private ObscuredInt CalculateDamage( ObscuredInt strength, ObscuredInt dexterity, ObscuredInt luck, ObscuredInt intelligence )
 	{
 		// Calculate
-		ObscuredFloat dmgSTR = (float)(int)strength;
-		ObscuredFloat dmgDEX = (float)(int)dexterity;
-		ObscuredFloat dmgLUK = (float)(int)luck;
-		ObscuredFloat dmgINT = (float)(int)intelligence;
+		ObscuredFloat dmgSTR = (int)strength;
+		ObscuredFloat dmgDEX = (int)dexterity;
+		ObscuredFloat dmgLUK = (int)luck;
+		ObscuredFloat dmgINT = (int)intelligence;
 		return GameUtils.RoundToInt( ( (float)dmgSTR * GameBalance.GetChanceBase() + (float)dmgDEX * GameBalance.GetChanceStep() +
 		                               (float)dmgLUK * GameBalance.GetResistBase() + (float)dmgINT * GameBalance.GetResistStep() ) *
 		                             GameBalance.GetPowerBase() );
@@ -222,8 +222,8 @@ public class CharacterHero : Character
 	private ObscuredInt CalculateDamageFinal( ObscuredInt a, ObscuredInt b, eDamageTypes _type )
 	{
 		// Calculate
-		ObscuredFloat dmg1 = (float)(int)a;
-		ObscuredFloat dmg2 = (float)(int)b;
+		ObscuredFloat dmg1 = (int)a;
+		ObscuredFloat dmg2 = (int)b;
 		ObscuredFloat dmg = ( (float)dmg1 * GameBalance.GetSpeedBase() + (float)dmg2 * GameBalance.GetSpeedStep() ) * GameBalance.GetPowerBase();
 		return GameUtils.RoundToInt( (float)dmg );
 	}

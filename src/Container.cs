@@ -6,22 +6,22 @@ public class Container : MonoBehaviour
 	
 	// Get a specific U_UI component container:
 	public T GetObjectComponent<T>(int inIndex) where T : Component {
-		return (T)v_Objects[inIndex].GetComponent<T>();
+		return v_Objects[inIndex].GetComponent<T>();
 	}
 	
 	public GameObject GetObject(int inIndex) {
-		return (GameObject)v_Objects[inIndex];
+		return v_Objects[inIndex];
 	}
 	
 	public tk2dSprite GetSprite(int inIndex) {
-		return (tk2dSprite)v_Objects[inIndex].GetComponent<tk2dSprite>();
+		return v_Objects[inIndex].GetComponent<tk2dSprite>();
 	}
 	
 	public tk2dTextMesh GetTextMesh(int inIndex) {
-		return (tk2dTextMesh)v_Objects[inIndex].GetComponent<tk2dTextMesh>();
+		return v_Objects[inIndex].GetComponent<tk2dTextMesh>();
 	}
 	
 	public tk2dButton GetButton(int inIndex) {
-		return (tk2dButton)v_Objects[inIndex].GetComponent<tk2dButton>();
+		return v_Objects[inIndex].GetComponent<tk2dButton>();
 	}
 }

@@ -118,7 +118,7 @@ public class EncryptedReader : SaveEncryption, System.IDisposable
     {
         if (typeof(T) == typeof(MonsterDatabase.MonsterId) && SaveVersion < 12)
         {
-            var val2 = (MonsterDatabase.MonsterId)(int)(reader.ReadInt32());
+            var val2 = (MonsterDatabase.MonsterId)reader.ReadInt32();
             if ((int)val2 > 88)
             {
                 val2 = val2 + 5;
@@ -127,7 +127,7 @@ public class EncryptedReader : SaveEncryption, System.IDisposable
         }
         else if (typeof(T) == typeof(ActiveItems.eItemActiveClasses) && SaveVersion < 12)
         {
-            var val2 = (ActiveItems.eItemActiveClasses)(int)(reader.ReadInt32());
+            var val2 = (ActiveItems.eItemActiveClasses)reader.ReadInt32();
             if ((int)val2 > 35)
             {
                 val2 = val2 + 3;
@@ -137,7 +137,7 @@ public class EncryptedReader : SaveEncryption, System.IDisposable
         }
         else if (typeof(T) == typeof(PassiveItems.eItemPassiveClasses) && SaveVersion < 12)
         {
-            var val2 = (PassiveItems.eItemPassiveClasses)(int)(reader.ReadInt32());
+            var val2 = (PassiveItems.eItemPassiveClasses)reader.ReadInt32();
             if ((int)val2 >= 9)
             {
                 val2 = val2 + 1;

@@ -34,7 +34,7 @@ public class HeroLoadout
 
 	public void WriteTo( EncryptedWriter _wrtr )
 	{
-		_wrtr.Write( (Enum)heroClass );
+		_wrtr.Write( heroClass );
 		_wrtr.Write( nameIndex );
 		_wrtr.Write( experience );
 		_wrtr.Write( health );

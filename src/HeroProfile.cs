@@ -174,7 +174,7 @@ public class HeroProfile
 
     public void SerializeIdentity(EncryptedWriter writer)
     {
-        writer.Write((System.Enum)HeroClass);
+        writer.Write(HeroClass);
         writer.Write((int)_nameIndex);
         writer.WriteString(_name);
         if (IsShapeshifter())
@@ -215,9 +215,9 @@ public class HeroProfile
         writer.Write((int)Faith);
         writer.Write((int)DeathCount);
         writer.Write(TurnsSurvived);
-        writer.Write((System.Enum)Dungeon);
-        writer.Write((System.Enum)KilledBy);
-        writer.Write((System.Enum)StatusEffect);
+        writer.Write(Dungeon);
+        writer.Write(KilledBy);
+        writer.Write(StatusEffect);
     }
 
     public void SerializeSkills(EncryptedWriter writer)
@@ -225,8 +225,8 @@ public class HeroProfile
         writer.Write((int)Health);
         if (IsShapeshifter())
         {
-            writer.Write((System.Enum)ActiveSkills[0]);
-            writer.Write((System.Enum)ActiveSkills[1]);
+            writer.Write(ActiveSkills[0]);
+            writer.Write(ActiveSkills[1]);
         }
         for (int i = 0; i < SkillSlots.Length; i++)
         {

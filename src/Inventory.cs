@@ -502,7 +502,7 @@ public class Inventory : ScreenBase
             Extensions.ComponentExtensions.Hide(v_DragAndDropFlash);
             Extensions.ComponentExtensions.Hide(v_DragAndDropFlashBackpack);
             Extensions.ComponentExtensions.Hide(v_DragAndDropFlashTrash);
-            float percentage = (float)(int)pSelectedHero.GetHealth() / (float)(int)pSelectedHero.MaxHealth;
+            float percentage = (int)pSelectedHero.GetHealth() / (float)(int)pSelectedHero.MaxHealth;
             bool update_player_stats = true;
             switch (pDragAndDropMode)
             {
@@ -676,7 +676,7 @@ public class Inventory : ScreenBase
     {
         _UpdateHeroLevelingOperation();
         pSelectedHero.RecalculateStats();
-        v_HeroHPGauge.UpdateFill((float)(int)pSelectedHero.GetHealth() / (float)(int)pSelectedHero.GetMaxHealth());
+        v_HeroHPGauge.UpdateFill((int)pSelectedHero.GetHealth() / (float)(int)pSelectedHero.GetMaxHealth());
 
         v_HeroTexts[0].text = pSelectedHero.GetName();
         v_HeroTexts[1].text = pSelectedHero.GetRaceName();

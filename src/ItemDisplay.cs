@@ -106,7 +106,7 @@ public class ItemDisplay : MonoBehaviour
             {
                 if (pItem.IsSkill())
                 {
-                    var itemActiveSkill = (ItemActiveSkill)(object)pItem;
+                    var itemActiveSkill = (ItemActiveSkill)pItem;
                     v_ItemTexts[1].text = GlyphTables.GetPrimaryMarker() + "||" + itemActiveSkill.GetCooldown();
                     GameUtils.PadTextToWidth(v_ItemTexts[1], 24);
                 }

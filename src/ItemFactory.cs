@@ -159,7 +159,7 @@ public static class ItemFactory
         eItemActiveTypes itemActiveType;
         for (itemActiveClass = 0; itemActiveClass < ActiveItems.eItemActiveClasses.COUNT; itemActiveClass++)
         {
-            if (nameItem == ((ActiveItems.eItemActiveClasses)itemActiveClass).ToString())
+            if (nameItem == itemActiveClass.ToString())
             {
                 itemActiveType = GameUtils.ParseEnum<eItemActiveTypes>(nameItem.Split('_')[0]);
                 ActiveItems.eItemActiveClasses currentItemActiveClass = GameUtils.ParseEnum<ActiveItems.eItemActiveClasses>(nameItem);
@@ -195,7 +195,7 @@ public static class ItemFactory
             {
                 if (itemActiveClass < minClass)
                 {
-                    minClass = (int)itemActiveClass;
+                    minClass = itemActiveClass;
                 }
                 if (itemActiveClass > maxClass)
                 {
@@ -207,7 +207,7 @@ public static class ItemFactory
         bool isGoodItemActive = false;
         while (!isGoodItemActive)
         {
-            itemActiveClassRandom = (ActiveItems.eItemActiveClasses)((int)RandomSource.Range((float)minClass, (float)(maxClass + 1)));
+            itemActiveClassRandom = (ActiveItems.eItemActiveClasses)((int)RandomSource.Range(minClass, maxClass + 1));
             if (itemActiveType == eItemActiveTypes.Spell)
             {
                 isGoodItemActive = ActiveItems.GetSpellElement(itemActiveClassRandom) == itemElement;
@@ -268,7 +268,7 @@ public static class ItemFactory
             {
                 if (itemPassiveClass < minClass)
                 {
-                    minClass = (int)itemPassiveClass;
+                    minClass = itemPassiveClass;
                 }
                 if (itemPassiveClass > maxClass)
                 {
@@ -280,7 +280,7 @@ public static class ItemFactory
         bool isGoodItemPassive = false;
         while (!isGoodItemPassive)
         {
-            itemPassiveClassRandom = (PassiveItems.eItemPassiveClasses)((int)RandomSource.Range((float)minClass, (float)(maxClass + 1)));
+            itemPassiveClassRandom = (PassiveItems.eItemPassiveClasses)((int)RandomSource.Range(minClass, maxClass + 1));
             isGoodItemPassive = !PassiveItems.IsUnique(itemPassiveClassRandom);
 
             if (excludedItems != null)

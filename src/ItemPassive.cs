@@ -180,7 +180,7 @@ public class ItemPassive : Item {
 
     public float GetElementBonus(eElements element) {
         // Default Return Value
-        if ((int)element == (int)eElements.Neutral) {
+        if (element == eElements.Neutral) {
             return 0f;
         }
 
@@ -204,7 +204,7 @@ public class ItemPassive : Item {
 
     public ObscuredFloat GetStatusEffectBonus(eStatusEffects status) {
         // Default Return Value
-        if ((int)status == (int)eStatusEffects.None) {
+        if (status == eStatusEffects.None) {
             return 0f;
         }
 

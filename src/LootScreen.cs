@@ -374,9 +374,9 @@ public class LootScreen : MonoBehaviour {
 
 		// generate loot
 		m_Items = new List<Item>();
-		if((int)reason == (int)LootSource.Dungeon && bossSet != null) {
+		if(reason == LootSource.Dungeon && bossSet != null) {
 			for (int index = 0; index < bossSet.Monsters.Count; index++) {
-				if((int)bossSet.Monsters[index] != 0) {
+				if(bossSet.Monsters[index] != MonsterDatabase.MonsterId.None) {
 					Monster t_Monster = MonsterDatabase.GetMonster(bossSet.Monsters[index]);
 
 					foreach(WeightedItem t_ItemWithProbability in t_Monster.Drops) {
@@ -392,7 +392,7 @@ public class LootScreen : MonoBehaviour {
 		// potions
 		int[] t_PotionQuantities = new int[2];
 		for(int i = 0; i < 2; i++) {
-			if((int)reason == (int)LootSource.Dungeon) {
+			if(reason == LootSource.Dungeon) {
 				t_PotionQuantities[i] = RandomSource.RangeIntInclusive((int)GameBalance.SlotIndices[i], (int)GameBalance.LevelSteps[i]);
 			} else {
 				t_PotionQuantities[i] = 0;

@@ -23,7 +23,7 @@ public class NpcSpawnSlot
 	public static readonly int MaxIndex = 6;
 	public void WriteTo( EncryptedWriter _wrtr )
 	{
-		_wrtr.Write( (Enum)NPCType );
+		_wrtr.Write( NPCType );
 		_wrtr.Write( id );
 	}
 

@@ -12,6 +12,6 @@ public class PointCollection
 	
 	public void Add(int x, int y)
 	{
-		points.Add(new Vector2((float)x, (float)y));
+		points.Add(new Vector2(x, y));
 	}
 }

@@ -43,7 +43,7 @@ public class PopupAchievement : Popup {
 			m_GlitterList = new List<Animation2DRandom>();
 			m_GlitterList.Add(v_Glitter);
 			for(int i=0; i<9; i++) {
-				Animation2DRandom glitterInstance = ((GameObject)GameObject.Instantiate( ((Component)v_Glitter).gameObject )).GetComponent<Animation2DRandom>();
+				Animation2DRandom glitterInstance = ((GameObject)GameObject.Instantiate( v_Glitter.gameObject )).GetComponent<Animation2DRandom>();
 				glitterInstance.transform.parent = v_Glitter.transform.parent;
 				glitterInstance.SetLocalPosition(v_Glitter.GetLocalPosition());
 				m_GlitterList.Add( glitterInstance );

@@ -954,7 +954,7 @@ public class RoomTreasure : ScreenBase
                 break;
         }
 
-        float fraction = (tierCurrent - tierLow) / ((float)tierHigh - (float)tierLow);
+        float fraction = (tierCurrent - tierLow) / (tierHigh - (float)tierLow);
         float probability = (float)mRootProbabilityAttributeMax + ((float)mRootProbabilityAttributeMin - (float)mRootProbabilityAttributeMax) * fraction;
         float finalValue = probability;
         switch (mDifficulty)

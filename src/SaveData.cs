@@ -327,7 +327,7 @@ public class SaveData : System.Object
 
     public int GetGoldLooted()
     {
-        return ((int)this.goldLooted);
+        return goldLooted;
     }
 
     public int GetPotionCount( ItemPotion.PotionSize potionSize)

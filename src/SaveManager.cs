@@ -439,7 +439,7 @@ public static class SaveManager
     }
     private static void WriteRecordsData()
     {
-        SaveManager.writer.Write((Enum)ScreenBase.CurrentScene);
+        SaveManager.writer.Write(ScreenBase.CurrentScene);
         GameState.CurrentRun.Save(SaveManager.writer);
     }
     private static void WriteCheckpointData()

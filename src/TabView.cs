@@ -51,7 +51,7 @@ public class TabView : MonoBehaviour
         int _TabIndex
         )
     {
-        ((Component[])v_Tabs).Hide();
+        v_Tabs.Hide();
         v_Tabs[_TabIndex].Show();
         if( v_Marker != null )
         {

@@ -219,7 +219,7 @@ namespace Extensions {
 
 			int sum = Sum(list);
 			
-			sum = GameUtils.RoundToInt((float)sum / (float)list.Count);
+			sum = GameUtils.RoundToInt(sum / (float)list.Count);
 			
 			return sum;
 		}
