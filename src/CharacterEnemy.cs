@@ -89,9 +89,9 @@ public class CharacterEnemy : Character {
 		SpriteIds = new int[(int)eAnimationFrames.COUNT];
 		
 		string [] pSuffix = new string[SpriteIds.Length];
-		pSuffix[0] = "_Idle_1";
-		pSuffix[1] = "_Idle_2";
-		pSuffix[3] = "_Attack";
+		pSuffix[(int)eAnimationFrames.Idle1] = "_Idle_1";
+		pSuffix[(int)eAnimationFrames.Idle2] = "_Idle_2";
+		pSuffix[(int)eAnimationFrames.AttackMelee] = "_Attack";
 		
 		for(int i = 0;i < SpriteIds.Length;i++) {
 			SpriteIds[i] = Sprite.GetSpriteIdByName(pPrefix + pSuffix[i]);

@@ -276,8 +276,8 @@ public class CharacterHero : Character
 
 	protected override void LoadSpriteIds()
 	{
-		SpriteIds = new int[8];
-		for( int i = 0; i < 8; i++ )
+		SpriteIds = new int[(int)Character.eAnimationFrames.COUNT];
+		for( int i = 0; i < (int)Character.eAnimationFrames.COUNT; i++ )
 		{
 			SpriteIds[i] = Sprite.GetSpriteIdByName( GetAnimationName( v_HeroSave.HeroClass, (Character.eAnimationFrames)i ) );
 		}
@@ -290,7 +290,7 @@ public class CharacterHero : Character
 
 	public int GetPortraitSpriteId()
 	{
-		return SpriteIds[7];
+		return SpriteIds[(int)Character.eAnimationFrames.Portrait];
 	}
 
 	public override string GetName()

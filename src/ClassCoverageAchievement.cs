@@ -45,6 +45,6 @@ public class ClassCoverageAchievement : AchievementCondition
     }
     public override int GetTargetValue()
     {
-        return 30;
+        return (int)GameEnums.eHeroesClasses.COUNT;
     }
 }

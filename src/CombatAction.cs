@@ -141,7 +141,7 @@ public abstract class CombatAction
 		
 		record.DisplayMode = GetNumberDisplayMode( record );
 		
-		if (record.Outcome == 0)
+		if (record.Outcome == EffectRecord.eOutcomeModes.Success)
 		{			
 			ApplyStatusEffects( target, record, effects );
 		}

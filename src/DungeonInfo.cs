@@ -33,7 +33,7 @@ public class DungeonInfo
 			Bosses.Monsters.Add(MonsterDatabase.MonsterId.None);
 		}
 
-		for (int id = 0; id < 136; id++)
+		for (int id = 0; id < (int)MonsterDatabase.MonsterId.COUNT; id++)
 		{
 			string monsterName = ((MonsterDatabase.MonsterId)id).ToString();
 			if (monsterName.StartsWith(Dungeon.ToString()) && monsterName.Contains("_Boss_"))

@@ -89,7 +89,7 @@ public static class GameBalance
     {
         int level = GameState.GetCompletedDungeons();
         mLevelFactor = level * 8f;
-        if (GameState.IsSaveLoaded() && (int)GameState.CurrentRun.CurrentRoom < 8)
+        if (GameState.IsSaveLoaded() && GameState.CurrentRun.CurrentRoom < DialogSlot.COUNT)
         {
             mLevelFactor += (int)GameState.CurrentRun.CurrentRoom;
         }

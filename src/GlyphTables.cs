@@ -10,7 +10,7 @@ public static class GlyphTables
 	
 	private static string[] elementGlyphs = new string[5];
 	private static string[] heroValueGlyphs = new string[6];
-	private static string[] statusEffectGlyphs = new string[17];
+	private static string[] statusEffectGlyphs = new string[(int)eStatusEffects.COUNT];
 	
 	public static void InitializeTables()
 	{

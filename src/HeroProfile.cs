@@ -47,7 +47,7 @@ public class HeroProfile
 
     public ActiveItem[] ActiveEquipment = new ActiveItem[2];
 
-    public PassiveItem[] Accessories = new PassiveItem[3];
+    public PassiveItem[] Accessories = new PassiveItem[(int)eItemPassiveTypes.COUNT];
 
     public WeakActiveItem[] SkillSlots = new WeakActiveItem[2];
 
@@ -90,7 +90,7 @@ public class HeroProfile
             int pick = ComponentExtensions.RandomIndex<int[]>(attributeGainPool);
 
             _attributeGains = new List<int>();
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < (int)eHeroAttributes.COUNT; i++)
             {
                 _attributeGains.Add(1 + attributeGainPool[pick][i]);
             }
@@ -130,7 +130,7 @@ public class HeroProfile
         {
             _attributeGains = new List<int>();
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < (int)eHeroAttributes.COUNT; i++)
             {
                 _attributeGains.Add(_repository.ReadInt());
             }
@@ -151,7 +151,7 @@ public class HeroProfile
         }
         else
         {
-            for (int i = 0; i < 116; i++)
+            for (int i = 0; i < (int)ActiveItems.eItemActiveClasses.COUNT; i++)
             {
                 ActiveItems.eItemActiveClasses tempEnum = (ActiveItems.eItemActiveClasses)i;
                 if (ActiveItems.GetActiveItemType(tempEnum) == eItemActiveTypes.Skill && tempEnum.ToString().Split('_')[1].Equals(HeroClass.ToString()))
@@ -179,7 +179,7 @@ public class HeroProfile
         writer.WriteString(_name);
         if (IsShapeshifter())
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < (int)eHeroAttributes.COUNT; i++)
             {
                 writer.Write(_attributeGains[i]);
             }
@@ -375,7 +375,7 @@ public class HeroProfile
         ActiveItems.eItemActiveClasses activeClass = ActiveItems.eItemActiveClasses.COUNT;
         while (activeClass == ActiveItems.eItemActiveClasses.COUNT)
         {
-            int pick = RandomSource.RangeInt(56, 116);
+            int pick = RandomSource.RangeInt((int)ActiveItems.eItemActiveClasses.Skill_Alchemist_1_RedPotion, (int)ActiveItems.eItemActiveClasses.COUNT);
 
             activeClass = (ActiveItems.eItemActiveClasses)pick;
             if (activeClass == SkillSlots[0].ActiveClass || activeClass == SkillSlots[1].ActiveClass) //Do Not Allow Duplicates
@@ -402,7 +402,7 @@ public class HeroProfile
         int index = (int)text;
         if (IsShapeshifter())
         {
-            GameEnums.eHeroesClasses random = (GameEnums.eHeroesClasses)RandomSource.RangeInt(0, 29);
+            GameEnums.eHeroesClasses random = (GameEnums.eHeroesClasses)RandomSource.RangeInt(0, (int)GameEnums.eHeroesClasses.Shapeshifter);
 
             return ComponentExtensions.PickRandom<string>(GameEnums.GetHeroStats(random).TextGroups[index]);
         }

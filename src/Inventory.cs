@@ -705,7 +705,7 @@ public class Inventory : ScreenBase
             }
         }
         v_HeroTexts[9].text = string.Empty;
-        for (int i = 1; i < 17; i++)
+        for (int i = 1; i < (int)eStatusEffects.COUNT; i++)
         {
             if ((float)pSelectedHero.GetEffectModifier((eStatusEffects)i) > 0f)
             {

@@ -83,7 +83,7 @@ public static class ItemDatabase
 
 	private static int[] ReadBonus(EncryptedReader aDBReader)
 	{
-		int[] Bonus = new int[5];
+		int[] Bonus = new int[(int)eHeroAttributes.COUNT];
 		for (int j = 0; j < Bonus.Length; j++) Bonus[j] = aDBReader.ReadInt();
 		return Bonus;
 	}

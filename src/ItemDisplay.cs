@@ -270,7 +270,7 @@ public class ItemDisplay : MonoBehaviour
             }
             var list = new System.Collections.Generic.List<string>();
             var str = string.Empty;
-            for (var i = 0; i < 5; i++)
+            for (var i = 0; i < (int)eHeroAttributes.COUNT; i++)
             {
                 var heroAttributes = (eHeroAttributes)i;
                 var num = (int)pItem.GetAttributeBonus(heroAttributes);
@@ -322,8 +322,7 @@ public class ItemDisplay : MonoBehaviour
                 list.Add(str);
             }
             str = string.Empty;
-            var num3 = 17;
-            for (var k = 0; k < num3; k++)
+            for (var k = 0; k < (int)eStatusEffects.COUNT; k++)
             {
                 var num4 = GameUtils.RoundToInt((float)pItem.GetStatusEffectBonus((eStatusEffects)k) * 100f);
                 if (num4 != 0)

@@ -68,7 +68,7 @@ public class ItemPassive : Item {
             }
         }
 
-        for (int i = 0; i < 17; i++)
+        for (int i = 0; i < (int)eStatusEffects.COUNT; i++)
         {
             if ((float)GetStatusEffectBonus((eStatusEffects)i) > 0f && !listIcons.Contains(GlyphTables.GetStatusEffectName((eStatusEffects)i)))
             {
@@ -243,7 +243,7 @@ public class ItemPassive : Item {
         returnValue += GameUtils.RoundToInt(GetElementBonus(eElements.Leviathan) * 100f * rarityBoost * 3f);
         returnValue += GameUtils.RoundToInt(GetElementBonus(eElements.Phoenix) * 100f * rarityBoost * 3f);
         returnValue += GameUtils.RoundToInt(GetElementBonus(eElements.Wyrm) * 100f * rarityBoost * 3f);
-        for (int i = 0; i < 17; i++) {
+        for (int i = 0; i < (int)eStatusEffects.COUNT; i++) {
             returnValue += GameUtils.RoundToInt((float)GetStatusEffectBonus((eStatusEffects)i) * 100f * rarityBoost * 3f);
         }
 
@@ -252,7 +252,7 @@ public class ItemPassive : Item {
             returnValue = GameUtils.RoundToInt((float)GameBalance.MaxFactor * returnValue);
         }
 
-        if (passiveData.PossessionState == 0) {
+        if (passiveData.PossessionState == Item.eItemPossessionStates.OwnedByPlayer) {
             returnValue = GameUtils.RoundToInt(0.4f * returnValue);
         }
 

@@ -22,8 +22,8 @@ public class ItemTable
 	public static void Load(EncryptedReader aDBReader)
 	{
 		gDatabase = new List<ItemRoller>();
-		for (int i = 0; i < 14; i++) gDatabase.Add(null);
-		for (int i = 0; i < 14; i++)
+		for (int i = 0; i < (int)DungeonRegistry.eDungeons.COUNT; i++) gDatabase.Add(null);
+		for (int i = 0; i < (int)DungeonRegistry.eDungeons.COUNT; i++)
 		{
 			// Each record begins with a dungeon name; storing at the parsed value means record
 			// order in the file is free, but a repeated name overwrites the earlier roller and

@@ -106,7 +106,7 @@ public class LootScreen : MonoBehaviour {
 		// prepare stuff
 		ComponentExtensions.SetLocalPosition(this, POSITION_TARGET_ABOVE_SCREEN);
 		ComponentExtensions.Show(this);
-		m_TimerState.StartNew(0.5f, 0f);
+		m_TimerState.StartNew(FADE_IN_BACKGROUND_DURATION, 0f);
 		v_TextmeshEXP.SetText("+ 0");
 		v_TextmeshGold.SetText("+ 0");
 		v_TextmeshItemName.SetText(string.Empty);
@@ -245,7 +245,7 @@ public class LootScreen : MonoBehaviour {
 						m_State = LootState.PrepareExit;
 						m_SkipDarkeningBackground = true;
 					} else {
-						m_TimerState.StartNew(0.5f, 0.0f);
+						m_TimerState.StartNew(FADE_OUT_BACKGROUND_DURATION, 0.0f);
 						m_State = LootState.FadeOutBackground;
 					}
 				}
@@ -332,7 +332,7 @@ public class LootScreen : MonoBehaviour {
 				foreach(Item item in m_Items) {
 					ComponentExtensions.Hide(item);
 				}
-				m_TimerState.StartNew(0.5f, 0.0f);
+				m_TimerState.StartNew(FADE_OUT_BACKGROUND_DURATION, 0.0f);
 				m_State = LootState.FadeOutBackground;
 			}
 		}
@@ -390,8 +390,8 @@ public class LootScreen : MonoBehaviour {
 		PositionLootItems();
 
 		// potions
-		int[] t_PotionQuantities = new int[2];
-		for(int i = 0; i < 2; i++) {
+		int[] t_PotionQuantities = new int[(int)ItemPotion.PotionSize.COUNT];
+		for(int i = 0; i < (int)ItemPotion.PotionSize.COUNT; i++) {
 			if(reason == LootSource.Dungeon) {
 				t_PotionQuantities[i] = RandomSource.RangeIntInclusive((int)GameBalance.SlotIndices[i], (int)GameBalance.LevelSteps[i]);
 			} else {

@@ -9,7 +9,7 @@ public class NpcSpawnSlot
 	public NpcSpawnSlot( NpcDatabase.Npc _Type )
 	{
 		NPCType	= _Type;
-		id = 1;
+		id = MinIndex;
 	}
 	
 	public NpcSpawnSlot( EncryptedReader _Rdr )

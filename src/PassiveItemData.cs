@@ -15,7 +15,7 @@ public class PassiveItemData
 	private List<eStatusEffects> m_status = null;
 	private List<ElementEntry> m_element_resistance = null;
 
-	private int[] m_attributes = new int[5];
+	private int[] m_attributes = new int[(int)eHeroAttributes.COUNT];
 
 	public PassiveItemData(PassiveItems.eItemPassiveClasses a_class)
 	{

@@ -44,7 +44,7 @@ public class PopupHelp : Popup
 		eStatusEffectsList.Add(eStatusEffects.Confused);
 		eStatusEffectsList.Add(eStatusEffects.Barreled);
 		
-		for(int x = 1; x < 17; ++x)
+		for(int x = 1; x < (int)eStatusEffects.COUNT; ++x)
 		{
 			if(!eStatusEffectsList.Contains((eStatusEffects)x))
 				eStatusEffectsList.Add((eStatusEffects)x);

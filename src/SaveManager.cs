@@ -187,7 +187,7 @@ public static class SaveManager
     public static string ReadLocalizedString(EncryptedReader source)
     {
         List<string> list = new List<string>();
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < (int)GameDefaults.eLanguages.COUNT; i++)
         {
             list.Add(source.ReadString());
         }
@@ -197,7 +197,7 @@ public static class SaveManager
     public static List<string> ReadLocalizedStrings(EncryptedReader source)
     {
         List<List<string>> list = new List<List<string>>();
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < (int)GameDefaults.eLanguages.COUNT; i++)
         {
             list.Add(source.ReadStringList());
         }
@@ -302,8 +302,8 @@ public static class SaveManager
                 GameDefaults.MusicEnabled = (SaveManager.GetSettingValue(list, SaveManager.MusicKey) != SaveManager.OffValue.ToLowerInvariant());
                 GameDefaults.SoundEnabled = (SaveManager.GetSettingValue(list, SaveManager.SfxKey) != SaveManager.OffValue.ToLowerInvariant());
                 tk2dCamera.pOptionsResolutionFullscreen = (SaveManager.GetSettingValue(list, SaveManager.FullscreenKey) == SaveManager.OnValue.ToLowerInvariant());
-                GameDefaults.DefaultWidth = GameUtils.ClampInt(int.Parse(SaveManager.GetSettingValue(list, SaveManager.WindowWidthKey)), 320, 9999999);
-                GameDefaults.DefaultHeight = GameUtils.ClampInt(int.Parse(SaveManager.GetSettingValue(list, SaveManager.WindowHeightKey)), 240, 9999999);
+                GameDefaults.DefaultWidth = GameUtils.ClampInt(int.Parse(SaveManager.GetSettingValue(list, SaveManager.WindowWidthKey)), (int)SceneInitializer.ReferenceWidth, 9999999);
+                GameDefaults.DefaultHeight = GameUtils.ClampInt(int.Parse(SaveManager.GetSettingValue(list, SaveManager.WindowHeightKey)), (int)SceneInitializer.ReferenceHeight, 9999999);
                 flag = true;
                 streamReader.Close();
             }

@@ -471,7 +471,7 @@ public abstract class ScreenBase : MonoBehaviour
         // this will be used as the model
         var skySpriteModel = v_SkyTiled.GetComponentInChildren<tk2dSprite>().gameObject;
         var width = skySpriteModel.transform.GetWidth();
-        var clones = Mathf.CeilToInt(320f / width);
+        var clones = Mathf.CeilToInt(SceneInitializer.ReferenceWidth / width);
 
         for (int i = 1; i < clones; ++i)
         {

@@ -15,10 +15,10 @@ public static class StatusDatabase
 		// see/create list so right number of entries
 		gDatabase = new List<StatusEffectData>();
 		// Slot 0 is never filled, so GetEffectName on value 0 throws.
-		for (int i = 0; i < 17; i++) gDatabase.Add(null);
+		for (int i = 0; i < (int)eStatusEffects.COUNT; i++) gDatabase.Add(null);
 
 		// add data
-		for (int i = 1; i < 17; i++) // start at 1
+		for (int i = 1; i < (int)eStatusEffects.COUNT; i++) // start at 1
 		{
 			StatusEffectData SE = new StatusEffectData((eStatusEffects)i);
 			SE.Duration = aDBReader.ReadInt();

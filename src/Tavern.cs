@@ -506,7 +506,7 @@ public class Tavern : ScreenBase
 
             List<GameEnums.eHeroesClasses> availableHerClasses = new List<GameEnums.eHeroesClasses>();
 
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < (int)GameEnums.eHeroesClasses.COUNT; i++)
             {
                 GameEnums.eHeroesClasses currentClass = (GameEnums.eHeroesClasses)i;
 
@@ -785,7 +785,7 @@ public class Tavern : ScreenBase
         // Interface
         for (int i = 0; i < 4; i++)
         {
-            Extensions.ComponentExtensions.SetText(v_Container_InterfaceDecision.GetButton(i), GetLocalizedText((EnumKey)(173 + i)) + "\n   ||" + GetDrinkPrice(i).ToString());
+            Extensions.ComponentExtensions.SetText(v_Container_InterfaceDecision.GetButton(i), GetLocalizedText(EnumKey.Tavern_Drink_1 + i) + "\n   ||" + GetDrinkPrice(i).ToString());
 
             // Available gold has higher/equal value than the costs
             if (GameState.CurrentRun.GetGold() >= GetDrinkPrice(i))
@@ -858,7 +858,7 @@ public class Tavern : ScreenBase
             Extensions.ComponentExtensions.Shuffle<int>(m_IndexesOfBarkeeperSentences);
         }
 
-        m_KeeperSpeechBubble.ShowText(GetLocalizedText((EnumKey)(177 + Extensions.ComponentExtensions.PopLast<int>(m_IndexesOfBarkeeperSentences))), 2.5f, 0f);
+        m_KeeperSpeechBubble.ShowText(GetLocalizedText(EnumKey.Tavern_Barkeeper_1 + Extensions.ComponentExtensions.PopLast<int>(m_IndexesOfBarkeeperSentences)), 2.5f, 0f);
 
         if (m_BehaviorHeroesEverything != null && !Extensions.ComponentExtensions.IsEmpty<BehaviorTavernHero>(m_BehaviorHeroesEverything))
         {
@@ -883,7 +883,7 @@ public class Tavern : ScreenBase
             Extensions.ComponentExtensions.Shuffle<int>(m_IndexesOfBandSentences);
         }
 
-        v_SpeechBubbleBand.ShowText(GetLocalizedText((EnumKey)(179 + Extensions.ComponentExtensions.PopLast<int>(m_IndexesOfBandSentences))), 2.5f, 0f);
+        v_SpeechBubbleBand.ShowText(GetLocalizedText(EnumKey.Tavern_Band_1 + Extensions.ComponentExtensions.PopLast<int>(m_IndexesOfBandSentences)), 2.5f, 0f);
 
         if (m_BehaviorHeroesEverything != null && !Extensions.ComponentExtensions.IsEmpty<BehaviorTavernHero>(m_BehaviorHeroesEverything))
         {

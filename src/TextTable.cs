@@ -26,10 +26,10 @@ public static class TextTable
 	public static void Load(EncryptedReader a_reader)
 	{
 		s_class_names = new List<string>();
-		for(int i = 0; i < 284; i++)
+		for(int i = 0; i < (int)EnumKey.COUNT; i++)
 			s_class_names.Add(string.Empty);
 		
-		for(int i = 0; i < 284; i++)
+		for(int i = 0; i < (int)EnumKey.COUNT; i++)
 			s_class_names[i] = SaveManager.ReadLocalizedString(a_reader);
 	}
 }
