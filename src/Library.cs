@@ -106,8 +106,8 @@ public class Library : ScreenBase {
 			hero.AddMoveBehavior();
 	
             // Hero 1 walks from -65 to 110. The second argument is 1000 in the editor and
-            // Temple.HeroWalkDistance otherwise.
-            hero.MoveBehavior.WalkToX(_kfX_POSITION_HEROES_STOP + _karrX_OFFSET_HEROES[i], (Application.isEditor ? 1000f : Temple.HeroWalkDistance));
+            // Temple.HeroWalkSpeed otherwise.
+            hero.MoveBehavior.WalkToX(_kfX_POSITION_HEROES_STOP + _karrX_OFFSET_HEROES[i], (Application.isEditor ? 1000f : Temple.HeroWalkSpeed));
             hero.AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1);
             hero.AnimationBehavior.SetDirection(eDirections.Right);            
         }
@@ -228,7 +228,7 @@ public class Library : ScreenBase {
             hero.AnimationBehavior.SetDirection(eDirections.Left);
                         
             // Walks back to the same start X that _SetupHeroes used.
-            hero.MoveBehavior.WalkToX(_kfX_POSITION_HEROES_START + _karrX_OFFSET_HEROES[i], Temple.HeroWalkDistance);
+            hero.MoveBehavior.WalkToX(_kfX_POSITION_HEROES_START + _karrX_OFFSET_HEROES[i], Temple.HeroWalkSpeed);
         
         }
         

@@ -22,17 +22,17 @@ public class LootScreen : MonoBehaviour {
 	private const float ITEM_DROP_DURATION = 0.5f;
 	private const float ITEM_DROP_MOVE_UP_DURATION = 0.5f;
 	private const float HEROES_MOVE_DURATION = 1.5f;
-	private const float HEROES_SPEED_UP_FACTOR = 1.2f;
+	private const float DROP_SPEED_FACTOR = 1.2f;
 	private const float FADE_IN_BACKGROUND_END_ALPHA = 0.8f;
-	private const float SLIDE_AWAY_VERTICAL_POSITION_1 = 21.0f;
-	private const float SLIDE_AWAY_VERTICAL_POSITION_2 = 100.0f;
-	private const float SLIDE_AWAY_VERTICAL_POSITION_3 = 160.0f;
-	private const float SLIDE_AWAY_VERTICAL_POSITION_4 = 220.0f;
-	private const float ITEM_DROP_WORLD_VERTICAL_POSITION = -46.0f;
-	private const float ITEM_DROP_VERTICAL_POSITION = -6.0f;
-	private const float POTIONS_WORLD_HORIZONTAL_POSITION = -75.0f;
-	private const float TITLE_TEXT_HORIZONTAL_POSITION_1 = 41.0f;
-	private const float TITLE_TEXT_HORIZONTAL_POSITION_2 = 34.0f;
+	private const float HEROES_Z = 21.0f;
+	private const float HERO2_TARGET_X = 100.0f;
+	private const float HERO1_TARGET_X = 160.0f;
+	private const float HERO0_TARGET_X = 220.0f;
+	private const float DROP_Y = -46.0f;
+	private const float DROP_Z = -6.0f;
+	private const float DROP_START_X = -75.0f;
+	private const float ITEM_END_X = 41.0f;
+	private const float POTIONS_END_X = 34.0f;
 	public enum LootSource {
 		Dungeon,
 		Treasure,
@@ -52,18 +52,18 @@ public class LootScreen : MonoBehaviour {
 	private List<CharacterHero> m_Heroes;
 	private LootState m_State;
 	private Timer m_TimerState;
-	private Timer m_MembersMoveAndSizeTimer;
+	private Timer m_FrameToggleTimer;
 	private ObscuredInt m_ExpReward;
 	private ObscuredInt m_GoldReward;
 	private List<Item> m_Items;
 	private bool m_Visible;
-	private bool m_SkipDarkeningBackground;
+	private bool m_Closing;
 	private bool m_HasPotions;
 	private float[] m_MemberX = new float[3];
 	private bool m_AutoClose = true;
 
 	public bool IsClosing() {
-		return m_SkipDarkeningBackground;
+		return m_Closing;
 	}
 
 	public bool IsActive() {
@@ -83,11 +83,11 @@ public class LootScreen : MonoBehaviour {
 		
 		// set visibility stuff
 		m_Visible = false;
-		m_SkipDarkeningBackground = false;
+		m_Closing = false;
 
 		m_State = LootState.FadeInBackground;
 		m_TimerState = new Timer(Timer.eTimerModes.Once, 1f, false);
-		m_MembersMoveAndSizeTimer = new Timer(Timer.eTimerModes.Toggle, LootScreen.FlashInterval, false);
+		m_FrameToggleTimer = new Timer(Timer.eTimerModes.Toggle, LootScreen.FlashInterval, false);
 
 		// set visual stuff
 		ComponentExtensions.SetLocalPosition(this, POSITION_TARGET_ABOVE_SCREEN);
@@ -118,7 +118,7 @@ public class LootScreen : MonoBehaviour {
 		if(!m_Visible) return;
 
 		for(int i = 0; i < m_Heroes.Count; i++) {
-			ComponentExtensions.SetLocalZ(m_Heroes[i], LootScreen.SLIDE_AWAY_VERTICAL_POSITION_1);
+			ComponentExtensions.SetLocalZ(m_Heroes[i], LootScreen.HEROES_Z);
 		}
 
 		switch(m_State) {
@@ -132,14 +132,14 @@ public class LootScreen : MonoBehaviour {
 						m_MemberX[i] = ComponentExtensions.GetLocalPosition(m_Heroes[i]).x;
 					}
 					m_TimerState.StartNew(LootScreen.HEROES_MOVE_DURATION, 0f);
-					m_MembersMoveAndSizeTimer.Start();
+					m_FrameToggleTimer.Start();
 					ComponentExtensions.SetLocalPosition(transform, POSITION_TARGET_MIDDLE);
 				}
 				break;
 
 			case LootState.IncreaseHeroesEXP:
 				for(int i = 0; i < m_Heroes.Count; i++) {
-					if(m_MembersMoveAndSizeTimer.CalculateToggled()) {
+					if(m_FrameToggleTimer.CalculateToggled()) {
 						m_Heroes[i].SetIdleFrame(true);
 					} else {
 						m_Heroes[i].SetFrame(Character.eAnimationFrames.Walking, false);
@@ -147,13 +147,13 @@ public class LootScreen : MonoBehaviour {
 					switch (i)
 					{
 						case 0:
-							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.SLIDE_AWAY_VERTICAL_POSITION_4, m_TimerState.Current_Progress_Get()));
+							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.HERO0_TARGET_X, m_TimerState.Current_Progress_Get()));
 							break;
 						case 1:
-							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.SLIDE_AWAY_VERTICAL_POSITION_3, m_TimerState.Current_Progress_Get()));
+							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.HERO1_TARGET_X, m_TimerState.Current_Progress_Get()));
 							break;
 						case 2:
-							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.SLIDE_AWAY_VERTICAL_POSITION_2, m_TimerState.Current_Progress_Get()));
+							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.HERO2_TARGET_X, m_TimerState.Current_Progress_Get()));
 							break;
 					}
 				}
@@ -164,7 +164,7 @@ public class LootScreen : MonoBehaviour {
 				if(m_TimerState.IsFinished()) {
 					m_State = LootState.ShowTreasure;
 
-					m_MembersMoveAndSizeTimer.SetDuration(0.5f);
+					m_FrameToggleTimer.SetDuration(0.5f);
 					m_TimerState.SetDuration(3f);
 					m_TimerState.Start();
 					
@@ -173,12 +173,12 @@ public class LootScreen : MonoBehaviour {
 		break;
 
 		case LootState.ShowTreasure:
-				TogglePartyDirection();
+				TogglePartyPose();
 
 				// show dropped item
 				if(m_Items.Count > 0) {
-					ComponentExtensions.SetLocalPosition(m_Items[0], GameUtils.LerpEaseInOut(LootScreen.POTIONS_WORLD_HORIZONTAL_POSITION, LootScreen.TITLE_TEXT_HORIZONTAL_POSITION_1, m_TimerState.Current_Progress_Get() * LootScreen.HEROES_SPEED_UP_FACTOR), LootScreen.ITEM_DROP_WORLD_VERTICAL_POSITION, LootScreen.ITEM_DROP_VERTICAL_POSITION);
-					if(m_TimerState.Current_Progress_Get() * LootScreen.HEROES_SPEED_UP_FACTOR >= 1f) {
+					ComponentExtensions.SetLocalPosition(m_Items[0], GameUtils.LerpEaseInOut(LootScreen.DROP_START_X, LootScreen.ITEM_END_X, m_TimerState.Current_Progress_Get() * LootScreen.DROP_SPEED_FACTOR), LootScreen.DROP_Y, LootScreen.DROP_Z);
+					if(m_TimerState.Current_Progress_Get() * LootScreen.DROP_SPEED_FACTOR >= 1f) {
 						ComponentExtensions.Hide(m_Items[0]);
 					}
 				}
@@ -195,13 +195,13 @@ public class LootScreen : MonoBehaviour {
 					if(m_HasPotions) {
 						m_State = LootState.ShowPotions;
 
-						m_MembersMoveAndSizeTimer.SetDuration(0.5f);
+						m_FrameToggleTimer.SetDuration(0.5f);
 						m_TimerState.SetDuration(3f);
 						m_TimerState.Start();
 
 						// show potions and texts
 						ComponentExtensions.Show(v_Potions);
-						ComponentExtensions.SetLocalPosition(v_Potions, LootScreen.POTIONS_WORLD_HORIZONTAL_POSITION, LootScreen.ITEM_DROP_WORLD_VERTICAL_POSITION, LootScreen.ITEM_DROP_VERTICAL_POSITION);
+						ComponentExtensions.SetLocalPosition(v_Potions, LootScreen.DROP_START_X, LootScreen.DROP_Y, LootScreen.DROP_Z);
 						
 						v_TextmeshItemName.SetText(ComponentExtensions.ToDisplayText(this, EnumKey.Lootscreen_Potions));
 					} else {
@@ -217,11 +217,11 @@ public class LootScreen : MonoBehaviour {
 			break;
 
 			case LootState.ShowPotions:
-				TogglePartyDirection();
+				TogglePartyPose();
 
 				// show dropped potions
-				ComponentExtensions.SetLocalPosition(v_Potions, GameUtils.LerpEaseInOut(LootScreen.POTIONS_WORLD_HORIZONTAL_POSITION, LootScreen.TITLE_TEXT_HORIZONTAL_POSITION_2, m_TimerState.Current_Progress_Get() * LootScreen.HEROES_SPEED_UP_FACTOR), LootScreen.ITEM_DROP_WORLD_VERTICAL_POSITION, LootScreen.ITEM_DROP_VERTICAL_POSITION);
-				if(m_TimerState.Current_Progress_Get() * LootScreen.HEROES_SPEED_UP_FACTOR >= 1f) {
+				ComponentExtensions.SetLocalPosition(v_Potions, GameUtils.LerpEaseInOut(LootScreen.DROP_START_X, LootScreen.POTIONS_END_X, m_TimerState.Current_Progress_Get() * LootScreen.DROP_SPEED_FACTOR), LootScreen.DROP_Y, LootScreen.DROP_Z);
+				if(m_TimerState.Current_Progress_Get() * LootScreen.DROP_SPEED_FACTOR >= 1f) {
 					ComponentExtensions.Hide(v_Potions);
 				}
 
@@ -238,12 +238,12 @@ public class LootScreen : MonoBehaviour {
 				break;
 
 			case LootState.WaitForContinue:
-				TogglePartyDirection();
+				TogglePartyPose();
 
 				if(m_TimerState.IsFinished()) {
 					if(m_AutoClose) {
 						m_State = LootState.PrepareExit;
-						m_SkipDarkeningBackground = true;
+						m_Closing = true;
 					} else {
 						m_TimerState.StartNew(FADE_OUT_BACKGROUND_DURATION, 0.0f);
 						m_State = LootState.FadeOutBackground;
@@ -252,7 +252,7 @@ public class LootScreen : MonoBehaviour {
 				break;
 
 			case LootState.PrepareExit:
-				TogglePartyDirection();
+				TogglePartyPose();
 				break;
 
 			case LootState.FadeOutBackground:
@@ -269,14 +269,14 @@ public class LootScreen : MonoBehaviour {
 
 				if(m_TimerState.IsFinished()) {
 					m_Visible = false;
-					m_SkipDarkeningBackground = true;
+					m_Closing = true;
 					m_State = LootState.IncreaseHeroesEXP;
 					for(int i = 0; i < m_Heroes.Count; i++) {
 						m_MemberX[i] = ComponentExtensions.GetLocalPosition(m_Heroes[i]).x;
 					}
 					m_TimerState.SetDuration(LootScreen.HEROES_MOVE_DURATION);
 					m_TimerState.Start();
-					m_MembersMoveAndSizeTimer.Start();
+					m_FrameToggleTimer.Start();
 					ComponentExtensions.Hide(this);
 				}
 				break;
@@ -285,9 +285,9 @@ public class LootScreen : MonoBehaviour {
 		ComponentExtensions.SetLocalPosition(v_DarkeningBackground, LootScreen.POSITION_TARGET_TOP - (Vector2)ComponentExtensions.GetLocalPosition(transform));
 	}
 
-	private void TogglePartyDirection() {
+	private void TogglePartyPose() {
 		foreach(CharacterHero hero in m_Heroes) {
-			if(m_MembersMoveAndSizeTimer.CalculateToggled()) {
+			if(m_FrameToggleTimer.CalculateToggled()) {
 				hero.SetIdleFrame(true);
 			} else {
 				hero.SetFrame(Character.eAnimationFrames.Pray, false);
@@ -316,7 +316,7 @@ public class LootScreen : MonoBehaviour {
 			v_TextmeshItemName.Commit();
 
 			ComponentExtensions.Show(item);
-			ComponentExtensions.SetLocalPosition(item, LootScreen.POTIONS_WORLD_HORIZONTAL_POSITION, LootScreen.ITEM_DROP_WORLD_VERTICAL_POSITION, LootScreen.ITEM_DROP_VERTICAL_POSITION);
+			ComponentExtensions.SetLocalPosition(item, LootScreen.DROP_START_X, LootScreen.DROP_Y, LootScreen.DROP_Z);
 		} else {
 			v_TextmeshItemName.text = string.Empty;
 			v_TextmeshItemName.Commit();
@@ -324,9 +324,9 @@ public class LootScreen : MonoBehaviour {
 	}
 
 	public void EventSkipLoot() {
-		if(m_Visible && !m_SkipDarkeningBackground) {
+		if(m_Visible && !m_Closing) {
 			if(m_AutoClose) {
-				m_SkipDarkeningBackground = true;
+				m_Closing = true;
 			} else if(m_State >= LootState.IncreaseHeroesEXP && m_State <= LootState.PrepareExit) {
 				// hide item
 				foreach(Item item in m_Items) {
@@ -338,18 +338,18 @@ public class LootScreen : MonoBehaviour {
 		}
 	}
 
-	public void RollLoot(LootSource reason, BossSet bossSet, int level=0) {
+	public void RollLoot(LootSource reason, BossSet bossSet, int maxItems=0) {
 		m_AutoClose = true;
 
 		m_ExpReward = (ObscuredInt)GameBalance.RollDamage();
 
 		switch(reason) {
 			case LootSource.Treasure:
-				m_ExpReward = (ObscuredInt)GameUtils.RoundToInt((float)RoomTreasure.hitFlashScale * (int)m_ExpReward);
+				m_ExpReward = (ObscuredInt)GameUtils.RoundToInt((float)RoomTreasure.TreasureExpFactor * (int)m_ExpReward);
 				break;
 
 			case LootSource.Event:
-				m_ExpReward = (ObscuredInt)GameUtils.RoundToInt((float)RoomTreasure.shakeStrength * (int)m_ExpReward);
+				m_ExpReward = (ObscuredInt)GameUtils.RoundToInt((float)RoomTreasure.EventExpFactor * (int)m_ExpReward);
 				break;
 		}
 
@@ -358,15 +358,15 @@ public class LootScreen : MonoBehaviour {
 		m_GoldReward = (ObscuredInt)0;
 		switch(reason) {
 			case LootSource.Dungeon:
-				m_GoldReward = (ObscuredInt)RandomSource.VaryInt(50, (float)RoomTreasure.shakeAmount);
+				m_GoldReward = (ObscuredInt)RandomSource.VaryInt(50, (float)RoomTreasure.GoldVariance);
 				break;
 
 			case LootSource.Treasure:
-				m_GoldReward = (ObscuredInt)RandomSource.VaryInt((int)GameBalance.StartingGold, (float)RoomTreasure.shakeAmount);
+				m_GoldReward = (ObscuredInt)RandomSource.VaryInt((int)GameBalance.StartingGold, (float)RoomTreasure.GoldVariance);
 				break;
 
 			case LootSource.Event:
-				m_GoldReward = (ObscuredInt)RandomSource.VaryInt((int)GameBalance.RefreshInterval, (float)RoomTreasure.shakeAmount);
+				m_GoldReward = (ObscuredInt)RandomSource.VaryInt((int)GameBalance.RefreshInterval, (float)RoomTreasure.GoldVariance);
 				break;
 		}
 		m_GoldReward = (ObscuredInt)GameUtils.RoundToInt(GameBalance.GetBonusRate() * (int)m_GoldReward);
@@ -386,7 +386,7 @@ public class LootScreen : MonoBehaviour {
 				}
 			}
 		}
-		ItemFactory.AppendLoot(ref m_Items, reason, level);
+		ItemFactory.AppendLoot(ref m_Items, reason, maxItems);
 		PositionLootItems();
 
 		// potions

@@ -54,9 +54,9 @@ public class RoomTreasure : ScreenBase
     // ------------------------------------------------------------------------
 
     private static readonly float[] ATTACK_POSITIONS_X = new float[] { 227f, 211f, 196f };
-    public static readonly ObscuredFloat hitFlashScale = 1.1f;
-    public static readonly ObscuredFloat shakeStrength = 0.3f;
-    public static readonly ObscuredFloat shakeAmount = 0.1f;
+    public static readonly ObscuredFloat TreasureExpFactor = 1.1f;
+    public static readonly ObscuredFloat EventExpFactor = 0.3f;
+    public static readonly ObscuredFloat GoldVariance = 0.1f;
 
     #region PUBLIC
 
@@ -99,9 +99,9 @@ public class RoomTreasure : ScreenBase
     private List<CharacterHero> mActiveHeroes = null;
     private TreasureChoice mChoice = TreasureChoice.SingleHero;
     private bool mSuccessStateWon = false;
-    private readonly float mTimePerIntroAction_Stage1 = 4.2f;
-    private readonly float mTimePerIntroAction_Stage2 = 4.2f;
-    private readonly float mHeroInAction = 1f;
+    private readonly float mWalkInDuration = 4.2f;
+    private readonly float mWalkOutDuration = 4.2f;
+    private readonly float mHeroMoveDuration = 1f;
     private readonly float mPredelayExplosion = 2f;
 
     #endregion
@@ -113,11 +113,11 @@ public class RoomTreasure : ScreenBase
     private readonly ObscuredFloat mDamageFailed = 50f;
     private readonly ObscuredFloat mDamageDestroy = 25f;
     private readonly ObscuredFloat mDamageVariation = 0.05f;
-    private readonly ObscuredInt mTreasureOutcomeSuccessfulGold = 8;
-    private readonly ObscuredInt mTreasureOutcomeUnsuccesfulGold = 2;
-    private readonly ObscuredInt mTreasureOutcomeDestroyedGold = 4;
-    private readonly ObscuredFloat mRootProbabilityAttributeMax = 0.2f;
-    private readonly ObscuredFloat mRootProbabilityAttributeMin = 0.8f;
+    private readonly ObscuredInt mLootItems = 8;
+    private readonly ObscuredInt mItemsLostPerFailure = 2;
+    private readonly ObscuredInt mItemsLostWhenDestroyed = 4;
+    private readonly ObscuredFloat mProbabilityAtLowAttribute = 0.2f;
+    private readonly ObscuredFloat mProbabilityAtHighAttribute = 0.8f;
     private readonly ObscuredFloat mRootProbabilityDifficultyOffset = 0.15f;
 
     #endregion
@@ -168,11 +168,11 @@ public class RoomTreasure : ScreenBase
 
         if (Application.isEditor)
         {
-            mTimer_Intro.StartNew(mTimePerIntroAction_Stage1 * 0.5f, 0f);
+            mTimer_Intro.StartNew(mWalkInDuration * 0.5f, 0f);
         }
         else
         {
-            mTimer_Intro.StartNew(mTimePerIntroAction_Stage1, 0f);
+            mTimer_Intro.StartNew(mWalkInDuration, 0f);
         }
 
         // ------------------------------------------------------------
@@ -215,7 +215,7 @@ public class RoomTreasure : ScreenBase
         }
 
         bool engaged = !(checkpoint == null);
-        if (engaged) continued_after_pause_SetupIntro(checkpoint);
+        if (engaged) ResumeFromCheckpoint(checkpoint);
         else InitializeTreasureOutcome();
 
         string text_setting_outcome = string.Empty;
@@ -310,7 +310,7 @@ public class RoomTreasure : ScreenBase
                                 switch (mChoice)
                                 {
                                     case TreasureChoice.SingleHero:
-                                        HarvestGoldPerHero(ComponentExtensions.First(mActiveHeroes).SlotIndex, true);
+                                        StartHeroAttempt(ComponentExtensions.First(mActiveHeroes).SlotIndex, true);
                                         break;
                                     case TreasureChoice.DestroyChoice:
                                         StartDestroy();
@@ -341,7 +341,7 @@ public class RoomTreasure : ScreenBase
 
                     if (mTimer_Intro.IsFinished() == true)
                     {
-                        TreasureChestCloser();
+                        OnHeroesArrived();
                     }
                 }
                 break;
@@ -412,7 +412,7 @@ public class RoomTreasure : ScreenBase
                         }
                         else
                         {
-                            Damage_Gold();
+                            DamageDestroyingHeroes();
                         }
                     }
                 }
@@ -514,15 +514,15 @@ public class RoomTreasure : ScreenBase
                         mState = TreasureRoomState.ShowingLoot;
                         RefreshGUI();
 
-                        int initalValue = GameUtils.ClampToZero((int)mTreasureOutcomeSuccessfulGold - mFailedAttempts * (int)mTreasureOutcomeUnsuccesfulGold);
+                        int maxItems = GameUtils.ClampToZero((int)mLootItems - mFailedAttempts * (int)mItemsLostPerFailure);
                         LootScreen.LootSource source = LootScreen.LootSource.Treasure;
                         if (mOutCome == eTreasureRoomOutcomes.Destroyed)
                         {
                             source = LootScreen.LootSource.TreasureDestroyed;
-                            initalValue = GameUtils.ClampToZero(initalValue - (int)mTreasureOutcomeDestroyedGold);
+                            maxItems = GameUtils.ClampToZero(maxItems - (int)mItemsLostWhenDestroyed);
                         }
 
-                        v_Lootscreen.RollLoot(source, null, initalValue);
+                        v_Lootscreen.RollLoot(source, null, maxItems);
                         v_Lootscreen.Show(true);
                     }
                 }
@@ -581,7 +581,7 @@ public class RoomTreasure : ScreenBase
         mFailedAttempts = 0;
     }
 
-    private void continued_after_pause_SetupIntro(EncryptedReader p_loading)
+    private void ResumeFromCheckpoint(EncryptedReader p_loading)
     {
         v_Textmesh_Message.SetText(GetLocalizedText(EnumKey.TreasureRoom_Intro));
 
@@ -717,7 +717,7 @@ public class RoomTreasure : ScreenBase
             );
     }
 
-    private void HarvestGoldPerHero(int heroIndex, bool p_resuming = false)
+    private void StartHeroAttempt(int heroIndex, bool p_resuming = false)
     {
         if (!heroes[heroIndex].IsAlive())
         {
@@ -744,7 +744,7 @@ public class RoomTreasure : ScreenBase
 
             SaveManager.SaveCheckpoints();
         }
-        ComponentExtensions.First(mActiveHeroes).MoveBehavior.MoveTo(ATTACK_POSITIONS_X[1], mHeroInAction);
+        ComponentExtensions.First(mActiveHeroes).MoveBehavior.MoveTo(ATTACK_POSITIONS_X[1], mHeroMoveDuration);
         ComponentExtensions.First(mActiveHeroes).AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
 
         RefreshGUI();
@@ -765,7 +765,7 @@ public class RoomTreasure : ScreenBase
             CharacterHero characterHero = heroes[iii];
             if (characterHero.IsAlive())
             {
-                characterHero.MoveBehavior.MoveTo(ATTACK_POSITIONS_X[iii], mHeroInAction);
+                characterHero.MoveBehavior.MoveTo(ATTACK_POSITIONS_X[iii], mHeroMoveDuration);
                 characterHero.AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
                 mActiveHeroes.Add(characterHero);
             }
@@ -847,7 +847,7 @@ public class RoomTreasure : ScreenBase
         ShowHeroMessage(mTreasureInfo.mFailureText);
     }
 
-    private void Damage_Gold()
+    private void DamageDestroyingHeroes()
     {
         for (int iii = 0; iii < mActiveHeroes.Count; ++iii)
         {
@@ -907,7 +907,7 @@ public class RoomTreasure : ScreenBase
 
         if (mChoice == TreasureChoice.SingleHero)
         {
-            SendHeroesBackToLivingRoom();
+            SendHeroesBack();
         }
         else
         {
@@ -919,11 +919,11 @@ public class RoomTreasure : ScreenBase
         }
     }
 
-    private void SendHeroesBackToLivingRoom()
+    private void SendHeroesBack()
     {
         for (int iii = 0; iii < mActiveHeroes.Count; ++iii)
         {
-            mActiveHeroes[iii].MoveBehavior.MoveTo(v_HeroX[mActiveHeroes[iii].SlotIndex], mHeroInAction);
+            mActiveHeroes[iii].MoveBehavior.MoveTo(v_HeroX[mActiveHeroes[iii].SlotIndex], mHeroMoveDuration);
             mActiveHeroes[iii].AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
         }
 
@@ -955,7 +955,7 @@ public class RoomTreasure : ScreenBase
         }
 
         float fraction = (tierCurrent - tierLow) / (tierHigh - (float)tierLow);
-        float probability = (float)mRootProbabilityAttributeMax + ((float)mRootProbabilityAttributeMin - (float)mRootProbabilityAttributeMax) * fraction;
+        float probability = (float)mProbabilityAtLowAttribute + ((float)mProbabilityAtHighAttribute - (float)mProbabilityAtLowAttribute) * fraction;
         float finalValue = probability;
         switch (mDifficulty)
         {
@@ -1080,7 +1080,7 @@ public class RoomTreasure : ScreenBase
         }
     }
 
-    private void TreasureChestCloser()
+    private void OnHeroesArrived()
     {
         ShowDecision();
         v_Textmesh_Message.SetText(GetLocalizedText(EnumKey.TreasureRoom_Intro));
@@ -1129,17 +1129,17 @@ public class RoomTreasure : ScreenBase
 
     public void EventSelectHero1()
     {
-        HarvestGoldPerHero(0, false);
+        StartHeroAttempt(0, false);
     }
 
     public void EventSelectHero2()
     {
-        HarvestGoldPerHero(1, false);
+        StartHeroAttempt(1, false);
     }
 
     public void EventSelectHero3()
     {
-        HarvestGoldPerHero(2, false);
+        StartHeroAttempt(2, false);
     }
 
     public void EventButtonDestroy()
@@ -1152,7 +1152,7 @@ public class RoomTreasure : ScreenBase
         mState = TreasureRoomState.Leaving;
 
         mTimer_Blink.StartNew(LootScreen.FlashInterval, 0f);
-        mTimer_Intro.StartNew(mTimePerIntroAction_Stage2, 0f);
+        mTimer_Intro.StartNew(mWalkOutDuration, 0f);
         RefreshGUI();
         mOutCome = eTreasureRoomOutcomes.Ignored;
     }

@@ -20,7 +20,7 @@ public class Shop : MonoBehaviour
 	private const float				cActive0_X = -35f;
 	/// <summary>
 	/// Local offsets inside the equipment container for a hero's equipped slots: two active slots
-	/// (indices 0 and 1) and three passive slots (indices 0 to 2). CreateShopStock moves each
+	/// (indices 0 and 1) and three passive slots (indices 0 to 2). ArrangePlayerItems moves each
 	/// non-null slot item to its pair.
 	/// </summary>
 	private const float				cActive0_Y = -18f;
@@ -35,7 +35,7 @@ public class Shop : MonoBehaviour
 	// --------------------------
 	public Transform				v_Container_Characters;
 	/// <summary>
-	/// OpenShop fills this with the screen's item list in 2 rows of 4. CreateShopStock parents
+	/// OpenShop fills this with the screen's item list in 2 rows of 4. ArrangePlayerItems parents
 	/// every backpack item here.
 	/// </summary>
 	public ItemArrayBox				v_Container_Backpack;			// Container holding all the items to buy
@@ -61,7 +61,7 @@ public class Shop : MonoBehaviour
 	public tk2dTextMesh				v_ShopStockCount;
  	public SpeechBubble				v_Speechbubble;
 	// --------------------------
-	private CharacterHero			p_ShopHero;						// Hero to represent the shop
+	private CharacterHero			p_SelectedHero;						// The hero whose equipment is shown
 	private Item					p_CurrentlySelectedItem;		// The item the player is currently considering (comparing with currently equipped item)
 	// --------------------------
 	private List<Item>				p_ShopStock;					// Visual representation of the shop stock
@@ -77,7 +77,7 @@ public class Shop : MonoBehaviour
 	private eDirections[]				p_HeroPositions_Direction = new eDirections[3];	// For resetting all hero positions
     private ScreenBase              p_ScreenBase;  
 	//
-	private static readonly float[]	 	p_HeroPositions_Y = new float[]{
+	private static readonly float[]	 	p_HeroPositions_X = new float[]{
 		40, 
 		80, 
 		120
@@ -110,7 +110,7 @@ public class Shop : MonoBehaviour
 		for(int i=0; i<p_ScreenBase.heroes.Length; i++)
 		{
 			// Each hero's parent, offset and facing are saved before the hero is reparented, so
-			// RestoreHeroPositions can put it back.
+			// CloseShop can put it back.
 			CharacterHero aChar = p_ScreenBase.heroes[i];
 			p_HeroPositions_Parent = aChar.transform.parent;
 			p_HeroPositions_Offset[i] = ComponentExtensions.GetLocalPosition(aChar);
@@ -119,7 +119,7 @@ public class Shop : MonoBehaviour
 			ComponentExtensions.SetParent(aChar, v_Container_Characters);
 			// Heroes are lined up along local x by index. For example, the second hero goes to x =
 			// 80 inside v_Container_Characters.
-			ComponentExtensions.SetLocalPosition(aChar, p_HeroPositions_Y[i], 0f, 0f);
+			ComponentExtensions.SetLocalPosition(aChar, p_HeroPositions_X[i], 0f, 0f);
 			//
 			aChar.AnimationBehavior.SetDirection(eDirections.Right);
 			aChar.SetSelectorVisible(true);
@@ -143,7 +143,7 @@ public class Shop : MonoBehaviour
 		p_ShopItemsData = ShopItemsData;
 		// Only reparents and positions the player's existing items. The shop's own items are built
 		// on the next call.
-		CreateShopStock();
+		ArrangePlayerItems();
 		// Create interactive item representations to show this shop's stock
 		CreateItemRepresentations(ref p_ShopItemsData);
 
@@ -176,7 +176,7 @@ public class Shop : MonoBehaviour
 	/// must run again before UpdateDisplay can be used.
 	/// </summary>
 	private void 
-	RestoreHeroPositions()
+	CloseShop()
 	{
 		for(int i=0; i< p_ScreenBase.heroes.Length; i++)
 		{
@@ -213,11 +213,11 @@ public class Shop : MonoBehaviour
 	/// Gives the player's items their on-screen owners. Backpack items go to the backpack
 	/// container. Every equipped item of every hero goes to the single equipment container and is
 	/// placed by slot index. Because all heroes share one container, UpdateDisplay hides everyone's
-	/// items and then shows only p_ShopHero's. Each hero needs at least two active slots and three
+	/// items and then shows only p_SelectedHero's. Each hero needs at least two active slots and three
 	/// passive slots.
 	/// </summary>
 	private void
-	CreateShopStock()
+	ArrangePlayerItems()
 	{
 		// Establish owner of backpack items
 		for(int i=0; i<p_ScreenBase.items.Count; i++)
@@ -302,14 +302,14 @@ public class Shop : MonoBehaviour
 	{
 		// Central refresh: every selection change, tab change and trade ends here. A selected item
 		// that is not a shop item stays selected only if it matches the open tab. On the backpack
-		// tab it must be in the backpack list; on the equipment tab it must be held by p_ShopHero.
+		// tab it must be in the backpack list; on the equipment tab it must be held by p_SelectedHero.
 		// For example, switching to equipment while a backpack item is selected clears the
 		// selection. The call below re-enters this method with null and then returns.
 		if(p_CurrentlySelectedItem != null)
 		{
 			// Check if still allowed to see this item, else clear this display
 			if(!IsItemFromShop() && (p_BackpackActive != p_ScreenBase.items.Contains(p_CurrentlySelectedItem)
-			   || (!p_BackpackActive && !p_ShopHero.ContainsItem(p_CurrentlySelectedItem))))
+			   || (!p_BackpackActive && !p_SelectedHero.ContainsItem(p_CurrentlySelectedItem))))
 			{
 				SelectItemToDisplay(null);
 				return;
@@ -340,7 +340,7 @@ public class Shop : MonoBehaviour
 		v_Container_ShopStock.Refresh();
 
 		// All heroes' equipment shares one container, so everything is hidden first. Only
-		// p_ShopHero's items are shown again below.
+		// p_SelectedHero's items are shown again below.
 		for(int i=0; i<p_ScreenBase.heroes.Length; i++)
 		{
 			p_ScreenBase.heroes[i].SetItemsVisible(false);
@@ -367,8 +367,8 @@ public class Shop : MonoBehaviour
 			ComponentExtensions.SetLocalPosition(v_TabMarker, (Vector2)ComponentExtensions.GetLocalPosition(v_Button_TabEquipment));
 
 			// Visualize the selected hero's equipment
-			p_ShopHero.SetActiveItemsVisible(true);
-			p_ShopHero.SetPassiveItemsVisible(true);
+			p_SelectedHero.SetActiveItemsVisible(true);
+			p_SelectedHero.SetPassiveItemsVisible(true);
 		}
 		
 		// Empty already set displays first
@@ -541,8 +541,8 @@ public class Shop : MonoBehaviour
 			aChar.AnimationBehavior.SetDirection(eDirections.Right);
 		}
 		//
-		p_ShopHero = hero;
-		p_ShopHero.AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 0, 0.2f);
+		p_SelectedHero = hero;
+		p_SelectedHero.AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 0, 0.2f);
 		
 		// Move selection marker
 		ComponentExtensions.SetLocalX(v_SelectionMarkerHero, ComponentExtensions.GetLocalPosition(hero).x);
@@ -560,7 +560,7 @@ public class Shop : MonoBehaviour
 
 	/// <summary>
 	/// Active2 and Potion items share the active display, and Passive items use the passive
-	/// display; any other type shows no panel. Both displays receive p_ShopHero along with the
+	/// display; any other type shows no panel. Both displays receive p_SelectedHero along with the
 	/// item.
 	/// </summary>
 	private void
@@ -573,10 +573,10 @@ public class Shop : MonoBehaviour
 		{
 			case eItemTypes.Active2:
 			case eItemTypes.Potion:
-			v_DisplayItemActive.ShowItem(p_CurrentlySelectedItem, p_ShopHero, ItemDisplay.eDisplayModes.eComplete);
+			v_DisplayItemActive.ShowItem(p_CurrentlySelectedItem, p_SelectedHero, ItemDisplay.eDisplayModes.eComplete);
 			break;
 			case eItemTypes.Passive:
-			v_DisplayItemPassive.ShowItem(p_CurrentlySelectedItem, p_ShopHero, ItemDisplay.eDisplayModes.eComplete);
+			v_DisplayItemPassive.ShowItem(p_CurrentlySelectedItem, p_SelectedHero, ItemDisplay.eDisplayModes.eComplete);
 			break;
 		}
 	}
@@ -588,7 +588,7 @@ public class Shop : MonoBehaviour
 	EventButtonShopBack()
 	{
 		// Heroes and shop items are restored before the screen is told the shop closed.
-		RestoreHeroPositions();
+		CloseShop();
 		p_ScreenBase.EventShopClosed();
 	}
 	/// <summary>

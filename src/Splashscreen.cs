@@ -18,11 +18,11 @@ public class Splashscreen : MonoBehaviour
 
 	private Timer myTimer;
 	private SplashState currentMode;
-	private bool hasLanguagePrefSaved;
+	private bool needsLanguageSelect;
 	private bool checkboxEnglish;
     private bool checkboxGerman;
 	private Container myOptionsResolutionCurrent;
-	private bool checkboxFull;
+	private bool resolutionChosen;
 	
 	private readonly float FADE_IN_TIME = 0.3f;
 	private readonly float TITLE_SCREEN_SHOW_TIME = 4;
@@ -43,7 +43,7 @@ public class Splashscreen : MonoBehaviour
 		PrefabManager.pPrefabManagerGlobalInstance = v_PrefabManager;
 
 		SaveManager.Initialize();
-		hasLanguagePrefSaved = !SaveManager.LoadSettings();
+		needsLanguageSelect = !SaveManager.LoadSettings();
 		if(!hasInitializedStatics)
 		{
 			SceneInitializer.ApplyResolution();
@@ -113,7 +113,7 @@ public class Splashscreen : MonoBehaviour
 			{
 				if (myTimer.IsFinished())
 				{
-					if (hasLanguagePrefSaved)
+					if (needsLanguageSelect)
 					{
 						currentMode = SplashState.LanguageSelect;
 						v_OptionsLanguage.Show();
@@ -128,7 +128,7 @@ public class Splashscreen : MonoBehaviour
 					}
 					else
 					{
-						FiprotectIntroscreen();
+						StartLoadingTitle();
 					}
 				}
 				break;
@@ -147,12 +147,12 @@ public class Splashscreen : MonoBehaviour
 
 			case SplashState.ResolutionSelect:
 			{
-				if(checkboxFull != myOptionsResolutionCurrent.GetButton(0).IsEnabled())
+				if(resolutionChosen != myOptionsResolutionCurrent.GetButton(0).IsEnabled())
 				{
-					myOptionsResolutionCurrent.GetButton(0).SetEnabled(checkboxFull, true);
+					myOptionsResolutionCurrent.GetButton(0).SetEnabled(resolutionChosen, true);
 				}
-				ScreenBase.SetCheckboxSprite(myOptionsResolutionCurrent.GetSprite(1),checkboxFull && tk2dCamera.pOptionsResolutionFullscreen);
-				ScreenBase.SetCheckboxSprite(myOptionsResolutionCurrent.GetSprite(2),checkboxFull && !tk2dCamera.pOptionsResolutionFullscreen);
+				ScreenBase.SetCheckboxSprite(myOptionsResolutionCurrent.GetSprite(1),resolutionChosen && tk2dCamera.pOptionsResolutionFullscreen);
+				ScreenBase.SetCheckboxSprite(myOptionsResolutionCurrent.GetSprite(2),resolutionChosen && !tk2dCamera.pOptionsResolutionFullscreen);
 				break;
 			}
 
@@ -166,7 +166,7 @@ public class Splashscreen : MonoBehaviour
 
 	}
 
-	void FiprotectIntroscreen()
+	void StartLoadingTitle()
 	{
 		v_Frame.Hide();
 		currentMode = SplashState.LoadTitle;
@@ -209,14 +209,14 @@ public class Splashscreen : MonoBehaviour
 				myOptionsResolutionCurrent.SetLocalPosition(160f, 120f);
 				
 				myOptionsResolutionCurrent.GetButton(0).SetEnabled(false, true);
-				checkboxFull = false;
+				resolutionChosen = false;
 				
 				ScreenBase.RefreshUI();
 			}else{
-				FiprotectIntroscreen();
+				StartLoadingTitle();
 			}
 		}else{
-			FiprotectIntroscreen();
+			StartLoadingTitle();
 		}
 	}
 
@@ -224,19 +224,19 @@ public class Splashscreen : MonoBehaviour
 	{
 		tk2dCamera.pOptionsResolutionFullscreen = true;
 		tk2dCamera.inst.UpdateCameraMatrix();
-		checkboxFull = true;
+		resolutionChosen = true;
 	}
 	public void EventCheckboxPixelPerfect()
 	{
 		tk2dCamera.pOptionsResolutionFullscreen = false;
 		tk2dCamera.inst.UpdateCameraMatrix();
-		checkboxFull = true;
+		resolutionChosen = true;
 	}
 
 	public void EventButtonResolutionOk()
 	{
 		SaveManager.SaveSettings();
 		myOptionsResolutionCurrent.Hide();
-		FiprotectIntroscreen();
+		StartLoadingTitle();
 	}
 }

@@ -18,8 +18,8 @@ public class Talkbox : MonoBehaviour
 	public tk2dButton[] v_ButtonsOptions;						// Refs to buttons
 	public Animation2D v_NPC_Level_Icon;						// Reference to the NPC's level icon
 
-	private const float cMAX_SCALE_NORMAL = 10;
-	private const float cMAX_SCALE_NAMETAG = 25;
+	private const float cNAME_X = 10;
+	private const float cNAME_X_WITH_ICON = 25;
 	
 	private int m_CurrentLineIndex;
 	private NPC talkingNPC;										// NPC refs for showing it's lines
@@ -27,9 +27,9 @@ public class Talkbox : MonoBehaviour
 	private TalkSource m_LineType;								// Type of talk box this is
 	private bool cancellable;
 	private List<string> m_CurrentLines;
-	private AdvanceHandler m_Callback;
-	private OptionChosenHandler m_FancyCallback;
-	private AdvanceHandler m_OptionCallback;
+	private AdvanceHandler m_ShowCallback;
+	private OptionChosenHandler m_OptionChosenCallback;
+	private AdvanceHandler m_CloseCallback;
 	private TalkState m_ButtonOption;
 	
 	/// <summary>
@@ -57,9 +57,9 @@ public class Talkbox : MonoBehaviour
 	public void BeginSequence(AdvanceHandler onshow, AdvanceHandler onhide, OptionChosenHandler bcallback = null)
 	{
 		m_CurrentLines = null;
-		m_Callback = onshow;
-		m_OptionCallback = onhide;
-		m_FancyCallback = bcallback;
+		m_ShowCallback = onshow;
+		m_CloseCallback = onhide;
+		m_OptionChosenCallback = bcallback;
 
 		// Add button listeners
 		if (v_ButtonsOptions != null)
@@ -114,11 +114,11 @@ public class Talkbox : MonoBehaviour
 			break;
 		}
 
-		DefaultSetLineCoroutine();
+		ShowCurrentLine();
 
 		// Specialised callback
-		if (m_Callback != null)
-			m_Callback();
+		if (m_ShowCallback != null)
+			m_ShowCallback();
 	}
 
 	/// <summary>
@@ -140,16 +140,16 @@ public class Talkbox : MonoBehaviour
 			m_CurrentLines.Add(line);
 		m_ButtonOption = TalkState.Idle;
 
-		DefaultSetLineCoroutine();
+		ShowCurrentLine();
 
 		// Specialised callback
-		if (m_Callback != null)
-			m_Callback();
+		if (m_ShowCallback != null)
+			m_ShowCallback();
 
 		if(expectedResponses >= 0)
 		{
 			ButtonsVisible();
-			CreateResponseButtons(expectedResponses);
+			ChooseResponse(expectedResponses);
 		}
 	}
 
@@ -182,14 +182,14 @@ public class Talkbox : MonoBehaviour
 
 		v_TalkingName.SetText(talkingName);
 
-		DefaultSetLineCoroutine();
+		ShowCurrentLine();
 
 		// Specialised callback
-		if (m_Callback != null)
-			m_Callback();
+		if (m_ShowCallback != null)
+			m_ShowCallback();
 	}
 
-	void DefaultSetLineCoroutine()
+	void ShowCurrentLine()
 	{
 		if (IsLastLine())
 		{
@@ -210,11 +210,11 @@ public class Talkbox : MonoBehaviour
 			v_MarkerAnimation.Initialize(true, "TextMarkerNext_1", true);
 		}
 
-        v_TalkingName.SetLocalX(cMAX_SCALE_NORMAL);
+        v_TalkingName.SetLocalX(cNAME_X);
         if (v_TalkingQuestName != null)
-            v_TalkingQuestName.SetLocalX(cMAX_SCALE_NORMAL);
+            v_TalkingQuestName.SetLocalX(cNAME_X);
         if (v_TalkingDungeonName != null)
-            v_TalkingDungeonName.SetLocalX(cMAX_SCALE_NORMAL);
+            v_TalkingDungeonName.SetLocalX(cNAME_X);
         if (v_NPC_Level_Icon != null)
             v_NPC_Level_Icon.Hide();
 
@@ -226,9 +226,9 @@ public class Talkbox : MonoBehaviour
 			if(talkingNPC.IsQuestPreview())		// Show the level icon and make room for it
 			{
                 v_NPC_Level_Icon.Show();
-				v_TalkingName.SetLocalX(cMAX_SCALE_NAMETAG);
-				v_TalkingQuestName.SetLocalX(cMAX_SCALE_NAMETAG);
-				v_TalkingDungeonName.SetLocalX(cMAX_SCALE_NAMETAG);
+				v_TalkingName.SetLocalX(cNAME_X_WITH_ICON);
+				v_TalkingQuestName.SetLocalX(cNAME_X_WITH_ICON);
+				v_TalkingDungeonName.SetLocalX(cNAME_X_WITH_ICON);
 			}
 			v_TalkingName.text = talkingNPC.GetName();
 
@@ -284,11 +284,11 @@ public class Talkbox : MonoBehaviour
 		{
 			// Next line
 			m_CurrentLineIndex++;
-			DefaultSetLineCoroutine();
+			ShowCurrentLine();
 
 			// Specialised callback
-			if (m_Callback != null)
-				m_Callback();
+			if (m_ShowCallback != null)
+				m_ShowCallback();
 		}
 	}
 
@@ -302,8 +302,8 @@ public class Talkbox : MonoBehaviour
 
         this.Hide();
 
-		if (m_OptionCallback != null)
-			m_OptionCallback();
+		if (m_CloseCallback != null)
+			m_CloseCallback();
 	}
 
 	void ButtonsVisible()
@@ -328,20 +328,20 @@ public class Talkbox : MonoBehaviour
 		}
 	}
 
-	void CreateResponseButtons(int calledByResponseIdx)
+	void ChooseResponse(int responseIndex)
 	{
 		m_CurrentLines = new List<string>();
-		foreach (string line in scriptLine.d_LineResponse[calledByResponseIdx])
+		foreach (string line in scriptLine.d_LineResponse[responseIndex])
 			m_CurrentLines.Add(line);
 
 		m_CurrentLineIndex = 0;
 		m_ButtonOption = TalkState.ShowingOptions;	// Stops talkbox spawning more buttons
 		v_ButtonsOptions.Hide();
-		DefaultSetLineCoroutine();
+		ShowCurrentLine();
 
 		// Use this to trigger some event
-		if (m_FancyCallback != null)
-			m_FancyCallback(calledByResponseIdx);
+		if (m_OptionChosenCallback != null)
+			m_OptionChosenCallback(responseIndex);
 	}
 
 	public bool IsLastLine()
@@ -377,6 +377,6 @@ public class Talkbox : MonoBehaviour
 		ScreenBase.audioControl.PlayMenuSound(AudioControl.eSoundsMenu.Click);
 
 		int responseidx = int.Parse((button.name.Split('_')).Last());
-		CreateResponseButtons(responseidx);
+		ChooseResponse(responseidx);
 	}
 }

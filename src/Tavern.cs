@@ -5,15 +5,15 @@ public class Tavern : ScreenBase
 {
     // ================================= CONSTS ================================= //
 
-    private const float HERO_REROLL_DURATION = 0.8f;
+    private const float IDLE_ACTION_DELAY = 0.8f;
 
     private const float WAITING_BEFORE_NPC_APPEARS = 1f;        // Duration of the delay immediately after all heroes left, before the NPC appears
 
     private const float TIME_BEFORE_NPC_STOPS_TO_TALK = 3f;
-    private readonly int[] TIME_BEFORE_MUSICIAN_TALKS = new int[] { 6, 7, 8 };
-    private const float TIMER_NPC_WANTS_TO_TALK = 223f;
+    private readonly int[] HIREABLE_HEROES_PER_CAMPAIGN = new int[] { 6, 7, 8 };
+    private const float NPC_TALK_X = 223f;
 
-    private readonly float[] EVERY_HERO_AWAITS_DELAY = new float[] { 120f, 180f, 240f };
+    private readonly float[] HERO_WAIT_X = new float[] { 120f, 180f, 240f };
 
     private readonly int[] DRINK_PRICES = new int[] { 1, 5, 10, 15 };
 
@@ -90,11 +90,11 @@ public class Tavern : ScreenBase
 
     private List<CharacterHero> m_HeroesToHire;
 
-    private List<BehaviorTavernHero> m_BehaviorsHeroesToChangeWaitingAssignment;
-    private List<BehaviorTavernHero> m_BehaviorHeroesToGoToDungeon;
-    private List<BehaviorTavernHero> m_BehaviorHeroesEverything;
+    private List<BehaviorTavernHero> m_BehaviorsHiredHeroes;
+    private List<BehaviorTavernHero> m_BehaviorsUnhiredHeroes;
+    private List<BehaviorTavernHero> m_BehaviorQueue;
 
-    private NPC m_BouncingObject;
+    private NPC m_QuestGiver;
 
     private List<NPC> m_BarKeepers;
 
@@ -102,9 +102,9 @@ public class Tavern : ScreenBase
 
     private CharacterHero m_CurrentlySelectedHero;
 
-    private Timer m_TimerHeroGoTodungeon;
+    private Timer m_TimerIdleAction;
 
-    private Timer m_TimerNPCGoesAway;
+    private Timer m_TimerNpcAppears;
 
     private int v_CurrentIndexBarkeeper = 2;
     private int v_CurrentIndexMusicians = 2;
@@ -139,7 +139,7 @@ public class Tavern : ScreenBase
 
         v_Talkbox.BeginSequence(null, new Talkbox.AdvanceHandler(EventWhenTalkboxIsFinished), null);
 
-        MusicianAndBarKeeper_Initiation();
+        SpawnBarkeeper();
 
         m_DrinkEffect = new EffectSet(EffectTypes.eEffectTypesImpact.Sparks, EffectTypes.eEffectSounds.None, EffectTypes.eEffectTypesProjectile.None, EffectTypes.eEffectSounds.None, -1f);
 
@@ -162,7 +162,7 @@ public class Tavern : ScreenBase
             {
                 v_Popup_Welcome.Close(true);
                 m_BandPhase = BandPhase.Ready;
-                m_TimerHeroGoTodungeon.Start();
+                m_TimerIdleAction.Start();
             }
             else
             {
@@ -186,15 +186,15 @@ public class Tavern : ScreenBase
             GameState.CreateSaveData(SaveData.eCampaigns.Campaign1);
         }
 
-        m_BehaviorsHeroesToChangeWaitingAssignment = new List<BehaviorTavernHero>();
-        m_BehaviorHeroesToGoToDungeon = new List<BehaviorTavernHero>();
+        m_BehaviorsHiredHeroes = new List<BehaviorTavernHero>();
+        m_BehaviorsUnhiredHeroes = new List<BehaviorTavernHero>();
 
         InitiateHirableHeroes();
 
         m_BandPhase = BandPhase.Ready;
 
-        m_TimerHeroGoTodungeon = new Timer(Timer.eTimerModes.Once, HERO_REROLL_DURATION, false);
-        m_TimerNPCGoesAway = new Timer(Timer.eTimerModes.Once, WAITING_BEFORE_NPC_APPEARS, false);
+        m_TimerIdleAction = new Timer(Timer.eTimerModes.Once, IDLE_ACTION_DELAY, false);
+        m_TimerNpcAppears = new Timer(Timer.eTimerModes.Once, WAITING_BEFORE_NPC_APPEARS, false);
 
         Extensions.ComponentExtensions.SetText(v_Button_PopupPause_ExitGame, GetLocalizedText(EnumKey.Tavern_Button_Exit));
 
@@ -202,12 +202,12 @@ public class Tavern : ScreenBase
 
         m_State = TavernState.Default;
 
-        m_BouncingObject = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
+        m_QuestGiver = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
 
-        Extensions.ComponentExtensions.SetLocalPosition(m_BouncingObject, BehaviorTavernHero.DOOR_X, 99f, BehaviorTavernHero.DEPTH);
-        m_BouncingObject.Setup(GameState.GetNpcData(NpcDatabase.Npc.TavernQuestGiver.ToString()), false, 0f, 0f);
-        m_BouncingObject.SetFacing(eDirections.Left);
-        Extensions.ComponentExtensions.Hide(m_BouncingObject);
+        Extensions.ComponentExtensions.SetLocalPosition(m_QuestGiver, BehaviorTavernHero.DOOR_X, 99f, BehaviorTavernHero.DEPTH);
+        m_QuestGiver.Setup(GameState.GetNpcData(NpcDatabase.Npc.TavernQuestGiver.ToString()), false, 0f, 0f);
+        m_QuestGiver.SetFacing(eDirections.Left);
+        Extensions.ComponentExtensions.Hide(m_QuestGiver);
         Extensions.ComponentExtensions.Hide(v_BackgroundDialog);
 
         UpdateHeroDisplaysAndMenu_CrossOver();
@@ -234,7 +234,7 @@ public class Tavern : ScreenBase
             m_BehaviorTavernHeroes.Add(hero.GetComponent<BehaviorTavernHero>());
 
             Extensions.ComponentExtensions.SetLocalX(hero, 280f + 16f * i);
-            m_BehaviorTavernHeroes[i].InitTransitioning(EVERY_HERO_AWAITS_DELAY[i], BehaviorTavernHero.eStaticBehaviorsForUpdate.Waiting);
+            m_BehaviorTavernHeroes[i].InitTransitioning(HERO_WAIT_X[i], BehaviorTavernHero.eStaticBehaviorsForUpdate.Waiting);
 
             hero.HitAnimation.Initialize(hero);
             hero.SetItemsVisible(false);
@@ -268,16 +268,16 @@ public class Tavern : ScreenBase
         SaveManager.SaveStats();
     }
 
-    private void MusicianAndBarKeeper_Initiation()
+    private void SpawnBarkeeper()
     {
         m_BarKeepers = new List<NPC>();
-        NPC NPCA = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
-        Extensions.ComponentExtensions.SetLocalPosition(NPCA, 38f, 100f, 160f);
-        NPCA.Setup(GameState.GetNpcData(NpcDatabase.Barkeeper), false, 0f, 0f);
-        NPCA.SetFacing(eDirections.Right);
-        NPCA.StayInPlace();
+        NPC barkeeper = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
+        Extensions.ComponentExtensions.SetLocalPosition(barkeeper, 38f, 100f, 160f);
+        barkeeper.Setup(GameState.GetNpcData(NpcDatabase.Barkeeper), false, 0f, 0f);
+        barkeeper.SetFacing(eDirections.Right);
+        barkeeper.StayInPlace();
 
-        m_BarKeepers.Add(NPCA);
+        m_BarKeepers.Add(barkeeper);
     }
 
     //
@@ -291,7 +291,7 @@ public class Tavern : ScreenBase
                 break;
 
             case TavernState.Preparing:
-                BarkeeperUpdate();
+                PreparingUpdate();
                 break;
 
             case TavernState.Talking:
@@ -375,13 +375,13 @@ public class Tavern : ScreenBase
         switch (m_BandPhase)
         {
             case BandPhase.Ready:
-                if (m_TimerHeroGoTodungeon.IsFinished())
+                if (m_TimerIdleAction.IsFinished())
                 {
                     if (m_KeeperSpeechBubble == null || !m_KeeperSpeechBubble.IsVisible())
                     {
                         if (!v_SpeechBubbleBand.IsVisible())
                         {
-                            m_BehaviorHeroesEverything[0].DoIdleAction();
+                            m_BehaviorQueue[0].DoIdleAction();
                             m_BandPhase = BandPhase.Busy;
                         }
                     }
@@ -389,48 +389,48 @@ public class Tavern : ScreenBase
                 break;
 
             case BandPhase.Busy:
-                if (!m_BehaviorHeroesEverything[0].IsBusy())
+                if (!m_BehaviorQueue[0].IsBusy())
                 {
-                    m_BehaviorHeroesEverything.RemoveAt(0);
+                    m_BehaviorQueue.RemoveAt(0);
 
-                    if (m_BehaviorHeroesEverything.Count == 0)
+                    if (m_BehaviorQueue.Count == 0)
                     {
-                        ApplySortingAddress();
+                        RefillBehaviorQueue();
                     }
 
                     m_BandPhase = BandPhase.Ready;
-                    m_TimerHeroGoTodungeon.Start();
+                    m_TimerIdleAction.Start();
                 }
                 break;
         }
     }
 
-    private void BarkeeperUpdate()
+    private void PreparingUpdate()
     {
-        if (m_BehaviorHeroesEverything.Count > 0 && !m_BehaviorHeroesEverything[0].IsBusy())
+        if (m_BehaviorQueue.Count > 0 && !m_BehaviorQueue[0].IsBusy())
         {
-            m_BehaviorHeroesEverything.RemoveAt(0);
+            m_BehaviorQueue.RemoveAt(0);
 
-            if (m_BehaviorHeroesEverything.Count > 0)
+            if (m_BehaviorQueue.Count > 0)
             {
-                ChangeHeroDisplayStates(m_BehaviorHeroesEverything[0]);
+                ChangeHeroDisplayStates(m_BehaviorQueue[0]);
             }
         }
 
-        if (m_BehaviorHeroesToGoToDungeon.Count > 0)
+        if (m_BehaviorsUnhiredHeroes.Count > 0)
         {
-            for (int i = 0; i < m_BehaviorHeroesToGoToDungeon.Count; i++)
+            for (int i = 0; i < m_BehaviorsUnhiredHeroes.Count; i++)
             {
-                if (m_BehaviorHeroesToGoToDungeon[i].HasArrived())
+                if (m_BehaviorsUnhiredHeroes[i].HasArrived())
                 {
                     if (!v_DoorTop.IsOpen())
                     {
                         v_DoorTop.Open();
                     }
-                    else if (!v_DoorTop.IsMoving() && !m_BehaviorHeroesEverything.Contains(m_BehaviorHeroesToGoToDungeon[i]))
+                    else if (!v_DoorTop.IsMoving() && !m_BehaviorQueue.Contains(m_BehaviorsUnhiredHeroes[i]))
                     {
-                        Extensions.ComponentExtensions.Hide(m_BehaviorHeroesToGoToDungeon[i]);
-                        m_BehaviorHeroesToGoToDungeon.RemoveAt(i);
+                        Extensions.ComponentExtensions.Hide(m_BehaviorsUnhiredHeroes[i]);
+                        m_BehaviorsUnhiredHeroes.RemoveAt(i);
                         i--;
                     }
                 }
@@ -441,42 +441,42 @@ public class Tavern : ScreenBase
             v_DoorTop.Close();
         }
 
-        int heroesInStandingState = m_BehaviorsHeroesToChangeWaitingAssignment.Count;
-        for (int i = 0; i < m_BehaviorsHeroesToChangeWaitingAssignment.Count; i++)
+        int heroesWalkingToSeat = m_BehaviorsHiredHeroes.Count;
+        for (int i = 0; i < m_BehaviorsHiredHeroes.Count; i++)
         {
-            if (m_BehaviorsHeroesToChangeWaitingAssignment[i].HasArrived())
+            if (m_BehaviorsHiredHeroes[i].HasArrived())
             {
-                m_BehaviorsHeroesToChangeWaitingAssignment[i].TakePlace();
-                heroesInStandingState--;
+                m_BehaviorsHiredHeroes[i].TakePlace();
+                heroesWalkingToSeat--;
             }
         }
 
-        if (m_BehaviorHeroesToGoToDungeon.Count == 0 && heroesInStandingState == 0 && !v_DoorBottom.IsOpen() && !v_DoorTop.IsOpen() && !v_DoorTop.IsMoving() && m_BehaviorHeroesEverything.Count == 0)
+        if (m_BehaviorsUnhiredHeroes.Count == 0 && heroesWalkingToSeat == 0 && !v_DoorBottom.IsOpen() && !v_DoorTop.IsOpen() && !v_DoorTop.IsMoving() && m_BehaviorQueue.Count == 0)
         {
             v_DoorBottom.Open();
         }
 
         // Heroes are gone, show NPC
 
-        if (m_BehaviorHeroesToGoToDungeon.Count == 0 && heroesInStandingState == 0 && v_DoorBottom.IsOpen() && !v_DoorBottom.IsMoving() && !m_TimerNPCGoesAway.IsActive() && !m_TimerNPCGoesAway.IsFinished())
+        if (m_BehaviorsUnhiredHeroes.Count == 0 && heroesWalkingToSeat == 0 && v_DoorBottom.IsOpen() && !v_DoorBottom.IsMoving() && !m_TimerNpcAppears.IsActive() && !m_TimerNpcAppears.IsFinished())
         {
-            Extensions.ComponentExtensions.Show(m_BouncingObject);
-            m_TimerNPCGoesAway.Start();
+            Extensions.ComponentExtensions.Show(m_QuestGiver);
+            m_TimerNpcAppears.Start();
         }
 
-        if (m_TimerNPCGoesAway.IsFinished())
+        if (m_TimerNpcAppears.IsFinished())
         {
-            m_BouncingObject.WalkTo(TIMER_NPC_WANTS_TO_TALK, 3f);
+            m_QuestGiver.WalkTo(NPC_TALK_X, 3f);
             m_State = TavernState.Talking;
-            m_TimerNPCGoesAway.StartNew(3f, 0f);
+            m_TimerNpcAppears.StartNew(3f, 0f);
         }
     }
 
     private void UpdateNpcTalk()
     {
-        if (!m_BouncingObject.IsMoving() && !v_Talkbox.HasLines())
+        if (!m_QuestGiver.IsMoving() && !v_Talkbox.HasLines())
         {
-            v_Talkbox.StartNpcTalk(m_BouncingObject, Talkbox.TalkSource.NpcQuestTalk, false);
+            v_Talkbox.StartNpcTalk(m_QuestGiver, Talkbox.TalkSource.NpcQuestTalk, false);
         }
     }
 
@@ -488,16 +488,16 @@ public class Tavern : ScreenBase
 
         // How many heroes are there to hire?
 
-        int numberOfHirableHeroes = TIME_BEFORE_MUSICIAN_TALKS[(int)BattleLog.GetDifficultyLevel()];
+        int numberOfHirableHeroes = HIREABLE_HEROES_PER_CAMPAIGN[(int)BattleLog.GetDifficultyLevel()];
 
-        HeroLoadout[] indicesHeroesToHire = new HeroLoadout[numberOfHirableHeroes];
-        Extensions.ComponentExtensions.ClearArray(indicesHeroesToHire);
+        HeroLoadout[] loadoutsToHire = new HeroLoadout[numberOfHirableHeroes];
+        Extensions.ComponentExtensions.ClearArray(loadoutsToHire);
 
         if (BattleLog.GetRosterCount() >= numberOfHirableHeroes && !m_IsRerolling)
         {
             for (int i = 0; i < numberOfHirableHeroes; i++)
             {
-                indicesHeroesToHire[i] = BattleLog.GetRosterEntry(i);
+                loadoutsToHire[i] = BattleLog.GetRosterEntry(i);
             }
         }
         else
@@ -524,10 +524,10 @@ public class Tavern : ScreenBase
 
             Extensions.ComponentExtensions.Shuffle<GameEnums.eHeroesClasses>(availableHerClasses);
 
-            for (int i = 0; i < indicesHeroesToHire.Length; i++)
+            for (int i = 0; i < loadoutsToHire.Length; i++)
             {
-                indicesHeroesToHire[i] = GameState.CreateLoadout(availableHerClasses[i]);
-                BattleLog.AddToRoster(indicesHeroesToHire[i]);
+                loadoutsToHire[i] = GameState.CreateLoadout(availableHerClasses[i]);
+                BattleLog.AddToRoster(loadoutsToHire[i]);
             }
         }
 
@@ -535,7 +535,7 @@ public class Tavern : ScreenBase
 
         m_HeroesCurrent = new List<CharacterHero>();
         m_BehaviorTavernHeroes = new List<BehaviorTavernHero>();
-        m_BehaviorHeroesEverything = new List<BehaviorTavernHero>();
+        m_BehaviorQueue = new List<BehaviorTavernHero>();
         m_HeroesToHire = new List<CharacterHero>();
         m_CurrentlySelectedHero = null;
 
@@ -545,7 +545,7 @@ public class Tavern : ScreenBase
 
         for (int i = 0; i < numberOfHirableHeroes; i++)
         {
-            tavernHeroesProfiles[i] = GameState.CreateProfile(indicesHeroesToHire[i]);
+            tavernHeroesProfiles[i] = GameState.CreateProfile(loadoutsToHire[i]);
             m_HeroesCurrent.Add(GameState.SpawnHero(tavernHeroesProfiles[i], 0, false));
             CharacterHero hero = m_HeroesCurrent[i];
             hero.SetSelectorVisible(true);
@@ -571,12 +571,12 @@ public class Tavern : ScreenBase
             }
         }
 
-        m_BehaviorHeroesEverything.Add(m_BehaviorTavernHeroes[0]);
+        m_BehaviorQueue.Add(m_BehaviorTavernHeroes[0]);
 
         SaveManager.SaveProgress();
     }
 
-    private void RearrangeHeroDisplaysAndButtonForUnhire()
+    private void SortAndStoreHiredHeroes()
     {
         for (int i = 0; i < m_HeroesToHire.Count; i++)
         {
@@ -617,11 +617,11 @@ public class Tavern : ScreenBase
             GameState.CurrentRun.Heroes.Add(m_HeroesToHire[i].GetData());
         }
 
-        m_BehaviorsHeroesToChangeWaitingAssignment.Clear();
+        m_BehaviorsHiredHeroes.Clear();
 
         for (int i = 0; i < m_HeroesToHire.Count; i++)
         {
-            m_BehaviorsHeroesToChangeWaitingAssignment.Add(m_HeroesToHire[i].GetComponent<BehaviorTavernHero>());
+            m_BehaviorsHiredHeroes.Add(m_HeroesToHire[i].GetComponent<BehaviorTavernHero>());
         }
     }
 
@@ -639,46 +639,46 @@ public class Tavern : ScreenBase
 
         m_State = TavernState.Preparing;
 
-        m_BehaviorHeroesEverything.Clear();
+        m_BehaviorQueue.Clear();
         for (int i = 0; i < m_BehaviorTavernHeroes.Count; i++)
         {
-            if (!m_BehaviorsHeroesToChangeWaitingAssignment.Contains(m_BehaviorTavernHeroes[i]))
+            if (!m_BehaviorsHiredHeroes.Contains(m_BehaviorTavernHeroes[i]))
             {
-                m_BehaviorHeroesToGoToDungeon.Add(m_BehaviorTavernHeroes[i]);
+                m_BehaviorsUnhiredHeroes.Add(m_BehaviorTavernHeroes[i]);
             }
 
             m_BehaviorTavernHeroes[i].Interrupt();
         }
 
-        for (int i = 0; i < m_BehaviorHeroesToGoToDungeon.Count; i++)
+        for (int i = 0; i < m_BehaviorsUnhiredHeroes.Count; i++)
         {
-            m_BehaviorHeroesToGoToDungeon[i].PrepareToLeave();
-            m_BehaviorHeroesEverything.Add(m_BehaviorHeroesToGoToDungeon[i]);
+            m_BehaviorsUnhiredHeroes[i].PrepareToLeave();
+            m_BehaviorQueue.Add(m_BehaviorsUnhiredHeroes[i]);
         }
 
-        for (int i = 0; i < m_BehaviorsHeroesToChangeWaitingAssignment.Count; i++)
+        for (int i = 0; i < m_BehaviorsHiredHeroes.Count; i++)
         {
-            m_BehaviorsHeroesToChangeWaitingAssignment[i].WalkToSeat(i);
-            m_BehaviorHeroesEverything.Add(m_BehaviorsHeroesToChangeWaitingAssignment[i]);
+            m_BehaviorsHiredHeroes[i].WalkToSeat(i);
+            m_BehaviorQueue.Add(m_BehaviorsHiredHeroes[i]);
         }
 
-        ChangeHeroDisplayStates(m_BehaviorHeroesEverything[0]);
+        ChangeHeroDisplayStates(m_BehaviorQueue[0]);
         BehaviorTavernHero.ClearSpots();
     }
 
-    private void ApplySortingAddress()
+    private void RefillBehaviorQueue()
     {
-        m_BehaviorHeroesEverything.Clear();
+        m_BehaviorQueue.Clear();
 
         for (int i = 0; i < m_BehaviorTavernHeroes.Count; i++)
         {
-            m_BehaviorHeroesEverything.Add(m_BehaviorTavernHeroes[i]);
+            m_BehaviorQueue.Add(m_BehaviorTavernHeroes[i]);
         }
 
-        Extensions.ComponentExtensions.Shuffle<BehaviorTavernHero>(m_BehaviorHeroesEverything);
+        Extensions.ComponentExtensions.Shuffle<BehaviorTavernHero>(m_BehaviorQueue);
     }
 
-    private void SweepAwayRemainingMusicBandAndBarkeepers()
+    private void SetPartyAndGoToTown()
     {
         for (int i = 0; i < m_HeroesToHire.Count; i++)
         {
@@ -693,7 +693,7 @@ public class Tavern : ScreenBase
 
     private void ChangeHeroDisplayStates(BehaviorTavernHero theCorrectHero)
     {
-        if (m_BehaviorsHeroesToChangeWaitingAssignment.Contains(theCorrectHero))
+        if (m_BehaviorsHiredHeroes.Contains(theCorrectHero))
         {
             theCorrectHero.BecomeHired();
         }
@@ -705,7 +705,7 @@ public class Tavern : ScreenBase
 
     private void UpdateHeroDisplaysAndMenu_CrossOver()
     {
-        RearrangeHeroDisplaysAndButtonForUnhire();
+        SortAndStoreHiredHeroes();
         v_Popup_HeroInfo.Close(false);
 
         // Set to null because you can specifically address the hero even after the popup closes.
@@ -768,7 +768,7 @@ public class Tavern : ScreenBase
         else
         {
             GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
-            SweepAwayRemainingMusicBandAndBarkeepers();
+            SetPartyAndGoToTown();
         }
     }
 
@@ -839,7 +839,7 @@ public class Tavern : ScreenBase
         }
     }
 
-    private void ShowBarkeeperBubbleAndChangeState()
+    private void ShowBarkeeperBubble()
     {
         if (!v_IsCrossOver || m_KeeperSpeechBubble == Extensions.ComponentExtensions.First<NPC>(m_BarKeepers).v_SpeechBubble && m_KeeperSpeechBubble.IsVisible())
         {
@@ -860,9 +860,9 @@ public class Tavern : ScreenBase
 
         m_KeeperSpeechBubble.ShowText(GetLocalizedText(EnumKey.Tavern_Barkeeper_1 + Extensions.ComponentExtensions.PopLast<int>(m_IndexesOfBarkeeperSentences)), 2.5f, 0f);
 
-        if (m_BehaviorHeroesEverything != null && !Extensions.ComponentExtensions.IsEmpty<BehaviorTavernHero>(m_BehaviorHeroesEverything))
+        if (m_BehaviorQueue != null && !Extensions.ComponentExtensions.IsEmpty<BehaviorTavernHero>(m_BehaviorQueue))
         {
-            m_BehaviorHeroesEverything[0].Interrupt();
+            m_BehaviorQueue[0].Interrupt();
         }
     }
 
@@ -885,9 +885,9 @@ public class Tavern : ScreenBase
 
         v_SpeechBubbleBand.ShowText(GetLocalizedText(EnumKey.Tavern_Band_1 + Extensions.ComponentExtensions.PopLast<int>(m_IndexesOfBandSentences)), 2.5f, 0f);
 
-        if (m_BehaviorHeroesEverything != null && !Extensions.ComponentExtensions.IsEmpty<BehaviorTavernHero>(m_BehaviorHeroesEverything))
+        if (m_BehaviorQueue != null && !Extensions.ComponentExtensions.IsEmpty<BehaviorTavernHero>(m_BehaviorQueue))
         {
-            m_BehaviorHeroesEverything[0].Interrupt();
+            m_BehaviorQueue[0].Interrupt();
         }
     }
 
@@ -1040,7 +1040,7 @@ public class Tavern : ScreenBase
     {
         v_Popup_Welcome.Close(false);
         m_BandPhase = BandPhase.Ready;
-        m_TimerHeroGoTodungeon.Start();
+        m_TimerIdleAction.Start();
     }
 
     public void EventButtonUnhire1()
@@ -1107,7 +1107,7 @@ public class Tavern : ScreenBase
 
     public void EventBarkeeper()
     {
-        ShowBarkeeperBubbleAndChangeState();
+        ShowBarkeeperBubble();
     }
 
     public void EventBand()

@@ -3,7 +3,7 @@
  * they walk in, spawns the goddess NPC and prepares the revive effect objects. RunScreen runs
  * every frame: it refreshes the speech bubble, then waits for the heroes to stop, steps through
  * the revive animation, or waits for them to walk out before fading to town. Button events switch
- * between the decision, talk, potion shop and revive panels. ChangeState only hides every panel,
+ * between the decision, talk, potion shop and revive panels. HideAllPanels hides every panel,
  * so each caller sets fState first and then shows the one panel it needs.
  */
 using UnityEngine;
@@ -110,7 +110,7 @@ public class Temple : ScreenBase {
 	#region Variables (const)
 
 	//Walking into the temple
-	const float WALKING_STOP_TEMPLE = 86.0f;
+	const float HERO_Y = 86.0f;
 	/// <summary>
 	/// Per-hero x offsets that keep the three heroes 32 units apart on both the walk in and the
 	/// walk out.
@@ -118,7 +118,7 @@ public class Temple : ScreenBase {
 	readonly static float[] STOP_ORDER_OFFSET = { 32, 0, -32 };
 
 	//Walking out of the temple
-	public readonly static float HeroWalkDistance = 90.0f;
+	public readonly static float HeroWalkSpeed = 90.0f;
 	/// <summary>
 	/// Both the start x of the walk in and the target x of the walk out, so heroes leave the way
 	/// they came. For example, hero 0 starts at -65+32 = -33.
@@ -126,10 +126,10 @@ public class Temple : ScreenBase {
 	const float WALKING_STOP_OUT_OF_TEMPLE = -65.0f;
 
 	//NPCs
-	const float DISTANCE_NPC_SPEECHBUBBLE = 95.0f;
+	const float WALK_IN_STOP_X = 95.0f;
 
 	//GameObjects
-	const float GAMEOD_NPC_X_POS = 200;
+	const float GODDESS_NPC_X_POS = 200;
 
 	//Times
 	const float SPEECHBUBBLE_DELAY_SHOW = 2.0f;
@@ -137,7 +137,7 @@ public class Temple : ScreenBase {
 	const float REVIVE_TIME_PEAK = 6.0f;
 	const float REVIVE_TIME_PEAK_END = 1.0f;
 	const float REVIVE_EFFECT_PEAK_SCALE = 8.0f;
-	const float REVIVE_EFFECT_ANIM_PEAK_SPEED = 10.0f;
+	const float REVIVE_EFFECT_PEAK_SWING_X = 10.0f;
 
 	#endregion
 
@@ -168,7 +168,7 @@ public class Temple : ScreenBase {
 		// array.
 		InitWalking();
 		// Hides every panel so nothing is clickable while the heroes walk in.
-		ChangeState();
+		HideAllPanels();
 		InitNPCs();
 
 		InitRevive();
@@ -206,14 +206,14 @@ public class Temple : ScreenBase {
 			CharacterHero lChar = heroes[i];
 
 			//The Hero is walking into the Temple (seen in the beginning of the screen).
-			lChar.SetLocalPosition(WALKING_STOP_OUT_OF_TEMPLE + STOP_ORDER_OFFSET[i], WALKING_STOP_TEMPLE, 80);
+			lChar.SetLocalPosition(WALKING_STOP_OUT_OF_TEMPLE + STOP_ORDER_OFFSET[i], HERO_Y, 80);
 			lChar.SetItemsVisible(false);
 			lChar.SetPassiveItemsVisible(false);
 			lChar.AddAnimationBehavior();
 			lChar.AddMoveBehavior();
 			// Target x is 95 plus the offset: 127, 95 and 63 for heroes 0 to 2, keeping the
 			// spacing they started with.
-			lChar.MoveBehavior.WalkToX(DISTANCE_NPC_SPEECHBUBBLE + STOP_ORDER_OFFSET[i], HeroWalkDistance);
+			lChar.MoveBehavior.WalkToX(WALK_IN_STOP_X + STOP_ORDER_OFFSET[i], HeroWalkSpeed);
 
 			lChar.AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
 			lChar.AnimationBehavior.SetDirection(eDirections.Right);
@@ -233,7 +233,7 @@ public class Temple : ScreenBase {
 
 		NPC npc = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
 		npc.SetParent(v_ContainerNPCs);
-		npc.SetLocalPosition(GAMEOD_NPC_X_POS, 0, -4);
+		npc.SetLocalPosition(GODDESS_NPC_X_POS, 0, -4);
 		npc.Setup(GameState.GetNpcData(NpcDatabase.TempleGoddess), false, 0f, 0f);
 		// Faces left, toward the heroes who enter from the left.
 		npc.SetFacing(eDirections.Left);
@@ -264,12 +264,12 @@ public class Temple : ScreenBase {
 
 
 
-	#region ChangeState, SetGUI (private)
+	#region HideAllPanels, SetGUI (private)
 
 	/// <summary>
-	/// Despite the name, this does not set fState; it only hides all panels and the revive effect.
+	/// Hides all panels and the revive effect; it does not set fState.
 	/// </summary>
-	private void ChangeState() {
+	private void HideAllPanels() {
 		v_Container_InterfaceDecision.Hide();
 		v_Container_InterfaceTalking.Hide();
 		v_Container_InterfaceRevive.Hide();
@@ -317,7 +317,7 @@ public class Temple : ScreenBase {
 		}
 
 		fState = TempleState.Revive;
-		ChangeState();
+		HideAllPanels();
 		v_Container_InterfaceRevive.Show();
 
 		v_Textmesh_Gold.SetText(GameUtils.FormatThousands(GameState.CurrentRun.GetGold()));
@@ -329,7 +329,7 @@ public class Temple : ScreenBase {
 	/// </summary>
 	private void SetUserinterfacePotionShop() {
 		fState = TempleState.PotionShop;
-		ChangeState();
+		HideAllPanels();
 		v_Container_InterfacePotionShop.Show();
 
 		v_PotionShop_Gold.SetText(GameUtils.FormatThousands(GameState.CurrentRun.GetGold()));
@@ -408,15 +408,15 @@ public class Temple : ScreenBase {
 
 			lChar.AnimationBehavior.PlayAnimation(BehaviorAnimation.eAnimations.LoopWalking, 1, -1f);
 			lChar.AnimationBehavior.SetDirection(eDirections.Left);
-			lChar.MoveBehavior.WalkToX(WALKING_STOP_OUT_OF_TEMPLE + STOP_ORDER_OFFSET[i], HeroWalkDistance);
+			lChar.MoveBehavior.WalkToX(WALKING_STOP_OUT_OF_TEMPLE + STOP_ORDER_OFFSET[i], HeroWalkSpeed);
 		}
 
 		fState = TempleState.Leaving;
-		ChangeState();
+		HideAllPanels();
 	}
 
 	/// <summary>
-	/// Only swaps the decision panel for the talking panel rather than calling ChangeState. The
+	/// Only swaps the decision panel for the talking panel rather than calling HideAllPanels. The
 	/// talkbox's after-talk callback later restores the decision panel through
 	/// ChangeHeroStatesToStanding.
 	/// </summary>
@@ -448,7 +448,7 @@ public class Temple : ScreenBase {
 		}
 
 		fState = TempleState.Decision;
-		ChangeState();
+		HideAllPanels();
 		v_Container_InterfaceDecision.Show();
 
 		// Re-evaluated each time the decision panel opens, so the revive button turns off once no
@@ -546,7 +546,7 @@ public class Temple : ScreenBase {
 	/// Walks the heroes in the same order as SetUserinterfaceRevive, counting only dead ones until
 	/// the count equals the slot. A slot with no matching dead hero does nothing.
 	/// </summary>
-	private void ReviveHeroEvent(int p_slote) {
+	private void ReviveHeroEvent(int p_slot) {
 		CharacterHero lChar = null;
 
 		int lCurrCounter = -1;
@@ -555,7 +555,7 @@ public class Temple : ScreenBase {
 				lCurrCounter++;
 
 				//we found the correct one
-				if (lCurrCounter == p_slote) {
+				if (lCurrCounter == p_slot) {
 					lChar = heroes[i];
 
 					break;
@@ -579,7 +579,7 @@ public class Temple : ScreenBase {
 
 				//set revive stuff
 				fState = TempleState.ReviveEffect;
-				ChangeState();
+				HideAllPanels();
 
 				// The effect is centered on the revived hero's x; all effect positions below are
 				// local to that container.
@@ -642,16 +642,16 @@ public class Temple : ScreenBase {
 
 		switch (fState) {
 		case TempleState.Walking:
-			bool lHeroesStart = true;
+			bool lHeroesStopped = true;
 			for (int i = 0; i < heroes.Length; i++) {
 				if (heroes[i].MoveBehavior.IsMoving()) {
-					lHeroesStart = false;
+					lHeroesStopped = false;
 					break;
 				}
 			}
 
 			// Fires once, because ChangeHeroStatesToStanding moves the state to Decision.
-			if (lHeroesStart) {
+			if (lHeroesStopped) {
 				ChangeHeroStatesToStanding();
 			}
 
@@ -693,7 +693,7 @@ public class Temple : ScreenBase {
 			case ReviveStage.ReaperIn:
 				// x swings between 0 and 10 by the triangle factor, and the sprite flips whenever
 				// the timer runs backward.
-				v_ReviveEffect_Reaper.SetLocalX(fReviveTimerPeak.GetTriangleFac() * REVIVE_EFFECT_ANIM_PEAK_SPEED);
+				v_ReviveEffect_Reaper.SetLocalX(fReviveTimerPeak.GetTriangleFac() * REVIVE_EFFECT_PEAK_SWING_X);
 				v_ReviveEffect_Reaper.FlipX(!fReviveTimerPeak.GetLerpForward());
 
 				// The reaper eases from y 170 down to y 16 over the 6-second peak.
