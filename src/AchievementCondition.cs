@@ -23,12 +23,12 @@ public abstract class AchievementCondition
         writer.Write(_isUnlocked);
     }
 
-    public bool IsActive()
+    public bool IsUnlocked()
     {
         return _isUnlocked;
     }
 
-    public int GetCount()
+    public int GetId()
     {
         return state.achievementID;
     }
@@ -103,7 +103,7 @@ public abstract class AchievementCondition
     {
         return (T)state.achievementValues[index];
     }
-    public void Enable()
+    public void Unlock()
     {
         _isUnlocked = true;
     }

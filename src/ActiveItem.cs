@@ -18,7 +18,7 @@ public class ActiveItem : ItemBase
         this.PassiveItemRef = null;
         this.PotionItemRef = null;
 
-        this.SlotIndices = new int[3] { -1, -1, -1 };
+        this.SpriteVariants = new int[3] { -1, -1, -1 };
         this.Weight = weight;
         this.PossessionState = Item.eItemPossessionStates.OwnedByPlayer;
 
@@ -37,10 +37,10 @@ public class ActiveItem : ItemBase
         this.Weight = mbrReader.ReadObscuredFloat();
         this.PossessionState = mbrReader.ReadEnum<Item.eItemPossessionStates>();
 
-        this.SlotIndices = new int[3] { -1, -1, -1 };
-        for (int i = 0; i < this.SlotIndices.Length; i++)
+        this.SpriteVariants = new int[3] { -1, -1, -1 };
+        for (int i = 0; i < this.SpriteVariants.Length; i++)
         {
-            this.SlotIndices[i] = mbrReader.ReadInt();
+            this.SpriteVariants[i] = mbrReader.ReadInt();
         }
 
         this.ActiveClass = mbrReader.ReadEnum<ActiveItems.eItemActiveClasses>();
@@ -78,9 +78,9 @@ public class ActiveItem : ItemBase
         mbwWriter.Write(this.Weight);
         mbwWriter.Write(this.PossessionState);
 
-        for (int i = 0; i < this.SlotIndices.Length; i++)
+        for (int i = 0; i < this.SpriteVariants.Length; i++)
         {
-            mbwWriter.Write(this.SlotIndices[i]);
+            mbwWriter.Write(this.SpriteVariants[i]);
         }
 
         mbwWriter.Write(this.ActiveClass);

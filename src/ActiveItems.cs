@@ -212,9 +212,9 @@ public static class ActiveItems
 			eItemActiveClasses activeClass = (eItemActiveClasses)i;
 			a_reader.ReadString();
 			
-			ActivationInfo value1 = a_reader.ReadEnum<ActivationInfo>();
-			int value2 = a_reader.ReadInt();
-			int[] value3 = new int[]{ a_reader.ReadInt(), a_reader.ReadInt(), a_reader.ReadInt(), a_reader.ReadInt() };
+			ActivationInfo range = a_reader.ReadEnum<ActivationInfo>();
+			int maxUses = a_reader.ReadInt();
+			int[] cooldowns = new int[]{ a_reader.ReadInt(), a_reader.ReadInt(), a_reader.ReadInt(), a_reader.ReadInt() };
 			ActiveItemData item = null;
 			
 			switch(GetActiveItemType(activeClass))
@@ -250,9 +250,9 @@ public static class ActiveItems
 					break;
 			}
 			
-			item.Range = value1;
-			item.MaxUses = value2;
-			item.SetCooldown(value3);
+			item.Range = range;
+			item.MaxUses = maxUses;
+			item.SetCooldown(cooldowns);
 			
 			item.Effects = new EffectSet(
 				GameUtils.ParseEnum<EffectTypes.eEffectTypesImpact>(a_reader.ReadString()),

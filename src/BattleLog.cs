@@ -332,7 +332,7 @@ public static class BattleLog
             {
                 if (achievement.HasUnlockedHero() && achievement.GetUnlockedHero() == heroClass)
                 {
-                    return achievement.IsActive();
+                    return achievement.IsUnlocked();
                 }
             }
         }
@@ -406,7 +406,7 @@ public static class BattleLog
         {
             foreach (AchievementCondition achievement in achievements)
             {
-                if (achievement.GetCount() == id)
+                if (achievement.GetId() == id)
                 {
                     return achievement;
                 }
@@ -463,10 +463,10 @@ public static class BattleLog
         bool unlocked = false;
         foreach (AchievementCondition achievement in achievements)
         {
-            if (!achievement.IsActive() && check(achievement, obj)
+            if (!achievement.IsUnlocked() && check(achievement, obj)
                 && (!achievement.IsMultiStage() || achievement.GetCurrentValue() >= achievement.GetTargetValue()))
             {
-                achievement.Enable();
+                achievement.Unlock();
                 unlockedToShow.Add(achievement);
                 unlocked = true;
             }

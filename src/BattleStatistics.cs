@@ -19,7 +19,7 @@ public class BattleStatistics
 	public int m_TurnTotal;
 	public int m_TurnAverage;
 	public int m_TurnMinimum;
-	public int m_TurnMaxmimum;
+	public int m_TurnMaximum;
 	public ActiveItems.eItemActiveClasses m_FavoriteItemIndex;
 	public int m_FavoriteItemUseCount;
 	public ActiveItems.eItemActiveClasses m_FavoriteSkillIndex;
@@ -63,7 +63,7 @@ public class BattleStatistics
 		m_BattleCount = data.TurnLog.Count;
 		m_TurnTotal = 0;
 		m_TurnMinimum = 0;
-		m_TurnMaxmimum = 0;
+		m_TurnMaximum = 0;
 		for (int i = 0; i < data.TurnLog.Count; i++)
 		{
 			int turns = data.TurnLog[i];
@@ -72,9 +72,9 @@ public class BattleStatistics
 			{
 				m_TurnMinimum = turns;
 			}
-			if (turns > m_TurnMaxmimum)
+			if (turns > m_TurnMaximum)
 			{
-				m_TurnMaxmimum = turns;
+				m_TurnMaximum = turns;
 			}
 		}
 		m_TurnAverage = (m_BattleCount > 0) ? GameUtils.RoundToInt((float)m_TurnTotal / m_BattleCount) : 0;
@@ -119,7 +119,7 @@ public class BattleStatistics
 		writer.Write(m_TurnTotal);
 		writer.Write(m_TurnAverage);
 		writer.Write(m_TurnMinimum);
-		writer.Write(m_TurnMaxmimum);
+		writer.Write(m_TurnMaximum);
 		writer.Write((int)m_FavoriteItemIndex);
 		writer.Write(m_FavoriteItemUseCount);
 		writer.Write((int)m_FavoriteSkillIndex);
@@ -168,7 +168,7 @@ public class BattleStatistics
 		m_TurnTotal = reader.ReadInt();
 		m_TurnAverage = reader.ReadInt();
 		m_TurnMinimum = reader.ReadInt();
-		m_TurnMaxmimum = reader.ReadInt();
+		m_TurnMaximum = reader.ReadInt();
 		m_FavoriteItemIndex = reader.ReadEnum<ActiveItems.eItemActiveClasses>();
 		m_FavoriteItemUseCount = reader.ReadInt();
 		m_FavoriteSkillIndex = reader.ReadEnum<ActiveItems.eItemActiveClasses>();

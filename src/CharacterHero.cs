@@ -357,7 +357,7 @@ public class CharacterHero : Character
 	public bool TryLevelUp()
 	{
 		bool _value = false;
-		while( (int)v_HeroSave.Level < (int)GameBalance.TableSize &&
+		while( (int)v_HeroSave.Level < (int)GameBalance.MaxLevel &&
 		       (int)v_HeroSave.Experience >= (int)GameBalance.ExpTable[(int)v_HeroSave.Level + 1] )
 		{
 			_value = true;

@@ -30,7 +30,7 @@ public static class DebugUtil
 		LoadFrom("Data03", TreasureData.Load);
 		LoadFrom("Data04", ClassDataTable.Load);
 		LoadFrom("Data05", ItemTable.Load);
-		LoadFrom("Data06", GameBalance.ApplyStats);
+		LoadFrom("Data06", GameBalance.Load);
 		LoadFrom("Data07", MonsterDatabase.Load);
 
 		LoadFrom("Data09", EventData.LoadEvents);

@@ -8,8 +8,8 @@ public static class Debugger
 	private static bool mInitialized;
 	private static StreamWriter mLogMobileWriter; 
 
-	private static readonly string mFILE_LOG_1 = "PixelHeroesLOG";
-	private static readonly string mFILE_LOG_2 = ".txt";
+	private static readonly string mLogFilePrefix = "PixelHeroesLOG";
+	private static readonly string mLogFileExtension = ".txt";
 	
 	public static void InitLogging()
 	{
@@ -28,7 +28,7 @@ public static class Debugger
 			}
 			
 			// Construct log path in persistent storage:
-			logFileLocation = logFileLocation + mFILE_LOG_1 + GameState.saveVersion + mFILE_LOG_2;
+			logFileLocation = logFileLocation + mLogFilePrefix + GameState.saveVersion + mLogFileExtension;
 			
 			// Create the file (may overwrite the previous one):
 			mLogMobileWriter = new StreamWriter(File.Open(logFileLocation, FileMode.Create)); 

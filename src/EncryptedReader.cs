@@ -118,31 +118,31 @@ public class EncryptedReader : SaveEncryption, System.IDisposable
     {
         if (typeof(T) == typeof(MonsterDatabase.MonsterId) && SaveVersion < 12)
         {
-            var val2 = (MonsterDatabase.MonsterId)reader.ReadInt32();
-            if ((int)val2 > 88)
+            var value = (MonsterDatabase.MonsterId)reader.ReadInt32();
+            if ((int)value > 88)
             {
-                val2 = val2 + 5;
+                value = value + 5;
             }
-            return (T)(object)val2;
+            return (T)(object)value;
         }
         else if (typeof(T) == typeof(ActiveItems.eItemActiveClasses) && SaveVersion < 12)
         {
-            var val2 = (ActiveItems.eItemActiveClasses)reader.ReadInt32();
-            if ((int)val2 > 35)
+            var value = (ActiveItems.eItemActiveClasses)reader.ReadInt32();
+            if ((int)value > 35)
             {
-                val2 = val2 + 3;
+                value = value + 3;
             }
 
-            return (T)(object)val2;
+            return (T)(object)value;
         }
         else if (typeof(T) == typeof(PassiveItems.eItemPassiveClasses) && SaveVersion < 12)
         {
-            var val2 = (PassiveItems.eItemPassiveClasses)reader.ReadInt32();
-            if ((int)val2 >= 9)
+            var value = (PassiveItems.eItemPassiveClasses)reader.ReadInt32();
+            if ((int)value >= 9)
             {
-                val2 = val2 + 1;
+                value = value + 1;
             }
-            return (T)(object)val2;
+            return (T)(object)value;
         }
         else
         {

@@ -90,9 +90,9 @@ public class EncryptedWriter : SaveEncryption, System.IDisposable
 
     public bool WriteIsNotNull(object obj)
 	{
-		bool isnull = (obj != null);
-        writer.Write(isnull);
-		return isnull;
+		bool isNotNull = (obj != null);
+        writer.Write(isNotNull);
+		return isNotNull;
 	}
 
     public void WriteList(List<int> list)

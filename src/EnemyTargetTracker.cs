@@ -37,19 +37,19 @@ public class EnemyTargetTracker
         }
     }
 
-    public void ChooseTargets( List<CharacterHero> heroList, List<CharacterEnemy> enemyList, ref CharacterEnemy activeFoe, ref CombatAction intentActionn, ref List<Character> intendedTargets )
+    public void ChooseTargets( List<CharacterHero> heroList, List<CharacterEnemy> enemyList, ref CharacterEnemy activeFoe, ref CombatAction intentAction, ref List<Character> intendedTargets )
     {
         activeFoe = findActiveFoe( enemyList );
 
         if ( activeFoe.HasStatusEffect( eStatusEffects.Stunned ) || activeFoe.HasStatusEffect( eStatusEffects.Confused ) )
         {
-            intentActionn = null;
+            intentAction = null;
             intendedTargets = null;
         }
         else
         {
             Skill action = activeFoe.NextAttackPattern( );
-            intentActionn = action.GetView();
+            intentAction = action.GetView();
             
             intendedTargets = findTargets( activeFoe, action, heroList, enemyList );
         }

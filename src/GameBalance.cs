@@ -2,29 +2,29 @@ using CodeStage.AntiCheat.ObscuredTypes;
 
 public static class GameBalance
 {
-    public static readonly ObscuredInt MaxStock = 800;
-    public static readonly ObscuredInt TableSize = 25;
+    public static readonly ObscuredInt StartingGold = 800;
+    public static readonly ObscuredInt MaxLevel = 25;
 
     public static ObscuredFloat EffectiveRate;
     public static ObscuredFloat BonusRate;
     public static ObscuredFloat RawRate;
 
-    public static readonly ObscuredFloat[] RateThresholds = new ObscuredFloat[]
+    public static readonly ObscuredFloat[] PotionHealFractions = new ObscuredFloat[]
     {
         0.4f,
         0.8f
     };
-    public static readonly ObscuredInt[] PotionAmounts = new ObscuredInt[]
+    public static readonly ObscuredInt[] PotionPrices = new ObscuredInt[]
     {
         200,
         375
     };
-    public static readonly ObscuredInt[] SlotIndices = new ObscuredInt[]
+    public static readonly ObscuredInt[] PotionDropMin = new ObscuredInt[]
     {
         1,
         0
     };
-    public static readonly ObscuredInt[] LevelSteps = new ObscuredInt[]
+    public static readonly ObscuredInt[] PotionDropMax = new ObscuredInt[]
     {
         2,
         1
@@ -37,8 +37,8 @@ public static class GameBalance
     private static ObscuredFloat mCampaignRateBonus;
     private static ObscuredFloat mBonusBase;
     private static ObscuredFloat mBonusPerFactor;
-    private static ObscuredInt mDamageBase;
-    private static ObscuredInt mDamagePerFactor;
+    private static ObscuredInt mExpRewardBase;
+    private static ObscuredInt mExpRewardPerFactor;
     private static ObscuredInt mExpBase;
     private static ObscuredInt mCostBase;
     private static ObscuredInt mCostStep;
@@ -53,15 +53,15 @@ public static class GameBalance
     private static ObscuredFloat mPowerBase;
     public static ObscuredInt[] ExpTable;
 
-    public static readonly ObscuredInt StartingGold = 200;
-    public static readonly ObscuredInt RefreshInterval = 20;
-    public static readonly ObscuredInt MaxTime = 120;
-    private static readonly ObscuredInt mHeroPowerFactor = 330;
-    public static readonly ObscuredFloat CriticalRate = 0.5f;
-    public static readonly ObscuredFloat MinFactor = 0.1f;
-    public static readonly ObscuredFloat MaxFactor = 3f;
+    public static readonly ObscuredInt TreasureGold = 200;
+    public static readonly ObscuredInt EventGold = 20;
+    public static readonly ObscuredInt EventAnswerGold = 120;
+    private static readonly ObscuredInt mReviveCostFactor = 330;
+    public static readonly ObscuredFloat ShieldShareSameType = 0.5f;
+    public static readonly ObscuredFloat ShieldShareOtherType = 0.1f;
+    public static readonly ObscuredFloat UniqueValueFactor = 3f;
 
-    public static void ApplyStats(EncryptedReader reader)
+    public static void Load(EncryptedReader reader)
     {
         mRateBase = reader.ReadFloat();
         mRatePerFactor = reader.ReadFloat();
@@ -69,8 +69,8 @@ public static class GameBalance
         mCampaignRateBonus = reader.ReadFloat();
         mBonusBase = reader.ReadFloat();
         mBonusPerFactor = reader.ReadFloat();
-        mDamageBase = reader.ReadInt();
-        mDamagePerFactor = reader.ReadInt();
+        mExpRewardBase = reader.ReadInt();
+        mExpRewardPerFactor = reader.ReadInt();
         mExpBase = reader.ReadInt();
         mCostBase = reader.ReadInt();
         mCostStep = reader.ReadInt();
@@ -114,20 +114,20 @@ public static class GameBalance
         BuildExpTable();
     }
 
-    public static int RollDamage()
+    public static int RollExperienceReward()
     {
-        int damage = mDamageBase + GameUtils.RoundToInt((mLevelFactor + 1f) * mDamagePerFactor);
+        int damage = mExpRewardBase + GameUtils.RoundToInt((mLevelFactor + 1f) * mExpRewardPerFactor);
         damage = GameUtils.RoundToInt((1f + RandomSource.Range(0f, 0.4f) - 0.2f) * damage);
         return damage;
     }
 
     private static void BuildExpTable()
     {
-        ExpTable = new ObscuredInt[TableSize + 2];
+        ExpTable = new ObscuredInt[MaxLevel + 2];
         ExpTable[0] = 0;
         ExpTable[1] = 0;
-        ExpTable[TableSize + 1] = 0;
-        for (int level = 2; level <= TableSize; level++)
+        ExpTable[MaxLevel + 1] = 0;
+        for (int level = 2; level <= MaxLevel; level++)
         {
             ExpTable[level] = mExpBase * (level * level);
         }
@@ -155,15 +155,15 @@ public static class GameBalance
         return PassThrough(BonusRate);
     }
 
-    public static int GetHeroPower(CharacterHero aChara)
+    public static int GetReviveCost(CharacterHero aChara)
     {
-        return GameUtils.RoundToInt(GetBonusRate() * mHeroPowerFactor);
+        return GameUtils.RoundToInt(GetBonusRate() * mReviveCostFactor);
     }
 
-    public static int GetPotionAmount(ItemPotion.PotionSize aSize)
+    public static int GetPotionPrice(ItemPotion.PotionSize aSize)
     {
         Recalculate();
-        return GameUtils.RoundToInt(GetBonusRate() * PotionAmounts[(int)aSize]);
+        return GameUtils.RoundToInt(GetBonusRate() * PotionPrices[(int)aSize]);
     }
 
     public static int GetInitialCost()

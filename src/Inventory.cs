@@ -354,7 +354,7 @@ public class Inventory : ScreenBase
                 {
                     Extensions.ComponentExtensions.Hide(v_DragAndDropItemSprites[i]);
                 }
-                for (int i = pDraggedItem.IsLocked() == true ? pDraggedItem.m_SpriteArray.Length - 1 : 0; i < pDraggedItem.m_SpriteArray.Length; i++)
+                for (int i = pDraggedItem.IsUnique() == true ? pDraggedItem.m_SpriteArray.Length - 1 : 0; i < pDraggedItem.m_SpriteArray.Length; i++)
                 {
                     Extensions.ComponentExtensions.Show(v_DragAndDropItemSprites[i]);
                     v_DragAndDropItemSprites[i].spriteId = pDraggedItem.m_SpriteArray[i].spriteId;
@@ -684,7 +684,7 @@ public class Inventory : ScreenBase
         v_HeroTexts[3].text = GetLocalizedText(EnumKey.Inventory_Hero_Level) + " " + pSelectedHero.GetLevel().ToString();
         v_HeroTexts[4].text = pSelectedHero.GetHealth().ToString() + " / " + pSelectedHero.MaxHealth.ToString();
         v_HeroTexts[5].text = GameUtils.FormatThousands((int)pSelectedHero.GetExperience());
-        if ((int)pSelectedHero.GetLevel() >= (int)GameBalance.TableSize)
+        if ((int)pSelectedHero.GetLevel() >= (int)GameBalance.MaxLevel)
         {
             v_HeroLevelUpEXPLabel.SetText(string.Empty);
             v_HeroTexts[6].text = GetLocalizedText(EnumKey.Inventory_MaximumLevel);

@@ -39,7 +39,7 @@ public abstract class Item : MonoBehaviour
 
     public abstract string GetDescription(bool verbose = false);
 
-    public abstract bool IsLocked();
+    public abstract bool IsUnique();
 
     public abstract bool IsSkill();
 

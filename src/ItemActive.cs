@@ -92,14 +92,14 @@ public abstract class ItemActive : Item
         if (GetActiveType() != eItemActiveTypes.Unique && GetActiveType() != eItemActiveTypes.Skill)
             _spriteNameEnd += itemData.ActiveItemRef.GraphicalLevel + "_";
 
-        if (itemData.SlotIndices[0] < 0)
+        if (itemData.SpriteVariants[0] < 0)
         {
             for (int _spriteIndex = 0; _spriteIndex < _extraSpriteCount; _spriteIndex++)
             {
                 string _spriteName = _spriteNameEnd + (_spriteIndex + 1) + "_";
 
                 int _spriteCount = m_SpriteArray[_spriteIndex].GetFrameCount(_spriteName);
-                itemData.SlotIndices[_spriteIndex] =
+                itemData.SpriteVariants[_spriteIndex] =
                     RandomSource.RangeIntInclusive(1, _spriteCount);
             }
         }
@@ -118,7 +118,7 @@ public abstract class ItemActive : Item
 
             m_SpriteArray[_spriteIndex].spriteId =
                 m_SpriteArray[_spriteIndex].GetSpriteIdByName(_spriteName +
-                                                              itemData.SlotIndices[_spriteIndex].ToString());
+                                                              itemData.SpriteVariants[_spriteIndex].ToString());
         }
 
         switch (GetActiveType())
@@ -226,7 +226,7 @@ public abstract class ItemActive : Item
         return (GetActiveType() == eItemActiveTypes.Skill);
     }
 
-    public override bool IsLocked()
+    public override bool IsUnique()
     {
         return (GetActiveType() == eItemActiveTypes.Unique);
     }
@@ -238,7 +238,7 @@ public abstract class ItemActive : Item
 
     public bool IsWeaponOrUnique()
     {
-        return (IsWeapon() || IsLocked());
+        return (IsWeapon() || IsUnique());
     }
 
     public override eItemTypes GetItemType()
@@ -347,7 +347,7 @@ public abstract class ItemActive : Item
 
     public override String GetDescription(bool aTowerList = false)
     {
-        if (IsLocked())
+        if (IsUnique())
         {
             return GetName();
         }
@@ -458,11 +458,11 @@ public abstract class ItemActive : Item
     {
         if (itemData.ActiveClass == ActiveItems.eItemActiveClasses.Weapon_Shield)
         {
-            float _breakValue = (float)GameBalance.CriticalRate;
+            float _breakValue = (float)GameBalance.ShieldShareSameType;
 
             if (GetDamageType() != aDefenceBreak)
             {
-                _breakValue = (float)GameBalance.MinFactor;
+                _breakValue = (float)GameBalance.ShieldShareOtherType;
             }
 
             return Mathf.CeilToInt(_breakValue * (int)GetBaseDamage());
@@ -555,9 +555,9 @@ public abstract class ItemActive : Item
                                    GameUtils.RoundToInt((float)bonusData.Amount * 100f * (float)_scoreModifier * 1.25f));
         }
 
-        if (IsLocked())
+        if (IsUnique())
         {
-            _score = (ObscuredInt)GameUtils.RoundToInt((float)GameBalance.MaxFactor * (int)_score);
+            _score = (ObscuredInt)GameUtils.RoundToInt((float)GameBalance.UniqueValueFactor * (int)_score);
         }
 
         if (itemData.PossessionState == eItemPossessionStates.OwnedByPlayer)

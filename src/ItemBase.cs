@@ -14,7 +14,7 @@ public abstract class ItemBase
 
     public Item.eItemPossessionStates PossessionState;
 
-    public int[] SlotIndices;
+    public int[] SpriteVariants;
 
     public abstract String GetName(Boolean bMarkUpgrade = false);
     public abstract void Save(EncryptedWriter mbwWriter);

@@ -251,7 +251,7 @@ public class ItemDisplay : MonoBehaviour
     private void DisplayPassive(ItemPassive pItem, CharacterHero pHero, eDisplayModes pDisplayMode)
     {
         SetName(pItem, pDisplayMode);
-        if (pItem.IsLocked())
+        if (pItem.IsUnique())
         {
             v_ItemTexts[0].SetColor(uniqueNameColor);
         }

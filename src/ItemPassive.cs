@@ -33,7 +33,7 @@ public class ItemPassive : Item {
         m_SpriteArray = new tk2dSprite[1];
         m_SpriteArray[0] = transform.FindChild("Sprite").GetComponent<tk2dSprite>();
 
-        if (IsLocked())
+        if (IsUnique())
         {
             subtitle = passiveName;
         }
@@ -42,13 +42,13 @@ public class ItemPassive : Item {
         {
             passiveName += "_";
 
-            if (passiveData.SlotIndices[0] < 0)
+            if (passiveData.SpriteVariants[0] < 0)
             {
                 int frameCount = m_SpriteArray[0].GetFrameCount(passiveName);
-                passiveData.SlotIndices[0] = RandomSource.RangeIntInclusive(1, frameCount);
+                passiveData.SpriteVariants[0] = RandomSource.RangeIntInclusive(1, frameCount);
             }
 
-            subtitle = passiveName + passiveData.SlotIndices[0].ToString();
+            subtitle = passiveName + passiveData.SpriteVariants[0].ToString();
         }
 
         m_SpriteArray[0].spriteId = m_SpriteArray[0].GetSpriteIdByName(subtitle);
@@ -110,7 +110,7 @@ public class ItemPassive : Item {
     }
 
     public override string GetDescription(bool verbose = false) {
-        if (IsLocked()) {
+        if (IsUnique()) {
             return GetName();
         }
         else {
@@ -118,7 +118,7 @@ public class ItemPassive : Item {
         }
     }
 
-    public override bool IsLocked() {
+    public override bool IsUnique() {
         return passiveData.IsUnique();
     }
 
@@ -140,7 +140,7 @@ public class ItemPassive : Item {
 
     private ObscuredInt ReturnPotency(ObscuredInt returnValue) {
         ObscuredFloat returnFloat = (float)passiveData.Weight * (int)returnValue;
-        if (!IsLocked()) {
+        if (!IsUnique()) {
             returnFloat = (float)returnFloat * passiveData.PrimaryPassiveLink.Weight; // Multiplier
         }
         return (ObscuredInt)GameUtils.RoundToInt((float)returnFloat);
@@ -153,7 +153,7 @@ public class ItemPassive : Item {
     public ObscuredInt GetAttributeBonus(eHeroAttributes attribute) {
         ObscuredInt returnInt = 0;
 
-        if (IsLocked()) {
+        if (IsUnique()) {
             returnInt = passiveData.GetData().GetAttributeBonus(attribute);
         }
         else {
@@ -187,7 +187,7 @@ public class ItemPassive : Item {
         // Init
         float returnInt = 0f;
 
-        if (IsLocked()) {
+        if (IsUnique()) {
             returnInt = (float)passiveData.GetData().GetElementBonus(element);
         }
         else {
@@ -211,7 +211,7 @@ public class ItemPassive : Item {
         // Init
         float returnInt = 0f;
 
-        if (IsLocked()) {
+        if (IsUnique()) {
             returnInt = passiveData.GetData().GetStatusEffectValue(status);
         }
         else {
@@ -248,8 +248,8 @@ public class ItemPassive : Item {
         }
 
         // Special Condition - unique passives are worth more
-        if (IsLocked()) {
-            returnValue = GameUtils.RoundToInt((float)GameBalance.MaxFactor * returnValue);
+        if (IsUnique()) {
+            returnValue = GameUtils.RoundToInt((float)GameBalance.UniqueValueFactor * returnValue);
         }
 
         if (passiveData.PossessionState == Item.eItemPossessionStates.OwnedByPlayer) {

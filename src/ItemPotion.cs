@@ -65,7 +65,7 @@ public class ItemPotion : Item {
         return GetName();
     }
 
-    public override bool IsLocked() {
+    public override bool IsUnique() {
         return potionData.IsUnique();
     }
 

@@ -39,11 +39,11 @@ public class LogScreen : MonoBehaviour {
     /// A true first flag always replaces the list, otherwise an existing list is kept; a true
     /// second flag appends a new-battle entry numbered one past the battles in CurrentRun.TurnLog.
     /// </summary>
-    public void ResetLog(bool DontMakeNewListIfNull, bool NewRoomRemoveSells) {
-        if ((m_Log == null) || DontMakeNewListIfNull) {
+    public void ResetLog(bool newList, bool addNewBattleEntry) {
+        if ((m_Log == null) || newList) {
             m_Log = new List<LogEntry>();
         }
-        if (NewRoomRemoveSells) {
+        if (addNewBattleEntry) {
             m_Log.Add(new NewBattleLogEntry(GameState.CurrentRun.TurnLog.Count + 1));
         }
         v_Scrollbar.Initialize();
@@ -55,20 +55,20 @@ public class LogScreen : MonoBehaviour {
     /// is the number of turns in the current battle.
     /// </summary>
     public void SaveTurnCount(EncryptedWriter Writer) {
-        int counto = 0;
+        int turnCount = 0;
         for (int i = m_Log.Count - 1; i >= 0; i--) {
             if (m_Log[i].entryType == LogScreen.eEntryTypes.eEntryNewBattle) {
                 break;
             }
-            counto++;
+            turnCount++;
         }
-        Writer.Write(counto);
+        Writer.Write(turnCount);
     }
 
     public void LoadState(EncryptedReader Reader) {
         // Older saves store a string list, which is read and discarded, leaving an empty log.
         if (Reader.SaveVersion < 11) {
-            DeserializeLogEntrysIntoLogCome(Reader);
+            SkipOldLog(Reader);
             return;
         }
         ResetLog(true, false);
@@ -80,7 +80,7 @@ public class LogScreen : MonoBehaviour {
         UpdateView();
     }
 
-    private void DeserializeLogEntrysIntoLogCome(EncryptedReader Reader) {
+    private void SkipOldLog(EncryptedReader Reader) {
         ResetLog(true, false);
         Reader.ReadStringList();
         UpdateView();

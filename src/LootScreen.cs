@@ -308,7 +308,7 @@ public class LootScreen : MonoBehaviour {
 			Item item = ComponentExtensions.First<Item>(m_Items);
 
 			v_TextmeshItemName.text = item.GetDescription(false);
-			if(item.IsLocked()) {
+			if(item.IsUnique()) {
 				v_TextmeshItemName.color = ItemDisplay.uniqueNameColor;
 			} else {
 				v_TextmeshItemName.color = Color.white;
@@ -341,7 +341,7 @@ public class LootScreen : MonoBehaviour {
 	public void RollLoot(LootSource reason, BossSet bossSet, int maxItems=0) {
 		m_AutoClose = true;
 
-		m_ExpReward = (ObscuredInt)GameBalance.RollDamage();
+		m_ExpReward = (ObscuredInt)GameBalance.RollExperienceReward();
 
 		switch(reason) {
 			case LootSource.Treasure:
@@ -362,11 +362,11 @@ public class LootScreen : MonoBehaviour {
 				break;
 
 			case LootSource.Treasure:
-				m_GoldReward = (ObscuredInt)RandomSource.VaryInt((int)GameBalance.StartingGold, (float)RoomTreasure.GoldVariance);
+				m_GoldReward = (ObscuredInt)RandomSource.VaryInt((int)GameBalance.TreasureGold, (float)RoomTreasure.GoldVariance);
 				break;
 
 			case LootSource.Event:
-				m_GoldReward = (ObscuredInt)RandomSource.VaryInt((int)GameBalance.RefreshInterval, (float)RoomTreasure.GoldVariance);
+				m_GoldReward = (ObscuredInt)RandomSource.VaryInt((int)GameBalance.EventGold, (float)RoomTreasure.GoldVariance);
 				break;
 		}
 		m_GoldReward = (ObscuredInt)GameUtils.RoundToInt(GameBalance.GetBonusRate() * (int)m_GoldReward);
@@ -393,7 +393,7 @@ public class LootScreen : MonoBehaviour {
 		int[] t_PotionQuantities = new int[(int)ItemPotion.PotionSize.COUNT];
 		for(int i = 0; i < (int)ItemPotion.PotionSize.COUNT; i++) {
 			if(reason == LootSource.Dungeon) {
-				t_PotionQuantities[i] = RandomSource.RangeIntInclusive((int)GameBalance.SlotIndices[i], (int)GameBalance.LevelSteps[i]);
+				t_PotionQuantities[i] = RandomSource.RangeIntInclusive((int)GameBalance.PotionDropMin[i], (int)GameBalance.PotionDropMax[i]);
 			} else {
 				t_PotionQuantities[i] = 0;
 			}
@@ -414,11 +414,11 @@ public class LootScreen : MonoBehaviour {
 		m_AutoClose = false;
 		m_HasPotions = false;
 
-		m_ExpReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.Scale * GameBalance.RollDamage());
+		m_ExpReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.Scale * GameBalance.RollExperienceReward());
 
 		GameState.CurrentRun.AddExperience(m_ExpReward);
 
-		m_GoldReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.Range * GameBalance.GetBonusRate() * (int)GameBalance.MaxTime);
+		m_GoldReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.Range * GameBalance.GetBonusRate() * (int)GameBalance.EventAnswerGold);
 
 		GameState.CurrentRun.AddGold(m_GoldReward, false);
 

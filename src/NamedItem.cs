@@ -21,9 +21,9 @@ public class NamedItem : ActiveItemData
 		TertiaryScale = GameUtils.PercentToFloat(a_reader.ReadInt());
 		QuaternaryScale = GameUtils.PercentToFloat(a_reader.ReadInt());
 
-		int amounts0 = a_reader.ReadInt();
+		int effectCount = a_reader.ReadInt();
 
-		for(int j = 0; j < amounts0; j++)
+		for(int j = 0; j < effectCount; j++)
 		{
 			int chance = a_reader.ReadInt();
 			StatusEffects.Add(new StatusEffectEntry(a_reader.ReadEnum<eStatusEffects>(), chance));

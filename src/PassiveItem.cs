@@ -3,7 +3,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 public class PassiveItem : ItemBase
 {
     public PassiveItems.eItemPassiveClasses PassiveClass;
-    private int iPassiveEffects;
+    private int m_NameIndex;
     public HeroData PrimaryPassiveLink;
     public MonsterData SecondaryPassiveLink;
     private PassiveItemData m_PassiveItemData;
@@ -20,9 +20,9 @@ public class PassiveItem : ItemBase
         this.Weight = weight;
         this.PossessionState = Item.eItemPossessionStates.OwnedByPlayer;
 
-        this.iPassiveEffects = Extensions.ComponentExtensions.RandomIndex<string>(GetData().Descriptions);
+        this.m_NameIndex = Extensions.ComponentExtensions.RandomIndex<string>(GetData().Descriptions);
 
-        this.SlotIndices = new int[1] { -1 };
+        this.SpriteVariants = new int[1] { -1 };
     }
 
     public PassiveItem(EncryptedReader mbrReader)
@@ -34,16 +34,16 @@ public class PassiveItem : ItemBase
 
         this.Weight = mbrReader.ReadObscuredFloat();
         this.PossessionState = mbrReader.ReadEnum<Item.eItemPossessionStates>();
-        this.SlotIndices = new int[1] { -1 };
-        for (int i = 0; i < this.SlotIndices.Length; i++)
+        this.SpriteVariants = new int[1] { -1 };
+        for (int i = 0; i < this.SpriteVariants.Length; i++)
         {
-            this.SlotIndices[i] = mbrReader.ReadInt();
+            this.SpriteVariants[i] = mbrReader.ReadInt();
         }
 
         this.PassiveClass = mbrReader.ReadEnum<PassiveItems.eItemPassiveClasses>();
         this.m_PassiveItemData = PassiveItems.GetPassiveItem(this.PassiveClass);
 
-        iPassiveEffects = mbrReader.ReadInt();
+        m_NameIndex = mbrReader.ReadInt();
 
         int iPrimaryId = mbrReader.ReadInt();
         if (iPrimaryId >= 0)
@@ -71,13 +71,13 @@ public class PassiveItem : ItemBase
         mbwWriter.Write(this.ItemType);
         mbwWriter.Write(this.Weight);
         mbwWriter.Write(this.PossessionState);
-        foreach (int val in this.SlotIndices)
+        foreach (int val in this.SpriteVariants)
         {
             mbwWriter.Write(val);
         }
 
         mbwWriter.Write(this.PassiveClass);
-        mbwWriter.Write(this.iPassiveEffects);
+        mbwWriter.Write(this.m_NameIndex);
         mbwWriter.Write(PrimaryPassiveLink != null ? PrimaryPassiveLink.Id : NoneId);
         mbwWriter.Write(SecondaryPassiveLink != null ? SecondaryPassiveLink.Id : NoneId);
     }
@@ -89,12 +89,12 @@ public class PassiveItem : ItemBase
 
     public override string GetName(bool bMarkUpgrade = false)
     {
-        iPassiveEffects = GameUtils.ClampInt(iPassiveEffects, 0, GetData().Descriptions.Count - 1);
+        m_NameIndex = GameUtils.ClampInt(m_NameIndex, 0, GetData().Descriptions.Count - 1);
         if (Extensions.ComponentExtensions.IsEmpty<string>(GetData().Descriptions))
         {
             return "?";
         }
-        return GetData().Descriptions[iPassiveEffects];
+        return GetData().Descriptions[m_NameIndex];
     }
 
     public eItemPassiveTypes GetPassiveType()

@@ -31,9 +31,9 @@ public class PassiveItemData
 
 	public void ReadEffects(EncryptedReader a_reader)
 	{
-		int amounts0 = a_reader.ReadInt();
+		int effectCount = a_reader.ReadInt();
 
-		for(int j = 0; j < amounts0; j++)
+		for(int j = 0; j < effectCount; j++)
 		{
 			int type = a_reader.ReadInt();
 

@@ -14,7 +14,7 @@ public class PotionItem : ItemBase
         this.PassiveItemRef = null;
         this.PotionItemRef = this;
 
-        this.SlotIndices = new int[3] { -1, -1, -1 };
+        this.SpriteVariants = new int[3] { -1, -1, -1 };
         this.Weight = 1.0f;
         this.PossessionState = Item.eItemPossessionStates.OwnedByPlayer;
 
@@ -86,7 +86,7 @@ public class PotionItem : ItemBase
 
     public float GetHealAmount()
     {
-        return (float)GameBalance.RateThresholds[(int)Data];
+        return (float)GameBalance.PotionHealFractions[(int)Data];
     }
 
     public override bool IsUnique()

@@ -19,7 +19,7 @@ public class Progress : ScreenBase
         foreach (AchievementCondition achievement in BattleLog.GetAchievements())
         {
             text += (text == string.Empty ? string.Empty : "\n") + achievement.GetTitle() + ": " + achievement.GetDescription();
-            if (achievement.IsMultiStage() && !achievement.IsActive())
+            if (achievement.IsMultiStage() && !achievement.IsUnlocked())
             {
                 text += " (" + achievement.GetCurrentValue() + "/" + achievement.GetTargetValue() + ")";
             }
@@ -27,7 +27,7 @@ public class Progress : ScreenBase
             {
                 text += " - " + GetLocalizedText(EnumKey.Achievement_UnlocksHero) + " " + GameEnums.GetHeroStats(achievement.GetUnlockedHero()).Title;
             }
-            if (achievement.IsActive())
+            if (achievement.IsUnlocked())
             {
                 text += " - " + GetLocalizedText(EnumKey.Achievement_AchievementUnlocked);
             }

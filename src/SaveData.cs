@@ -32,7 +32,7 @@ public class SaveData : System.Object
         CurrentCampaign = eCampaigns.COUNT;
         Heroes = new List<HeroProfile>();
         Items = new List<ItemBase>();
-        gold = GameBalance.MaxStock;
+        gold = GameBalance.StartingGold;
         Quests = new List<NpcQuestRecord>();
         pendingEncounter = null;
         CurrentRoom = DialogSlot.COUNT;

@@ -31,10 +31,10 @@ public class SceneInitializer : MonoBehaviour
         ComponentExtensions.SetLocalPosition(mBackgroundGroup, 0f, 0f, 0f);
 
         //Create Frame
-        ___DrawBackgroundFrame___();
+        DrawBackgroundFrame();
 
         //Create Background
-        ___DrawBackground___();
+        DrawBackground();
     }
 
     void Update()
@@ -103,7 +103,7 @@ public class SceneInitializer : MonoBehaviour
         COUNT = 4
     }
 
-    void ___DrawBackgroundFrame___()
+    void DrawBackgroundFrame()
     {
 
         for (int i = 0; i < (int)eFrameParts.COUNT; i++)
@@ -142,7 +142,7 @@ public class SceneInitializer : MonoBehaviour
         }
     }
 
-    void ___DrawBackground___()
+    void DrawBackground()
     {
         //Background Gameplay
         float c_BgWidth = 160f;

@@ -23,7 +23,7 @@ public class StatisticsDisplay : MonoBehaviour
         v_TextMesh_Right.text += "\n";
         v_TextMesh_Right.text += "\n" + Graveyard.GetText( EnumKey.Graveyard_Stat_TurnsAverage, stats.m_TurnAverage );
         v_TextMesh_Left.text += "\n" + Graveyard.GetText( EnumKey.Graveyard_Stat_TurnsMinimum, stats.m_TurnMinimum );
-        v_TextMesh_Right.text += "\n" + Graveyard.GetText( EnumKey.Graveyard_Stat_TurnsMaximum, stats.m_TurnMaxmimum );
+        v_TextMesh_Right.text += "\n" + Graveyard.GetText( EnumKey.Graveyard_Stat_TurnsMaximum, stats.m_TurnMaximum );
 
         string str = Graveyard.GetText( EnumKey.Graveyard_Stat_FavoriteItem, true );
 

@@ -504,7 +504,7 @@ public class Tavern : ScreenBase
         {
             BattleLog.ClearRoster();
 
-            List<GameEnums.eHeroesClasses> availableHerClasses = new List<GameEnums.eHeroesClasses>();
+            List<GameEnums.eHeroesClasses> availableHeroClasses = new List<GameEnums.eHeroesClasses>();
 
             for (int i = 0; i < (int)GameEnums.eHeroesClasses.COUNT; i++)
             {
@@ -512,21 +512,21 @@ public class Tavern : ScreenBase
 
                 if (BattleLog.IsClassUnlocked(currentClass))
                 {
-                    availableHerClasses.Add(currentClass);
+                    availableHeroClasses.Add(currentClass);
 
                     if (currentClass == GameEnums.eHeroesClasses.Shapeshifter)
                     {
-                        availableHerClasses.Add(currentClass);
-                        availableHerClasses.Add(currentClass);
+                        availableHeroClasses.Add(currentClass);
+                        availableHeroClasses.Add(currentClass);
                     }
                 }
             }
 
-            Extensions.ComponentExtensions.Shuffle<GameEnums.eHeroesClasses>(availableHerClasses);
+            Extensions.ComponentExtensions.Shuffle<GameEnums.eHeroesClasses>(availableHeroClasses);
 
             for (int i = 0; i < loadoutsToHire.Length; i++)
             {
-                loadoutsToHire[i] = GameState.CreateLoadout(availableHerClasses[i]);
+                loadoutsToHire[i] = GameState.CreateLoadout(availableHeroClasses[i]);
                 BattleLog.AddToRoster(loadoutsToHire[i]);
             }
         }
@@ -1167,7 +1167,7 @@ public class Tavern : ScreenBase
             return;
         }
 
-        if (condition.IsActive())
+        if (condition.IsUnlocked())
         {
             v_Popup_HeroRename.ShowForHero(m_CurrentlySelectedHero);
         }

@@ -298,7 +298,7 @@ public class Temple : ScreenBase {
 
 				// The revive price is the hero's power from GameBalance; ReviveHeroEvent
 				// recomputes it the same way before charging.
-				int lCost = GameBalance.GetHeroPower(heroes[i]);
+				int lCost = GameBalance.GetReviveCost(heroes[i]);
 
 				v_ReviveCosts[lCount].SetText(GameUtils.FormatThousands(lCost));
 				// Uses >=, so having exactly the price is enough; a red label marks a revive the
@@ -342,11 +342,11 @@ public class Temple : ScreenBase {
 		v_PotionShop_NameBig.SetText(GetLocalizedText(EnumKey.Potion_Name_Big));
 
 
-		v_PotionShop_CostSmall.SetText(GameUtils.FormatThousands(GameBalance.GetPotionAmount(ItemPotion.PotionSize.Small)));
-		v_PotionShop_CostBig.SetText(GameUtils.FormatThousands(GameBalance.GetPotionAmount(ItemPotion.PotionSize.Big)));
+		v_PotionShop_CostSmall.SetText(GameUtils.FormatThousands(GameBalance.GetPotionPrice(ItemPotion.PotionSize.Small)));
+		v_PotionShop_CostBig.SetText(GameUtils.FormatThousands(GameBalance.GetPotionPrice(ItemPotion.PotionSize.Big)));
 
 		//small
-		if (GameState.CurrentRun.GetGold() >= GameBalance.GetPotionAmount(ItemPotion.PotionSize.Small)) {
+		if (GameState.CurrentRun.GetGold() >= GameBalance.GetPotionPrice(ItemPotion.PotionSize.Small)) {
 			v_PotionShop_CostSmall.SetColor(Color.white);
 
 			v_PotionShop_ButtonSmall.SetEnabled(true, true);
@@ -358,7 +358,7 @@ public class Temple : ScreenBase {
 		}
 
 		//big
-		if (GameState.CurrentRun.GetGold() >= GameBalance.GetPotionAmount(ItemPotion.PotionSize.Big)) {
+		if (GameState.CurrentRun.GetGold() >= GameBalance.GetPotionPrice(ItemPotion.PotionSize.Big)) {
 			v_PotionShop_CostBig.SetColor(Color.white);
 
 			v_PotionShop_ButtonBig.SetEnabled(true, true);
@@ -377,7 +377,7 @@ public class Temple : ScreenBase {
 	/// </summary>
 	void PotionButtonPressedLogic(ItemPotion.PotionSize p_potion) {
 		//test if enough gold is there
-		int lPrice = GameBalance.GetPotionAmount(p_potion);
+		int lPrice = GameBalance.GetPotionPrice(p_potion);
 
 		if (GameState.CurrentRun.GetGold() >= lPrice) {
 			GameState.CurrentRun.SpendGold(lPrice);
@@ -564,7 +564,7 @@ public class Temple : ScreenBase {
 		}
 
 		if (lChar != null) {
-			int lReviveCost = GameBalance.GetHeroPower(lChar);
+			int lReviveCost = GameBalance.GetReviveCost(lChar);
 
 			if (GameState.CurrentRun.GetGold() >= lReviveCost) {
 				GameState.CurrentRun.SpendGold(lReviveCost);

@@ -27,13 +27,13 @@ public class ItemTests
 				ItemFactory.AppendLoot(ref items, LootScreen.LootSource.Treasure, 3);
 				Assert.Equal(3, items.Count);
 				Assert.Equal(items.Select(i => i.GetItemData()), GameState.CurrentRun.Items);
-				Assert.DoesNotContain(items, i => i.IsLocked());
+				Assert.DoesNotContain(items, i => i.IsUnique());
 				Assert.Equal(3, GameState.CurrentRun.ItemsLooted);
 
 				// a monster's drop created by its class name: a unique, counted as one
 				string drop = MonsterDatabase.GetMonster(MonsterDatabase.MonsterId.ArcaneArmory_Boss_M_CT_BigTank).Drops[0].Text;
 				Item unique = ItemFactory.CreateItemByName(drop);
-				Assert.True(unique.IsLocked() && unique is ItemActive);
+				Assert.True(unique.IsUnique() && unique is ItemActive);
 				Assert.Equal(1, GameState.CurrentRun.UniquesLooted);
 				Assert.IsType<ItemPassive>(ItemFactory.CreateItemByName("Head_Helmet"));
 

@@ -67,7 +67,7 @@ public class ProgressTests
 		// the answer's lines, then its loot: gold rises
 		screen = Screen(session, "click v_ButtonsOptions_" + loot + ";press EventTalkAdvance;press EventTalkAdvance;wait 1;show");
 		Assert.True(GameState.CurrentRun.GetGold() > goldBefore, screen);
-		Assert.True(BattleLog.GetAchievement(2).IsActive());     // any overland event
+		Assert.True(BattleLog.GetAchievement(2).IsUnlocked());     // any overland event
 		Assert.Single(GameState.CurrentRun.Items);               // the answer's drop
 		CloseAchievements(session, screen);
 
@@ -158,26 +158,26 @@ public class ProgressTests
 		Assert.False(BattleLog.IsClassUnlocked(GameEnums.eHeroesClasses.Adventurer));
 
 		BattleLog.UpdateAchievements();
-		Assert.True(BattleLog.GetAchievement(1).IsActive());                     // AlwaysMetCondition: a valid game
-		Assert.False(BattleLog.GetAchievement(12).IsActive());                   // RaceAchievement: not all dwarves
-		Assert.False(BattleLog.GetAchievement(53).IsActive());                   // TavernAchievement: stories not heard
+		Assert.True(BattleLog.GetAchievement(1).IsUnlocked());                     // AlwaysMetCondition: a valid game
+		Assert.False(BattleLog.GetAchievement(12).IsUnlocked());                   // RaceAchievement: not all dwarves
+		Assert.False(BattleLog.GetAchievement(53).IsUnlocked());                   // TavernAchievement: stories not heard
 
 		BattleLog.RecordEvent(EventData.eEvents.FlySwarmLure, 1);
-		Assert.True(BattleLog.GetAchievement(2).IsActive());                     // AnyEventAchievement
+		Assert.True(BattleLog.GetAchievement(2).IsUnlocked());                     // AnyEventAchievement
 		Assert.True(BattleLog.IsClassUnlocked(GameEnums.eHeroesClasses.Adventurer));
-		Assert.True(BattleLog.GetAchievement(14).IsActive());                    // SwarmEventAchievement: that answer
-		Assert.False(BattleLog.GetAchievement(13).IsActive());                   // three good answers needed
+		Assert.True(BattleLog.GetAchievement(14).IsUnlocked());                    // SwarmEventAchievement: that answer
+		Assert.False(BattleLog.GetAchievement(13).IsUnlocked());                   // three good answers needed
 		BattleLog.RecordEvent(EventData.eEvents.FlySwarmFire, 2);
 		BattleLog.RecordEvent(EventData.eEvents.FlySwarmRun, 0);
-		Assert.True(BattleLog.GetAchievement(13).IsActive());
+		Assert.True(BattleLog.GetAchievement(13).IsUnlocked());
 
 		BattleLog.miniGameRecord = NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernBarkeeper).dialogues.Count;
 		BattleLog.UpdateAchievements();
-		Assert.True(BattleLog.GetAchievement(53).IsActive());                    // renaming in the tavern
+		Assert.True(BattleLog.GetAchievement(53).IsUnlocked());                    // renaming in the tavern
 
 		GameState.CurrentRun.PotionsUsed = 2;
 		BattleLog.RecordRun(SaveData.Difficulty.Easy, GameState.CurrentRun);
-		Assert.True(BattleLog.GetAchievement(10).IsActive());                    // LevelAchievement at the run's end
+		Assert.True(BattleLog.GetAchievement(10).IsUnlocked());                    // LevelAchievement at the run's end
 
 		// HeroLevelAchievement, checked on the inventory's heroes: a hero's level counts, not its health
 		SaveRunWithQuest();
@@ -185,10 +185,10 @@ public class ProgressTests
 		BattleLog.Clear();
 		BattleLog.Refresh();
 		BattleLog.UpdateHeroes(ScreenBase.current.heroes);
-		Assert.False(BattleLog.GetAchievement(9).IsActive());
+		Assert.False(BattleLog.GetAchievement(9).IsUnlocked());
 		ScreenBase.current.heroes[2].GetData().Level = 5;
 		BattleLog.UpdateHeroes(ScreenBase.current.heroes);
-		Assert.True(BattleLog.GetAchievement(9).IsActive());
+		Assert.True(BattleLog.GetAchievement(9).IsUnlocked());
 		GameState.Reset();
 	}
 
