@@ -93,7 +93,7 @@ public class ActionLogEntry : LogEntry {
                 newEntry.hasOutcome = (target.DisplayMode != EffectRecord.eNumberDisplayModes.NoDisplay);
                 if (newEntry.hasOutcome) {
                     newEntry.outcomeMode = target.Outcome;
-                    // Amount (truncated to int) and element relation are kept only for Normal
+                    // Amount (truncated to int) and element relation are kept only for Success
                     // outcomes; any other outcome later renders as the failure text.
                     if (newEntry.outcomeMode == EffectRecord.eOutcomeModes.Success) {
                         newEntry.outcomeValue = (int)target.Amount;

@@ -58,7 +58,7 @@ public class AudioControl : MonoBehaviour
 	#endregion Enumerations
 
 	#region Variables
-	// Visual elements:
+	// Audio sources:
 	public AudioSource v_Source_Music;
 	public AudioSource v_Source_Sound_BattleEffect;
 	public AudioSource v_Source_Sound_Menu;

@@ -168,13 +168,13 @@ public class CharacterHero : Character
 		GameUtils.ClampToZero( ref Intelligence );
 		GameUtils.ClampToZero( ref Faith );
 
-		// Lif
+		// Max health
 		MaxHealth = (ObscuredInt)GameUtils.RoundToInt( ( (int)Life * GameBalance.GetReachBase() +
 		                        ( (int)Strength + (int)Dexterity + (int)Intelligence + (int)Faith ) *
 		                        GameBalance.GetReachStep() ) *
 		                      GameBalance.GetPowerBase() );
 
-		// Damages
+		// Derived values and defences
 		PhysicalAttack = CalculateDamage( Strength, Dexterity, Faith, Intelligence );
 		MagicAttack = CalculateDamage( Dexterity, Strength, Intelligence, Faith );
 		Accuracy = CalculateDamage( Intelligence, Faith, Dexterity, Strength );
@@ -182,7 +182,7 @@ public class CharacterHero : Character
 		PhysicalDamage = CalculateDamageFinal( (ObscuredInt)( (int)Strength + (int)Dexterity ), (ObscuredInt)( (int)Intelligence + (int)Faith ), eDamageTypes.Physical );
 		MagicalDamage = CalculateDamageFinal( (ObscuredInt)( (int)Intelligence + (int)Faith ), (ObscuredInt)( (int)Strength + (int)Dexterity ), eDamageTypes.Magical );
 
-		// Add equip damage
+		// Add item defence bonuses
 		for( int i = 0; i < PassiveItems.Length; i++ )
 		{
 			if( PassiveItems[i] != null )
@@ -200,7 +200,7 @@ public class CharacterHero : Character
 			}
 		}
 
-		// Adjust lif
+		// Keep the health within the max health
 		if( v_HeroSave.Health < 0 || v_HeroSave.Health > MaxHealth )
 		{
 			v_HeroSave.Health = MaxHealth;

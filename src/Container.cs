@@ -4,7 +4,7 @@ public class Container : MonoBehaviour
 {
 	public GameObject[] v_Objects;
 	
-	// Get a specific U_UI component container:
+	// The component T of the object at the index:
 	public T GetObjectComponent<T>(int inIndex) where T : Component {
 		return v_Objects[inIndex].GetComponent<T>();
 	}

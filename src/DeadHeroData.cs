@@ -1,5 +1,5 @@
 /*
- * Holds one fallen hero's class, level, name, dungeon and battle counters as a struct, so every
+ * Holds one hero's class, level, name, dungeon and battle counters of a recorded run as a struct, so every
  * assignment copies all of them.
  */
 using UnityEngine;

@@ -232,7 +232,7 @@ public class ItemPassive : Item {
         float rarityBoost = GameBalance.PassThrough((float)passiveData.Weight);
 
         int returnValue =
-            (((int)GetPhysicalDefenseBonus() + (int)GetMagicalDefenseBonus()) * 30); // Min+Max
+            (((int)GetPhysicalDefenseBonus() + (int)GetMagicalDefenseBonus()) * 30); // physical + magical defence
         returnValue += ReduceNegativePointsWeight((int)GetAttributeBonus(eHeroAttributes.LIF) * 35); // Hero Attr's
         returnValue += ReduceNegativePointsWeight((int)GetAttributeBonus(eHeroAttributes.STR) * 35);
         returnValue += ReduceNegativePointsWeight((int)GetAttributeBonus(eHeroAttributes.DEX) * 35);

@@ -30,7 +30,7 @@ public class ItemTable
 			// leaves another slot null.
 			DungeonRegistry.eDungeons Tag = GameUtils.ParseEnum<DungeonRegistry.eDungeons>(aDBReader.ReadString());
 			ItemRoller LOT = new ItemRoller(Tag);
-			// Array lengths come from each enum's COUNT: 5, 2, 5, 5, 4 and 4 integers, read in
+			// Array lengths come from each enum's COUNT: 4, 2, 5, 5, 4 and 4 integers, read in
 			// this exact order.
 			LOT.activeKinds = ReadArray(aDBReader, (int)ActiveKind.COUNT);
 			LOT.activeFlags = ReadArray(aDBReader, (int)eDropOptionsWeaponType.COUNT);

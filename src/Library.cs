@@ -60,7 +60,7 @@ public class Library : ScreenBase {
 		
 	public override void WriteCheckpoint(EncryptedWriter pData)
 	{
-		// Records the library as the last town location; pData is not read.
+		// Records the library as the last town location; nothing is written to pData.
 		Town.s_eLastTownToken = Town.eTownTokens.Library; 
 		
 	}
@@ -315,8 +315,8 @@ public class Library : ScreenBase {
 			cCharacterHero.AnimationBehavior.Stop();
 			
 		
-		// The stock is passed by ref, so OpenShop can replace the list held in
-		// GameState.CurrentRun.
+		// OpenShop keeps this very list, so items sold to the shop are added to
+		// GameState.CurrentRun.LibraryStock.
 		v_Shop.OpenShop(ref GameState.CurrentRun.LibraryStock, ScreenBase.GetLocalizedText(EnumKey.Shop_Library), "NPC_LibraryLibrarian_Idle_1");
 		
 		ComponentExtensions.Hide(v_Container_InterfaceDecision);

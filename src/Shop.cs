@@ -163,7 +163,7 @@ public class Shop : MonoBehaviour
 		else
 		{SelectItemToDisplay(null);}
 
-		// All buttons are recognized
+		// Only this shop's buttons react
 		tk2dButton.pActiveParent = transform;
 
 		// Runs after all containers, the hero and the selection are set up.
@@ -197,7 +197,7 @@ public class Shop : MonoBehaviour
 		p_ShopStock.Clear();
 		p_ShopStock = null;
 
-		// Speech sound
+		// Close sound
 		ScreenBase.audioControl.PlayMenuSound(AudioControl.eSoundsMenu.SwitchToggle);
 
 		// Put shop out of view
@@ -205,7 +205,7 @@ public class Shop : MonoBehaviour
 
 		// Disable touches in this scene
 		ComponentExtensions.Hide(this);
-		// With no active parent set, buttons under this screen stop reacting.
+		// With no active parent set, the scene's buttons react again.
 		tk2dButton.pActiveParent = null;
 	}
 	
@@ -319,7 +319,7 @@ public class Shop : MonoBehaviour
 		// Gold
 		v_Textmesh_GoldCurrent.SetText(GameUtils.FormatThousands(GameState.CurrentRun.GetGold()));
 		
-		// Backpack Count
+		// Stock count
 		v_ShopStockCount.SetText(ComponentExtensions.ToDisplayText(this, EnumKey.Shop_StockedItems) +": " + p_ShopStock.Count);
 		// Builds two lines, such as the label followed by "5/8", from the item count in CurrentRun
 		// and the maximum backpack size.

@@ -96,7 +96,7 @@ public class Temple : ScreenBase {
 	SpeechBubble								fSpeechBubble = null;
 	PixelEffect									fReviveReaperEffect;
 	/// <summary>
-	/// Times every revive stage. Each stage sets its own duration with SetTime before it starts.
+	/// Times every revive stage. Each stage sets its own duration with StartNew before it starts.
 	/// </summary>
 	Timer										fReviveTimer;
 	/// <summary>
@@ -145,7 +145,7 @@ public class Temple : ScreenBase {
 	#region ScreenBase Init
 
 	public override void WriteCheckpoint(EncryptedWriter a_Writer) {
-		// The writer is not read; entering the temple only records the town state.
+		// Nothing is written; a checkpoint in the temple only records the town state.
 		Town.fCurrentTownState = Town.eTownStates.Templek; //since we come from the temple
 	}
 
