@@ -17,7 +17,7 @@ public static class BattleLog
 
     public static int barkeeperReplyIndex = 0;                    // the barkeeper's next story, -1 once all are told
     public static int flySwarmCounter = 0;
-    public static int miniGameRecord = 0;                         // the barkeeper's stories heard in full
+    public static int barkeeperStoriesHeard = 0;                         // the barkeeper's stories heard in full
     internal static int rerollCount = MaxRerolls;                 // re-rolls of the tavern's candidates left
 
     private static List<AchievementCondition> achievements = null;
@@ -49,7 +49,7 @@ public static class BattleLog
         rerollCount = MaxRerolls;
         barkeeperReplyIndex = 0;
         flySwarmCounter = 0;
-        miniGameRecord = 0;
+        barkeeperStoriesHeard = 0;
         lowestPickChance = 100;
     }
 
@@ -81,7 +81,7 @@ public static class BattleLog
         rerollCount = reader.ReadInt();
         barkeeperReplyIndex = reader.ReadInt();
         flySwarmCounter = reader.ReadInt();
-        miniGameRecord = reader.ReadInt();
+        barkeeperStoriesHeard = reader.ReadInt();
         lowestPickChance = reader.ReadInt();
     }
 
@@ -141,7 +141,7 @@ public static class BattleLog
         writer.Write(rerollCount);
         writer.Write(barkeeperReplyIndex);
         writer.Write(flySwarmCounter);
-        writer.Write(miniGameRecord);
+        writer.Write(barkeeperStoriesHeard);
         writer.Write(lowestPickChance);
     }
 
@@ -272,7 +272,7 @@ public static class BattleLog
 
     #region Tavern
 
-    public static SaveData.eCampaigns GetDifficultyLevel()
+    public static SaveData.eCampaigns GetCurrentCampaign()
     {
         return GameState.CurrentRun.CurrentCampaign;
     }
@@ -305,7 +305,7 @@ public static class BattleLog
     // the barkeeper has told all his stories; they start over
     public static void RestartTalks()
     {
-        miniGameRecord = NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernBarkeeper).dialogues.Count;
+        barkeeperStoriesHeard = NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernBarkeeper).dialogues.Count;
     }
 
     #endregion

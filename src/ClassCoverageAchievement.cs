@@ -3,8 +3,8 @@ using UnityEngine;
 public class ClassCoverageAchievement : AchievementCondition
 {
     private const int MODE_CLASS_UNLOCKED = 0;
-    private const int MODE_ANY_VICTORY = 1;
-    private const int MODE_HEROIC_VICTORY = 2;
+    private const int MODE_ANY_RUN_ENDED = 1;
+    private const int MODE_DEFEAT = 2;
     int _coverageMode;
     public ClassCoverageAchievement(int achievementID, EncryptedReader reader) : base(achievementID, reader)
     {
@@ -27,11 +27,11 @@ public class ClassCoverageAchievement : AchievementCondition
         {
             switch (_coverageMode)
             {
-                case MODE_ANY_VICTORY:
+                case MODE_ANY_RUN_ENDED:
                     if (BattleLog.GetClassRecord(heroClass).GetVictories() > 0 || BattleLog.GetClassRecord(heroClass).GetDefeats() > 0)
                         nbClasses++;
                     break;
-                case MODE_HEROIC_VICTORY:
+                case MODE_DEFEAT:
                     if (BattleLog.GetClassRecord(heroClass).GetDefeats() > 0)
                         nbClasses++;
                     break;

@@ -14,7 +14,7 @@ public class DialogueData
 	public List<List<string>> d_LineResponse;
 	public List<string> scriptedLines;
 	public string v_ArtFilePath;
-	public List<ItemState> m_MasterRoomList;
+	public List<ItemState> Outcomes;
 
 	public DialogueData()
 	{
@@ -25,6 +25,6 @@ public class DialogueData
 		d_LineResponse = new List<List<string>>();
 		scriptedLines = new List<string>();
 		v_ArtFilePath = string.Empty;
-		m_MasterRoomList = new List<ItemState>();
+		Outcomes = new List<ItemState>();
 	}
 }

@@ -3,12 +3,12 @@ using UnityEngine;
 public class EntryRecord
 {
     public int Id;
-    public int Level;
+    public int BonusDamage;
     public string Name;
     public EntryRecord(int aId, int aLevel, string aName)
     {
         Id = aId;
-        Level = aLevel;
+        BonusDamage = aLevel;
         Name = aName;
     }
 }

@@ -36,19 +36,19 @@ public class EventData
 				dialogue.d_LineResponse.Add(SaveManager.ReadLocalizedStrings(aReader));
 
 				ItemState outcome = new ItemState(aReader.ReadEnum<eItemTypes>());
-				outcome.Scale = aReader.ReadFloat();
-				outcome.Range = aReader.ReadFloat();
-				WeightedItem.ParseWeightedItems(aReader.ReadStringList(), ref outcome.Effects);
+				outcome.ExperienceFactor = aReader.ReadFloat();
+				outcome.GoldFactor = aReader.ReadFloat();
+				WeightedItem.ParseWeightedItems(aReader.ReadStringList(), ref outcome.Drops);
 				List<string> monsters = aReader.ReadStringList();
 				if (monsters.Count > 0)
 				{
-					outcome.Target = new BossSet();
+					outcome.Enemies = new BossSet();
 					foreach (string monster in monsters)
 					{
-						outcome.Target.Monsters.Add(GameUtils.ParseEnum<MonsterDatabase.MonsterId>(monster));
+						outcome.Enemies.Monsters.Add(GameUtils.ParseEnum<MonsterDatabase.MonsterId>(monster));
 					}
 				}
-				dialogue.m_MasterRoomList.Add(outcome);
+				dialogue.Outcomes.Add(outcome);
 			}
 			s_events.Add(dialogue);
 		}

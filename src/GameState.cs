@@ -227,7 +227,7 @@ public static class GameState
     }
 
     // the quest the party follows: the latest one taken, before any the quest giver's next one
-    public static NpcQuestRecord GetCurrentMapLocation()
+    public static NpcQuestRecord GetCurrentQuest()
     {
         if (!ComponentExtensions.IsEmpty<NpcQuestRecord>(CurrentRun.Quests))
         {

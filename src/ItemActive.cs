@@ -301,7 +301,7 @@ public abstract class ItemActive : Item
             (ObscuredInt)GameUtils.RoundToInt((float)itemData.Weight *
                                               (itemData.GetData().BaseDamage +
                                                (itemData.PrimaryLink != null
-                                                   ? itemData.PrimaryLink.Level
+                                                   ? itemData.PrimaryLink.BonusDamage
                                                    : 0f)));
 
         _functionalDataDamage = (ObscuredInt)GameUtils.ClampToZero((int)_functionalDataDamage);

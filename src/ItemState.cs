@@ -3,17 +3,17 @@ using System.Collections.Generic;
 public class ItemState
 {
 	public EventData.eItemTypes ItemType;
-	public float Scale;
-	public float Range;
-	public List<WeightedItem> Effects;
-	public BossSet Target;
+	public float ExperienceFactor;
+	public float GoldFactor;
+	public List<WeightedItem> Drops;
+	public BossSet Enemies;
 	
 	public ItemState(EventData.eItemTypes a_type)
 	{
 		ItemType = a_type;
-		Scale = 0.0f;
-		Range = 0.0f;
-		Effects = new List<WeightedItem>();
-		Target = null;
+		ExperienceFactor = 0.0f;
+		GoldFactor = 0.0f;
+		Drops = new List<WeightedItem>();
+		Enemies = null;
 	}
 }

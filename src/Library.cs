@@ -120,7 +120,7 @@ public class Library : ScreenBase {
         NPC npcNew = PrefabManager.Spawn(v_PrefabManager.v_Prefab_NPC).GetComponent<NPC>();
         ComponentExtensions.SetParent(npcNew, v_ContainerNPCs.transform);
         ComponentExtensions.SetLocalPosition(npcNew, _kfX_POSITION_NPC, 0f, -4f);
-        npcNew.Setup(GameState.GetNpcData(NpcDatabase.LibraryLibrarianIdle), false, 0, 0);
+        npcNew.Setup(GameState.GetNpcData(NpcDatabase.Librarian), false, 0, 0);
         npcNew.SetFacing(eDirections.Left);
        
 	   _lNPCs.Add(npcNew);

@@ -414,17 +414,17 @@ public class LootScreen : MonoBehaviour {
 		m_AutoClose = false;
 		m_HasPotions = false;
 
-		m_ExpReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.Scale * GameBalance.RollExperienceReward());
+		m_ExpReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.ExperienceFactor * GameBalance.RollExperienceReward());
 
 		GameState.CurrentRun.AddExperience(m_ExpReward);
 
-		m_GoldReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.Range * GameBalance.GetBonusRate() * (int)GameBalance.EventAnswerGold);
+		m_GoldReward = (ObscuredInt)GameUtils.RoundToInt(t_ItemState.GoldFactor * GameBalance.GetBonusRate() * (int)GameBalance.EventAnswerGold);
 
 		GameState.CurrentRun.AddGold(m_GoldReward, false);
 
 		// generate loot
 		m_Items = new List<Item>();
-		foreach(WeightedItem t_ItemWithProbability in t_ItemState.Effects) {
+		foreach(WeightedItem t_ItemWithProbability in t_ItemState.Drops) {
 			if(RandomSource.RollChance(t_ItemWithProbability.Weight))
 				m_Items.Add(ItemFactory.CreateItemByName(t_ItemWithProbability.Text, ItemFactory.ItemPool.None, 1.0f));
 		}

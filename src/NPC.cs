@@ -93,7 +93,7 @@ public class NPC : MonoBehaviour
         return mQuestHandler;
     }
 
-    public NpcState GetQuestType()
+    public NpcState GetQuestState()
     {
         return mQuestState.GetQuestState();
     }

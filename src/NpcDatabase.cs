@@ -9,7 +9,7 @@ public class NpcDatabase
 	// Keys the scenes pass to GameState.GetNpcData: the names of their NPCs.
 	public static readonly string Barkeeper = Npc.TavernBarkeeper.ToString();
 	public static readonly string TempleGoddess = Npc.TempleGoddess.ToString();
-	public static readonly string LibraryLibrarianIdle = Npc.LibraryLibrarian.ToString();
+	public static readonly string Librarian = Npc.LibraryLibrarian.ToString();
 	public static readonly string KeyPrefix = "Campaign";
 
 	private static List<NpcData> s_npcs = null;
@@ -20,7 +20,7 @@ public class NpcDatabase
 		return s_npcs[(int)aNpc];
 	}
 
-	public static NpcCampaignEntry Get(string aKey)
+	public static NpcCampaignEntry GetCampaignEntry(string aKey)
 	{
 		foreach (NpcCampaignEntry entry in s_entries)
 		{

@@ -5,13 +5,13 @@ using static DungeonRegistry;
 public class NpcQuestRecord
 {
 	public NpcDatabase.Npc Npc;
-	private int dialogueIndex;
+	private int questLineIndex;
 	public eDungeons Dungeon;
 
 	public NpcQuestRecord(NpcData _npcData, int _dialogueIndex, eDungeons _dungeon)
 	{
 		Npc = _npcData.Npc;
-		dialogueIndex = _dialogueIndex;
+		questLineIndex = _dialogueIndex;
 		Dungeon = _dungeon;
 	}
 
@@ -19,18 +19,18 @@ public class NpcQuestRecord
 	{
 		Npc = _reader.ReadEnum<NpcDatabase.Npc>();
 		Dungeon = _reader.ReadEnum<eDungeons>();
-		dialogueIndex = _reader.ReadInt();
+		questLineIndex = _reader.ReadInt();
 	}
 
 	public void Serialize(EncryptedWriter _writer)
 	{
 		_writer.Write(Npc);
 		_writer.Write(Dungeon);
-		_writer.Write(dialogueIndex);
+		_writer.Write(questLineIndex);
 	}
 
-	public QuestLine GetRecordData()
+	public QuestLine GetQuestLine()
 	{
-		return NpcDatabase.GetNpcData(Npc).GetQuestLine(dialogueIndex);
+		return NpcDatabase.GetNpcData(Npc).GetQuestLine(questLineIndex);
 	}
 }

@@ -9,32 +9,32 @@ public class NpcQuestState
 {
 	#region Properties
 	public NpcDatabase.Npc Npc;
-	private NPC.NpcState encounter;
+	private NPC.NpcState state;
 	private eDungeons questDungeon;
 
-	private List<int> dialogues;
+	private List<int> greetingOrder;
 	#endregion
 
 	public NpcQuestState(NpcDatabase.Npc _npcName)
 	{
 		Npc = _npcName;
 		questDungeon = eDungeons.COUNT;
-		encounter = NPC.NpcState.None;
-		dialogues = new List<int>();
+		state = NPC.NpcState.None;
+		greetingOrder = new List<int>();
 	}
 
 	public NpcQuestState(EncryptedReader _reader)
 	{
 		Npc = _reader.ReadEnum<NpcDatabase.Npc>();
-		encounter = _reader.ReadEnum<NPC.NpcState>();
+		state = _reader.ReadEnum<NPC.NpcState>();
 		questDungeon = _reader.ReadEnum<eDungeons>();
-		dialogues = new List<int>();
+		greetingOrder = new List<int>();
 	}
 
 	public void Serialize(EncryptedWriter _writer)
 	{
 		_writer.Write(Npc);
-		_writer.Write(encounter);
+		_writer.Write(state);
 		_writer.Write(questDungeon);
 	}
 
@@ -44,15 +44,15 @@ public class NpcQuestState
 	{
 		var npcInfo = GetNpcData();
 
-		if (dialogues.IsEmpty())
+		if (greetingOrder.IsEmpty())
 		{
 			for (int i = 0; i < npcInfo.greetings.Count; i++)
-				dialogues.Add(i);
+				greetingOrder.Add(i);
 
-			dialogues.Shuffle();
+			greetingOrder.Shuffle();
 		}
 
-		return npcInfo.greetings[dialogues.PopLast()];
+		return npcInfo.greetings[greetingOrder.PopLast()];
 	}
 
 	public List<string> GetDialogLines()
@@ -79,7 +79,7 @@ public class NpcQuestState
 	public int GetRewardTier() { return BattleLog.GetNpcRecord(Npc).GetSpawnIndex(); }
 	public bool HasNoDescription() { return GetNpcData().description == string.Empty; }
 	public bool HasQuest() { return GetNpcData().HasQuest(); }
-	public NPC.NpcState GetQuestState() { return encounter; }
+	public NPC.NpcState GetQuestState() { return state; }
 	public eDungeons GetQuestDungeon() { return questDungeon; }
 
 	public List<eDungeons> GetAvailableDungeons(eDungeons extraExclude = eDungeons.COUNT)
@@ -110,7 +110,7 @@ public class NpcQuestState
 
 	public void BeginQuest()
 	{
-		encounter = NPC.NpcState.QuestStarted;
+		state = NPC.NpcState.QuestStarted;
 		if (ShowsQuestDialog())
 			BattleLog.GetNpcRecord(Npc).Advance();
 	}
@@ -127,32 +127,32 @@ public class NpcQuestState
 			return false;
 		questDungeon = dungeons.PickRandom();
 
-		encounter = NPC.NpcState.InQuest;
+		state = NPC.NpcState.InQuest;
 		return true;
 	}
 	public void AssignRandomDungeon()
 	{
 		questDungeon = GetQuestLine().rollableDungeons.First();
-		encounter = NPC.NpcState.InQuest;
+		state = NPC.NpcState.InQuest;
 	}
 
 	public void MarkQuestComplete()
 	{
-		encounter = NPC.NpcState.QuestCompleted;
+		state = NPC.NpcState.QuestCompleted;
 	}
 	public void SetQuestInProgress()
 	{
-		encounter = NPC.NpcState.QuestInProgress;
+		state = NPC.NpcState.QuestInProgress;
 	}
 	public void ResetQuest()
 	{
 		questDungeon = eDungeons.COUNT;
-		encounter = NPC.NpcState.None;
+		state = NPC.NpcState.None;
 	}
 
 	public bool CanStartQuest()
 	{
-		if (encounter != NPC.NpcState.None)
+		if (state != NPC.NpcState.None)
 			return false;
 
 		var npcInfo = GetNpcData();

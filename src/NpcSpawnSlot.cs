@@ -16,7 +16,7 @@ public class NpcSpawnSlot
 	{
 		NPCType = _Rdr.ReadEnum<NpcDatabase.Npc>();
 		id = _Rdr.ReadInt();
-		CalculateStoryRange();	
+		ClampIndex();	
 	}
 	
 	public static readonly int MinIndex = 1;
@@ -30,10 +30,10 @@ public class NpcSpawnSlot
 	public void Advance()
 	{
 		id++;
-		CalculateStoryRange();
+		ClampIndex();
 	}
 
-	private void CalculateStoryRange()
+	private void ClampIndex()
 	{
 		id = GameUtils.ClampInt( id, MinIndex, MaxIndex );
 	}

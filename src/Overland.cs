@@ -142,7 +142,7 @@ public class Overland : ScreenBase
 
     private void OnOptionChosen(int option)
     {
-        v_Event.SetCurrentIndex(option);
+        v_Event.SetChosenOption(option);
         BattleLog.RecordEvent(mEvent, option);
     }
 
@@ -151,7 +151,7 @@ public class Overland : ScreenBase
     {
         mEventDone = true;
         mState = eOverlandStates.Travelling;
-        ItemState outcome = v_Event.GetCurrentEntry();
+        ItemState outcome = v_Event.GetChosenOutcome();
         switch (outcome.ItemType)
         {
             case EventData.eItemTypes.Loot:
@@ -163,7 +163,7 @@ public class Overland : ScreenBase
                 break;
 
             case EventData.eItemTypes.Battle:
-                EventBattle = outcome.Target;
+                EventBattle = outcome.Enemies;
                 FadeToScene(eScenes.eSceneBattle, false, Fading.eFadingColors.Black, 0f);
                 break;
         }

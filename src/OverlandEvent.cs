@@ -4,16 +4,16 @@ using Extensions;
 
 public class OverlandEvent : OverlandDeco
 {
-    DialogueData m_Dungeon = null;
-    int m_Id = -1;
+    DialogueData m_EventData = null;
+    int m_ChosenOption = -1;
 
-    public void Initialize(DialogueData dungeon, float speed, float positionX)
+    public void Initialize(DialogueData eventData, float speed, float positionX)
     {
-        m_Dungeon = dungeon;
-        m_Id = -1;
+        m_EventData = eventData;
+        m_ChosenOption = -1;
         scrollSpeed = speed;
         depthOffset = 0;
-        v_Animation.Initialize(true, m_Dungeon.v_ArtFilePath, true );
+        v_Animation.Initialize(true, m_EventData.v_ArtFilePath, true );
         v_Animation.FlipX(scrollSpeed > 0);
         this.SetLocalPosition( positionX, 0f );
         ApplyDepth();
@@ -22,25 +22,25 @@ public class OverlandEvent : OverlandDeco
 
     public DialogueData GetEventData()
     {
-        return m_Dungeon;
+        return m_EventData;
     }
 
     public int GetCurrentIndex()
     {
-        return m_Id;
+        return m_ChosenOption;
     }
 
-	public ItemState GetCurrentEntry()
+	public ItemState GetChosenOutcome()
 	{
-		return m_Dungeon.m_MasterRoomList[m_Id];
+		return m_EventData.Outcomes[m_ChosenOption];
 	}
 
     protected override void Reposition()
     {
     }
 
-    public void SetCurrentIndex( int id )
+    public void SetChosenOption( int id )
     {
-        m_Id = id;
+        m_ChosenOption = id;
     }
 }

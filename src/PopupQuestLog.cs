@@ -64,7 +64,7 @@ public class PopupQuestLog : Popup
         tk2dTextMesh display = v_Container_QuestLog.GetTextMesh( 0 );
         display.text = this.ToDisplayText( EnumKey.GUI_GL_T_Campaign ) + " " + (1 + (int)GameState.CurrentRun.CurrentCampaign).ToString() + " (";
         v_Container_QuestLog.GetTextMesh( 0 ).text += this.ToDisplayText( (EnumKey)((int)EnumKey.Campaign_Difficulty_1 + (int)GameState.CurrentRun.CurrentCampaign) );
-        v_Container_QuestLog.GetTextMesh( 0 ).text += ")  " + GameUtils.QuoteChar + GameState.GetCurrentMapLocation().GetRecordData().pcsLabel + GameUtils.QuoteChar;
+        v_Container_QuestLog.GetTextMesh( 0 ).text += ")  " + GameUtils.QuoteChar + GameState.GetCurrentQuest().GetQuestLine().pcsLabel + GameUtils.QuoteChar;
 
         v_Container_QuestLog.GetTextMesh( 0 ).Commit();
         
@@ -101,7 +101,7 @@ public class PopupQuestLog : Popup
             {
                 NpcQuestRecord quest = GameState.CurrentRun.Quests[i];
                 tQuestContainer.GetTextMesh( 1 ).SetText( DungeonRegistry.GetDungeonName( quest.Dungeon ) );
-                GameUtils.SetTruncatedText( tQuestContainer.GetTextMesh( 2 ), GameUtils.QuoteChar + quest.GetRecordData().pcsLabel + GameUtils.QuoteChar, 145 );
+                GameUtils.SetTruncatedText( tQuestContainer.GetTextMesh( 2 ), GameUtils.QuoteChar + quest.GetQuestLine().pcsLabel + GameUtils.QuoteChar, 145 );
 
                 // Move marker to current quest
                 if( GameState.CurrentRun.ActiveQuest != null && i == GameState.CurrentRun.Quests.Count - 1 )

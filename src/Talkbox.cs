@@ -239,7 +239,7 @@ public class Talkbox : MonoBehaviour
 			v_TalkingName.Commit();
 
 			// Quest description is included if it's an available quest line
-            if (talkingNPC.GetQuestType() == NPC.NpcState.Unreplayable || talkingNPC.GetQuestType() == NPC.NpcState.Replayable || talkingNPC.GetQuestType() == NPC.NpcState.Rest)
+            if (talkingNPC.GetQuestState() == NPC.NpcState.Unreplayable || talkingNPC.GetQuestState() == NPC.NpcState.Replayable || talkingNPC.GetQuestState() == NPC.NpcState.Rest)
             {
                 v_TalkingQuestName.SetText(GameUtils.QuoteChar + talkingNPC.GetQuestName() + GameUtils.QuoteChar);
                 v_TalkingDungeonName.SetText(DungeonRegistry.GetDungeonName(talkingNPC.GetQuestDungeon()));
@@ -311,7 +311,7 @@ public class Talkbox : MonoBehaviour
 		m_ButtonOption = TalkState.Clearing;
 
 		v_TalkingName.SetText(string.Empty);
-		v_TalkingText.SetTextLink(string.Empty);
+		v_TalkingText.SetTextAtOnce(string.Empty);
 
 		if(v_TalkingQuestName != null)
 			v_TalkingQuestName.SetText(string.Empty);
@@ -356,7 +356,7 @@ public class Talkbox : MonoBehaviour
 
 	bool ShowNextStageLevelText()
 	{
-		if (talkingNPC != null && talkingNPC.IsQuestPreview() && talkingNPC.GetQuestType() == NPC.NpcState.Rest)
+		if (talkingNPC != null && talkingNPC.IsQuestPreview() && talkingNPC.GetQuestState() == NPC.NpcState.Rest)
 		{
 			return talkingNPC.GetQuestHandler().GetNextLevel() > talkingNPC.GetQuestHandler().GetCurrentLevel();
 		}
@@ -369,7 +369,7 @@ public class Talkbox : MonoBehaviour
 		if (v_TalkingText.IsAnimationOver())
 			OnNext();
 		else
-			v_TalkingText.Skipped();
+			v_TalkingText.Skip();
 	}
 
 	public void EventButtonOption(tk2dButton button)

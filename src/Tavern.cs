@@ -488,7 +488,7 @@ public class Tavern : ScreenBase
 
         // How many heroes are there to hire?
 
-        int numberOfHirableHeroes = HIREABLE_HEROES_PER_CAMPAIGN[(int)BattleLog.GetDifficultyLevel()];
+        int numberOfHirableHeroes = HIREABLE_HEROES_PER_CAMPAIGN[(int)BattleLog.GetCurrentCampaign()];
 
         HeroLoadout[] loadoutsToHire = new HeroLoadout[numberOfHirableHeroes];
         Extensions.ComponentExtensions.ClearArray(loadoutsToHire);

@@ -14,7 +14,7 @@ public class TavernAchievement : AchievementCondition
     }
     public override int GetCurrentValue()
     {
-        return BattleLog.miniGameRecord;
+        return BattleLog.barkeeperStoriesHeard;
     }
     public override int GetTargetValue()
     {

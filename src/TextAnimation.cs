@@ -30,13 +30,13 @@ public class TextAnimation : MonoBehaviour
     }
 
     // shows the text at once
-    public void SetTextLink(string text)
+    public void SetTextAtOnce(string text)
     {
         mLine = text;
-        Skipped();
+        Skip();
     }
 
-    public void Skipped()
+    public void Skip()
     {
         mLetters = mLine.Length;
         ShowLetters();

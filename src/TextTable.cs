@@ -2,11 +2,11 @@ using System.Collections.Generic;
 
 public static class TextTable
 {
-	private static List<string> s_class_names = null;
+	private static List<string> s_texts = null;
 
 	public static string GetText(EnumKey a_key)
 	{
-		return s_class_names[(int)a_key];
+		return s_texts[(int)a_key];
 	}
 
 	public static string GetRaceName(GameEnums.eRaces a_race)
@@ -25,11 +25,11 @@ public static class TextTable
 
 	public static void Load(EncryptedReader a_reader)
 	{
-		s_class_names = new List<string>();
+		s_texts = new List<string>();
 		for(int i = 0; i < (int)EnumKey.COUNT; i++)
-			s_class_names.Add(string.Empty);
+			s_texts.Add(string.Empty);
 		
 		for(int i = 0; i < (int)EnumKey.COUNT; i++)
-			s_class_names[i] = SaveManager.ReadLocalizedString(a_reader);
+			s_texts[i] = SaveManager.ReadLocalizedString(a_reader);
 	}
 }

@@ -8,7 +8,7 @@ public class TitleMenu : ScreenBase
 {
     #region CONSTANTS
     private const float SHOW_START_BUTTON_DELAY = 4f;
-    private const float GAME_TIP_SWITCH_INTERVAL = 2f;
+    private const float LOGO_FALL_DURATION = 2f;
     private const float LogoTopYPosition = 400f; 
     private const float LogoBottomYPosition = 208f;
     #endregion
@@ -51,8 +51,8 @@ public class TitleMenu : ScreenBase
         v_TextMesh_Version.SetText(_Version);
 
         m_AbandonCountdown = new Timer(Timer.eTimerModes.Once, SHOW_START_BUTTON_DELAY, true);
-        m_Blinker = new Timer(Timer.eTimerModes.Toggle, GAME_TIP_SWITCH_INTERVAL / 4, false);
-        m_LogoFallTimer = new Timer(Timer.eTimerModes.Once, GAME_TIP_SWITCH_INTERVAL, false);
+        m_Blinker = new Timer(Timer.eTimerModes.Toggle, LOGO_FALL_DURATION / 4, false);
+        m_LogoFallTimer = new Timer(Timer.eTimerModes.Once, LOGO_FALL_DURATION, false);
         m_LogoFallTimer.Start();
         m_ButtonContinueSprite = v_Button_Continue.GetComponent<tk2dSprite>();
 
@@ -143,13 +143,13 @@ public class TitleMenu : ScreenBase
     }
 
 
-    private void ShowCampaignSelectAndHightlightChosenOne()
+    private void ShowCampaignSelect()
     {
         SaveManager.LoadProgress();
         
         for (int i = 0; i < 3; i++)
         {           
-            v_Campaigns[i].v_Objects[1].GetComponent<tk2dTextMesh>().SetText(NpcDatabase.Get(NpcDatabase.KeyPrefix + (i + 1).ToString()).GetLevel(1).Name);
+            v_Campaigns[i].v_Objects[1].GetComponent<tk2dTextMesh>().SetText(NpcDatabase.GetCampaignEntry(NpcDatabase.KeyPrefix + (i + 1).ToString()).GetLevel(1).Name);
             tk2dButton _Button = v_Campaigns[i].v_Objects[2].GetComponent<tk2dButton>();
             _Button.SetText(GetLocalizedText(EnumKey.GUI_GL_T_Campaign) + " "+ (i + 1).ToString() + "\n("+GetLocalizedText(EnumKey.Campaign_Difficulty_1 + i)+") ");
 
@@ -214,7 +214,7 @@ public class TitleMenu : ScreenBase
         }
         else
         {
-            ShowCampaignSelectAndHightlightChosenOne();
+            ShowCampaignSelect();
         }
     }
 
@@ -267,7 +267,7 @@ public class TitleMenu : ScreenBase
         v_Popup_AbandonGame.Close(!_HadAnAbandon);
 
         if (_HadAnAbandon)         
-            ShowCampaignSelectAndHightlightChosenOne();       
+            ShowCampaignSelect();       
         else
             DeleteSaveGameWarning();
     }

@@ -171,7 +171,7 @@ public class ProgressTests
 		BattleLog.RecordEvent(EventData.eEvents.FlySwarmRun, 0);
 		Assert.True(BattleLog.GetAchievement(13).IsUnlocked());
 
-		BattleLog.miniGameRecord = NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernBarkeeper).dialogues.Count;
+		BattleLog.barkeeperStoriesHeard = NpcDatabase.GetNpcData(NpcDatabase.Npc.TavernBarkeeper).dialogues.Count;
 		BattleLog.UpdateAchievements();
 		Assert.True(BattleLog.GetAchievement(53).IsUnlocked());                    // renaming in the tavern
 

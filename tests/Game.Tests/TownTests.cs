@@ -366,9 +366,9 @@ public class TownTests
 				Assert.True(GameState.CurrentRun.Quests.Count < giver.questLines.Count);
 				GameState.TakeQuest(NpcDatabase.Npc.TavernQuestGiver);
 				NpcQuestRecord quest = GameState.CurrentRun.Quests.Last();
-				string lines = string.Join(" ", quest.GetRecordData().possibleDialogueOptions);
+				string lines = string.Join(" ", quest.GetQuestLine().possibleDialogueOptions);
 				DebugUtil.ResolveTokens(ref lines, null, null);
-				Assert.Equal(campaign, quest.GetRecordData().campaign);
+				Assert.Equal(campaign, quest.GetQuestLine().campaign);
 				Assert.Contains(DungeonRegistry.GetDungeonName(quest.Dungeon), lines);
 				GameState.CurrentRun.ActiveQuest.MarkQuestComplete();
 				GameState.CurrentRun.ActiveQuest = null;
