@@ -172,7 +172,7 @@ public class ActionLogEntry : LogEntry {
         }
         // Offensive actions show element and damage type; any other action is labelled defensive.
         if (m_WasOffensive) {
-            buffer += GlyphTables.GetElementName(m_Element) + " ";
+            buffer += GlyphTables.GetElementGlyph(m_Element) + " ";
             switch (m_DamageType) {
             case eDamageTypes.Physical:
                 buffer += Extensions.ComponentExtensions.ToDisplayText(this, EnumKey.Logscreen_TypePhysical);
@@ -232,13 +232,13 @@ public class ActionLogEntry : LogEntry {
             if (!Extensions.ComponentExtensions.IsEmpty<eStatusEffects>(item.statusEffectsApplied)) {
                 buffer += Extensions.ComponentExtensions.ToDisplayText(this, EnumKey.Logscreen_StatusInflicted) + " ";
                 foreach (eStatusEffects status in item.statusEffectsApplied) {
-                    buffer += (GlyphTables.GetStatusEffectName(status) + " ");
+                    buffer += (GlyphTables.GetStatusEffectGlyph(status) + " ");
                 }
             }
             if (!Extensions.ComponentExtensions.IsEmpty<eStatusEffects>(item.statusEffectsImmune)) {
                 buffer += Extensions.ComponentExtensions.ToDisplayText(this, EnumKey.Logscreen_StatusImmune) + " ";
                 foreach (eStatusEffects status in item.statusEffectsImmune) {
-                    buffer += (GlyphTables.GetStatusEffectName(status) + " ");
+                    buffer += (GlyphTables.GetStatusEffectGlyph(status) + " ");
                 }
             }
             Buffer.Add(buffer);

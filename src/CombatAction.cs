@@ -175,7 +175,7 @@ public abstract class CombatAction
 					record.Label = record.Label + " ";
 				}
 				
-				record.Label = record.Label + StatusDatabase.GetEffectName(record.ImmuneEffects[j]) + "|" + GlyphTables.GetStatusEffectName(record.ImmuneEffects[j]);
+				record.Label = record.Label + StatusDatabase.GetEffectName(record.ImmuneEffects[j]) + "|" + GlyphTables.GetStatusEffectGlyph(record.ImmuneEffects[j]);
 			}
 			
 			record.Label += "|!";
@@ -191,7 +191,7 @@ public abstract class CombatAction
 					record.Label = record.Label + " ";
 				}
 				
-				record.Label = record.Label + StatusDatabase.GetEffectName(record.AddedEffects[j]) + "|" + GlyphTables.GetStatusEffectName(record.AddedEffects[j]);
+				record.Label = record.Label + StatusDatabase.GetEffectName(record.AddedEffects[j]) + "|" + GlyphTables.GetStatusEffectGlyph(record.AddedEffects[j]);
 			}
 				
 			record.Label += "|!";

@@ -53,7 +53,7 @@ public class DamageAnimation : MonoBehaviour
             return;
         }
 
-        float progress = mTimer.Current_Progress_Get();
+        float progress = mTimer.GetProgress();
         bool red = ((int)(progress * HitBlinks * 2f)) % 2 == 0;
         mHero.SetColor(red ? Color.red : Color.white);
 

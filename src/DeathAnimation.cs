@@ -32,7 +32,7 @@ public class DeathAnimation : MonoBehaviour
             return;
         }
 
-        float progress = mTimer.Current_Progress_Get();
+        float progress = mTimer.GetProgress();
         bool red = ((int)(progress * DeathBlinks * 2f)) % 2 == 0;
         mHero.SetColor(red ? new Color(1f, 0f, 0f, 1f - progress) : new Color(1f, 1f, 1f, 1f - progress));
     }

@@ -37,7 +37,7 @@ public class Door : MonoBehaviour
     // the door leaf fades out while opening and back in while closing
     private void Update()
     {
-        float progress = mTimer.IsActive() || mTimer.IsFinished() ? mTimer.Current_Progress_Get() : 1f;
+        float progress = mTimer.IsActive() || mTimer.IsFinished() ? mTimer.GetProgress() : 1f;
         GetComponent<tk2dSprite>().SetAlpha(mOpen ? 1f - progress : progress);
     }
 }

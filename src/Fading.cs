@@ -53,7 +53,7 @@ public class Fading : MonoBehaviour
 
     private void UpdateAlpha()
     {
-        float progress = mTimer.Current_Progress_Get();
+        float progress = mTimer.GetProgress();
         mSprite.SetAlpha(mToColor ? progress : 1f - progress);
     }
 

@@ -54,17 +54,17 @@ public static class GlyphTables
 		return char.ConvertFromUtf32(value).ToString();
 	}
 	
-	public static string GetElementName(eElements element)
+	public static string GetElementGlyph(eElements element)
 	{
 		return GlyphTables.elementGlyphs[(int)element];
 	}
 	
-	public static string GetStatusEffectName(eStatusEffects statusEffect)
+	public static string GetStatusEffectGlyph(eStatusEffects statusEffect)
 	{
 		return GlyphTables.statusEffectGlyphs[(int)statusEffect];
 	}
 	
-	public static string GetHeroValueName(eHeroValues heroValue)
+	public static string GetHeroValueGlyph(eHeroValues heroValue)
 	{
 		return GlyphTables.heroValueGlyphs[(int)heroValue];
 	}

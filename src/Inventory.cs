@@ -700,7 +700,7 @@ public class Inventory : ScreenBase
             int value = GameUtils.RoundToInt((float)pSelectedHero.SumItemElementBonus((eElements)i) * 100f);
             if (value > 0)
             {
-                v_HeroTexts[8].text += GlyphTables.GetElementName((eElements)i)
+                v_HeroTexts[8].text += GlyphTables.GetElementGlyph((eElements)i)
                 + "|" + value.ToString() + "% ";
             }
         }
@@ -710,7 +710,7 @@ public class Inventory : ScreenBase
             if ((float)pSelectedHero.GetEffectModifier((eStatusEffects)i) > 0f)
             {
                 v_HeroTexts[9].text +=
-                GlyphTables.GetStatusEffectName((eStatusEffects)i) + " ";
+                GlyphTables.GetStatusEffectGlyph((eStatusEffects)i) + " ";
             }
         }
 

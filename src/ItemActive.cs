@@ -155,7 +155,7 @@ public abstract class ItemActive : Item
 
             if (GetElement() != eElements.Neutral)
             {
-                _activeEffectsList.Add(GlyphTables.GetElementName(GetElement()));
+                _activeEffectsList.Add(GlyphTables.GetElementGlyph(GetElement()));
             }
 
             List<StatusEffectEntry> _functionalDataList = GetEnchantmentFunctionalList();
@@ -164,7 +164,7 @@ public abstract class ItemActive : Item
             {
                 if (functionalData.Effect != eStatusEffects.None)
                 {
-                    _activeEffectsList.Add(GlyphTables.GetStatusEffectName(functionalData.Effect));
+                    _activeEffectsList.Add(GlyphTables.GetStatusEffectGlyph(functionalData.Effect));
                 }
             }
 

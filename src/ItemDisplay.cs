@@ -120,7 +120,7 @@ public class ItemDisplay : MonoBehaviour
                     if (pItem.IsOffensive())
                     {
                         var text = v_ItemTexts[1];
-                        text.text = text.text + GlyphTables.GetElementName(pItem.GetElement()) + str;
+                        text.text = text.text + GlyphTables.GetElementGlyph(pItem.GetElement()) + str;
                         if (pItem.GetDamageType() == eDamageTypes.Physical)
                         {
                             v_ItemTexts[2].color = cHealthRed;
@@ -159,8 +159,8 @@ public class ItemDisplay : MonoBehaviour
         {
             if (pItem.IsShield())
             {
-                v_ItemTexts[6].text = GlyphTables.GetHeroValueName(eHeroValues.DefPhy) + _attributes + pItem.GetShieldBlock(eDamageTypes.Physical);
-                v_ItemTexts[7].text = GlyphTables.GetHeroValueName(eHeroValues.DefMag) + _attributes + pItem.GetShieldBlock(eDamageTypes.Magical);
+                v_ItemTexts[6].text = GlyphTables.GetHeroValueGlyph(eHeroValues.DefPhy) + _attributes + pItem.GetShieldBlock(eDamageTypes.Physical);
+                v_ItemTexts[7].text = GlyphTables.GetHeroValueGlyph(eHeroValues.DefMag) + _attributes + pItem.GetShieldBlock(eDamageTypes.Magical);
             }
             if (!pItem.IsSkill())
             {
@@ -178,7 +178,7 @@ public class ItemDisplay : MonoBehaviour
                     }
                     var text4 = v_ItemTexts[3];
                     string text = text4.text;
-                    text4.text = text + GlyphTables.GetHeroValueName(eHeroValues.PWR) + "|" + GameUtils.RoundToInt(pItem.GetPrimaryScale() * 100f) + "%";
+                    text4.text = text + GlyphTables.GetHeroValueGlyph(eHeroValues.PWR) + "|" + GameUtils.RoundToInt(pItem.GetPrimaryScale() * 100f) + "%";
                 }
                 if (pItem.GetSecondaryScale() > 0f)
                 {
@@ -188,7 +188,7 @@ public class ItemDisplay : MonoBehaviour
                     }
                     var text5 = v_ItemTexts[3];
                     string text = text5.text;
-                    text5.text = text + GlyphTables.GetHeroValueName(eHeroValues.ACC) + "|" + GameUtils.RoundToInt(pItem.GetSecondaryScale() * 100f) + "%";
+                    text5.text = text + GlyphTables.GetHeroValueGlyph(eHeroValues.ACC) + "|" + GameUtils.RoundToInt(pItem.GetSecondaryScale() * 100f) + "%";
                 }
                 if (pItem.GetTertiaryScale() > 0f)
                 {
@@ -198,7 +198,7 @@ public class ItemDisplay : MonoBehaviour
                     }
                     var text6 = v_ItemTexts[3];
                     string text = text6.text;
-                    text6.text = text + GlyphTables.GetHeroValueName(eHeroValues.MAG) + "|" + GameUtils.RoundToInt(pItem.GetTertiaryScale() * 100f) + "%";
+                    text6.text = text + GlyphTables.GetHeroValueGlyph(eHeroValues.MAG) + "|" + GameUtils.RoundToInt(pItem.GetTertiaryScale() * 100f) + "%";
                 }
                 if (pItem.GetQuaternaryScale() > 0f)
                 {
@@ -208,7 +208,7 @@ public class ItemDisplay : MonoBehaviour
                     }
                     var text7 = v_ItemTexts[3];
                     string text = text7.text;
-                    text7.text = text + GlyphTables.GetHeroValueName(eHeroValues.SPR) + "|" + GameUtils.RoundToInt(pItem.GetQuaternaryScale() * 100f) + "%";
+                    text7.text = text + GlyphTables.GetHeroValueGlyph(eHeroValues.SPR) + "|" + GameUtils.RoundToInt(pItem.GetQuaternaryScale() * 100f) + "%";
                 }
                 if (pItem.IsShield())
                 {
@@ -229,7 +229,7 @@ public class ItemDisplay : MonoBehaviour
                 for (var a = 0; a < afflictionChances.Count; a++)
                 {
                     var text8 = v_ItemTexts[4];
-                    text8.text = text8.text + GlyphTables.GetStatusEffectName(afflictionChances[a].Effect) + "|";
+                    text8.text = text8.text + GlyphTables.GetStatusEffectGlyph(afflictionChances[a].Effect) + "|";
                     v_ItemTexts[4].text += GameUtils.RoundToInt((float)afflictionChances[a].Amount * 100f);
                     v_ItemTexts[4].text += "% ";
                 }
@@ -264,9 +264,9 @@ public class ItemDisplay : MonoBehaviour
             if (pItem.GetPassiveType() != eItemPassiveTypes.Trinket)
             {
                 v_ItemTexts[1].color = Color.white;
-                v_ItemTexts[1].text = GlyphTables.GetHeroValueName(eHeroValues.DefPhy) + _attributes + pItem.GetPhysicalDefenseBonus().ToString();
+                v_ItemTexts[1].text = GlyphTables.GetHeroValueGlyph(eHeroValues.DefPhy) + _attributes + pItem.GetPhysicalDefenseBonus().ToString();
                 v_ItemTexts[2].color = Color.white;
-                v_ItemTexts[2].text = GlyphTables.GetHeroValueName(eHeroValues.DefMag) + _attributes + pItem.GetMagicalDefenseBonus().ToString();
+                v_ItemTexts[2].text = GlyphTables.GetHeroValueGlyph(eHeroValues.DefMag) + _attributes + pItem.GetMagicalDefenseBonus().ToString();
             }
             var list = new System.Collections.Generic.List<string>();
             var str = string.Empty;
@@ -313,7 +313,7 @@ public class ItemDisplay : MonoBehaviour
                 if (num2 != 0)
                 {
                     var text = str;
-                    str = text + GlyphTables.GetElementName((eElements)j) + "|" + Mathf.Abs(num2) + "% ";
+                    str = text + GlyphTables.GetElementGlyph((eElements)j) + "|" + Mathf.Abs(num2) + "% ";
                 }
             }
             if (str != string.Empty)
@@ -327,7 +327,7 @@ public class ItemDisplay : MonoBehaviour
                 var num4 = GameUtils.RoundToInt((float)pItem.GetStatusEffectBonus((eStatusEffects)k) * 100f);
                 if (num4 != 0)
                 {
-                    str = str + GlyphTables.GetStatusEffectName((eStatusEffects)k) + " ";
+                    str = str + GlyphTables.GetStatusEffectGlyph((eStatusEffects)k) + " ";
                 }
             }
             if (str != string.Empty)

@@ -62,17 +62,17 @@ public class ItemPassive : Item {
         for (int i = 1; i < 5; i++)
         {
             // Neutral(None) element never gets hit
-            if (GetElementBonus((eElements)i) > 0f && !listIcons.Contains(GlyphTables.GetElementName((eElements)i)))
+            if (GetElementBonus((eElements)i) > 0f && !listIcons.Contains(GlyphTables.GetElementGlyph((eElements)i)))
             {
-                listIcons.Add(GlyphTables.GetElementName((eElements)i));
+                listIcons.Add(GlyphTables.GetElementGlyph((eElements)i));
             }
         }
 
         for (int i = 0; i < (int)eStatusEffects.COUNT; i++)
         {
-            if ((float)GetStatusEffectBonus((eStatusEffects)i) > 0f && !listIcons.Contains(GlyphTables.GetStatusEffectName((eStatusEffects)i)))
+            if ((float)GetStatusEffectBonus((eStatusEffects)i) > 0f && !listIcons.Contains(GlyphTables.GetStatusEffectGlyph((eStatusEffects)i)))
             {
-                listIcons.Add(GlyphTables.GetStatusEffectName((eStatusEffects)i));
+                listIcons.Add(GlyphTables.GetStatusEffectGlyph((eStatusEffects)i));
             }
         }
 

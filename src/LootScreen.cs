@@ -123,8 +123,8 @@ public class LootScreen : MonoBehaviour {
 
 		switch(m_State) {
 			case LootState.FadeInBackground:
-				v_DarkeningBackground.color = new Color(0f, 0f, 0f, GameUtils.LerpEaseIn(0f, LootScreen.FADE_IN_BACKGROUND_END_ALPHA, m_TimerState.Current_Progress_Get()));
-				ComponentExtensions.SetLocalPosition(transform, GameUtils.LerpEaseIn(POSITION_TARGET_ABOVE_SCREEN, POSITION_TARGET_MIDDLE, m_TimerState.Current_Progress_Get()));
+				v_DarkeningBackground.color = new Color(0f, 0f, 0f, GameUtils.LerpEaseIn(0f, LootScreen.FADE_IN_BACKGROUND_END_ALPHA, m_TimerState.GetProgress()));
+				ComponentExtensions.SetLocalPosition(transform, GameUtils.LerpEaseIn(POSITION_TARGET_ABOVE_SCREEN, POSITION_TARGET_MIDDLE, m_TimerState.GetProgress()));
 
 				if(m_TimerState.IsFinished()) {
 					m_State = LootState.IncreaseHeroesEXP;
@@ -147,19 +147,19 @@ public class LootScreen : MonoBehaviour {
 					switch (i)
 					{
 						case 0:
-							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.HERO0_TARGET_X, m_TimerState.Current_Progress_Get()));
+							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.HERO0_TARGET_X, m_TimerState.GetProgress()));
 							break;
 						case 1:
-							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.HERO1_TARGET_X, m_TimerState.Current_Progress_Get()));
+							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.HERO1_TARGET_X, m_TimerState.GetProgress()));
 							break;
 						case 2:
-							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.HERO2_TARGET_X, m_TimerState.Current_Progress_Get()));
+							ComponentExtensions.SetLocalX(m_Heroes[i], Mathf.Lerp(m_MemberX[i], LootScreen.HERO2_TARGET_X, m_TimerState.GetProgress()));
 							break;
 					}
 				}
 				// set texts
-				v_TextmeshEXP.SetText("+ " + GameUtils.FormatThousands(GameUtils.RoundToInt(GameUtils.LerpEaseIn(0f, (int)m_ExpReward, m_TimerState.Current_Progress_Get()))));
-				v_TextmeshGold.SetText("+ " + GameUtils.FormatThousands(GameUtils.RoundToInt(GameUtils.LerpEaseIn(0f, (int)m_GoldReward, m_TimerState.Current_Progress_Get()))));
+				v_TextmeshEXP.SetText("+ " + GameUtils.FormatThousands(GameUtils.RoundToInt(GameUtils.LerpEaseIn(0f, (int)m_ExpReward, m_TimerState.GetProgress()))));
+				v_TextmeshGold.SetText("+ " + GameUtils.FormatThousands(GameUtils.RoundToInt(GameUtils.LerpEaseIn(0f, (int)m_GoldReward, m_TimerState.GetProgress()))));
 
 				if(m_TimerState.IsFinished()) {
 					m_State = LootState.ShowTreasure;
@@ -177,8 +177,8 @@ public class LootScreen : MonoBehaviour {
 
 				// show dropped item
 				if(m_Items.Count > 0) {
-					ComponentExtensions.SetLocalPosition(m_Items[0], GameUtils.LerpEaseInOut(LootScreen.DROP_START_X, LootScreen.ITEM_END_X, m_TimerState.Current_Progress_Get() * LootScreen.DROP_SPEED_FACTOR), LootScreen.DROP_Y, LootScreen.DROP_Z);
-					if(m_TimerState.Current_Progress_Get() * LootScreen.DROP_SPEED_FACTOR >= 1f) {
+					ComponentExtensions.SetLocalPosition(m_Items[0], GameUtils.LerpEaseInOut(LootScreen.DROP_START_X, LootScreen.ITEM_END_X, m_TimerState.GetProgress() * LootScreen.DROP_SPEED_FACTOR), LootScreen.DROP_Y, LootScreen.DROP_Z);
+					if(m_TimerState.GetProgress() * LootScreen.DROP_SPEED_FACTOR >= 1f) {
 						ComponentExtensions.Hide(m_Items[0]);
 					}
 				}
@@ -220,8 +220,8 @@ public class LootScreen : MonoBehaviour {
 				TogglePartyPose();
 
 				// show dropped potions
-				ComponentExtensions.SetLocalPosition(v_Potions, GameUtils.LerpEaseInOut(LootScreen.DROP_START_X, LootScreen.POTIONS_END_X, m_TimerState.Current_Progress_Get() * LootScreen.DROP_SPEED_FACTOR), LootScreen.DROP_Y, LootScreen.DROP_Z);
-				if(m_TimerState.Current_Progress_Get() * LootScreen.DROP_SPEED_FACTOR >= 1f) {
+				ComponentExtensions.SetLocalPosition(v_Potions, GameUtils.LerpEaseInOut(LootScreen.DROP_START_X, LootScreen.POTIONS_END_X, m_TimerState.GetProgress() * LootScreen.DROP_SPEED_FACTOR), LootScreen.DROP_Y, LootScreen.DROP_Z);
+				if(m_TimerState.GetProgress() * LootScreen.DROP_SPEED_FACTOR >= 1f) {
 					ComponentExtensions.Hide(v_Potions);
 				}
 
@@ -256,7 +256,7 @@ public class LootScreen : MonoBehaviour {
 				break;
 
 			case LootState.FadeOutBackground:
-				v_DarkeningBackground.color = new Color(0f, 0f, 0f, GameUtils.LerpEaseOut(LootScreen.FADE_IN_BACKGROUND_END_ALPHA, 0f, m_TimerState.Current_Progress_Get()));
+				v_DarkeningBackground.color = new Color(0f, 0f, 0f, GameUtils.LerpEaseOut(LootScreen.FADE_IN_BACKGROUND_END_ALPHA, 0f, m_TimerState.GetProgress()));
 
 				if(m_TimerState.IsFinished()) {
 					m_TimerState.Start();
@@ -265,7 +265,7 @@ public class LootScreen : MonoBehaviour {
 				break;
 
 			case LootState.SlideAway:
-				ComponentExtensions.SetLocalPosition(transform, GameUtils.LerpEaseOut(POSITION_TARGET_MIDDLE, POSITION_TARGET_ABOVE_SCREEN, m_TimerState.Current_Progress_Get()));
+				ComponentExtensions.SetLocalPosition(transform, GameUtils.LerpEaseOut(POSITION_TARGET_MIDDLE, POSITION_TARGET_ABOVE_SCREEN, m_TimerState.GetProgress()));
 
 				if(m_TimerState.IsFinished()) {
 					m_Visible = false;

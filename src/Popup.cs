@@ -51,8 +51,8 @@ public class Popup : MonoBehaviour {
 			this.Hide();
 			break;
 		case ePopupStates.Appearing:
-			v_DarkeningBackground.color = new Color(0,0,0,GameUtils.LerpEaseIn(0,DARKEN_STRENGTH,m_Timer.Current_Progress_Get()));
-			transform.SetLocalPosition(GameUtils.LerpEaseIn(OFF_SCREEN_POSITION, ON_SCREEN_POSITION, m_Timer.Current_Progress_Get()));
+			v_DarkeningBackground.color = new Color(0,0,0,GameUtils.LerpEaseIn(0,DARKEN_STRENGTH,m_Timer.GetProgress()));
+			transform.SetLocalPosition(GameUtils.LerpEaseIn(OFF_SCREEN_POSITION, ON_SCREEN_POSITION, m_Timer.GetProgress()));
 			if(m_Timer.IsFinished()) {
 				this.SetLocalPosition(ON_SCREEN_POSITION);
 				State = ePopupStates.Visible;
@@ -61,8 +61,8 @@ public class Popup : MonoBehaviour {
 			}
 			break;
 		case ePopupStates.Disappearing:
-			v_DarkeningBackground.color = new Color(0,0,0,GameUtils.LerpEaseOut(DARKEN_STRENGTH,0,m_Timer.Current_Progress_Get()));
-			transform.SetLocalPosition(GameUtils.LerpEaseOut(ON_SCREEN_POSITION, OFF_SCREEN_POSITION, m_Timer.Current_Progress_Get()));
+			v_DarkeningBackground.color = new Color(0,0,0,GameUtils.LerpEaseOut(DARKEN_STRENGTH,0,m_Timer.GetProgress()));
+			transform.SetLocalPosition(GameUtils.LerpEaseOut(ON_SCREEN_POSITION, OFF_SCREEN_POSITION, m_Timer.GetProgress()));
 			if(m_Timer.IsFinished()) {
 				this.SetLocalPosition(OFF_SCREEN_POSITION);
 				State = ePopupStates.Hidden;

@@ -67,7 +67,7 @@ public class PopupHelp : Popup
 			if(ticks_ > 0)
 				v_TextMesh_StatusEffects_Ticks.text += GlyphTables.GetPrimaryMarker() + "|" + ticks_;
 			v_TextMesh_StatusEffects_Ticks.text += "\n";
-			v_TextMesh_StatusEffects_StatusIcons.text += GlyphTables.GetStatusEffectName(eStatusEffect_) + "\n";
+			v_TextMesh_StatusEffects_StatusIcons.text += GlyphTables.GetStatusEffectGlyph(eStatusEffect_) + "\n";
 			v_TextMesh_StatusEffects_StatusNames.text += statusEffectData_.mName + "\n";
 			v_TextMesh_StatusEffects_Texts.text += ":|" + statusEffectData_.mInfo + "\n";
 		}

@@ -328,7 +328,7 @@ public class RoomTreasure : ScreenBase
                 {
                     for (int iii = 0; iii < heroes.Length; ++iii)
                     {
-                        ComponentExtensions.SetLocalX(heroes[iii], v_HeroXBeforeIntro[iii] + mTimer_Intro.Current_Progress_Get() * (v_HeroX[iii] - v_HeroXBeforeIntro[iii]));
+                        ComponentExtensions.SetLocalX(heroes[iii], v_HeroXBeforeIntro[iii] + mTimer_Intro.GetProgress() * (v_HeroX[iii] - v_HeroXBeforeIntro[iii]));
                         if (mTimer_Blink.CalculateToggled() == true)
                         {
                             heroes[iii].SetIdleFrame(true);
@@ -491,7 +491,7 @@ public class RoomTreasure : ScreenBase
             #region Succeeding
             case TreasureRoomState.Succeeding:
                 {
-                    v_Obstacle.SetAlpha(1f - mTimer_Intro.Current_Progress_Get());
+                    v_Obstacle.SetAlpha(1f - mTimer_Intro.GetProgress());
                     if (mTimer_Intro.IsFinished() && mSpawner_Nova.IsFinished() && mSpawner_Explosion.IsFinished())
                     {
                         mState = TreasureRoomState.Looting;
@@ -545,7 +545,7 @@ public class RoomTreasure : ScreenBase
                 {
                     for (int iii = 0; iii < heroes.Length; ++iii)
                     {
-                        ComponentExtensions.SetLocalX(heroes[iii], v_HeroX[iii] + mTimer_Intro.Current_Progress_Get() * (v_HeroXAfterLeaving[iii] - v_HeroX[iii]));
+                        ComponentExtensions.SetLocalX(heroes[iii], v_HeroX[iii] + mTimer_Intro.GetProgress() * (v_HeroXAfterLeaving[iii] - v_HeroX[iii]));
                         if (mTimer_Blink.CalculateToggled() == true)
                         {
                             heroes[iii].SetIdleFrame(true);

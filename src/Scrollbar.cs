@@ -119,7 +119,7 @@ public class Scrollbar : MonoBehaviour
             // Move to destination
             if( m_Timer.IsActive() )
             {
-                m_ScrollValue = m_ScrollValueComplete + GameUtils.RoundToInt( m_Timer.Current_Progress_Get() * ( m_ScrollValueDestination - m_ScrollValueComplete ) );
+                m_ScrollValue = m_ScrollValueComplete + GameUtils.RoundToInt( m_Timer.GetProgress() * ( m_ScrollValueDestination - m_ScrollValueComplete ) );
 
                 tShow = true;
                 SetScrollValuePosition();

@@ -86,7 +86,7 @@ public class Splashscreen : MonoBehaviour
 		switch (currentMode)
 		{
 			case SplashState.FadeIn:
-				v_Fading.SetAlpha(1-myTimer.Current_Progress_Get());
+				v_Fading.SetAlpha(1-myTimer.GetProgress());
 				if (myTimer.IsFinished())
 				{
 					currentMode = SplashState.Display;

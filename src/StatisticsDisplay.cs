@@ -55,7 +55,7 @@ public class StatisticsDisplay : MonoBehaviour
         
         if ( stats.m_StatusInflictCount >= 0 )
         {
-            str += GlyphTables.GetStatusEffectName( stats.m_StatusInflictIndex ) + " " + stats.m_StatusInflictIndex.ToString() + " (" + GameUtils.FormatThousands( stats.m_StatusInflictCount ) + " " + Graveyard.GetText( EnumKey.Graveyard_Stat_TimesCount, false ) + ") ";
+            str += GlyphTables.GetStatusEffectGlyph( stats.m_StatusInflictIndex ) + " " + stats.m_StatusInflictIndex.ToString() + " (" + GameUtils.FormatThousands( stats.m_StatusInflictCount ) + " " + Graveyard.GetText( EnumKey.Graveyard_Stat_TimesCount, false ) + ") ";
         }
         else
         {
@@ -68,7 +68,7 @@ public class StatisticsDisplay : MonoBehaviour
         
         if ( stats.m_StatusReceiveCount >= 0 )
         {
-            str += GlyphTables.GetStatusEffectName( stats.m_StatusReceiveIndex ) + " " + stats.m_StatusReceiveIndex.ToString() + " (" + GameUtils.FormatThousands( stats.m_StatusReceiveCount ) + " " + Graveyard.GetText( EnumKey.Graveyard_Stat_TimesCount, false ) + ") ";
+            str += GlyphTables.GetStatusEffectGlyph( stats.m_StatusReceiveIndex ) + " " + stats.m_StatusReceiveIndex.ToString() + " (" + GameUtils.FormatThousands( stats.m_StatusReceiveCount ) + " " + Graveyard.GetText( EnumKey.Graveyard_Stat_TimesCount, false ) + ") ";
         }
         else
         {

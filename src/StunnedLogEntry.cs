@@ -64,7 +64,7 @@ public class StunnedLogEntry : LogEntry
         
         // The stunned text and the status name follow the character name with | separators. The
         // name stays empty for any other faction.
-        str += ComponentExtensions.ToDisplayText(this, EnumKey.MessageBattleStunned) + "|" + GlyphTables.GetStatusEffectName(eStatusEffects.Stunned) + "|.";
+        str += ComponentExtensions.ToDisplayText(this, EnumKey.MessageBattleStunned) + "|" + GlyphTables.GetStatusEffectGlyph(eStatusEffects.Stunned) + "|.";
         e_Table_Messages.Add(str);
     }
     

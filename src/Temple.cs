@@ -677,7 +677,7 @@ public class Temple : ScreenBase {
 			case ReviveStage.RayIn:
 				// The ray alpha follows the timer factor; RayOut uses 1 minus the factor to mirror
 				// this fade.
-				ComponentExtensions.SetAlpha(v_ReviveEffect_Ray, fReviveTimer.Current_Progress_Get());
+				ComponentExtensions.SetAlpha(v_ReviveEffect_Ray, fReviveTimer.GetProgress());
 
 				if (fReviveTimer.IsFinished()) {
 					fReviveTimer.StartNew(REVIVE_TIME_PEAK, 0);
@@ -697,7 +697,7 @@ public class Temple : ScreenBase {
 				v_ReviveEffect_Reaper.FlipX(!fReviveTimerPeak.GetLerpForward());
 
 				// The reaper eases from y 170 down to y 16 over the 6-second peak.
-				v_ReviveEffect_Reaper.SetLocalY(GameUtils.LerpEaseInOut(170, 16, fReviveTimer.Current_Progress_Get()));
+				v_ReviveEffect_Reaper.SetLocalY(GameUtils.LerpEaseInOut(170, 16, fReviveTimer.GetProgress()));
 
 				if (fReviveTimer.IsFinished()) {
 					fReviveTimer.StartNew(REVIVE_TIME_PEAK_END, 0);
@@ -711,7 +711,7 @@ public class Temple : ScreenBase {
 				break;
 			case ReviveStage.ReaperOut:
 				// The reaper fades out over 1 second while the ray stays fully visible.
-				v_ReviveEffect_Reaper.SetAlpha(1 - fReviveTimer.Current_Progress_Get());
+				v_ReviveEffect_Reaper.SetAlpha(1 - fReviveTimer.GetProgress());
 
 				if (fReviveTimer.IsFinished()) {
 					fReviveTimer.StartNew(REVIVE_TIME_RAY, 0);
@@ -719,7 +719,7 @@ public class Temple : ScreenBase {
 				}
 				break;
 			case ReviveStage.RayOut:
-				ComponentExtensions.SetAlpha(v_ReviveEffect_Ray, 1 - fReviveTimer.Current_Progress_Get());
+				ComponentExtensions.SetAlpha(v_ReviveEffect_Ray, 1 - fReviveTimer.GetProgress());
 
 				if (fReviveTimer.IsFinished()) {
 					// The effect lasts 1.5 + 6 + 1 + 1.5 = 10 seconds in total before returning to

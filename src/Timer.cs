@@ -145,7 +145,7 @@ public class Timer
     }
 
     // the passed part of the duration, 0..1
-    public float Current_Progress_Get()
+    public float GetProgress()
     {
         Update();
         if (mDuration <= 0f)
@@ -159,7 +159,7 @@ public class Timer
     // 0..1..0 over two durations
     public float GetTriangleFac()
     {
-        float progress = Current_Progress_Get();
+        float progress = GetProgress();
         return mForward ? progress : 1f - progress;
     }
 }

@@ -72,7 +72,7 @@ public class TitleMenu : ScreenBase
     protected override void RunScreen()
     {        
         // Logo fall down
-        if (m_LogoFallTimer.IsActive()) v_Logo.SetLocalY(GameUtils.Lerp(LogoTopYPosition, LogoBottomYPosition, m_LogoFallTimer.Current_Progress_Get()));        
+        if (m_LogoFallTimer.IsActive()) v_Logo.SetLocalY(GameUtils.Lerp(LogoTopYPosition, LogoBottomYPosition, m_LogoFallTimer.GetProgress()));        
         if (m_LogoFallTimer.IsFinished())
         {
             v_Logo.SetLocalY(LogoBottomYPosition);
@@ -96,7 +96,7 @@ public class TitleMenu : ScreenBase
             if (m_AbandonCountdown.IsActive())
             {
                 v_Button_Popup_NewGameStart.enabled = false;
-                v_Button_Popup_NewGameStart.SetText(GameUtils.RoundToInt((1f - m_AbandonCountdown.Current_Progress_Get()) * SHOW_START_BUTTON_DELAY).ToString());                
+                v_Button_Popup_NewGameStart.SetText(GameUtils.RoundToInt((1f - m_AbandonCountdown.GetProgress()) * SHOW_START_BUTTON_DELAY).ToString());                
             }
             else if (!v_Button_Popup_NewGameStart.enabled)
             {
