@@ -17,8 +17,7 @@ internal class AndroidGooglePlayServicesController : MonoBehaviour
     {
         get
         {
-            AndroidGooglePlayServicesController instance1 = AndroidGooglePlayServicesController.Instance;
-            return instance1.isInitialized;
+            return AndroidGooglePlayServicesController.Instance.isInitialized;
         }
     }
 

@@ -220,9 +220,7 @@ public abstract class CombatAction
 	
 	public bool IsOffensive()
 	{
-		Character.Faction faction = GetSourceCharacterType();
-		
-		switch (faction)
+		switch (GetSourceCharacterType())
 		{
 		case Character.Faction.Friendly:
 			return SourceItem.IsOffensive();

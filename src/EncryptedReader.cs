@@ -56,14 +56,12 @@ public class EncryptedReader : SaveEncryption, System.IDisposable
 
     public bool ReadBool()
     {
-        var val = reader.ReadBoolean();
-        return val;
+        return reader.ReadBoolean();
     }
 
     public int ReadInt()
     {
-        var val = reader.ReadInt32();
-        return val;
+        return reader.ReadInt32();
     }
 
     public void ReadInt(ref int _int)
@@ -92,8 +90,7 @@ public class EncryptedReader : SaveEncryption, System.IDisposable
 
     public float ReadFloat()
     {
-        var val = reader.ReadSingle();
-        return val;
+        return reader.ReadSingle();
     }
 
     public ObscuredFloat ReadObscuredFloat()

@@ -375,9 +375,7 @@ public class HeroProfile
         ActiveItems.eItemActiveClasses activeClass = ActiveItems.eItemActiveClasses.COUNT;
         while (activeClass == ActiveItems.eItemActiveClasses.COUNT)
         {
-            int pick = RandomSource.RangeInt((int)ActiveItems.eItemActiveClasses.Skill_Alchemist_1_RedPotion, (int)ActiveItems.eItemActiveClasses.COUNT);
-
-            activeClass = (ActiveItems.eItemActiveClasses)pick;
+            activeClass = (ActiveItems.eItemActiveClasses)RandomSource.RangeInt((int)ActiveItems.eItemActiveClasses.Skill_Alchemist_1_RedPotion, (int)ActiveItems.eItemActiveClasses.COUNT);
             if (activeClass == SkillSlots[0].ActiveClass || activeClass == SkillSlots[1].ActiveClass) //Do Not Allow Duplicates
             {
                 activeClass = ActiveItems.eItemActiveClasses.COUNT;

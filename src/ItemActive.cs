@@ -320,9 +320,7 @@ public abstract class ItemActive : Item
 
         GameUtils.ClampToZero(ref _damageToStat);
 
-        ObscuredInt _resultDamage = (ObscuredInt)((int)GetBaseDamage() + (int)_damageToStat);
-
-        return _resultDamage;
+        return (ObscuredInt)((int)GetBaseDamage() + (int)_damageToStat);
     }
 
     public override String GetName()

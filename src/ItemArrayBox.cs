@@ -107,8 +107,7 @@ public class ItemArrayBox : MonoBehaviour {
 		int row = GameUtils.ClampInt( GameUtils.RoundToInt(y/DISTANCE_Y), 0, m_ConfigRowCount-1);
 		row += m_Scroll;
 		int maxIndex = GameUtils.ClampToZero( (d_includeCancel ? (m_ItemList.Count) : (m_ItemList.Count-1)) ); // One past the end, to append
-		int itemIndex = GameUtils.ClampInt(row*m_ConfigColumnCount + col, 0, maxIndex);
-		return itemIndex;
+		return GameUtils.ClampInt(row*m_ConfigColumnCount + col, 0, maxIndex);
 	}
 	
 	public Vector2 GetItemPosition(int d_Index) {

@@ -254,8 +254,7 @@ public static class ItemFactory
 
     public static ActiveItem CreateUnique(ActiveItems.eItemActiveClasses itemActiveClass, float effectivenessMultiplier)
     {
-        ActiveItem currentItem = new ActiveItem(itemActiveClass, effectivenessMultiplier, ItemActive.eItemActiveGraphicalLevels.Weak);
-        return currentItem;
+        return new ActiveItem(itemActiveClass, effectivenessMultiplier, ItemActive.eItemActiveGraphicalLevels.Weak);
     }
 
     public static PassiveItem RollPassive(eItemPassiveTypes itemPassiveType, ItemPool itemPool = ItemPool.None, eElements itemElement = eElements.Neutral, float effectivenessMultiplier = 1, List<ItemBase> excludedItems = null)

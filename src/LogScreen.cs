@@ -187,16 +187,14 @@ public class LogScreen : MonoBehaviour {
     }
     
     public void AddActionEntry(EffectBatch Action) {
-        ActionLogEntry newEntry = new ActionLogEntry(Action);
-        m_Log.Add(newEntry);
+        m_Log.Add(new ActionLogEntry(Action));
         // Jumps to the newest rows and forces Update to redraw with the new entry.
         m_LastScrollValue = -1;
         v_Scrollbar.SetValue(0, true);
     }
 
     public void AddCharacterEntry(Character StunnedCharacter) {
-        StunnedLogEntry newEntry = new StunnedLogEntry(StunnedCharacter);
-        m_Log.Add(newEntry);
+        m_Log.Add(new StunnedLogEntry(StunnedCharacter));
         m_LastScrollValue = -1;
         v_Scrollbar.SetValue(0, true);
     }

@@ -955,8 +955,7 @@ public class RoomTreasure : ScreenBase
         }
 
         float fraction = (tierCurrent - tierLow) / (tierHigh - (float)tierLow);
-        float probability = (float)mProbabilityAtLowAttribute + ((float)mProbabilityAtHighAttribute - (float)mProbabilityAtLowAttribute) * fraction;
-        float finalValue = probability;
+        float finalValue = (float)mProbabilityAtLowAttribute + ((float)mProbabilityAtHighAttribute - (float)mProbabilityAtLowAttribute) * fraction;
         switch (mDifficulty)
         {
             case eDifficulties.Easy:

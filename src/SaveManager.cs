@@ -272,8 +272,7 @@ public static class SaveManager
             {
                 if (text.Contains(key) && text.Contains("="))
                 {
-                    string text2 = text.Substring(text.IndexOf("=") + 1);
-                    return text2.ToLowerInvariant();
+                    return text.Substring(text.IndexOf("=") + 1).ToLowerInvariant();
                 }
             }
         }

@@ -553,8 +553,7 @@ public abstract class ScreenBase : MonoBehaviour
 
     static public string GetLanguageCode()
     {
-        GameDefaults.eLanguages lCurrentLanguage = GameDefaults.CurrentLanguage;
-        switch (lCurrentLanguage)
+        switch (GameDefaults.CurrentLanguage)
         {
             case GameDefaults.eLanguages.German: return "GER";
         }

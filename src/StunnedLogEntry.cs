@@ -18,12 +18,10 @@ public class StunnedLogEntry : LogEntry
         switch(targetType)
         {
         case Character.Faction.Friendly:
-            CharacterHero cCharacterHero = (CharacterHero)cCharacter;
-            targetIndex = cCharacterHero.SlotIndex;
+            targetIndex = ((CharacterHero)cCharacter).SlotIndex;
             break;
         case Character.Faction.Hostile:
-            CharacterEnemy cCharacterEnemy = (CharacterEnemy)cCharacter;
-            targetIndex = (int)cCharacterEnemy.Id;
+            targetIndex = (int)((CharacterEnemy)cCharacter).Id;
             break;
         }
     }
@@ -51,13 +49,11 @@ public class StunnedLogEntry : LogEntry
             case Character.Faction.Friendly:
                 // The stored slot is looked up in the current screen's heroes array rather than in
                 // a saved name.
-                CharacterHero cCharacterHero = ScreenBase.current.heroes[targetIndex];
-                str += cCharacterHero.GetName();
+                str += ScreenBase.current.heroes[targetIndex].GetName();
                 break;
             case Character.Faction.Hostile:
             
-                Monster cMonster = MonsterDatabase.GetMonster((MonsterDatabase.MonsterId)targetIndex);
-                str += cMonster.GetName();
+                str += MonsterDatabase.GetMonster((MonsterDatabase.MonsterId)targetIndex).GetName();
                 break;
             }
                 
