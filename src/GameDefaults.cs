@@ -11,7 +11,6 @@ public static class GameDefaults
 
     public static bool SoundEnabled = true;
 
-    // Methods
     public static void ApplyDefaults()
     {
         CurrentLanguage = GameDefaults.eLanguages.English;
@@ -27,10 +26,8 @@ public static class GameDefaults
         {
             tk2dCamera.pOptionsResolutionFullscreen = true;
         }
-        return;
     }
 
-    // Nested Types
     public enum eLanguages
     {
         English,

@@ -33,8 +33,6 @@ public class LogScreen : MonoBehaviour {
     private static readonly int LOGSCREEN_ROWWIDTH = 280;
     private static readonly int LOGSCREEN_SPACEINDENT = 4;
 
-    public LogScreen() {}
-    
     /// <summary>
     /// A true first flag always replaces the list, otherwise an existing list is kept; a true
     /// second flag appends a new-battle entry numbered one past the battles in CurrentRun.TurnLog.

@@ -24,7 +24,6 @@ public class PrefabManager : MonoBehaviour {
 
 	public static GameObject Spawn(GameObject prefab) {
 		GameObject gameObject = Instantiate(prefab) as GameObject;
-		GameUtils.IsNotNull(gameObject);
 		GameUtils.ParentToCamera(gameObject.transform);
 		return gameObject;
 	}

@@ -4,7 +4,7 @@ using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Extensions;
 
-public class SaveData : System.Object
+public class SaveData
 {
     public List<HeroProfile> Heroes;
     public List<ItemBase> Items;
@@ -69,12 +69,12 @@ public class SaveData : System.Object
         //Writing the campaign.
         writer.Write(this.CurrentCampaign);
         //Saving the character party's data.
-        for (int i = 0; i < (this.Heroes).Count; i++)
+        for (int i = 0; i < this.Heroes.Count; i++)
         {
             this.Heroes[i].SerializeIdentity(writer);
         }
         writer.Write(Events.Count);
-        for (int m = 0; m < (Events).Count; m++)
+        for (int m = 0; m < Events.Count; m++)
         {
             writer.Write(Events[m]);
         }
@@ -101,7 +101,7 @@ public class SaveData : System.Object
     {
         writer.Write((int)this.gold);
         //Saving the character party's data.
-        for (int i = 0; i < (this.Heroes).Count; i++)
+        for (int i = 0; i < this.Heroes.Count; i++)
         {
             this.Heroes[i].SerializeStats(writer);
         }
@@ -196,7 +196,7 @@ public class SaveData : System.Object
             this.gold = reader.ReadInt();
         }
         //Loading the character party's data.
-        for (int i = 0; i < (this.Heroes).Count; i++)
+        for (int i = 0; i < this.Heroes.Count; i++)
         {
             this.Heroes[i].DeserializeStats(reader);
         }
@@ -285,7 +285,7 @@ public class SaveData : System.Object
     public void SaveCounters( EncryptedWriter writer)
     {
         //Saving the character party's data.
-        for (int i = 0; i < (this.Heroes).Count; i++)
+        for (int i = 0; i < this.Heroes.Count; i++)
         {
             this.Heroes[i].SerializeSkills(writer);
         }
@@ -365,7 +365,7 @@ public class SaveData : System.Object
     public void AddExperience( ObscuredInt bonus)
     {
         GameUtils.ClampToZero(ref bonus);
-        for (int i = 0; i < (this.Heroes).Count; i++)
+        for (int i = 0; i < this.Heroes.Count; i++)
         {
             if (this.Heroes[i].Health > 0)
             {
