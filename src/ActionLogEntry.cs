@@ -7,7 +7,6 @@
  * so it renders from ids rather than from the original objects. GetRowCount reports how many display
  * rows the entry occupies when the log scrolls.
  */
-using System;
 using System.Collections.Generic;
 
 public class ActionLogEntry : LogEntry {
